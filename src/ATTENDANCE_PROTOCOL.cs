@@ -1,0 +1,11 @@
+/// <summary>
+/// Attendance packet codes, matched by number with the server.
+/// </summary>
+public enum ATTENDANCE_PROTOCOL //: int
+{
+	ATTP_LOAD					=0,
+	ATTP_LOAD_COMPLETE			=1,
+	ATTP_INSERT					=2,
+	ATTP_UPDATE					=3,
+	ATTP_REWARD					=4,
+}

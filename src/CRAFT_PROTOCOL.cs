@@ -1,0 +1,7 @@
+/// <summary>
+/// Only one craft code exists, so a new one must take a value other than 0.
+/// </summary>
+public enum CRAFT_PROTOCOL //: int
+{
+	CRP_CRAFT					= 0,		//제조 결과
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CollectItem : MonoBehaviour {
+
+    public int itemNum;
+}

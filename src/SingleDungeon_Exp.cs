@@ -1,0 +1,121 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SingleDungeon_Exp : WaveDungeon
+{
+    public byte difficulty;
+    public int killCount;
+
+    protected void Start()
+    {
+        difficulty = (byte)StarGateManager.instance.currentDundeonLevel;
+        killCount = 0;
+        dungeonType = DUNGEONTYPE.EXP;
+
+        isReverseCount = true;
+
+        // 테이블에 따른 설정
+        LantaRex.XML_GameData_Table table = MonoSingleton<TableManager>.instance.GetTable<LantaRex.XML_GameData_Table>() as LantaRex.XML_GameData_Table;
+        LantaRex.XML_GameData_exp_dungeonData expDungeonData = table.tabledata[0].exp_dungeon_info[0].exp_dungeon.Find((s) => s.difficulty == difficulty + 1);
+        limitTime = expDungeonData.limit_play_time;
+        playTime = expDungeonData.limit_play_time;
+
+        // 초기 처리는 베이스 루틴을 공용으로 이용
+        base.Start();
+    }
+
+    protected override void DungeonInitStart()
+    {
+        base.DungeonInitStart();
+    }
+
+    protected override void DungeonInitEnd()
+    {
+        base.DungeonInitEnd();
+    }
+
+    protected override void DungeonFinishStart()
+    {
+        base.DungeonFinishStart();
+    }
+
+    protected override void DungeonFinishEnd()
+    {
+        base.DungeonFinishEnd();
+
+        if (!isTimeout)
+        {
+            clearType = DUNGEONCLEARTYPE.CLEAR;
+
+            int calcExp = StarGateManager.instance.gameData.exp_dungeon_MaxExp[difficulty];
+            calcExp = Mathf.Min(calcExp, killCount * StarGateManager.instance.gameData.exp_dungeon_KillPerExp[difficulty]);
+
+            MonoSingleton<ClientAchievementManager>.instance.CheckAchieveMentList(ACHIEVEMENT_TYPE.DUNGEON_EXP_CLEAR, difficulty + 1);
+            MonoSingleton<ClientAchievementManager>.instance.CheckAchieveMentList(ACHIEVEMENT_TYPE.DUNGEON_ALL_CLEAR, difficulty + 1);
+            MiroZa.Network_Send.Instance.C2G_Result_ExpDungeon_Packet((EXP_DUNGEON_DIFFICULY)difficulty, 1, (int)realPlayerTime, killCount, calcExp);
+        }
+        else
+        {
+            clearType = DUNGEONCLEARTYPE.FAIL;
+
+            int calcExp = StarGateManager.instance.gameData.exp_dungeon_MaxExp[difficulty];
+            calcExp = Mathf.Min(calcExp, killCount * StarGateManager.instance.gameData.exp_dungeon_KillPerExp[difficulty]);
+            
+            MiroZa.Network_Send.Instance.C2G_Result_ExpDungeon_Packet((EXP_DUNGEON_DIFFICULY)difficulty, 0, (int)realPlayerTime, killCount, calcExp);
+        }
+    }
+
+    public override void OnRecvPlayerDead()
+    {
+        base.OnRecvPlayerDead();
+        clearType = DUNGEONCLEARTYPE.FAIL;
+
+        int calcExp = StarGateManager.instance.gameData.exp_dungeon_MaxExp[difficulty];
+        calcExp = Mathf.Min(calcExp, killCount * StarGateManager.instance.gameData.exp_dungeon_KillPerExp[difficulty]);
+
+        MiroZa.Network_Send.Instance.C2G_Result_ExpDungeon_Packet((EXP_DUNGEON_DIFFICULY)difficulty, 0, (int)playTime, killCount, calcExp);
+    }
+
+    public override void OnRecvMonsterDead()
+    {
+        killCount++;
+    }
+
+    protected override List<LantaRex.XML_Respawn_Data> getMonsterList()
+    {
+        List<LantaRex.XML_Respawn_Data> respawnInfo = new List<LantaRex.XML_Respawn_Data>();
+        LantaRex.XML_Single_Dungeon_Table singleDungeonInfo = MonoSingleton<TableManager>.instance.GetTable<LantaRex.XML_Single_Dungeon_Table>() as LantaRex.XML_Single_Dungeon_Table;
+        for (int i = 0; i < singleDungeonInfo.respawn.Count; i++)
+        {
+            // 경험치 던전
+            if (singleDungeonInfo.respawn[i].map == 102)
+            {
+                for (int j = 0; j < singleDungeonInfo.respawn[i].resp.Count; j++)
+                {
+                    if (singleDungeonInfo.respawn[i].resp[j].wave == _curWave && singleDungeonInfo.respawn[i].resp[j].difficulty == difficulty)
+                    {
+                        respawnInfo.Add(singleDungeonInfo.respawn[i].resp[j]);
+                    }
+                }
+            }
+        }
+
+        return respawnInfo;
+    }
+
+    protected override IEnumerator RunningNextWaveDirection()
+    {
+        if (UIGame.instance == null)
+        {
+            yield break;
+        }
+
+        yield break;
+    }
+
+    public override int GetKillCount()
+    {
+        return killCount;
+    }
+}

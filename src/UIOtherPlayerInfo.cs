@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UIOtherPlayerInfo : MonoBehaviour
+{
+
+    public void SetPlayerInfo(int PID)
+    {
+    }
+
+
+
+}
