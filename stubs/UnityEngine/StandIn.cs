@@ -1,0 +1,585 @@
+// The stand-in engine's own runtime, which Unity keeps inside its player: the frame loop with the
+// life cycle in Unity's order, coroutines, Invoke, scene loading from the Player's scene table,
+// placeholder prefabs with their inspector fields filled, Instantiate and Destroy. Not a Unity API:
+// the Player (stubs/Player) drives it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class StandIn
+    {
+        // ---- what the Player sets ----
+        /// <summary>The root objects of a scene by its name: a script's name gives an object carrying
+        /// that script, any other name a plain object. Null: the scene is not in the build.</summary>
+        public static Func<string, string[]> sceneTable = name => null;
+        /// <summary>Which types a scene or prefab fills into its null public fields, beside the engine's own.</summary>
+        public static Func<Type, bool> isPrefabContent = t => false;
+
+        public static void Configure(string dataPath, string persistentDataPath, float frameStep)
+        {
+            Application.dataPath = dataPath;
+            Application.persistentDataPath = persistentDataPath;
+            Time.s_Step = frameStep;
+            PlayerPrefs.Reload();
+        }
+
+        public static bool quitRequested => Application.s_Quit;
+
+        // ---- scenes ----
+        internal static readonly List<SceneData> s_Scenes = new List<SceneData>();
+        static readonly SceneData s_DontDestroy = new SceneData { name = "DontDestroyOnLoad" };
+        internal static SceneData activeScene = NewScene("Untitled");
+        static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> s_Loads = new List<(string, LoadSceneMode, AsyncOperation)>();
+
+        static SceneData NewScene(string path)
+        {
+            var s = new SceneData { path = path, name = path.Substring(path.LastIndexOf('/') + 1) };
+            s_Scenes.Add(s);
+            return s;
+        }
+
+        internal static IEnumerable<GameObject> LiveRoots()
+            => s_Scenes.Where(s => s.isLoaded).Append(s_DontDestroy).SelectMany(s => s.roots.ToArray()).Where(r => r);
+
+        internal static void AddRoot(GameObject go, SceneData scene)
+        {
+            go.m_Scene = scene;
+            scene.roots.Add(go);
+        }
+
+        internal static void MoveToDontDestroyOnLoad(GameObject root)
+        {
+            if (root.m_Scene == null || root.m_Scene == s_DontDestroy) return;
+            root.m_Scene.roots.Remove(root);
+            AddRoot(root, s_DontDestroy);
+        }
+
+        internal static void QueueLoad(string name, LoadSceneMode mode, AsyncOperation op)
+        {
+            op.m_Progress = 0.9f;
+            s_Loads.Add((name, mode, op));
+        }
+
+        static void ProcessLoads()
+        {
+            foreach (var load in s_Loads.ToArray())
+            {
+                if (!load.op.allowSceneActivation) continue;
+                s_Loads.Remove(load);
+                LoadNow(load.name, load.mode);
+                load.op.Complete();
+            }
+        }
+
+        static void LoadNow(string path, LoadSceneMode mode)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            var roots = sceneTable(name);
+            if (roots == null)
+            {
+                Debug.LogError($"Scene '{path}' couldn't be loaded because it has not been added to the build settings");
+                return;
+            }
+            if (mode == LoadSceneMode.Single)
+                foreach (var s in s_Scenes.Where(s => s.isLoaded).ToArray()) UnloadScene(s);
+            var scene = NewScene(path);
+            if (mode == LoadSceneMode.Single) activeScene = scene;
+            var built = roots.Select(r => Build(r)).ToList();
+            foreach (var go in built) AddRoot(go, scene);
+            foreach (var go in built) Refresh(go);
+            Time.s_LevelLoadTime = Time.time;
+            SceneManager.RaiseLoaded(scene, mode);
+        }
+
+        internal static void UnloadScene(SceneData s)
+        {
+            foreach (var root in s.roots.ToArray()) DestroyNow(root);
+            s.isLoaded = false;
+            s_Scenes.Remove(s);
+            if (activeScene == s) activeScene = s_Scenes.LastOrDefault(x => x.isLoaded) ?? NewScene("Untitled");
+            SceneManager.RaiseUnloaded(s);
+        }
+
+        // ---- placeholders and the filling of inspector fields ----
+        static readonly Dictionary<string, Type> s_ScriptTypes = new Dictionary<string, Type>();
+
+        /// <summary>The script (or engine component) of that name, if one exists.</summary>
+        public static Type FindScriptType(string name)
+        {
+            if (s_ScriptTypes.TryGetValue(name, out var t)) return t;
+            t = AppDomain.CurrentDomain.GetAssemblies()
+                .OrderBy(a => a == typeof(StandIn).Assembly ? 1 : 0)
+                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+                .FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract && !x.IsGenericTypeDefinition);
+            return s_ScriptTypes[name] = t;
+        }
+
+        /// <summary>An object not yet in any scene, carrying the script of its name, with its fields filled.</summary>
+        static GameObject Build(string name)
+        {
+            var go = new GameObject(name, false);
+            var type = FindScriptType(name);
+            if (type != null && type != typeof(Transform)) go.AddComponent(type);
+            foreach (var c in go.m_Components.ToArray()) FillFields(c, c, 0);
+            return go;
+        }
+
+        internal static GameObject Placeholder(string name) => Build(name);
+
+        internal static Object BlankAsset(Type type, string name)
+        {
+            if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type)) return null;
+            var asset = (Object)Activator.CreateInstance(type, true);
+            asset.name = name;
+            return asset;
+        }
+
+        static bool IsFilled(Type t) => t.Assembly == typeof(StandIn).Assembly || isPrefabContent(t);
+
+        /// <summary>Fills the null public fields of a component (or of a [Serializable] object on it) the
+        /// way a scene or prefab would: a child named after the field with that component, an empty
+        /// array, a new [Serializable] object, an empty string, a blank asset.</summary>
+        static void FillFields(Component owner, object target, int depth)
+        {
+            if (depth > 3) return;
+            foreach (var f in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector))) continue;
+                if (f.DeclaringType.Assembly == typeof(StandIn).Assembly && target is Component) continue;
+                if (f.GetValue(target) != null) continue;
+                Type ft = f.FieldType;
+                object value = null;
+                if (ft == typeof(string)) value = "";
+                else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+                else if (ft == typeof(GameObject)) value = Child(owner, f.Name).gameObject;
+                else if (ft == typeof(Transform)) value = Child(owner, f.Name);
+                else if (typeof(Component).IsAssignableFrom(ft))
+                {
+                    if (!ft.IsAbstract && IsFilled(ft) && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour))
+                    {
+                        var c = Child(owner, f.Name).gameObject.AddComponent(ft);
+                        value = c;
+                        FillFields(c, c, depth + 1);
+                    }
+                }
+                else if (typeof(Object).IsAssignableFrom(ft)) { if (IsFilled(ft)) value = BlankAsset(ft, f.Name); }
+                else if (IsSerializableClass(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    value = Activator.CreateInstance(ft);
+                    if (!(value is IList)) FillFields(owner, value, depth + 1);
+                }
+                if (value != null) f.SetValue(target, value);
+            }
+        }
+
+        static Transform Child(Component owner, string name)
+        {
+            var go = new GameObject(name, false);
+            go.m_Transform.m_Parent = owner.transform;
+            owner.transform.m_Children.Add(go.m_Transform);
+            return go.m_Transform;
+        }
+
+        static bool IsSerializableClass(Type t)
+            => t.IsClass && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+               && (t.IsGenericType ? t.GetGenericTypeDefinition() == typeof(List<>) : !t.Assembly.GetName().Name.StartsWith("System"));
+
+        // ---- Instantiate ----
+        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        {
+            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            if (src == null)
+            {
+                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                CopyFields(original, copy, map, true);
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var clone = CloneTree(src, map);
+            foreach (var pair in map.ToArray())
+                if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map, c.GetType().Assembly == typeof(StandIn).Assembly);
+            clone.name = src.name + "(Clone)";
+            if (parent != null)
+            {
+                if (worldSpace) clone.transform.SetParent(parent, true);
+                else
+                {
+                    Vector3 lp = clone.transform.localPosition, ls = clone.transform.localScale; Quaternion lr = clone.transform.localRotation;
+                    Reparent(clone.transform, parent);
+                    clone.transform.localPosition = lp; clone.transform.localRotation = lr; clone.transform.localScale = ls;
+                }
+            }
+            else AddRoot(clone, activeScene);
+            if (position.HasValue) clone.transform.position = position.Value;
+            if (rotation.HasValue) clone.transform.rotation = rotation.Value;
+            Refresh(clone);
+            return original is Component oc ? (Object)map[oc] : clone;
+        }
+
+        static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
+        {
+            var go = new GameObject(src.name, false) { layer = src.layer, tag = src.tag };
+            go.m_ActiveSelf = src.m_ActiveSelf;
+            map[src] = go;
+            map[src.m_Transform] = go.m_Transform;
+            go.m_Transform.localPosition = src.m_Transform.localPosition;
+            go.m_Transform.localRotation = src.m_Transform.localRotation;
+            go.m_Transform.localScale = src.m_Transform.localScale;
+            foreach (var c in src.m_Components)
+            {
+                if (c is Transform || c.m_Destroyed) continue;
+                var cc = (Component)Activator.CreateInstance(c.GetType(), true);
+                cc.m_GameObject = go;
+                if (c is Behaviour b) ((Behaviour)cc).m_Enabled = b.m_Enabled;
+                go.m_Components.Add(cc);
+                map[c] = cc;
+            }
+            foreach (var child in src.m_Transform.m_Children)
+            {
+                if (child.m_Destroyed) continue;
+                var cg = CloneTree(child.m_GameObject, map);
+                cg.m_Transform.m_Parent = go.m_Transform;
+                go.m_Transform.m_Children.Add(cg.m_Transform);
+            }
+            return go;
+        }
+
+        static readonly FieldInfo[] s_NoFields = new FieldInfo[0];
+        /// <summary>Copies what Unity serializes: all state of an engine component, the public and
+        /// [SerializeField] fields of a script; references inside the cloned tree point at the clones.</summary>
+        static void CopyFields(object src, object dst, Dictionary<object, object> map, bool allFields)
+        {
+            for (var t = src.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = allFields || (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute));
+                    if (!serialized || f.IsInitOnly || (!allFields && !IsSerializedValueType(f.FieldType))) continue;
+                    f.SetValue(dst, CloneValue(f.GetValue(src), map, allFields));
+                }
+            }
+        }
+
+        static bool IsSerializedValueType(Type t)
+            => t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t)
+               || t.IsArray && IsSerializedValueType(t.GetElementType())
+               || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializedValueType(t.GetGenericArguments()[0])
+               || IsSerializableClass(t);
+
+        static object CloneValue(object v, Dictionary<object, object> map, bool raw)
+        {
+            if (v == null || v is string || v.GetType().IsValueType) return v;
+            if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
+            if (map.TryGetValue(v, out var done)) return done;
+            if (v is Array a)
+            {
+                var na = (Array)a.Clone();
+                map[v] = na;
+                for (int i = 0; i < na.Length; i++) na.SetValue(CloneValue(a.GetValue(i), map, raw), i);
+                return na;
+            }
+            var type = v.GetType();
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var nl = (IList)Activator.CreateInstance(type);
+                map[v] = nl;
+                foreach (var e in (IList)v) nl.Add(CloneValue(e, map, raw));
+                return nl;
+            }
+            if (IsSerializableClass(type) && type.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null)
+            {
+                var n = Activator.CreateInstance(type, true);
+                map[v] = n;
+                CopyFields(v, n, map, raw);
+                return n;
+            }
+            return v;
+        }
+
+        // ---- the hierarchy ----
+        internal static void Reparent(Transform t, Transform newParent)
+        {
+            var go = t.m_GameObject;
+            SceneData scene = t.root.m_GameObject.m_Scene;
+            if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t);
+            else if (go.m_Scene != null) { go.m_Scene.roots.Remove(go); go.m_Scene = null; }
+            t.m_Parent = newParent;
+            if (newParent != null) newParent.m_Children.Add(t);
+            else if (scene != null) AddRoot(go, scene);
+            Refresh(go);
+        }
+
+        static bool IsLive(GameObject go) => go.m_Transform.root.m_GameObject.m_Scene != null;
+
+        // ---- life cycle ----
+        static readonly List<Component> s_Awoken = new List<Component>();
+
+        /// <summary>Brings the components at and below an object (or one component) in line with
+        /// their active state: Awake on first activation, then OnEnable/OnDisable on each change.</summary>
+        internal static void Refresh(GameObject go, Component only = null)
+        {
+            if (go.m_Destroyed || !IsLive(go)) return;
+            var objects = only != null ? new List<GameObject> { go } : go.Descendants(true).ToList();
+            foreach (var g in objects)
+            {
+                foreach (var c in only != null ? new List<Component> { only } : g.m_Components.ToList())
+                {
+                    if (c.m_Destroyed || c is Transform) continue;
+                    bool active = g.activeInHierarchy;
+                    if (active && !c.m_Awoken)
+                    {
+                        c.m_Awoken = true;
+                        s_Awoken.Add(c);
+                        Call(c, "Awake");
+                        if (c.m_Destroyed) continue;
+                        active = g.activeInHierarchy;
+                    }
+                    bool live = active && c.m_Awoken && !(c is Behaviour b && !b.m_Enabled);
+                    if (live == c.m_Live) continue;
+                    c.m_Live = live;
+                    Call(c, live ? "OnEnable" : "OnDisable");
+                    if (!active && c is MonoBehaviour mb) StopCoroutines(mb, x => true);
+                }
+            }
+        }
+
+        internal static IEnumerable<Object> FindLive(Type type)
+        {
+            foreach (var root in LiveRoots().ToList())
+                foreach (var g in root.Descendants(false))
+                {
+                    if (type == typeof(GameObject)) { yield return g; continue; }
+                    foreach (var c in g.m_Components.ToArray())
+                        if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;
+                }
+        }
+
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
+
+        /// <summary>An instance method by name, private ones and base classes' included; argCount -1
+        /// takes one with no parameter before one with one.</summary>
+        public static MethodInfo FindMethod(Type type, string name, int argCount)
+        {
+            var key = (type, name, argCount);
+            if (s_Methods.TryGetValue(key, out var found)) return found;
+            MethodInfo best = null;
+            for (var t = type; t != null && best == null && t != typeof(object); t = t.BaseType)
+            {
+                var ms = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                    .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition).ToList();
+                best = argCount == 1 ? ms.FirstOrDefault(m => m.GetParameters().Length == 1) ?? ms.FirstOrDefault()
+                                     : ms.FirstOrDefault(m => m.GetParameters().Length == 0) ?? ms.FirstOrDefault();
+            }
+            return s_Methods[key] = best;
+        }
+
+        static void Call(Component c, string message)
+        {
+            var m = FindMethod(c.GetType(), message, 0);
+            if (m == null || m.GetParameters().Length != 0) return;
+            try
+            {
+                if (m.Invoke(c, null) is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine, message);
+            }
+            catch (TargetInvocationException e) { Report(e.InnerException, c, message); }
+        }
+
+        internal static bool Send(IEnumerable<GameObject> objects, string methodName, object value)
+        {
+            bool received = false;
+            foreach (var g in objects.ToList())
+            {
+                if (!g || !g.activeInHierarchy) continue;
+                foreach (var c in g.m_Components.OfType<MonoBehaviour>().ToList())
+                {
+                    if (c.m_Destroyed) continue;
+                    var m = FindMethod(c.GetType(), methodName, value == null ? -1 : 1);
+                    if (m == null) continue;
+                    received = true;
+                    try { m.Invoke(c, m.GetParameters().Length == 1 ? new[] { value } : null); }
+                    catch (TargetInvocationException e) { Report(e.InnerException, c, methodName); }
+                }
+            }
+            return received;
+        }
+
+        /// <summary>An exception in a callback is logged and the rest go on; it is written to stderr
+        /// even when the scripts turn Unity's logger off.</summary>
+        internal static void Report(Exception e, Object context, string where)
+        {
+            Console.Error.WriteLine($"Exception in {context?.GetType().Name}.{where}: {e}");
+        }
+
+        // ---- coroutines ----
+        static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            if (routine == null) return null;
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                return null;
+            }
+            var co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            s_Coroutines.Add(co);
+            Step(co);
+            return co;
+        }
+
+        static void Step(Coroutine co)
+        {
+            bool more;
+            try { more = co.m_Routine.MoveNext(); }
+            catch (Exception e) { Report(e, co.m_Owner, co.m_MethodName ?? "coroutine"); more = false; }
+            if (co.m_Done) return;
+            if (!more) { Finish(co); return; }
+            object cur = co.m_Routine.Current;
+            if (cur is IEnumerator nested && !(cur is CustomYieldInstruction))
+                cur = StartCoroutine(co.m_Owner, nested, null) ?? (object)null;
+            co.m_Wait = cur;
+            co.m_WaitFrame = Time.frameCount;
+            if (cur is WaitForSeconds w) co.m_ResumeTime = Time.time + w.m_Seconds;
+        }
+
+        static void Finish(Coroutine co)
+        {
+            co.m_Done = true;
+            s_Coroutines.Remove(co);
+            // the routine that waits on this one goes on in the same frame
+            foreach (var waiter in s_Coroutines.Where(w => w.m_Wait == co).ToList())
+                if (!waiter.m_Done && !waiter.m_Owner.m_Destroyed) Step(waiter);
+        }
+
+        static bool Ready(Coroutine co, bool endOfFrame)
+        {
+            if (co.m_Wait is WaitForEndOfFrame) return endOfFrame;
+            if (endOfFrame || co.m_WaitFrame >= Time.frameCount) return false;
+            switch (co.m_Wait)
+            {
+                case WaitForSeconds _: return Time.time >= co.m_ResumeTime;
+                case CustomYieldInstruction c: return !c.keepWaiting;
+                case Coroutine nested: return nested.m_Done;
+                case AsyncOperation op: return op.isDone;
+                default: return true;
+            }
+        }
+
+        static void RunCoroutines(bool endOfFrame)
+        {
+            foreach (var co in s_Coroutines.ToArray())
+            {
+                if (co.m_Done) continue;
+                if (co.m_Owner.m_Destroyed) { Finish(co); continue; }
+                if (Ready(co, endOfFrame)) Step(co);
+            }
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        {
+            foreach (var co in s_Coroutines.Where(c => c.m_Owner == (object)owner && which(c)).ToList()) Finish(co);
+        }
+
+        // ---- Invoke ----
+        sealed class Invocation { public MonoBehaviour owner; public string name; public float time, rate; }
+        static readonly List<Invocation> s_Invokes = new List<Invocation>();
+
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
+            => s_Invokes.Add(new Invocation { owner = owner, name = name, time = Time.time + time, rate = rate });
+        internal static void CancelInvokes(MonoBehaviour owner, string name)
+            => s_Invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
+        internal static bool IsInvoking(MonoBehaviour owner, string name)
+            => s_Invokes.Any(i => i.owner == (object)owner && (name == null || i.name == name));
+
+        static void RunInvokes()
+        {
+            foreach (var inv in s_Invokes.ToArray())
+            {
+                if (inv.owner.m_Destroyed) { s_Invokes.Remove(inv); continue; }
+                if (Time.time < inv.time || !s_Invokes.Contains(inv)) continue;
+                if (inv.rate > 0f) inv.time += inv.rate; else s_Invokes.Remove(inv);
+                Call(inv.owner, inv.name);
+            }
+        }
+
+        // ---- Destroy ----
+        static readonly List<(Object obj, float time)> s_Destroys = new List<(Object, float)>();
+
+        internal static void ScheduleDestroy(Object obj, float t) => s_Destroys.Add((obj, Time.time + t));
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj is null || obj.m_Destroyed) return;
+            if (obj is GameObject go)
+            {
+                var all = go.Descendants(true).ToList();
+                foreach (var g in all)
+                    foreach (var c in g.m_Components.ToList())
+                        if (c.m_Live) { c.m_Live = false; Call(c, "OnDisable"); }
+                foreach (var g in all)
+                    foreach (var c in g.m_Components.ToList()) Kill(c);
+                foreach (var g in all) g.m_Destroyed = true;
+                var t = go.m_Transform;
+                if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t);
+                else go.m_Scene?.roots.Remove(go);
+            }
+            else if (obj is Component c)
+            {
+                if (c is Transform) return;
+                if (c.m_Live) { c.m_Live = false; Call(c, "OnDisable"); }
+                Kill(c);
+                c.m_GameObject?.m_Components.Remove(c);
+            }
+            else obj.m_Destroyed = true;
+        }
+
+        static void Kill(Component c)
+        {
+            if (c.m_Destroyed) return;
+            if (c.m_Awoken) Call(c, "OnDestroy");
+            c.m_Destroyed = true;
+            s_Awoken.Remove(c);
+            if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); CancelInvokes(mb, null); }
+        }
+
+        // ---- the frame ----
+        /// <summary>One frame: scene loads, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate,
+        /// end-of-frame coroutines, then the destroys that are due; the clock moves one step.</summary>
+        public static void Frame()
+        {
+            ProcessLoads();
+            foreach (var c in s_Awoken.ToArray())
+                if (c.m_Live && !c.m_Started && !c.m_Destroyed) { c.m_Started = true; Call(c, "Start"); }
+            Run("FixedUpdate");
+            Run("Update");
+            RunCoroutines(false);
+            RunInvokes();
+            Run("LateUpdate");
+            RunCoroutines(true);
+            foreach (var d in s_Destroys.ToArray())
+                if (Time.time >= d.time) { s_Destroys.Remove(d); DestroyNow(d.obj); }
+            Time.Advance();
+        }
+
+        static void Run(string message)
+        {
+            foreach (var c in s_Awoken.ToArray())
+                if (c.m_Live && c.m_Started && !c.m_Destroyed) Call(c, message);
+        }
+
+        /// <summary>OnApplicationQuit on every live script, as the player does before it closes.</summary>
+        public static void Quit()
+        {
+            foreach (var c in s_Awoken.ToArray()) if (!c.m_Destroyed) Call(c, "OnApplicationQuit");
+            Application.s_Quit = true;
+        }
+    }
+}
