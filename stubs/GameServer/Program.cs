@@ -1,0 +1,26 @@
+// Stand-in for the game's servers: the lobby (TCP 15401), the game server (TCP 15101, named with
+// its loopback address in the lobby's server list) and the web server (HTTP, reached as the
+// client's http_proxy). A plain stand-in: a little state per account for the run.
+using System;
+using System.IO;
+using System.Threading;
+
+namespace GameServer
+{
+    static class Program
+    {
+        static int Main(string[] args)
+        {
+            int lobbyPort = 15401, gamePort = Port("GAME_PORT", 15101), webPort = Port("WEB_PORT", 18080);
+            Tcp.Listen(lobbyPort, new Lobby(gamePort).Serve);
+            Tcp.Listen(gamePort, conn => new GameSession(conn).Serve());
+            Web.Listen(webPort, Web.FindRoot());
+            Console.Out.WriteLine($"[GameServer] lobby {lobbyPort}, game {gamePort}, web {webPort} (use http_proxy=http://127.0.0.1:{webPort})");
+            Thread.Sleep(Timeout.Infinite);
+            return 0;
+        }
+
+        static int Port(string name, int fallback)
+            => int.TryParse(Environment.GetEnvironmentVariable(name), out int p) ? p : fallback;
+    }
+}
