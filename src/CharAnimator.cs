@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using LantaRex;
 using System.Linq;
 using VelveVio;
-using UTILITY;
 using MiroZa;
 using UnityEngine.AI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using VelveVio;
 using LantaRex;
-using VCGameEnum;
 using MiroZa;
 
 public class CollectItemManager : MonoSingleton<CollectItemManager>

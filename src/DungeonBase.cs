@@ -3,9 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using MiroZa;
 using VelveVio;
-using VCGameEnum;
 using LantaRex;
-using MapType;
 
 /// <summary>
 /// Base for timed solo dungeons: one live instance reached through the static instance, a monster

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using VelveVio;
-using VCGameEnum;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;

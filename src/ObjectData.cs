@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LantaRex;
 using MiroZa;
-using Mesh_Bake_Example;
 using UnityEngine.UI;
 
 public class ObjectData

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection.Emit;
 using LantaRex;
-using DG.Tweening;
 
 //강화 UI
 public class UIBlackSmith_SkillUp : MonoBehaviour

@@ -1,8 +1,6 @@
 using UnityEngine;
 using LantaRex;
 using VelveVio;
-using XN_GameData;
-using UGUI;
 
 /// <summary>
 /// One monthly slot; the object's name is its day number and is used both as a 1-based list index

@@ -1,8 +1,6 @@
 using UnityEngine;
 using LantaRex;
 using VelveVio;
-using XN_GameData;
-using UGUI;
 
 /// <summary>
 /// One daily-connection slot; name is the 1-based slot number, and there is no bonus item.

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using LantaRex;
-using UGUI;
 
 /// <summary>
 /// Item detail popup; replays its open tween each time it is shown.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using LantaRex;
 using VelveVio;
-using XN_GameData;
-using UGUI;
 
 /// <summary>
 /// One weekly slot; slot "7" alone carries a bonus item.

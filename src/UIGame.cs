@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using LantaRex;
 using MiroZa;
-using AssetBundles;
-using NaverCafeLogin;
 
 public class UIGame : MonoBehaviour {
 	private class TextObj {

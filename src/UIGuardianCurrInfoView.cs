@@ -1,5 +1,4 @@
 using UnityEngine;
-using SQ;
 using LantaRex;
 using VelveVio;
 

@@ -1,4 +1,3 @@
-using Coffee.UIEffects;
 using UnityEngine;
 using MiroZa;
 using LantaRex;

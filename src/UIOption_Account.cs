@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameMessage;
 
 /// <summary>
 /// Account tab of the options screen: login type, dates, push notifications, support, policies,

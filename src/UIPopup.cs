@@ -5,9 +5,6 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.Purchasing;
 
-using Xsolla.Core;
-using Xsolla.Catalog;
-using Newtonsoft.Json.Linq;
 
 
 using MiroZa;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using mainGame;
-using Facebook.Unity;
 /// <summary>
 /// PC lobby screen: enter a user ID and lobby address, connect, then press start once a game server
 /// list has arrived.

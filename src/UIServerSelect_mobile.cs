@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using mainGame;
 using System.Collections.Generic;
-using Facebook.Unity;
 using Firebase.Auth;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using VCCommonConstants;
 using LantaRex;
-using EventType = VCCommonConstants.EventType;
 using UnityEngine.Purchasing;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pathfinding;
 using LantaRex;
 
 public class UITowerItem : MonoBehaviour

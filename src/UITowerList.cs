@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Pathfinding;
 
 public class UITowerList : MonoBehaviour 
 {

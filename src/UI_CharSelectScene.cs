@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDB;
 
 /// <summary>
 /// Owns the character selection screen: keeps exactly one page of the arrPage set active, and adds

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// One character slot. Assigning playerUID redraws the slot at once.

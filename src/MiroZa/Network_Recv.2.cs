@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VelveVio;
-using RALLARIX;
 using MiroZa;
-using MarchingBytes;
-using Facebook.Unity;
 using LantaRex;
 using UnityEngine.UI;
 

@@ -8,8 +8,6 @@ using UnityEngine.SceneManagement;
 
 using LantaRex;
 using VelveVio;
-using VCGameSkill;
-using VCGameZone;
 
 namespace MiroZa
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using VelveVio;
-using chaoimpl;
 using LantaRex;
 using System.Collections.Generic;
 using System;
-using GoogleG;
 using System.Linq;
 
 namespace MiroZa

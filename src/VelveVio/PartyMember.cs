@@ -1,6 +1,4 @@
 using UnityEngine;
-using VCGameEnum;
-using VCGameSupport;
 using MiroZa;
 using LantaRex;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VCGameEnum;
 using System;
 using MiroZa;
 using LantaRex;

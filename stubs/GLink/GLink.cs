@@ -1,0 +1,29 @@
+// Stand-in for the Naver Cafe SDK's GLink (the in-game community widget): there is no cafe to open on
+// this machine, so executeHome only logs; the widget position is kept.
+using UnityEngine;
+
+public class GLink
+{
+	static GLink s_Instance;
+
+	bool widgetOnLeft;
+	int widgetHeightPercent;
+
+	public static GLink sharedInstance()
+	{
+		if (s_Instance == null)
+			s_Instance = new GLink();
+		return s_Instance;
+	}
+
+	public void setWidgetStartPosition(bool isLeft, int heightPercentage)
+	{
+		widgetOnLeft = isLeft;
+		widgetHeightPercent = heightPercentage;
+	}
+
+	public void executeHome()
+	{
+		Debug.Log("[GLink] cafe home (cafe " + GLinkConfig.CafeId + ", widget " + (widgetOnLeft ? "left" : "right") + " at " + widgetHeightPercent + "%): nothing to open on this machine");
+	}
+}
