@@ -1,5 +1,3 @@
-using UnityEditor;
-
 /// <summary>
 /// Editor-only type with no members; it adds no menu items or build steps.
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Currency confirmation box. On Yes, strFunctionName is sent to the receiver by SendMessage; with

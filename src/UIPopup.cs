@@ -2,7 +2,6 @@ using Firebase.Messaging;
 using Firebase.Analytics;
 
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.Purchasing;
 
 using Xsolla.Core;

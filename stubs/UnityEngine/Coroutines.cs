@@ -71,8 +71,11 @@ namespace UnityEngine
     {
         internal bool m_IsDone;
         internal float m_Progress;
-        public bool isDone => m_IsDone;
-        public float progress => m_IsDone ? 1f : m_Progress;
+        public bool isDone { get { if (!m_IsDone) Poll(); return m_IsDone; } }
+        public float progress { get { if (!m_IsDone) Poll(); return m_IsDone ? 1f : m_Progress; } }
+        /// <summary>An operation that finishes outside the frame loop (a web request) completes here
+        /// when its work is done; the frame loop polls it each frame.</summary>
+        internal virtual void Poll() { }
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
         public event Action<AsyncOperation> completed;

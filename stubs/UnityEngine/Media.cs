@@ -9,8 +9,11 @@ namespace UnityEngine
         public float length => 0f;
     }
 
+    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+
     public class AudioSource : Behaviour
     {
+        public AudioRolloffMode rolloffMode { get; set; }
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
@@ -23,14 +26,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
-    public class Material : Object { }
-
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-        public Material material { get; set; }
-        public Material sharedMaterial { get => material; set => material = value; }
-    }
 }
 
 namespace UnityEngine.Video
@@ -72,9 +67,4 @@ namespace UnityEngine.Video
             loopPointReached?.Invoke(this);
         }
     }
-}
-
-namespace UnityEngine
-{
-    public class Texture : Object { }
 }

@@ -2,6 +2,7 @@
 // the Player's scene table, and Resources.Load gives blank placeholder prefabs and assets.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine.SceneManagement;
 
@@ -95,28 +96,55 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<(string, Type), Object> s_Loaded = new Dictionary<(string, Type), Object>();
+        static readonly string[] s_TextExtensions = { ".bytes", ".txt", ".json", ".xml", ".csv", ".html", ".htm", ".yaml" };
 
         /// <summary>The placeholder for a path: a prefab named after the path's last part carrying the
-        /// script of that name when one exists, or a blank asset of the asked type.</summary>
+        /// script of that name when one exists, a TextAsset holding the file of that path under
+        /// Assets/Resources (blank when there is none), or a blank asset of the asked type.</summary>
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            var key = (path, systemTypeInstance);
-            if (s_Loaded.TryGetValue(key, out var cached) && cached) return cached;
-            string name = path.Substring(path.LastIndexOf('/') + 1);
-            Object asset;
-            if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject))
-                asset = StandIn.Placeholder(name);
-            else if (typeof(Component).IsAssignableFrom(systemTypeInstance))
+            return Cached(path, systemTypeInstance, () =>
             {
-                var go = StandIn.Placeholder(name);
-                asset = go.GetComponent(systemTypeInstance) ?? go.AddComponent(systemTypeInstance);
-            }
-            else
-                asset = StandIn.BlankAsset(systemTypeInstance, name);
-            return s_Loaded[key] = asset;
+                string file = null;
+                if (systemTypeInstance == typeof(TextAsset))
+                {
+                    string full = Path.Combine(Application.dataPath, "Resources", path);
+                    if (Directory.Exists(Path.GetDirectoryName(full)))
+                        file = Directory.GetFiles(Path.GetDirectoryName(full), Path.GetFileName(full) + ".*")
+                            .FirstOrDefault(f => s_TextExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()));
+                }
+                return StandIn.Asset(path.Substring(path.LastIndexOf('/') + 1), systemTypeInstance, file);
+            });
+        }
+
+        /// <summary>An asset by its path in the project, as an asset bundle names it: under
+        /// Assets/Resources/ it is what Load gives for that path; elsewhere the same kind of
+        /// placeholder, and a text file of the project ("Assets/Table/x.bytes") is a TextAsset
+        /// holding that file.</summary>
+        internal static Object LoadAt(string assetPath, Type type)
+        {
+            string ext = Path.GetExtension(assetPath).ToLowerInvariant();
+            if (type == typeof(Object) && s_TextExtensions.Contains(ext)) type = typeof(TextAsset);
+            string noExt = assetPath.Substring(0, assetPath.Length - ext.Length);
+            const string resources = "Assets/Resources/";
+            if (noExt.StartsWith(resources, StringComparison.OrdinalIgnoreCase)) return Load(noExt.Substring(resources.Length), type);
+            return Cached(assetPath, type, () =>
+            {
+                string file = null;
+                if (assetPath.StartsWith("Assets/", StringComparison.OrdinalIgnoreCase))
+                    file = Path.Combine(Path.GetDirectoryName(Application.dataPath), assetPath);
+                return StandIn.Asset(noExt.Substring(noExt.LastIndexOf('/') + 1), type, file);
+            });
+        }
+
+        static Object Cached(string path, Type type, Func<Object> make)
+        {
+            var key = (path, type);
+            if (s_Loaded.TryGetValue(key, out var cached) && cached) return cached;
+            return s_Loaded[key] = make();
         }
         public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));

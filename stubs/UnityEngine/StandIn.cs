@@ -39,9 +39,16 @@ namespace UnityEngine
 
         static SceneData NewScene(string path)
         {
-            var s = new SceneData { path = path, name = path.Substring(path.LastIndexOf('/') + 1) };
+            var s = new SceneData { path = path, name = SceneName(path) };
             s_Scenes.Add(s);
             return s;
+        }
+
+        /// <summary>A scene's name: the last part of its path, without ".unity".</summary>
+        static string SceneName(string path)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            return name.EndsWith(".unity", StringComparison.OrdinalIgnoreCase) ? name.Substring(0, name.Length - 6) : name;
         }
 
         internal static IEnumerable<GameObject> LiveRoots()
@@ -79,7 +86,7 @@ namespace UnityEngine
 
         static void LoadNow(string path, LoadSceneMode mode)
         {
-            string name = path.Substring(path.LastIndexOf('/') + 1);
+            string name = SceneName(path);
             var roots = sceneTable(name);
             if (roots == null)
             {
@@ -131,6 +138,22 @@ namespace UnityEngine
         }
 
         internal static GameObject Placeholder(string name) => Build(name);
+
+        /// <summary>The placeholder asset of a name and type: a prefab carrying the script of that
+        /// name (or the asked component on it), a TextAsset holding the given file when it exists,
+        /// or a blank asset.</summary>
+        internal static Object Asset(string name, Type type, string file)
+        {
+            if (type == typeof(Object) || type == typeof(GameObject)) return Placeholder(name);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                var go = Placeholder(name);
+                return go.GetComponent(type) ?? go.AddComponent(type);
+            }
+            if (type == typeof(TextAsset))
+                return new TextAsset(file != null && File.Exists(file) ? File.ReadAllBytes(file) : new byte[0]) { name = name };
+            return BlankAsset(type, name);
+        }
 
         internal static Object BlankAsset(Type type, string name)
         {
@@ -550,12 +573,20 @@ namespace UnityEngine
             if (c is MonoBehaviour mb) { StopCoroutines(mb, x => true); CancelInvokes(mb, null); }
         }
 
+        // ---- operations that finish outside the frame loop ----
+        static readonly List<AsyncOperation> s_Pending = new List<AsyncOperation>();
+
+        /// <summary>Polled at the start of each frame until done, so that it completes (and runs
+        /// its completed event) even when no script waits on it.</summary>
+        internal static void AddPending(AsyncOperation op) => s_Pending.Add(op);
+
         // ---- the frame ----
-        /// <summary>One frame: scene loads, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate,
+        /// <summary>One frame: scene loads, finished web requests, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate,
         /// end-of-frame coroutines, then the destroys that are due; the clock moves one step.</summary>
         public static void Frame()
         {
             ProcessLoads();
+            foreach (var op in s_Pending.ToArray()) if (op.isDone) s_Pending.Remove(op);
             foreach (var c in s_Awoken.ToArray())
                 if (c.m_Live && !c.m_Started && !c.m_Destroyed) { c.m_Started = true; Call(c, "Start"); }
             Run("FixedUpdate");
