@@ -2,12 +2,8 @@ using Firebase.Messaging;
 using Firebase.Analytics;
 
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.Purchasing;
 
-using Xsolla.Core;
-using Xsolla.Catalog;
-using Newtonsoft.Json.Linq;
 
 
 using MiroZa;
