@@ -664,16 +664,15 @@ public class TableManager : MonoSingleton<TableManager>
 
     /// <summary>
     /// Returns the table registered under exactly type T, or null if that type was never loaded or
-    /// loading has not reached it yet; callers should check isComplete first. The result is typed
-    /// as XML_Base, so callers cast it back to T.
+    /// loading has not reached it yet; callers should check isComplete first.
     /// </summary>
-    public XML_Base GetTable<T>() where T : XML_Base
+    public T GetTable<T>() where T : XML_Base
     {
         Type key = typeof(T);
         XML_Base value;
         if(tableList.TryGetValue(key,out value))
         {
-            return value;
+            return value as T;
             
         }
         return null;

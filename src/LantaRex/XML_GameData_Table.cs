@@ -215,6 +215,10 @@ namespace LantaRex
     public class XML_GameData_infinityTower_dungeonData : XML_Base
     {
         public int                  index			;	
+        /// <summary>
+        /// The floor this row is for, the same number as index.
+        /// </summary>
+        public int                  floor           ;
         public int                  mopup_item_index_1;
         public int                  mopup_item_num_1;
         public int                  clear_item_index_1;
