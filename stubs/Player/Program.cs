@@ -19,7 +19,7 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-static class Player
+public static class Player
 {
     const float FrameStep = 1f / 30f;
     const string FirstScene = "Logo";
@@ -43,6 +43,7 @@ static class Player
         string data = Environment.GetEnvironmentVariable("PLAYER_DATA") ?? Path.Combine(root, "PlayerData");
         StandIn.Configure(Path.Combine(root, "Assets"), data, FrameStep);
         Assembly.Load("Assembly-CSharp");
+        ConvertTables();
         var ngui = new HashSet<string>(Directory.GetFiles(Path.Combine(root, "stubs", "NGUI"), "*.cs", SearchOption.AllDirectories)
             .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"\bclass\s+(\w+)").Select(m => m.Groups[1].Value)));
         StandIn.isPrefabContent = t => t.Namespace == null && ngui.Contains(t.Name);
@@ -55,6 +56,37 @@ static class Player
         StandIn.Quit();
         Console.Out.WriteLine("[Player] quit");
         return 0;
+    }
+
+    /// <summary>The tables that TableManager loads, by file and class name.</summary>
+    static readonly string[] Tables =
+    {
+        "Table_Char XML_Char_Table", "Table_Skill XML_Skill_Table", "Table_Map XML_Map_Table", "Table_Npc XML_Npc_Table",
+        "Table_Item XML_Item_Table", "Table_ClassData XML_ClassDataTable", "Table_Sound XML_Sound_Table",
+        "Table_GameData XML_GameData_Table", "Table_mapoint XML_MapPoint_Table", "Table_StringQuest XML_String_Table",
+        "Table_Respawn XML_Respawn_Table", "Table_ItemStore XML_Store_Table", "Table_Buff XML_Buff_Table",
+        "Table_Plane_Dungeon XML_Plane_Dungeon_Table", "Table_Plane2_Dungeon XML_Plane2_Dungeon_Table",
+        "Table_talk XML_GameTalk_Table", "Table_Craft XML_Craft_Table", "Table_Guardian XML_Guardian_Table",
+        "Table_Shadow_Dungeon XML_Shadow_Dungeon_Table", "Table_Single_Dungeon XML_Single_Dungeon_Table",
+        "Table_PvpDummy XML_DummyPlayer_Table", "Table_StringToIndex XML_StringToIndex_Table", "Table_quest XML_Quest2_Table",
+        "Table_Portal XML_Portal_Table", "Table_StringSystem XML_SystemString_Table", "Table_RandomBox XML_RandomBox_Table",
+        "Table_Achievement XML_Achievement_Table", "Table_Trigger XML_Trigger_Table",
+    };
+
+    /// <summary>Turns each table's Assets/Table/XML/name.xml into the Assets/Table/Byte/name.bytes
+    /// that TableManager reads, with the project's XML_Convert (as _WorldManager.TestXML does),
+    /// where the bytes are missing or older than the XML.</summary>
+    public static void ConvertTables()
+    {
+        var convert = typeof(LantaRex.XML_Convert).GetMethod("XmlToByte");
+        foreach (var pair in Tables.Select(t => t.Split(' ')))
+        {
+            string xml = Path.Combine(Application.dataPath, "Table", "XML", pair[0] + ".xml");
+            string bytes = Path.Combine(Application.dataPath, "Table", "Byte", pair[0] + ".bytes");
+            var type = typeof(LantaRex.XML_Convert).Assembly.GetType("LantaRex." + pair[1]);
+            if (type != null && File.Exists(xml) && (!File.Exists(bytes) || File.GetLastWriteTimeUtc(bytes) < File.GetLastWriteTimeUtc(xml)))
+                convert.MakeGenericMethod(type).Invoke(null, new object[] { pair[0] });
+        }
     }
 
     static string FindRoot()
