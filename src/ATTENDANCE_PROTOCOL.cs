@@ -8,4 +8,7 @@ public enum ATTENDANCE_PROTOCOL //: int
 	ATTP_INSERT					=2,
 	ATTP_UPDATE					=3,
 	ATTP_REWARD					=4,
+
+	// Request name of the send side, numbered as the code above.
+	ATTENDANCE_REWARD			=ATTP_REWARD,
 }

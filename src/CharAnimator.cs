@@ -537,8 +537,8 @@ public partial class CharAnimator : ResObject
         {
             switch (type)
             {
-                case (byte)SKILL_EFFECT_TYPE.drain:
-                case (byte)SKILL_EFFECT_TYPE.damage:
+                case (byte)SKILL_EFFECT.SE_DAMAGE_LINK:
+                case (byte)SKILL_EFFECT.SE_DAMAGE:
                     {
                         ObjectData findObj = null;
 
@@ -765,7 +765,7 @@ public partial class CharAnimator : ResObject
                         }
                     }
                     break;
-                case (byte)SKILL_EFFECT_TYPE.buff:
+                case (byte)SKILL_EFFECT.SE_BUFF:
                     {
                         ObjectData yourObjectData = null;
                         foreach (var item in info)
@@ -786,7 +786,7 @@ public partial class CharAnimator : ResObject
                         }
                     }
                     break;
-                case (byte)SKILL_EFFECT_TYPE.moonStruck:
+                case (byte)SKILL_EFFECT.SE_STUN:
                     {
                         // Stuns are applied only in single mode and only on the last slice, so a
                         // multi-hit skill stuns once.
@@ -1789,11 +1789,11 @@ public partial class CharAnimator : ResObject
             if (runAutoAttack == null)
             {
                 // Starting auto-attack first clears the warning PK flag on the server.
-                if ((playerData.Pk_mode_type_flag & (((int)PK_MODE_TYPE.PMT_WARRING)) > 0))
+                if ((playerData.Pk_mode_type_flag & (((int)PK_MODE_TYPE.PMTF_ON)) > 0))
                 {
                     int pkFlag = playerData.Pk_mode_type_flag;
 
-                    pkFlag &= ~(((int)PK_MODE_TYPE.PMT_WARRING));
+                    pkFlag &= ~(((int)PK_MODE_TYPE.PMTF_ON));
 
                     MiroZa.Network_Send.Instance.C2G_PK_Mode_Type_flag(pkFlag);
                 }
@@ -2034,7 +2034,7 @@ public partial class CharAnimator : ResObject
                     var partyMember = objData.playerData.List_PartyMembers.Find(s => (s.Member_PID == _targetData.nPID));
                     if (partyMember != null)
                     {
-                        if ((objData.playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMT_ALL)) == 0)
+                        if ((objData.playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMTF_PARTY)) == 0)
                         {
                             ChatManager.instance.SendSystemMsg(ChatManager.MSG_ID.MSG_20044);
                             if (isActiveAuto)
@@ -2135,7 +2135,7 @@ public partial class CharAnimator : ResObject
                     _targetData = null;
                 }
                 else if ((objData.playerData.CheckPartyMember(_targetData.nPID) == true) &&
-                    ((objData.playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMT_ALL)) == 0))
+                    ((objData.playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMTF_PARTY)) == 0))
                 {
                     _userSelectTargetData = null;
                     _targetData = null;
@@ -2198,11 +2198,11 @@ public partial class CharAnimator : ResObject
             _targetData.isMonster == true &&
             playerData == ObjectManager.instance.playerData)
         {
-            if ((playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMT_WARRING)) > 0)
+            if ((playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMTF_ON)) > 0)
             {
                 int pkFlag = playerData.Pk_mode_type_flag;
 
-                pkFlag &= ~(((int)PK_MODE_TYPE.PMT_WARRING));
+                pkFlag &= ~(((int)PK_MODE_TYPE.PMTF_ON));
 
                 MiroZa.Network_Send.Instance.C2G_PK_Mode_Type_flag(pkFlag);
             }
@@ -2588,11 +2588,11 @@ public partial class CharAnimator : ResObject
                             // are refused.
                             if (objData.status.level >= StarGateManager.instance.gameData.PkLimitLevel)
                             {
-                                if ((playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMT_WARRING)) == 0)
+                                if ((playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMTF_ON)) == 0)
                                 {
                                     int pkFlag = playerData.Pk_mode_type_flag;
 
-                                    pkFlag |= (((int)PK_MODE_TYPE.PMT_WARRING));
+                                    pkFlag |= (((int)PK_MODE_TYPE.PMTF_ON));
 
                                     MiroZa.Network_Send.Instance.C2G_PK_Mode_Type_flag(pkFlag);
                                 }
@@ -2644,11 +2644,11 @@ public partial class CharAnimator : ResObject
                         else
                         {
                             // Targeting a non-player clears the warning flag.
-                            if ((objData.playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMT_WARRING)) > 0)
+                            if ((objData.playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMTF_ON)) > 0)
                             {
                                 int pkFlag = objData.playerData.Pk_mode_type_flag;
 
-                                pkFlag &= ~(((int)PK_MODE_TYPE.PMT_WARRING));
+                                pkFlag &= ~(((int)PK_MODE_TYPE.PMTF_ON));
 
                                 MiroZa.Network_Send.Instance.C2G_PK_Mode_Type_flag(pkFlag);
                             }
@@ -2674,7 +2674,7 @@ public partial class CharAnimator : ResObject
                                 var partyMember = objData.playerData.List_PartyMembers.Find(s => (s.Member_PID == _targetData.nPID));
                                 if (partyMember != null)
                                 {
-                                    if ((objData.playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMT_ALL)) == 0)
+                                    if ((objData.playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMTF_PARTY)) == 0)
                                     {
                                         ChatManager.instance.SendSystemMsg(ChatManager.MSG_ID.MSG_20044);
                                         if (isActiveAuto)
@@ -4175,6 +4175,76 @@ public partial class CharAnimator : ResObject
         }
 
         return false;
+    }
+
+    /// <summary>
+    /// Finds the portal of the current map that leads to mapID, directly or through other maps,
+    /// and gives its position at the character's height. It returns false when no portal of this
+    /// map reaches mapID.
+    /// </summary>
+    public bool GetTeleportPos(int mapID, out Vector3 pos)
+    {
+        pos = Vector3.zero;
+
+        XML_Portal_Table table = (XML_Portal_Table)TableManager.instance.GetTable<XML_Portal_Table>();
+        XML_Portal data = table.portal.Find(s => s.map == playerData.nMapID);
+
+        if (data == null)
+        {
+            return false;
+        }
+
+        for (int iLoop = 0; iLoop < data.portal_info[0].portal_data.Count; ++iLoop)
+        {
+            var portalData = data.portal_info[0].portal_data[iLoop];
+            if (FindMap(data.map, portalData.map, mapID))
+            {
+                pos = new Vector3(portalData.pos_x, _transform.position.y, portalData.pos_z);
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Finds where an NPC stands on mapID from its respawn area: the centre of the rectangle or
+    /// circle, scaled by 0.1 into world units, at the character's height. areaNum 0 takes the
+    /// NPC's first area, another value the area with that number. It returns false when the map
+    /// has no such NPC.
+    /// </summary>
+    public bool GetNpcPos(int mapID, int npcID, out Vector3 pos, int areaNum = 0)
+    {
+        pos = Vector3.zero;
+
+        XML_Respawn_Table respawnTable = (XML_Respawn_Table)TableManager.instance.GetTable<XML_Respawn_Table>();
+        var mapData = respawnTable.respawn.Find(s => s.map == mapID);
+
+        if (mapData == null)
+        {
+            return false;
+        }
+
+        var respNpc = mapData.resp.Find(s => s.npc == npcID && (areaNum == 0 || s.area_num == areaNum));
+
+        if (respNpc == null)
+        {
+            return false;
+        }
+
+        pos.y = _transform.position.y;
+        if (respNpc.resp_type == "respt_rectangle")
+        {
+            pos.x = (respNpc.left + ((respNpc.right - respNpc.left) / 2)) * 0.1f;
+            pos.z = (respNpc.bottom + ((respNpc.top - respNpc.bottom) / 2)) * 0.1f;
+        }
+        else if (respNpc.resp_type == "respt_circle")
+        {
+            pos.x = respNpc.circle_pos_x * 0.1f;
+            pos.z = respNpc.circle_pos_y * 0.1f;
+        }
+
+        return true;
     }
 
     public void MoveToPos(Vector3 targetPos, int mapID)

@@ -784,7 +784,7 @@ public class CharEvents : MonoBehaviour {
                     }
 
                 }
-                else if (target_class == E_SKILL_TARGET_CLASS.stc_self)
+                else if (target_class == E_SKILL_TARGET_CLASS.stc_our)
                     objList = ObjectManager.instance.GetObjects_Our(targetObj.nOID);
 
                 if (objList != null)
@@ -1028,7 +1028,7 @@ public class CharEvents : MonoBehaviour {
             if (target.status.cur_hp <= 0)
             {
                 target.status.cur_hp = 0;
-                target.GState |= (int)E_GameState.BTM_DEAD; // 주인공이 hit시킨 Obejct가 Dead인 경우
+                target.GState |= (int)CGS.CGSF_DEAD; // 주인공이 hit시킨 Obejct가 Dead인 경우
                 //죽으면 자동으로 주은 다음 플레이어가 Get한다. 본인 Get은 주인공에 의해서만 가능
                 //Get을 하는 것은 바닥으로 Drop 되었을때만 한다.
                 if (obj.nPID == ObjectManager.instance.playerUID)
@@ -1111,7 +1111,7 @@ public class CharEvents : MonoBehaviour {
 
 							if (ret == 2)
 							{
-								info.damageFlag = (int)E_DT_FLAG.E_DTF_CRITICAL;
+								info.damageFlag = (int)DAMAGE_FLAG.DF_CRITICAL;
 								if (attacker.playerData != null && attacker.playerData.mp_absorb_by_critical > 0)
 								{
 									info.Absorb_MP = info.Absorb_MP + (damage * attacker.playerData.mp_absorb_by_critical / 10000);
@@ -1120,7 +1120,7 @@ public class CharEvents : MonoBehaviour {
 
                             if(isDoubleDamage)
                             {
-                                info.damageFlag += (int)E_DT_FLAG.E_DTF_IMMUNE;
+                                info.damageFlag += (int)DAMAGE_FLAG.DF_INBINCIBILITY;
                             }
 
                             info_list.Add(list[i].nOID, info);
@@ -1129,7 +1129,7 @@ public class CharEvents : MonoBehaviour {
 						{
 							CharAnimator.SkillEffectInfo info = new CharAnimator.SkillEffectInfo();
 							info.target = list[i].nOID;
-							info.damageFlag = (int)E_DT_FLAG.E_DTF_MISS;
+							info.damageFlag = (int)DAMAGE_FLAG.DF_MISS;
 							info.damage = 0;
 							info.realDamage = 0;
 							info.HP_target = 0;
@@ -1205,7 +1205,7 @@ public class CharEvents : MonoBehaviour {
         {
             if (obj.gameObject != null)
             {
-                if ((obj.GState & (int)E_GameState.BTM_DEAD) > 0)
+                if ((obj.GState & (int)CGS.CGSF_DEAD) > 0)
                     return;
 
                 int skill_level = 1;
@@ -1311,7 +1311,7 @@ public class CharEvents : MonoBehaviour {
         {
             if (obj.gameObject != null)
             {
-                if ((obj.GState & (int)E_GameState.BTM_DEAD) > 0)
+                if ((obj.GState & (int)CGS.CGSF_DEAD) > 0)
                     return;
 
                 if (Network_Send.Instance.singleMode || ObjectManager.instance.isSingleMode == true)
@@ -1362,7 +1362,7 @@ public class CharEvents : MonoBehaviour {
 
 								if (ret == 2)
 								{
-									info.damageFlag = (int)E_DT_FLAG.E_DTF_CRITICAL;
+									info.damageFlag = (int)DAMAGE_FLAG.DF_CRITICAL;
 								}
 
                                 info_list.Add(list[i].nOID, info);

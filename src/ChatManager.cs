@@ -9,6 +9,22 @@ using LantaRex;
 
 public class ChatManager : MonoSingleton<ChatManager>
 {
+    /// <summary>
+    /// System string indices of the messages that SendSystemMsg and WarnningSystemMsg show, named
+    /// by their number.
+    /// </summary>
+    public static class MSG_ID
+    {
+        public const int MSG_5203 = 5203;
+        public const int MSG_20032 = 20032;
+        public const int MSG_20043 = 20043;
+        public const int MSG_20044 = 20044;
+        public const int MSG_20045 = 20045;
+        public const int MSG_20063 = 20063;
+        public const int MSG_20065 = 20065;
+        public const int MSG_20066 = 20066;
+    }
+
     public class ChatData
     {
         public byte type;

@@ -491,7 +491,7 @@ public class GameTalkUI : MonoSingleton<GameTalkUI>
                     yield break;
                 }
                 //캐릭터가 죽었을경우 종료
-                if (ObjectManager.instance != null && ObjectManager.instance.playerData != null && (ObjectManager.instance.playerData.objectData.GState & (long)E_STATE.DEAD) > 0)
+                if (ObjectManager.instance != null && ObjectManager.instance.playerData != null && (ObjectManager.instance.playerData.objectData.GState & (long)MiroZa.CGS.CGSF_DEAD) > 0)
                 {
                     cinemaRoot.SetActive(false);
                     runTalk = null;

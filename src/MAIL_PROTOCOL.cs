@@ -15,4 +15,12 @@ public enum MAIL_PROTOCOL //: int
 	MMP_RECV_ALL				= 9,		//일괄 받기
 	MMP_RECV_RESULT				= 10,		//받기 결과
 	MMP_UPDATE_BIT				= 11,		//등록
+
+	// Names the network code uses, numbered as the codes above. MP_RECV is both the request to
+	// take one mail's contents and the server's notice of a new mail.
+	MP_LOAD						= MMP_LOAD,
+	MP_DELETE					= MMP_DELETE,
+	MP_RECV						= MMP_RECV,
+	MP_RECV_ALL					= MMP_RECV_ALL,
+	MP_READ						= MMP_RECV_RESULT,
 }

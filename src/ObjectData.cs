@@ -368,7 +368,7 @@ public class ObjectData
 		public string buff_efect_path;
 		public string buff_efect2_path;
 		public string buff_icon;
-		public E_BUFF_DIRECTION_TYPE buff_direction = E_BUFF_DIRECTION_TYPE.bd_none;
+		public E_BUFF_DIRECTION_TYPE buff_direction = E_BUFF_DIRECTION_TYPE.none;
 		public Coroutine runDirection = null;
 		public bool isDebuff = false;
 		public XML_Skill_Effect buff_Info;

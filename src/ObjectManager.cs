@@ -1910,7 +1910,7 @@ public class ObjectManager : MonoBehaviour
 			itemData.itemEnchat_Level = data.activeItemList[i].itemEnchat_Level;
 			itemData.itemLevel = data.activeItemList[i].itemLevel;
 			// The copied items are marked as not in any inventory tab.
-			itemData.inventory = INVEN_TAB_TYPE.NONE;
+			itemData.inventory = (byte)INVEN_TAB_TYPE.NONE;
 			playerData.activeItemList.Add(itemData);
 			XML_Item_Table xML_Item_Table = MonoSingleton<TableManager>.instance.GetTable<XML_Item_Table>() as XML_Item_Table;
 			XML_Item value;

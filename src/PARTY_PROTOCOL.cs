@@ -19,4 +19,12 @@ public enum PARTY_PROTOCOL //: int
 	PP_TELEPORT_TO_MEMBER = 13,		//파티원에 소환되어 이동하기.
 	PP_DISBAND			= 14,		//파티 해산하기.
 	PP_RECALL_MEMBER_ANS= 15,		//파티원을 소화할지 패킷
+
+	// Request names of the send side, numbered as the codes above.
+	PP_CREAT			= PP_CREATE,
+	PP_INVITE_ANSWER	= PP_ANSWER,
+	PP_BANISH_MEMBER	= PP_EXILE,
+	PP_A_RECALL_ME_MEMBER = PP_RECALL_MEMBER,
+	PP_GOTO_MEMBER		= PP_TELEPORT_TO_MEMBER,
+	PP_A_RECALL_ME_MEMBER_ANSWER = PP_RECALL_MEMBER_ANS,
 }

@@ -12,4 +12,9 @@ public enum PK_PROTOCOL //: int
 	PKP_REVENGE_TELEPORT	= 6,				//공격한 사람 위치로 이동.
 	PKP_MODE_TYPE_FLAG		= 7,				//PK 모드 갱신.
 	PKP_UPDATE_PKP_GRADE	= 8,				//PK 명성 등급(일반, 호전, 혼돈) 갱신..
+
+	// Request names of the send side, numbered as the codes above.
+	PK_MOCK					= PKP_MOCK,
+	PK_REVENGE_TELEPORT		= PKP_REVENGE_TELEPORT,
+	PK_PK_MODE_CHANGE		= PKP_MODE_TYPE_FLAG,
 }

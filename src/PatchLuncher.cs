@@ -103,7 +103,7 @@ public class PatchLuncher : MonoBehaviour
                     string[] vers1 = ret.inspectInfo.app_and_version.Split('.');
                     string[] vers2 = UnityEngine.Application.version.Split('.');
 
-                    MiroZa.ConnectInfo.s_szLobbyServerIP = "203.0.113.10";
+                    MiroZa.ConnectInfo.s_szLobbyServerIP = Environment.GetEnvironmentVariable("LOBBY_SERVER_IP") ?? "203.0.113.10";
                     StoreManager.FileServerIP = url;                    // 파일 서버 주소
                     StoreManager.WebServerIP = "now.velmevia.example:8080"; // 웹 서버 주소
 

@@ -11,4 +11,11 @@ public enum QUEST_PROTOCOL //: int
 	QP_INSERT				= 5,
 	QP_UPDATE				= 6,
 	QP_LOAD_COMPLETE		= 7,
+
+	// Request names of the send side, numbered as the codes above.
+	QUEST_Accept			= QP_ACCEPT,
+	QUEST_Update_Value		= QP_UPDATE_VALUE,
+	QUEST_Complete			= QP_COMPLETE,
+	QUEST_Reward			= QP_REWARD,
+	QUEST_Update			= QP_UPDATE,
 }

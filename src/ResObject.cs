@@ -93,19 +93,19 @@ public class ResObject : MonoBehaviour
             {
                 if( obj.playerData != null )
                 {
-                    if ( obj.playerData.charType.byClass == (byte)CharClassType.EXILE )        // 追放者.
+                    if ( obj.playerData.charType.byClass == (byte)MiroZa.PC_CLASS.PC_EXILESS )        // 追放者.
                     {
                         asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_exile.dat");
                     }
-                    else if ( obj.playerData.charType.byClass == (byte)CharClassType.LANCER )        // ランサー.
+                    else if ( obj.playerData.charType.byClass == (byte)MiroZa.PC_CLASS.PC_LANCER )        // ランサー.
                     {
                         asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_lancer.dat");
                     }
-                    else if ( obj.playerData.charType.byClass == (byte)CharClassType.EDGE )        // エッジ.
+                    else if ( obj.playerData.charType.byClass == (byte)MiroZa.PC_CLASS.PC_EDGEWALKER )        // エッジ.
                     {
                         asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_edge.dat");
                     }
-                    else if ( obj.playerData.charType.byClass == (byte)CharClassType.GUNNER )        // ガンナー.
+                    else if ( obj.playerData.charType.byClass == (byte)MiroZa.PC_CLASS.PC_GUNNER )        // ガンナー.
                     {
                         asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_gunner.dat");
                     }
@@ -137,19 +137,19 @@ public class ResObject : MonoBehaviour
             }
             else if( isWeapon == false )
             {
-                if ( classType == (int)CharClassType.EXILE )        // 追放者.
+                if ( classType == (int)MiroZa.PC_CLASS.PC_EXILESS )        // 追放者.
                 {
                     asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_exile.dat");
                 }
-                else if ( classType == (int)CharClassType.LANCER )        // ランサー.
+                else if ( classType == (int)MiroZa.PC_CLASS.PC_LANCER )        // ランサー.
                 {
                     asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_lancer.dat");
                 }
-                else if ( classType == (int)CharClassType.EDGE )        // エッジ.
+                else if ( classType == (int)MiroZa.PC_CLASS.PC_EDGEWALKER )        // エッジ.
                 {
                     asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_edge.dat");
                 }
-                else if ( classType == (int)CharClassType.GUNNER )        // ガンナー.
+                else if ( classType == (int)MiroZa.PC_CLASS.PC_GUNNER )        // ガンナー.
                 {
                     asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_gunner.dat");
                 }
@@ -162,19 +162,19 @@ public class ResObject : MonoBehaviour
             }
             else         // 武器入る場合.
             {
-                if ( classType == (int)CharClassType.EXILE )        // 追放者.
+                if ( classType == (int)MiroZa.PC_CLASS.PC_EXILESS )        // 追放者.
                 {
                     asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_exile_weapon.dat");
                 }
-                else if ( classType == (int)CharClassType.LANCER )        // ランサー.
+                else if ( classType == (int)MiroZa.PC_CLASS.PC_LANCER )        // ランサー.
                 {
                     asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_lancer_weapon.dat");
                 }
-                else if ( classType == (int)CharClassType.EDGE )        // エッジ.
+                else if ( classType == (int)MiroZa.PC_CLASS.PC_EDGEWALKER )        // エッジ.
                 {
                     asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_edge_weapon.dat");
                 }
-                else if ( classType == (int)CharClassType.GUNNER )        // ガンナー.
+                else if ( classType == (int)MiroZa.PC_CLASS.PC_GUNNER )        // ガンナー.
                 {
                     asset = AssetBundleManager.instance.OpenAsssetBundle("vb_player_gunner_weapon.dat");
                 }

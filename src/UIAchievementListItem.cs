@@ -59,13 +59,13 @@ public class UIAchievementListItem : MonoBehaviour {
 
 		// Level, battle point and grade achievements track live player values against need_index;
 		// every other type uses the server count against complete_count.
-		if (achieveType == (int)ACHIEVEMENT_TYPE.LEVEL) {
+		if (achieveType == (int)ACHIEVEMENT_TYPE.CH_LEVEL) {
 			maxCount = achievementStepInfo.need_index;
 			currCount = ObjectManager.instance.playerData.objectData.status.level;
-		} else if (achieveType == (int)ACHIEVEMENT_TYPE.BATTLEPOINT) {
+		} else if (achieveType == (int)ACHIEVEMENT_TYPE.CH_BATTLEPOWER) {
 			maxCount = achievementStepInfo.need_index;
 			currCount = (int)CommonUtil.GetBattlePoint (ObjectManager.instance.playerData);
-		} else if (achieveType == (int)ACHIEVEMENT_TYPE.GRADE) {
+		} else if (achieveType == (int)ACHIEVEMENT_TYPE.ACHIEVEMENT_GRADEUP) {
 			maxCount = achievementStepInfo.need_index;
 			currCount = ObjectManager.instance.playerData.achievement_level;
 		} else {
@@ -136,11 +136,11 @@ public class UIAchievementListItem : MonoBehaviour {
 	void LateUpdate()
 	{
 		//currCount update
-		if (achieveType == (int)ACHIEVEMENT_TYPE.LEVEL) {
+		if (achieveType == (int)ACHIEVEMENT_TYPE.CH_LEVEL) {
 			currCount = ObjectManager.instance.playerData.objectData.status.level;
-		} else if (achieveType == (int)ACHIEVEMENT_TYPE.BATTLEPOINT) {
+		} else if (achieveType == (int)ACHIEVEMENT_TYPE.CH_BATTLEPOWER) {
 			currCount = (int)CommonUtil.GetBattlePoint (ObjectManager.instance.playerData);
-		} else if (achieveType == (int)ACHIEVEMENT_TYPE.GRADE) {
+		} else if (achieveType == (int)ACHIEVEMENT_TYPE.ACHIEVEMENT_GRADEUP) {
 			currCount = ObjectManager.instance.playerData.achievement_level;
 		}
 	}

@@ -66,7 +66,7 @@ public class UIChat : UIBase {
 
         // Developers and above get no input length cap, since NGUI treats a characterLimit of 0 as
         // unlimited.
-        if(ObjectManager.instance.playerData.adminType >= ADMIN_TYPE.DEVELOPER)
+        if(ObjectManager.instance.playerData.adminType >= AdminType.A_SUPERADMIN)
         {
             inputText.characterLimit = 0;
         }
@@ -100,7 +100,7 @@ public class UIChat : UIBase {
             {
                 // ClickTab clears WisperTarget, so the target must be set after the tab switch,
                 // not before it.
-                ClickTab(((int)CHAT_TYPE.CHAT_TYPE_WISPER).ToString());
+                ClickTab(((int)CHAT_TYPE.CT_WISPER).ToString());
 
                 BaseMember temp = new BaseMember();
                 temp.Name = splitArr[1];
@@ -140,11 +140,11 @@ public class UIChat : UIBase {
 
         // World chat goes out only while ChatManager.isSending is true, and the event tab is
         // read-only.
-        if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CHAT_TYPE_WORLD && MonoSingleton<ChatManager>.instance.isSending == false)
+        if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CT_ALL && MonoSingleton<ChatManager>.instance.isSending == false)
         {
             return;
         }
-        else if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CHAT_TYPE_EVENT_CHAT)
+        else if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CT_SYSTEM)
         {
             return;
         }
@@ -152,7 +152,7 @@ public class UIChat : UIBase {
 		// Non-admins never take this branch, so a leading slash from them is sent as ordinary
 		// chat. The command checks use Contains, not prefix matching, and are tested in order, so
 		// a message containing both "/quest" and "item" runs the quest command.
-		if (msg[0] == '/' && ObjectManager.instance.playerData.adminType != ADMIN_TYPE.NONE)
+		if (msg[0] == '/' && ObjectManager.instance.playerData.adminType != AdminType.A_USER)
 		{
             // 서버로 전송하는 메시지입니다.
             if (msg.Contains("/tel"))
@@ -197,7 +197,7 @@ public class UIChat : UIBase {
                     return;
                 }
                 else
-                    MonoSingleton<ChatManager>.instance.SendChat((byte)CHAT_TYPE.CHAT_MYCHAR, msg, 0);
+                    MonoSingleton<ChatManager>.instance.SendChat((byte)CHAT_TYPE.CT_CHEAT, msg, 0);
             }
             else if (msg.Contains("invin"))
             {
@@ -211,11 +211,11 @@ public class UIChat : UIBase {
                         ObjectManager.instance.invinMode = false;
                 }
 
-                MonoSingleton<ChatManager>.instance.SendChat((byte)CHAT_TYPE.CHAT_MYCHAR, msg, 0);
+                MonoSingleton<ChatManager>.instance.SendChat((byte)CHAT_TYPE.CT_CHEAT, msg, 0);
             }
 			else
 			{
-				MonoSingleton<ChatManager>.instance.SendChat((byte)CHAT_TYPE.CHAT_MYCHAR, msg, 0);
+				MonoSingleton<ChatManager>.instance.SendChat((byte)CHAT_TYPE.CT_CHEAT, msg, 0);
 			}
 		}
 		else
@@ -225,13 +225,13 @@ public class UIChat : UIBase {
 			// 현재탭에 따라 반환해야하는 값 처리
 			switch (MonoSingleton<ChatManager>.instance.currChatType)
 			{
-				case (byte)CHAT_TYPE.CHAT_TYPE_WORLD:
+				case (byte)CHAT_TYPE.CT_ALL:
                     // World chat needs at least 10000 gold in hand. The gold is only checked here
                     // and not deducted on the client.
                     if(ObjectManager.instance.playerData.GetMyMoney(ITEM_MONEY_TYPE.IMT_GOLD) < 10000)
                     {
                         string comment = "[ffffff][System]" + CommonUtil.GetSystemStr(SYSTEM_STRING.NEED_GOLD_FOR_ALLCHAT) + "[-]";
-                        MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_TYPE.CHAT_TYPE_WARNING, "System", comment, false);
+                        MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_TYPE.CT_SYSTEM, "System", comment, false);
                         return;
                     }
                     // While the cooldown is running, the warning shows the seconds left rounded
@@ -239,7 +239,7 @@ public class UIChat : UIBase {
                     if(MonoSingleton<ChatManager>.instance.allCahtCooltime > 0.0f)
                     {
                         string comment = "[ffffff][System]" + CommonUtil.GetSystemStr(SYSTEM_STRING.NEED_ALLCHAT_COOLTIME, Mathf.CeilToInt(MonoSingleton<ChatManager>.instance.allCahtCooltime).ToString()) + "[-]";
-                        MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_TYPE.CHAT_TYPE_WARNING, "System", comment, false);
+                        MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_TYPE.CT_SYSTEM, "System", comment, false);
                         return;
                     }
                     displayString.AppendFormat("[url=NAME:{0}]{1}[/url] : {2}", ObjectManager.instance.playerData.szName, ObjectManager.instance.playerData.szName, msg).Insert(0, "[ffff00][전체] ").Append("[-]");
@@ -247,10 +247,10 @@ public class UIChat : UIBase {
                     // not reset it.
                     MonoSingleton<ChatManager>.instance.allCahtCooltime = StarGateManager.instance.gameData.AllChatCooltime;
                     break;
-				case (byte)CHAT_TYPE.CHAT_TYPE_AREA:
+				case (byte)CHAT_TYPE.CT_SIGHT:
                     displayString.AppendFormat("[url=NAME:{0}]{1}[/url] : {2}", ObjectManager.instance.playerData.szName, ObjectManager.instance.playerData.szName, msg).Insert(0, "[ffffff]").Append("[-]");
                     break;
-                case (byte)CHAT_TYPE.CHAT_TYPE_GROUP:
+                case (byte)CHAT_TYPE.CT_PARTY:
                     // A party count of 1 or fewer means the player is alone, so there is no one to
                     // receive the message.
                     if(ObjectManager.instance.playerData.List_PartyMembers.Count <= 1)
@@ -260,7 +260,7 @@ public class UIChat : UIBase {
                     }
                     displayString.AppendFormat("[1e90ff][파티] {0}: {1}[-]", ObjectManager.instance.playerData.szName, msg);
                     break;
-                case (byte)CHAT_TYPE.CHAT_TYPE_WISPER:
+                case (byte)CHAT_TYPE.CT_WISPER:
                     // When whispers are rejected in options, a warning is shown but sending
                     // continues.
                     if(OptionManager.instance.GetSystemOption(OptionManager.SYSTEMOPTIONINFO.WHISPEROPTION) == 1)
@@ -328,20 +328,20 @@ public class UIChat : UIBase {
 
         if(MonoSingleton<ChatManager>.instance.WisperTarget != null)
         {
-            MonoSingleton<ChatManager>.instance.currChatType = (byte)CHAT_TYPE.CHAT_TYPE_WISPER;
+            MonoSingleton<ChatManager>.instance.currChatType = (byte)CHAT_TYPE.CT_WISPER;
             SetWisperTarget(MonoSingleton<ChatManager>.instance.WisperTarget);
         }
 
         MonoSingleton<ChatManager>.instance.ChangeTab(MonoSingleton<ChatManager>.instance.currChatType, false);
 
-        if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CHAT_TYPE_EVENT_CHAT)
+        if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CT_SYSTEM)
         {
             inputText.gameObject.SetActive(false);
             sendBtn.gameObject.SetActive(false);
             settingBtn.gameObject.SetActive(false);
             emoticonObj.SetActive(false);
         }
-        else if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CHAT_TYPE_WORLD)
+        else if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CT_ALL)
         {
             sendBtn.transform.GetChild(0).gameObject.SetActive(true);
             settingBtn.gameObject.SetActive(false);
@@ -349,7 +349,7 @@ public class UIChat : UIBase {
 
             sendBtnLabelObj.transform.localPosition = new Vector3(-30, 0, 0);
         }
-        else if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CHAT_TYPE_WISPER)
+        else if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CT_WISPER)
         {
             settingBtn.gameObject.SetActive(false);
             selectTargetBtn.gameObject.SetActive(true);
@@ -404,7 +404,7 @@ public class UIChat : UIBase {
         inputText.GetComponentInChildren<UILabel>().width = chatTextLabelSize;
         sendBtnLabelObj.gameObject.transform.localPosition = Vector3.zero;
 
-        if (selecteType == (byte)CHAT_TYPE.CHAT_TYPE_WORLD)
+        if (selecteType == (byte)CHAT_TYPE.CT_ALL)
         {
             inputText.gameObject.SetActive(true);
             sendBtn.gameObject.SetActive(true);
@@ -414,7 +414,7 @@ public class UIChat : UIBase {
             selectTargetBtn.gameObject.SetActive(false);
             emoticonObj.SetActive(true);
         }
-        else if (selecteType == (byte)CHAT_TYPE.CHAT_TYPE_EVENT_CHAT)
+        else if (selecteType == (byte)CHAT_TYPE.CT_SYSTEM)
 		{
 			inputText.gameObject.SetActive(false);
 			sendBtn.gameObject.SetActive(false);
@@ -423,7 +423,7 @@ public class UIChat : UIBase {
             selectTargetBtn.gameObject.SetActive(false);
             emoticonObj.SetActive(false);
 		}
-		else if (selecteType == (byte)CHAT_TYPE.CHAT_TYPE_WISPER)
+		else if (selecteType == (byte)CHAT_TYPE.CT_WISPER)
 		{
 			inputText.gameObject.SetActive(true);
 			sendBtn.gameObject.SetActive(true);
@@ -469,7 +469,7 @@ public class UIChat : UIBase {
         MonoSingleton<ChatManager>.instance.WisperTarget = null;
         inputText.GetComponentInChildren<UILabel>().width = chatTextLabelSize;
 
-        if (selecteType == (byte)CHAT_TYPE.CHAT_TYPE_WORLD)
+        if (selecteType == (byte)CHAT_TYPE.CT_ALL)
 		{
 			inputText.gameObject.SetActive(true);
 			sendBtn.gameObject.SetActive(true);
@@ -478,7 +478,7 @@ public class UIChat : UIBase {
             selectTargetBtn.gameObject.SetActive(false);
             emoticonObj.SetActive(true);
         }
-		else if (selecteType == (byte)CHAT_TYPE.CHAT_TYPE_AREA)
+		else if (selecteType == (byte)CHAT_TYPE.CT_SIGHT)
 		{
 			inputText.gameObject.SetActive(false);
 			sendBtn.gameObject.SetActive(false);
@@ -487,7 +487,7 @@ public class UIChat : UIBase {
             selectTargetBtn.gameObject.SetActive(false);
             emoticonObj.SetActive(false);
 		}
-		else if (selecteType == (byte)CHAT_TYPE.CHAT_TYPE_WISPER)
+		else if (selecteType == (byte)CHAT_TYPE.CT_WISPER)
 		{
 			inputText.gameObject.SetActive(true);
 			sendBtn.gameObject.SetActive(true);
@@ -548,7 +548,7 @@ public class UIChat : UIBase {
     /// </summary>
     public void OpenChatTabOption()
 	{
-        if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CHAT_TYPE_NOTICE)
+        if(MonoSingleton<ChatManager>.instance.currChatType == (byte)CHAT_TYPE.CT_NOTICE)
         {
             CommonUtil.OpenWarningMsg(SYSTEM_STRING.NO_CHAT_TYPE);
             return;
@@ -651,10 +651,10 @@ public class UIChat : UIBase {
             if (kv.Value.nPID == ObjectManager.instance.playerData.nPID)
                 continue;
 
-            if (kv.Value.adminType >= ADMIN_TYPE.ADMIN)
+            if (kv.Value.adminType >= AdminType.A_ADMIN)
                 continue;
 
-            if (kv.Value.objectData != null && (kv.Value.objectData.GState & (long)OBJECT_STATE.INVISIBLE) > 0)
+            if (kv.Value.objectData != null && (kv.Value.objectData.GState & (long)CGS.CGSF_INVISIBLE_GM) > 0)
                 continue;
 
             if (userDataList.Find(s => s.PID == kv.Value.nPID) != null)

@@ -232,7 +232,7 @@ public class UIChatPopupSelectTarget : UIChatPopup
     {
         switch (ErrorType)
         {
-            case FRIEND_ERROR.FRIEND_ERROR_NO_NICKNAME:
+            case FRIEND_ERROR.FE_ERROR_NOT_FIND_PLAYER:
                 UIMessageBox.Open(CommonUtil.GetSystemStr(SYSTEM_STRING.NO_MATCHED_USER));
                 break;
         }

@@ -107,7 +107,7 @@ public class UICompareDropItem : MonoBehaviour
 
                 if (tmp_slotNum != 65535)
                 {
-                    MiroZa.Network_Send.Instance.C2G_ITEM_Packet((byte)VelveVio.ITEM_PACKET_TYPE.ITEM_MOVE, item.inventory, item.slotNum, 1, tmp_slotNum);
+                    MiroZa.Network_Send.Instance.C2G_ITEM_Packet((byte)MiroZa.ITEM_PROTOCOL.IP_MOVEINVEN, item.inventory, item.slotNum, 1, tmp_slotNum);
                 }
                 else
                 {
@@ -122,7 +122,7 @@ public class UICompareDropItem : MonoBehaviour
 
                 if(tmp_slotNum != 65535)
                 {
-                    MiroZa.Network_Send.Instance.C2G_ITEM_Packet((byte)VelveVio.ITEM_PACKET_TYPE.ITEM_MOVE, item.inventory, item.slotNum, 1, tmp_slotNum);
+                    MiroZa.Network_Send.Instance.C2G_ITEM_Packet((byte)MiroZa.ITEM_PROTOCOL.IP_MOVEINVEN, item.inventory, item.slotNum, 1, tmp_slotNum);
                 }
                 else
                 {
@@ -208,7 +208,7 @@ public class UICompareDropItem : MonoBehaviour
             else if (item.maintype == VelveVio.INVEN_TAB_TYPE.COSTUME) //코스튬
             {
                 UIGameMenu.instance.PlayUISound("UI_Equip_01");
-                MiroZa.Network_Send.Instance.C2G_ITEM_Packet((byte)VelveVio.ITEM_PACKET_TYPE.ITEM_MOVE, item.inventory, item.slotNum, 0, 13); //13 캐릭터 코스튬        
+                MiroZa.Network_Send.Instance.C2G_ITEM_Packet((byte)MiroZa.ITEM_PROTOCOL.IP_MOVEINVEN, item.inventory, item.slotNum, 0, 13); //13 캐릭터 코스튬        
             }
             else //장비
             {
@@ -248,7 +248,7 @@ public class UICompareDropItem : MonoBehaviour
                 }
 
                 UIGameMenu.instance.PlayUISound("UI_Equip_01");
-                MiroZa.Network_Send.Instance.C2G_ITEM_Packet((byte)VelveVio.ITEM_PACKET_TYPE.ITEM_MOVE, item.inventory, item.slotNum, 0, tmp_slotNum); //착용
+                MiroZa.Network_Send.Instance.C2G_ITEM_Packet((byte)MiroZa.ITEM_PROTOCOL.IP_MOVEINVEN, item.inventory, item.slotNum, 0, tmp_slotNum); //착용
             }
             maxLifeTime = 0.0f;
         }

@@ -325,9 +325,9 @@ public class UIFriendCharacterItemInfo : MonoBehaviour
 
     public void RecvFriendShipSendState(FRIEND_POINT_STATE state)
     {
-        if (state == FRIEND_POINT_STATE.NON_ACTIVE)
+        if (state == FRIEND_POINT_STATE.FPS_SEND_0)
         {
-            // The send button looks active while the server state is NON_ACTIVE and dimmed
+            // The send button looks active while the server state is FPS_SEND_0 and dimmed
             // otherwise, which is the reverse of the receive button below.
             btnArray[1].GetComponentInChildren<UISprite>().spriteName = UIFriendManager.instance.ActiveBtnSprName;
             btnArray[1].GetComponent<UIButton>().normalSprite = UIFriendManager.instance.ActiveBtnSprName;
@@ -341,9 +341,9 @@ public class UIFriendCharacterItemInfo : MonoBehaviour
 
     public void RecvFriendShipRecvState(FRIEND_POINT_STATE state)
     {
-        if (state == FRIEND_POINT_STATE.NON_ACTIVE)
+        if (state == FRIEND_POINT_STATE.FPS_RECV_0)
         {
-            // For receiving, NON_ACTIVE means there is nothing to collect, so the button is shown
+            // For receiving, FPS_RECV_0 means there is nothing to collect, so the button is shown
             // dimmed.
             btnArray[7].GetComponentInChildren<UISprite>().spriteName = UIFriendManager.instance.NonActiveBtnSprName;
             btnArray[7].GetComponent<UIButton>().normalSprite = UIFriendManager.instance.NonActiveBtnSprName;

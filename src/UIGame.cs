@@ -1159,7 +1159,7 @@ public class UIGame : MonoBehaviour {
 
     public void AchieveCheck() {
         foreach (KeyValuePair<int, AchievementData> kv in ClientAchievementManager.instance.AchievementList) {
-            if (kv.Value.mainType == (int)ACHIEVEMENT_TYPE.GRADETEST && kv.Value.isComplete == true && kv.Value.isReward == false) {
+            if (kv.Value.mainType == (int)ACHIEVEMENT_MAIN_TYPE.AMT_MAIN && kv.Value.isComplete == true && kv.Value.isReward == false) {
                 UIMenuNewInfo(UIGameMenu.UI_TYPE.ACHIEVEMENT, true, false);//업적 매뉴얼 후 등급 업 할수 있음을 알리기 위해(하드코딩)
                 return;
             }

@@ -257,7 +257,7 @@ public class UIInventoryBundleSellPage : MonoBehaviour
         {
             if (_uiInven._uiitemList[i].data.grade == nGrade &&
                 !_IsHave(_uiInven._uiitemList[i].data.itemUID) &&
-                _uiInven._uiitemList[i].data.inventory != (int)INVENTORY.INVENTORY_EQUIPMENT)
+                _uiInven._uiitemList[i].data.inventory != (int)MiroZa.INVEN_TYPE.IT_WEAR)
             {
                 AddSell_Item(_uiInven._uiitemList[i]);
                 // Stops as soon as the cap is reached and warns that only part of the tier was

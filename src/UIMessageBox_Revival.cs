@@ -69,8 +69,8 @@ public class UIMessageBox_Revival : MonoBehaviour
     void Update()
     {
         // 부활 부활되서 닫기
-        if ((ObjectManager.instance.playerData.objectData.GState & (long)VelveVio.ObjectGameState.OGS_DEAD) == 0
-            && (ObjectManager.instance.playerData.objectData.waitState & (long)VelveVio.ObjectWaitState.OWS_DEAD) == 0)
+        if ((ObjectManager.instance.playerData.objectData.GState & (long)MiroZa.CGS.CGSF_DEAD) == 0
+            && (ObjectManager.instance.playerData.objectData.waitState & (long)MiroZa.CGS.CGSF_DEAD) == 0)
         {
             this.gameObject.SetActive(false);
         }
@@ -125,7 +125,7 @@ public class UIMessageBox_Revival : MonoBehaviour
     {
         if (!MiroZa.Network_Send.Instance.singleMode)
         {
-            if ((ObjectManager.instance.playerObject.serverState & (long)VelveVio.ObjectGameState.OGS_DEAD) == 0)
+            if ((ObjectManager.instance.playerObject.serverState & (long)MiroZa.CGS.CGSF_DEAD) == 0)
             {
                 ObjectManager.instance.playerObject.status.cur_hp = ObjectManager.instance.playerObject.status.real_hp;
                 ObjectManager.instance.playerObject.status.cur_mp = ObjectManager.instance.playerObject.status.real_mp;
@@ -139,8 +139,8 @@ public class UIMessageBox_Revival : MonoBehaviour
         else
         {
             ObjectManager.instance.playerObject.ClearBuff();
-            ObjectManager.instance.playerObject.GState &= ~(long)VelveVio.ObjectGameState.OGS_DEAD;
-            ObjectManager.instance.playerObject.waitState &= ~(long)VelveVio.ObjectWaitState.OWS_DEAD;
+            ObjectManager.instance.playerObject.GState &= ~(long)MiroZa.CGS.CGSF_DEAD;
+            ObjectManager.instance.playerObject.waitState &= ~(long)MiroZa.CGS.CGSF_DEAD;
 			ObjectManager.instance.playerObject.status.cur_hp = ObjectManager.instance.playerObject.status.max_hp;
 			ObjectManager.instance.playerObject.status.cur_mp = ObjectManager.instance.playerObject.status.max_mp;
         }

@@ -50,16 +50,16 @@ public class UIPKListItem : MonoBehaviour
 		// Classes other than these four leave the previous icon in place.
 		switch(member.Class)
 		{
-		case (int)VelveVio.OBJECT_SUB_TYPE.svt_pallas:
+		case (int)MiroZa.PC_CLASS.PC_EXILESS:
 			this.CharIcon.spriteName = "PK_character_Pala";
 			break;
-		case (int)VelveVio.OBJECT_SUB_TYPE.svt_lan:
+		case (int)MiroZa.PC_CLASS.PC_LANCER:
 			this.CharIcon.spriteName = "PK_character_lan";
 			break;
-		case (int)VelveVio.OBJECT_SUB_TYPE.svt_edd:
+		case (int)MiroZa.PC_CLASS.PC_EDGEWALKER:
 			this.CharIcon.spriteName = "PK_character_Edge";
 			break;
-		case (int)VelveVio.OBJECT_SUB_TYPE.svt_gun:
+		case (int)MiroZa.PC_CLASS.PC_GUNNER:
 			this.CharIcon.spriteName = "PK_character_gun";
 			break;
 		}

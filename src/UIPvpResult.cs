@@ -126,7 +126,7 @@ public class UIPvpResult : MonoBehaviour
         MonsterAI.monsterCount = 0;
 
         StarGateManager.instance.CloseSingleMode();
-        ObjectManager.instance.playerData.objectData.GState = (long)GAME_STATE.NONE;
+        ObjectManager.instance.playerData.objectData.GState = (long)CGS.CGSF_NONE;
 
         // Appended in this order; the menu presumably opens these UI types in sequence.
         UIGameMenu.instance.uiTypeList.Add(UIGameMenu.UI_TYPE.MENU);

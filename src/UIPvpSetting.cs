@@ -51,7 +51,7 @@ public class UIPvpSetting : MonoBehaviour {
 		int Pk_mode_type_flag = ObjectManager.instance.playerData.Pk_mode_type_flag;
 		// These toggles are inverted. A set flag bit (attacking allowed) shows the toggle
 		// NonActive.
-		if((Pk_mode_type_flag & (int)PVP_MODE_FLAG.PVP_MODEL_GUILD) > 0)
+		if((Pk_mode_type_flag & (int)PK_MODE_TYPE.PMTF_GUILD) > 0)
 		{
 			GuildMemberAttackToggle.NonActive();
 			isGuildMemberAttack = true;
@@ -59,7 +59,7 @@ public class UIPvpSetting : MonoBehaviour {
 			GuildMemberAttackToggle.Active();
 			isGuildMemberAttack = false;
 		}
-		if((Pk_mode_type_flag & (int)PVP_MODE_FLAG.PVP_MODEL_PARTY) > 0)
+		if((Pk_mode_type_flag & (int)PK_MODE_TYPE.PMTF_PARTY) > 0)
 		{
 			PartyMemberAttackToggle.NonActive();
 			isPartyMemberAttack = true;
@@ -81,7 +81,7 @@ public class UIPvpSetting : MonoBehaviour {
 	public void ClickGuildMemberTab()
 	{
 		// Changes are ignored while the player has the MESMERISM buff.
-		if((ObjectManager.instance.playerObject.buff_state & (int)CUR_BUFF_STATE.MESMERISM) > 0)
+		if((ObjectManager.instance.playerObject.buff_state & (int)VelveVio.BUFF_STATE.BSF_CHAOS) > 0)
 		{
 			return;
 		}
@@ -101,7 +101,7 @@ public class UIPvpSetting : MonoBehaviour {
 
 	public void ClickPartyMemberTab()
 	{
-		if((ObjectManager.instance.playerObject.buff_state & (int)CUR_BUFF_STATE.MESMERISM) > 0)
+		if((ObjectManager.instance.playerObject.buff_state & (int)VelveVio.BUFF_STATE.BSF_CHAOS) > 0)
 		{
 			return;
 		}
@@ -219,16 +219,16 @@ public class UIPvpSetting : MonoBehaviour {
 
 		if(isPartyMemberAttack)
 		{
-			PK_STATE |= (int)PVP_MODE_FLAG.PVP_MODEL_PARTY;
+			PK_STATE |= (int)PK_MODE_TYPE.PMTF_PARTY;
 		} else {
-			PK_STATE &= ~(int)PVP_MODE_FLAG.PVP_MODEL_PARTY;
+			PK_STATE &= ~(int)PK_MODE_TYPE.PMTF_PARTY;
 		}
 
 		if(isGuildMemberAttack)
 		{
-			PK_STATE |= (int)PVP_MODE_FLAG.PVP_MODEL_GUILD;
+			PK_STATE |= (int)PK_MODE_TYPE.PMTF_GUILD;
 		} else {
-			PK_STATE &= ~(int)PVP_MODE_FLAG.PVP_MODEL_GUILD;
+			PK_STATE &= ~(int)PK_MODE_TYPE.PMTF_GUILD;
 		}
 
 		MiroZa.Network_Send.Instance.C2G_PK_Mode_Type_flag(PK_STATE);

@@ -52,7 +52,7 @@ public class UIServerSelect : MonoBehaviour
 		_userIP = PlayerPrefs.GetString("USERIP");
 
 		if (string.IsNullOrEmpty(_userIP))
-		{ _userIP = "203.0.113.10"; }
+		{ _userIP = System.Environment.GetEnvironmentVariable("LOBBY_SERVER_IP") ?? "203.0.113.10"; }
 
 		idLabel.text = _userID;
 		ipLabel.text = _userIP;

@@ -99,7 +99,7 @@ public class UISignatureSlot : MonoBehaviour
         {
             for (int i = 0; i < ObjectManager.instance.playerData.activeItemList.Count; ++i)
             {
-                if (ObjectManager.instance.playerData.activeItemList[i].maintype == (byte)ItemData.ITEM_MAINTYPE.WEAPON)
+                if (ObjectManager.instance.playerData.activeItemList[i].maintype == VelveVio.INVEN_TAB_TYPE.WEAPON)
                 {
                     OnRecvActiveWeaponChange(ObjectManager.instance.playerData.activeItemList[i].itemUID);
                     break;

@@ -186,7 +186,7 @@ public class UIStore_PopupBuyItem : MonoBehaviour {
 
         // Sent only after all checks pass; the popup closes right away without waiting for the
         // reply.
-        Network_Send.Instance.C2G_ITEMBUY_SHOP_Packet(0, 1, m_goods.index);
+        Network_Send.Instance.C2G_ITEMBUY_SHOP_Packet(0, 1, m_goods.index, 1);
 
         ClickClose();
     }

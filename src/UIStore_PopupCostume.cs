@@ -149,7 +149,7 @@ public class UIStore_PopupCostume : MonoBehaviour
             UIGameMenu.instance.StoreRandomItemIndex = m_goods.index;
         }
 
-        Network_Send.Instance.C2G_ITEMBUY_SHOP_Packet(0, 1, m_goods.index);
+        Network_Send.Instance.C2G_ITEMBUY_SHOP_Packet(0, 1, m_goods.index, 1);
 
         gameObject.SetActive(false);
     }

@@ -30,7 +30,7 @@ public class UITradeChat : MonoBehaviour
             // word filter before sending.
             string msg = MonoSingleton<TradeManager>.instance.tradeTarget.playerData.szName + " " + inputLabel.text;
             msg = MonoSingleton<BWFManager>.instance.convertWord(msg);
-            MonoSingleton<ChatManager>.instance.SendChat((int)CHAT_TYPE.CT_WHISPER, msg, MonoSingleton<TradeManager>.instance.tradeTarget.nPID);
+            MonoSingleton<ChatManager>.instance.SendChat((int)MiroZa.CHAT_TYPE.CT_WISPER, msg, MonoSingleton<TradeManager>.instance.tradeTarget.nPID);
 
             // Both fields are cleared because the label is what SendChat reads.
             inputBox.value = string.Empty;

@@ -50,19 +50,19 @@ public class UI_CharSlot : MonoBehaviour
 
 			// An unlisted class value leaves the class label and icon from the previous redraw.
 			switch (playerData.charType.byClass) {
-			case (byte)ECharacterType.Paladin:
+			case (byte)MiroZa.PC_CLASS.PC_EXILESS:
 					charClass.text = "팔라딘";
 					charIcon.spriteName = "image_EXILESS";
 					break;
-			case (byte)ECharacterType.Lancer:
+			case (byte)MiroZa.PC_CLASS.PC_LANCER:
 					charClass.text = "랜서";
 					charIcon.spriteName = "image_LANCER";
 					break;
-			case (byte)ECharacterType.EdgeWalker:
+			case (byte)MiroZa.PC_CLASS.PC_EDGEWALKER:
 					charClass.text = "엣지워커";
 					charIcon.spriteName = "image_EDGEWORKER";
 					break;
-			case (byte)ECharacterType.Gunner:
+			case (byte)MiroZa.PC_CLASS.PC_GUNNER:
 					charClass.text = "거너";
 					charIcon.spriteName = "image_GUNNER";
 					break;

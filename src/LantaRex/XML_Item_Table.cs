@@ -153,29 +153,29 @@ namespace LantaRex
                 // userclass unchanged.
                 if(item[i].use_class == "exiless")
                 {
-                    item[i].userclass = (int)E_PLAYERCLASS.EXILESS;
+                    item[i].userclass = (int)MiroZa.PC_CLASS.PC_EXILESS;
                 }
                 else if (item[i].use_class == "edgewalker")
                 {
-                    item[i].userclass = (int)E_PLAYERCLASS.EDGEWALKER;
+                    item[i].userclass = (int)MiroZa.PC_CLASS.PC_EDGEWALKER;
                 }
                 else if (item[i].use_class == "lancer")
                 {
-                    item[i].userclass = (int)E_PLAYERCLASS.LANCER;
+                    item[i].userclass = (int)MiroZa.PC_CLASS.PC_LANCER;
                 }
                 else if (item[i].use_class == "gunner")
                 {
-                    // Both gunner and mystic map to the same class value, ELIANEL.
-                    item[i].userclass = (int)E_PLAYERCLASS.ELIANEL;
+                    // Both gunner and mystic map to the same class value, PC_GUNNER.
+                    item[i].userclass = (int)MiroZa.PC_CLASS.PC_GUNNER;
                 }
                 else if (item[i].use_class == "mystic")
                 {
-                    item[i].userclass = (int)E_PLAYERCLASS.ELIANEL;
+                    item[i].userclass = (int)MiroZa.PC_CLASS.PC_GUNNER;
                 }
                 else if (item[i].use_class == "all")
                 {
-                    // "all" uses MAX as the value for no class restriction.
-                    item[i].userclass = (int)E_PLAYERCLASS.MAX;
+                    // "all" uses PC_ALL as the value for no class restriction.
+                    item[i].userclass = (int)MiroZa.PC_CLASS.PC_ALL;
                 }
                 // If two items share an index, the first one stays in the map and later ones are
                 // only logged. The items remain in the list either way.

@@ -11,6 +11,13 @@ namespace MiroZa
         CT_CHEAT,
         CT_CHANNEL,
         CT_PARTY,
-        CT_SYSTEM
+        CT_SYSTEM,
+        CT_GUILD,
+        CT_NOTICE,
+        /// <summary>
+        /// The tab that shows every type. CT_MAX counts the types, so it sizes per-type arrays.
+        /// </summary>
+        CT_TOTAL,
+        CT_MAX
     }
 }

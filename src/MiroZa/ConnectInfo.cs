@@ -8,7 +8,7 @@ namespace MiroZa
         public static string s_szLobbyServerName = string.Empty;
         public static string s_szGamerServerName = string.Empty;
 
-        public static string s_szLobbyServerIP = "203.0.113.10";
+        public static string s_szLobbyServerIP = System.Environment.GetEnvironmentVariable("LOBBY_SERVER_IP") ?? "203.0.113.10";
 		public static string s_szGameServerIP = "203.0.113.10";
 
         public static int c_LobbyServer_Port     = 15401;

@@ -857,8 +857,8 @@ public partial class Network_Recv
                 else
                 {
                     // For the local player, hiding only changes the GM status label and only for
-                    // GM_VISITING or higher. The player's own model is left visible.
-                    if (objData.playerData != null && objData.playerData.adminType >= AdminType.GM_VISITING)
+                    // A_GM or higher. The player's own model is left visible.
+                    if (objData.playerData != null && objData.playerData.adminType >= AdminType.A_GM)
                     {
                         if ((nState & 4194304L) > 0)
                         {

@@ -195,7 +195,7 @@ namespace MiroZa
 					// Find returns null when no table row matches the floor. The next lines
 					// dereference the result without a check.
 					LantaRex.XML_GameData_infinityTower_dungeonData dungeonData =
-						xml_GameData_Table.tabledata[0].infinitytower_dungeon_info[0].infinitytower_dungeon.Find(s => s.floor == floor);
+						xml_GameData_Table.tabledata[0].infinitytower_dungeon_info[0].infinitytower_dungeon.Find(s => s.index == floor);
 
 					// Only the first reward slot of the row, mopup_item_index_1 and
 					// mopup_item_num_1, is shown.

@@ -753,9 +753,9 @@ namespace MiroZa
 						itemData10.itemEnchat_Level = item3.itemEnchat_Level;
 						itemData10.EquipItem(object2.playerData.gameObject, object2.playerData.activeItemList, true, true);
 					}
-					// Rage and the skill slot are reset only when the local player equips gear;
+					// Rage and the skill slot are reset only when the local player equips a weapon;
 					// other players leave them alone.
-					if (item3.maintype == INVEN_TAB_TYPE.EQUIP && object2.nPID == ObjectManager.instance.playerUID)
+					if (item3.maintype == INVEN_TAB_TYPE.WEAPON && object2.nPID == ObjectManager.instance.playerUID)
 					{
 						ItemData itemData11;
 						if (object2.playerData.itemList.TryGetValue(num26, out itemData11))

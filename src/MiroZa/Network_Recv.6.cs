@@ -348,7 +348,7 @@ namespace MiroZa
 						ObjectManager.instance.playerData.PARTY_LEADER_ID = nLeaderID;
 
 						string szMessage = "파티가 생성되었습니다.";
-						MonoSingleton<ChatManager>.instance.RecvChat((byte)VelveVio.CHAT_MESSAGE.CHAT_EVENTSYSTEM, "System", szMessage, false);
+						MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_TYPE.CT_SYSTEM, "System", szMessage, false);
 
 						// 파티가 생성되면 본인 파티정보 다 지워주고 현재 파티정보를 세팅해준다.
 						var playerData = ObjectManager.instance.playerData;
@@ -508,7 +508,7 @@ namespace MiroZa
 							}
 						}
 
-						MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_MESSAGE.CHAT_EVENTSYSTEM,
+						MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_TYPE.CT_SYSTEM,
 													"System", szMessage, false);
 						if (UIPartyHPManager.instance != null)
 						{
@@ -638,7 +638,7 @@ namespace MiroZa
 						// is.
 						case 12005: // 서버점검. 종료 알림
 						case 12006: // 서버점검. 재접속 알림
-							MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_MESSAGE.CHAT_EVENTSYSTEM, "System", str.path, false);
+							MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_TYPE.CT_SYSTEM, "System", str.path, false);
 							break;
 						case 30002:
 						case 30003:
@@ -647,7 +647,7 @@ namespace MiroZa
 								int playerOid = ReadInt32(packetData);
 
 								string outstring = string.Format(str.path, szPlayerName, playerOid);
-								MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_MESSAGE.CHAT_EVENTSYSTEM, "System", outstring, false);
+								MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_TYPE.CT_SYSTEM, "System", outstring, false);
 							}
 							break;
 						case 30101:
@@ -659,7 +659,7 @@ namespace MiroZa
 
 								int Voice = ReadInt32(packetData);
 								string outstring = string.Format(str.path, nMapId, npcid, Voice);
-								MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_MESSAGE.CHAT_EVENTSYSTEM, "System", outstring, false);
+								MonoSingleton<ChatManager>.instance.RecvChat((byte)CHAT_TYPE.CT_SYSTEM, "System", outstring, false);
 							}
 							break;
 					}

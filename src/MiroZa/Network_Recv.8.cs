@@ -515,7 +515,7 @@ namespace MiroZa
             Reset();
             byte pingCount = ReadByte(packetData);
             pingCount--;
-            StarGateManager.instance.clientPingCount = (int)pingCount;
+            StarGateManager.instance.clientPingCount = pingCount;
         }
         /// <summary>
         /// Stores the server's ping count as received, with no adjustment.
@@ -525,7 +525,7 @@ namespace MiroZa
             Reset();
 
             byte pingCount = ReadByte(packetData);
-            StarGateManager.instance.serverPingCount = (int)pingCount;
+            StarGateManager.instance.serverPingCount = pingCount;
         }
 
         public void G2C_Notice(byte[] packetData)
@@ -691,12 +691,12 @@ namespace MiroZa
                             if (pk_attack == 0)
                             {
                                 if (table.mapStr.TryGetValue(20047, out _string))
-                                    ChatManager.instance.RecvChat((int)ChatManager.ChatType.CHAT_TYPE_SYSTEM, "System", string.Format(_string.path, name), false);
+                                    ChatManager.instance.RecvChat((int)CHAT_TYPE.CT_SYSTEM, "System", string.Format(_string.path, name), false);
                             }
                             else
                             {
                                 if (table.mapStr.TryGetValue(20046, out _string))
-                                    ChatManager.instance.RecvChat((int)ChatManager.ChatType.CHAT_TYPE_SYSTEM, "System", string.Format(_string.path, name), false);
+                                    ChatManager.instance.RecvChat((int)CHAT_TYPE.CT_SYSTEM, "System", string.Format(_string.path, name), false);
                             }
                         }
                     }

@@ -907,7 +907,7 @@ namespace MiroZa
         {
             WritePacketHelper send = new WritePacketHelper(25);
             send.Add("b", (byte)EVENT_PROTOCOL.EP_OUT_RAID_CLEAR);
-            send.Add("b", laid_index);
+            send.Add("b", (byte)laid_index);
             send.Send();
 
         }
@@ -916,7 +916,7 @@ namespace MiroZa
         {
             WritePacketHelper send = new WritePacketHelper(25);
             send.Add("b", (byte)EVENT_PROTOCOL.EP_OUT_RAID_FAIL);
-            send.Add("b", laid_index);
+            send.Add("b", (byte)laid_index);
             send.Send();
         }
 

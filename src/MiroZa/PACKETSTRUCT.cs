@@ -176,6 +176,7 @@ public enum CGS : ulong
 	CGS_PK_CANT				= 25,			// 명백한 PK속성
 
 	// flags
+	CGSF_NONE				= 0,
 	CGSF_DEAD				= 1 << (int)CGS.CGS_DEAD ,				// 일반상태
 	/// <summary>
 	/// The literal 1 is an int, so these shifts are 32-bit: CGSF_COMBAT = 1 &lt;&lt; 2 = 4, and
@@ -392,6 +393,7 @@ public enum INVEN_TAB_TYPE
 	GENERAL,
 	COSTUME,
 	MONEY,
+	NONE,		// in no tab
 };
 
 /// <summary>

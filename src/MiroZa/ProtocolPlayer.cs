@@ -11,6 +11,11 @@ namespace MiroZa
         MF_COLLECT_START,
         MF_COLLECT_END,
         /// <summary>
+        /// How a move was steered, for the move blend: by the pad or along a way.
+        /// </summary>
+        MF_PADMOVE,
+        MF_WAYMOVE,
+        /// <summary>
         /// MF_LAST is fixed at 1024, far past MF_COLLECT_END (6).
         /// </summary>
         MF_LAST = 1024,

@@ -24,7 +24,13 @@ namespace MiroZa
         SP_LEARN,
 
         SP_INIT,
-        SP_LOAD_COMPLETE
+        SP_LOAD_COMPLETE,
+
+        // Request names of the send side, numbered as the codes above.
+        SKILL_READY_EXECUTE = SP_EXECUTE_READY,
+        SKILL_EXECUTE = SP_EXECUTE,
+        SKILL_LEARN = SP_LEARN,
+        SKILL_INIT = SP_INIT
     };
 
     // 스킬 실행 플래그

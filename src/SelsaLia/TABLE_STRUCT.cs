@@ -226,6 +226,7 @@ public enum E_SKILL_EFFECT_TARGET_TYPE
 	sett_self_sector_to_target,                      // 앞쪽 부채꼴 범위
 	sett_self_rectangle_to_target,                   // 앞쪽 직사각형 범위
 	sett_target_coordinate_circle,                   // 좌표 범위 원형 범위(데미지를 입히는 오브젝트나 몬스터)
+	E_ALLY,                                          // 아군
 	
 }
 

@@ -1,0 +1,16 @@
+/// <summary>
+/// Sub-codes of the C2G_FRIEND requests. The values are those of the FRIEND_PROTOCOL code named
+/// beside each one, which the server answers in.
+/// </summary>
+public enum BILLBOARD_PROTOCOL //: int
+{
+	BP_FRIEND_SEARCH_NICKNAME	= 7,		// FP_SERACH
+	BP_FRIEND_SEARCH_RECOMMEND	= 9,		// FP_SERACH_RECOMMEND
+	BP_FRIEND_REQUEST			= 12,		// FP_REQUEST_NAME
+	BP_FRIEND_ACCEPT			= 15,		// FP_ACCEPT
+	BP_FRIEND_RECV_REJECT		= 19,		// FP_RECEIVE_REJECT
+	BP_FRIEND_REQUEST_CANCEL	= 23,		// FP_REQUEST_CANCEL
+	BP_FRIEND_DELETE			= 26,		// FP_FRIEND_DELETE
+	BP_FRIEND_POINT_SEND		= 28,		// FP_POINT_SEND
+	BP_FRIEND_POINT_RECV		= 30,		// FP_POINT_RECV
+}
