@@ -112,7 +112,7 @@ public class UIRandomBoxResult : MonoBehaviour
 
                 // Guardian cards take their icon from the guardian table, with "_s" appended to
                 // the guardian icon name, not from the item row.
-                if (itemInfo.sub_type == ce_item_sub.isc_guardian_card.ToString())
+                if (itemInfo.sub_type == E_ITEM_SUB_TYPE.isc_guardian_card.ToString())
                 {
                     XML_Guardian_Table guardianTable = MonoSingleton<TableManager>.instance.GetTable<XML_Guardian_Table>() as XML_Guardian_Table;
                     XML_Guardian guardian = guardianTable.guardian.Find(s => s.index == itemInfo.use_effect[0].iut_guardian_card[0].guardian_index);
@@ -389,7 +389,7 @@ public class UIRandomBoxResult : MonoBehaviour
                 int count = m_goods.buy_number - item.BuyNumber;
                 if (count <= 0)
                 {
-                    CommonUtil.OpenWarningMsg(eWARNINGMSG.AlreadyBuyThisItem);
+                    CommonUtil.OpenWarningMsg(WARNINGMSG.AlreadyBuyThisItem);
                     return;
                 }
             }
@@ -403,7 +403,7 @@ public class UIRandomBoxResult : MonoBehaviour
             // pkp_grade 3 or more.
             if (m_goods.cond_pkp_grade > ObjectManager.instance.playerData.pkp_grade - 1)
             {
-                CommonUtil.OpenWarningMsg(eWARNINGMSG.LockItemByPkGrade);
+                CommonUtil.OpenWarningMsg(WARNINGMSG.LockItemByPkGrade);
                 return;
             }
         }
@@ -430,7 +430,7 @@ public class UIRandomBoxResult : MonoBehaviour
 
             if (count > myCount)
             {
-                CommonUtil.OpenWarningMsg(eWARNINGMSG.NotEnoughInventory);
+                CommonUtil.OpenWarningMsg(WARNINGMSG.NotEnoughInventory);
                 return;
             }
 
@@ -470,28 +470,28 @@ public class UIRandomBoxResult : MonoBehaviour
                 if (item_price > (int)ObjectManager.instance.playerData.GetMyMoney(ITEM_MONEY_TYPE.IMT_GOLD))
                 {
                     isNotHave = true;
-                    CommonUtil.OpenWarningMsg(eWARNINGMSG.LockItemByGold);
+                    CommonUtil.OpenWarningMsg(WARNINGMSG.LockItemByGold);
                 }
                 break;
             case "payt_red_diamond":
                 if (item_price > (int)ObjectManager.instance.playerData.GetMyMoney(ITEM_MONEY_TYPE.IMT_DIAMOND_RED))
                 {
                     isNotHave = true;
-                    CommonUtil.OpenWarningMsg(eWARNINGMSG.LockItemByCrystal);
+                    CommonUtil.OpenWarningMsg(WARNINGMSG.LockItemByCrystal);
                 }
                 break;
             case "payt_blue_diamond":
                 if (item_price > (int)ObjectManager.instance.playerData.GetMyMoney(ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE))
                 {
                     isNotHave = true;
-                    CommonUtil.OpenWarningMsg(eWARNINGMSG.LockItemByDia);
+                    CommonUtil.OpenWarningMsg(WARNINGMSG.LockItemByDia);
                 }
                 break;
             case "payt_pk_point":
                 if (item_price > (int)ObjectManager.instance.playerData.GetMyMoney(ITEM_MONEY_TYPE.IMT_PK_POINT))
                 {
                     isNotHave = true;
-                    CommonUtil.OpenWarningMsg(eWARNINGMSG.ERR_NOT_ENOUGH_PK_POINT);
+                    CommonUtil.OpenWarningMsg(WARNINGMSG.ERR_NOT_ENOUGH_PK_POINT);
                 }
                 break;
         }

@@ -203,6 +203,7 @@ public enum E_ITEM_SUB_TYPE
 	isc_signature_skill_up_stone,                    // 시그니쳐 스킬강화
 	isc_dungeon_cleanup,                             // 던전 소탕 티켓
 	isc_raid_dungeon_ticket,                         // 공격대 던전 입장권
+	isc_guardian_card,                               // 가디언 카드
 	
 }
 
