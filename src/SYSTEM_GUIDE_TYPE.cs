@@ -4,5 +4,6 @@
 /// </summary>
 public enum SYSTEM_GUIDE_TYPE //: int
 {
+	UI_ACTIVE_GRADEUP		= 6,
 	ITEM_CRAFT				= 8,
 }

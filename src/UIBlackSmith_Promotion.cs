@@ -148,7 +148,7 @@ public class UIBlackSmith_Promotion : MonoBehaviour
         SetUIRawsitemList();
 
         // Reports to the server that the grade-up screen was activated for the guide system.
-        MiroZa.Network_Send.Instance.C2G_SYSTEM_GUIDE_ACCEPT((int)VCGameGuide.GUIDE_POPUP_MSG_TYPE.UI_ACTIVE_GRADEUP);
+        MiroZa.Network_Send.Instance.C2G_SYSTEM_GUIDE_ACCEPT((int)SYSTEM_GUIDE_TYPE.UI_ACTIVE_GRADEUP);
     }
 
     /// <summary>
