@@ -2540,7 +2540,7 @@ public partial class CharAnimator : ResObject
                 {
                     Vector3 vPad = Quaternion.AngleAxis(Camera.main.transform.rotation.eulerAngles.y, Vector3.up) * new Vector3(_padDir.x, 0, _padDir.y);
 
-                    _targetData = ObjectManager.instance.GetForwardNearObject(vPad, objData.nOID);
+                    _targetData = ObjectManager.instance.GetForwardNearObject(vPad, objData.nOID, 30.0f);
                     if (_targetData == null)
                     {
                         CheckTarget();

@@ -1612,7 +1612,7 @@ public class ObjectData
 		CharEvents evt = gameObject.GetComponentInChildren<CharEvents>();
 		if (evt != null)
 		{
-			evt.CreateEffectObj(prefabName);
+			evt.CreateEffectObj(prefabName, false);
 		}
 
 		if (nPID == ObjectManager.instance.playerUID)

@@ -2074,7 +2074,7 @@ public class ObjectManager : MonoBehaviour
 		{
 			objdata.orgPos.setPos((int)(attacker.gameObject.transform.position.x * 10f), (int)(attacker.gameObject.transform.position.y * 100f), (int)(attacker.gameObject.transform.position.z * 10f));
 		}
-		objdata.orgPos.setAngle();
+		objdata.orgPos.setAngle(0);
 		// The summon is registered before its model loads. For that window its gameObject can
 		// still be null.
 		instance.AddObject(oID, objdata);
@@ -2164,7 +2164,7 @@ public class ObjectManager : MonoBehaviour
 		// that walking cannot reach.
 		if (NavMesh.CalculatePath(origin, objectData.orgPos.pos, -1, path) && path.status == NavMeshPathStatus.PathComplete)
 		{
-			objectData.orgPos.setAngle();
+			objectData.orgPos.setAngle(0);
 			objectData.szName = "던전몬스터";
 			instance.AddObject(objectData.nOID, objectData);
 			string text = string.Empty;

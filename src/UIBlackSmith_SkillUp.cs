@@ -238,7 +238,7 @@ public class UIBlackSmith_SkillUp : MonoBehaviour
             }
 
         //강화 패킷
-        MiroZa.Network_Send.Instance.C2G_Item_Signature_SkillUP(m_uiSource.data.itemUID, (int)m_uiSource.data.inventory, m_uiSource.data.slotNum, m_rawdata.itemUID, (int)m_rawdata.inventory, m_rawdata.slotNum);
+        MiroZa.Network_Send.Instance.C2G_Item_Signature_SkillUP(m_uiSource.data.itemUID, m_uiSource.data.inventory, m_uiSource.data.slotNum, m_rawdata.itemUID, m_rawdata.inventory, m_rawdata.slotNum);
 
         //강화 소리 연출
         UIBlackSmith.instance.PlayBlackSmithSound("UI_Enchant_01");

@@ -353,7 +353,7 @@ public class UIInventoryInfoPage : MonoBehaviour
 				num += num2;
 				if (num != 65535)
 				{
-					MiroZa.Network_Send.Instance.C2G_ITEM_Packet(5, (ushort)this.data.inventory, (ushort)this.data.slotNum, 1, num);
+					MiroZa.Network_Send.Instance.C2G_ITEM_Packet(5, this.data.inventory, (ushort)this.data.slotNum, 1, num);
 				}
 				else
 				{
@@ -367,7 +367,7 @@ public class UIInventoryInfoPage : MonoBehaviour
 				num3 += num4;
 				if (num3 != 65535)
 				{
-					MiroZa.Network_Send.Instance.C2G_ITEM_Packet(5, (ushort)this.data.inventory, (ushort)this.data.slotNum, 1, num3);
+					MiroZa.Network_Send.Instance.C2G_ITEM_Packet(5, this.data.inventory, (ushort)this.data.slotNum, 1, num3);
 				}
 				else
 				{
@@ -473,14 +473,14 @@ public class UIInventoryInfoPage : MonoBehaviour
 				UIGame.instance.itemOverUsingCount = num5;
 				for (int i = 0; i < num5; i++)
 				{
-					MiroZa.Network_Send.Instance.C2G_ITEM_USE_Packet(this.data.itemUID, (ushort)this.data.inventory, (ushort)this.data.slotNum, (ushort)this.data.index);
+					MiroZa.Network_Send.Instance.C2G_ITEM_USE_Packet(this.data.itemUID, this.data.inventory, (ushort)this.data.slotNum, (ushort)this.data.index);
 				}
 			}
 			else if (this.data.maintype == VelveVio.INVEN_TAB_TYPE.COSTUME)
 			{
 				UIGameMenu.instance.PlayUISound("UI_Equip_01");
 				// Costumes always equip to slot 13.
-				MiroZa.Network_Send.Instance.C2G_ITEM_Packet(5, (ushort)this.data.inventory, (ushort)this.data.slotNum, 0, 13);
+				MiroZa.Network_Send.Instance.C2G_ITEM_Packet(5, this.data.inventory, (ushort)this.data.slotNum, 0, 13);
 			}
 			else
 			{
@@ -513,7 +513,7 @@ public class UIInventoryInfoPage : MonoBehaviour
 					offset += 1;
 				}
 				UIGameMenu.instance.PlayUISound("UI_Equip_01");
-				MiroZa.Network_Send.Instance.C2G_ITEM_Packet(5, (ushort)this.data.inventory, (ushort)this.data.slotNum, 0, offset);
+				MiroZa.Network_Send.Instance.C2G_ITEM_Packet(5, this.data.inventory, (ushort)this.data.slotNum, 0, offset);
 			}
 			this.ClickClose();
 		}
@@ -584,7 +584,7 @@ public class UIInventoryInfoPage : MonoBehaviour
 			}
 		}
 		UIGameMenu.instance.OpenUIDirection(UIGameMenu.DIRECTIONTYPE.GUARDIANREGISTER);
-		MiroZa.Network_Send.Instance.C2G_ITEM_USE_Packet(this.data.itemUID, (ushort)this.data.inventory, (ushort)this.data.slotNum, (ushort)this.data.index);
+		MiroZa.Network_Send.Instance.C2G_ITEM_USE_Packet(this.data.itemUID, this.data.inventory, (ushort)this.data.slotNum, (ushort)this.data.index);
 		this.ClickClose();
 	}
 

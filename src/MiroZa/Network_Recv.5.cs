@@ -257,8 +257,8 @@ namespace MiroZa
 					if (UIDirectionPageBase.instance != null)
 					{
 						UIDirectionEnchant component4 = UIDirectionPageBase.instance as UIDirectionEnchant;
-						component4.berforeLevel = (int)itemEnchat_Level2;
-						component4.enchantLevel = (int)b2;
+						component4.berforeLevel = itemEnchat_Level2;
+						component4.enchantLevel = b2;
 						if (UIBlackSmith_Enchant.instance != null)
 						{
 							UIBlackSmith_Enchant.instance.StartDelayPlay();
@@ -266,7 +266,7 @@ namespace MiroZa
 					}
 					else if (UIBlackSmith_Enchant.instance != null)
 					{
-						UIBlackSmith_Enchant.instance.EnchantOK((int)itemEnchat_Level2, (int)b2);
+						UIBlackSmith_Enchant.instance.EnchantOK(itemEnchat_Level2, b2);
 					}
 					MonoSingleton<ClientAchievementManager>.instance.CheckAchieveMentList(ACHIEVEMENT_TYPE.ITEM_BLACKSMITH, 2, 1);
 					// An unchanged or lower level counts as the second enchant outcome, a rise as
