@@ -257,8 +257,8 @@ namespace MiroZa
 					if (UIDirectionPageBase.instance != null)
 					{
 						UIDirectionEnchant component4 = UIDirectionPageBase.instance as UIDirectionEnchant;
-						component4.berforeLevel = (int)itemEnchat_Level2;
-						component4.enchantLevel = (int)b2;
+						component4.berforeLevel = itemEnchat_Level2;
+						component4.enchantLevel = b2;
 						if (UIBlackSmith_Enchant.instance != null)
 						{
 							UIBlackSmith_Enchant.instance.StartDelayPlay();
@@ -266,7 +266,7 @@ namespace MiroZa
 					}
 					else if (UIBlackSmith_Enchant.instance != null)
 					{
-						UIBlackSmith_Enchant.instance.EnchantOK((int)itemEnchat_Level2, (int)b2);
+						UIBlackSmith_Enchant.instance.EnchantOK(itemEnchat_Level2, b2);
 					}
 					MonoSingleton<ClientAchievementManager>.instance.CheckAchieveMentList(ACHIEVEMENT_TYPE.ITEM_BLACKSMITH, 2, 1);
 					// An unchanged or lower level counts as the second enchant outcome, a rise as
@@ -753,9 +753,9 @@ namespace MiroZa
 						itemData10.itemEnchat_Level = item3.itemEnchat_Level;
 						itemData10.EquipItem(object2.playerData.gameObject, object2.playerData.activeItemList, true, true);
 					}
-					// Rage and the skill slot are reset only when the local player equips gear;
+					// Rage and the skill slot are reset only when the local player equips a weapon;
 					// other players leave them alone.
-					if (item3.maintype == INVEN_TAB_TYPE.EQUIP && object2.nPID == ObjectManager.instance.playerUID)
+					if (item3.maintype == INVEN_TAB_TYPE.WEAPON && object2.nPID == ObjectManager.instance.playerUID)
 					{
 						ItemData itemData11;
 						if (object2.playerData.itemList.TryGetValue(num26, out itemData11))

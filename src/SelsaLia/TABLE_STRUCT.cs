@@ -203,6 +203,7 @@ public enum E_ITEM_SUB_TYPE
 	isc_signature_skill_up_stone,                    // 시그니쳐 스킬강화
 	isc_dungeon_cleanup,                             // 던전 소탕 티켓
 	isc_raid_dungeon_ticket,                         // 공격대 던전 입장권
+	isc_guardian_card,                               // 가디언 카드
 	
 }
 
@@ -226,6 +227,7 @@ public enum E_SKILL_EFFECT_TARGET_TYPE
 	sett_self_sector_to_target,                      // 앞쪽 부채꼴 범위
 	sett_self_rectangle_to_target,                   // 앞쪽 직사각형 범위
 	sett_target_coordinate_circle,                   // 좌표 범위 원형 범위(데미지를 입히는 오브젝트나 몬스터)
+	E_ALLY,                                          // 아군
 	
 }
 
