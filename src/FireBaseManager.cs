@@ -1,0 +1,156 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+using Firebase.Auth;
+using Firebase.Analytics;
+using Facebook.Unity;
+using Google;
+
+/// <summary>
+/// Signs the account in to Firebase Auth with Google, Facebook or as a guest. While SignIn runs,
+/// isRunningLogin is true; afterwards userID holds the Firebase user id, or is empty when the
+/// sign-in failed. A successful method is saved as "LOGIN_TYPE" (GOOGLE, FACEBOOK, ANONYMOUS), which
+/// the server select screen uses to sign in again at the next start; LogOut removes it.
+/// </summary>
+public class FireBaseManager : MonoSingleton<FireBaseManager>
+{
+    public enum E_LOGIN_TYPE
+    {
+        E_GOOGLE,
+        E_FACEBOOK,
+        E_ANONYMOUS
+    }
+
+    /// <summary>
+    /// The OAuth web client id of the Firebase project, for which Google sign-in issues id tokens.
+    /// </summary>
+    const string GOOGLE_WEB_CLIENT_ID = "";
+
+    private bool _isRunningLogin = false;
+    public bool isRunningLogin
+    {
+        get { return _isRunningLogin; }
+    }
+
+    private string _userID = string.Empty;
+    public string userID
+    {
+        get { return _userID; }
+    }
+
+    public override void Init()
+    {
+        DontDestroyOnLoad(this.gameObject);
+
+        GoogleSignIn.Configuration = new GoogleSignInConfiguration();
+        GoogleSignIn.Configuration.WebClientId = GOOGLE_WEB_CLIENT_ID;
+        GoogleSignIn.Configuration.RequestIdToken = true;
+    }
+
+    public void SignIn(E_LOGIN_TYPE loginType)
+    {
+        if (_isRunningLogin)
+            return;
+
+        _isRunningLogin = true;
+        _userID = string.Empty;
+        StartCoroutine(CoSignIn(loginType));
+    }
+
+    IEnumerator CoSignIn(E_LOGIN_TYPE loginType)
+    {
+        Credential credential = null;
+
+        if (loginType == E_LOGIN_TYPE.E_GOOGLE)
+        {
+            Task<GoogleSignInUser> googleTask = GoogleSignIn.DefaultInstance.SignIn();
+            while (googleTask.IsCompleted == false)
+                yield return null;
+
+            if (googleTask.IsFaulted || googleTask.IsCanceled)
+            {
+                Debug.Log("[Login] Google sign-in failed");
+                _isRunningLogin = false;
+                yield break;
+            }
+            credential = GoogleAuthProvider.GetCredential(googleTask.Result.IdToken, null);
+        }
+        else if (loginType == E_LOGIN_TYPE.E_FACEBOOK)
+        {
+            if (FB.IsInitialized == false)
+            {
+                bool isInit = false;
+                FB.Init(() => isInit = true);
+                while (isInit == false)
+                    yield return null;
+            }
+
+            ILoginResult fbResult = null;
+            FB.LogInWithReadPermissions(new List<string> { "public_profile", "email" }, result => fbResult = result);
+            while (fbResult == null)
+                yield return null;
+
+            if (FB.IsLoggedIn == false || fbResult.Cancelled || string.IsNullOrEmpty(fbResult.Error) == false)
+            {
+                Debug.Log("[Login] Facebook sign-in failed: " + fbResult.Error);
+                _isRunningLogin = false;
+                yield break;
+            }
+            credential = FacebookAuthProvider.GetCredential(AccessToken.CurrentAccessToken.TokenString);
+        }
+
+        FirebaseAuth auth = FirebaseAuth.DefaultInstance;
+        Task authTask = (credential != null) ? (Task)auth.SignInWithCredentialAsync(credential) : auth.SignInAnonymouslyAsync();
+        while (authTask.IsCompleted == false)
+            yield return null;
+
+        if (authTask.IsFaulted || authTask.IsCanceled || auth.CurrentUser == null)
+        {
+            Debug.Log("[Login] Firebase sign-in failed: " + authTask.Exception);
+        }
+        else
+        {
+            FirebaseUser user = auth.CurrentUser;
+            _userID = user.UserId;
+
+            SelsaLia.AccountManager.instance.CreationTime = DateTimeOffset.FromUnixTimeMilliseconds((long)user.Metadata.CreationTimestamp).LocalDateTime;
+            SelsaLia.AccountManager.instance.LastSignInTime = DateTimeOffset.FromUnixTimeMilliseconds((long)user.Metadata.LastSignInTimestamp).LocalDateTime;
+
+            if (loginType == E_LOGIN_TYPE.E_GOOGLE)
+                PlayerPrefs.SetString("LOGIN_TYPE", "GOOGLE");
+            else if (loginType == E_LOGIN_TYPE.E_FACEBOOK)
+                PlayerPrefs.SetString("LOGIN_TYPE", "FACEBOOK");
+            else
+                PlayerPrefs.SetString("LOGIN_TYPE", "ANONYMOUS");
+            PlayerPrefs.Save();
+        }
+
+        _isRunningLogin = false;
+    }
+
+    public void LogOut()
+    {
+        string loginType = PlayerPrefs.GetString("LOGIN_TYPE", "NULL");
+        if (loginType == "GOOGLE")
+        {
+            GoogleSignIn.DefaultInstance.SignOut();
+        }
+        else if (loginType == "FACEBOOK" && FB.IsInitialized && FB.IsLoggedIn)
+        {
+            FB.LogOut();
+        }
+
+        FirebaseAuth.DefaultInstance.SignOut();
+        PlayerPrefs.DeleteKey("LOGIN_TYPE");
+        PlayerPrefs.Save();
+        _userID = string.Empty;
+    }
+
+    /// <summary>Analytics event for entering a dungeon, e.g. "pvp".</summary>
+    public static void FireBaseEventDungeonStart(string dungeonName)
+    {
+        FirebaseAnalytics.LogEvent("dungeon_start", "dungeon", dungeonName);
+    }
+}
