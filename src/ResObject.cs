@@ -186,7 +186,7 @@ public class ResObject : MonoBehaviour
             {
                 AssetBundleRequest req = asset.bundle.LoadAssetAsync( resPath + ".prefab" );
 
-                while( req.isDone )
+                while( !req.isDone )
                     yield return null;
 
                 resObj = req.asset;
@@ -233,7 +233,7 @@ public class ResObject : MonoBehaviour
                 {
                     AssetBundleRequest req = asset.bundle.LoadAssetAsync(effectPath + ".prefab");
 
-                    while (req.isDone)
+                    while (!req.isDone)
                         yield return null;
 
                     if (req.asset != null)

@@ -929,7 +929,7 @@ public class StarGateManager : MonoBehaviour {
         AssetBundleManager.AssetInfo asset = AssetBundleManager.instance.OpenAsssetBundle("vb_main.dat");
         if (asset != null)
         {
-            while (assetScene.bundle == null)
+            while (asset.bundle == null)
             {
                 yield return null;
             }
@@ -1031,7 +1031,7 @@ public class StarGateManager : MonoBehaviour {
             asset = AssetBundleManager.instance.OpenAsssetBundle("vb_ui.dat");
             if (asset != null)
             {
-                while (assetScene.bundle == null)
+                while (asset.bundle == null)
                 {
                     yield return null;
                 }
