@@ -85,18 +85,28 @@ public class AssetBundleManager : MonoSingleton<AssetBundleManager>
 
     IEnumerator LoadBundle(AssetInfo info)
     {
-        // Same request as PatchLuncher's download, so a cached version is read from the cache.
-        using (UnityWebRequest www = UnityWebRequest.GetAssetBundle(info.uri, info.hash, 0))
+        // PatchLuncher's download has already opened the bundles that it fetched in this run.
+        foreach (AssetBundle loaded in AssetBundle.GetAllLoadedAssetBundles())
         {
-            yield return www.SendWebRequest();
+            if (loaded.name == info.bundleName)
+                info.bundle = loaded;
+        }
 
-            if (www.isNetworkError)
+        if (info.bundle == null)
+        {
+            // Same request as PatchLuncher's download, so a cached version is read from the cache.
+            using (UnityWebRequest www = UnityWebRequest.GetAssetBundle(info.uri, info.hash, 0))
             {
-                Debug.LogError("AssetBundle " + info.bundleName + " error: " + www.error);
-            }
-            else
-            {
-                info.bundle = ((DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
+                yield return www.SendWebRequest();
+
+                if (www.isNetworkError)
+                {
+                    Debug.LogError("AssetBundle " + info.bundleName + " error: " + www.error);
+                }
+                else
+                {
+                    info.bundle = ((DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
+                }
             }
         }
 

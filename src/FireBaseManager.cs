@@ -6,12 +6,13 @@ using UnityEngine;
 using Firebase.Auth;
 using Firebase.Analytics;
 using Facebook.Unity;
-using Google;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
 
 /// <summary>
-/// Signs the account in to Firebase Auth with Google, Facebook or as a guest. While SignIn runs,
-/// isRunningLogin is true; afterwards userID holds the Firebase user id, or is empty when the
-/// sign-in failed. A successful method is saved as "LOGIN_TYPE" (GOOGLE, FACEBOOK, ANONYMOUS), which
+/// Signs the account in to Firebase Auth with Google (Play Games), Facebook or as a guest. While
+/// SignIn runs, isRunningLogin is true; afterwards userID holds the Firebase user id, or is empty
+/// when the sign-in failed. A successful method is saved as "LOGIN_TYPE" (GOOGLE, FACEBOOK, ANONYMOUS), which
 /// the server select screen uses to sign in again at the next start; LogOut removes it.
 /// </summary>
 public class FireBaseManager : MonoSingleton<FireBaseManager>
@@ -22,11 +23,6 @@ public class FireBaseManager : MonoSingleton<FireBaseManager>
         E_FACEBOOK,
         E_ANONYMOUS
     }
-
-    /// <summary>
-    /// The OAuth web client id of the Firebase project, for which Google sign-in issues id tokens.
-    /// </summary>
-    const string GOOGLE_WEB_CLIENT_ID = "";
 
     private bool _isRunningLogin = false;
     public bool isRunningLogin
@@ -44,9 +40,10 @@ public class FireBaseManager : MonoSingleton<FireBaseManager>
     {
         DontDestroyOnLoad(this.gameObject);
 
-        GoogleSignIn.Configuration = new GoogleSignInConfiguration();
-        GoogleSignIn.Configuration.WebClientId = GOOGLE_WEB_CLIENT_ID;
-        GoogleSignIn.Configuration.RequestIdToken = true;
+        // Play Games hands out a server auth code, which Firebase takes for the Google account.
+        PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().RequestServerAuthCode(false).Build();
+        PlayGamesPlatform.InitializeInstance(config);
+        PlayGamesPlatform.Activate();
     }
 
     public void SignIn(E_LOGIN_TYPE loginType)
@@ -65,17 +62,19 @@ public class FireBaseManager : MonoSingleton<FireBaseManager>
 
         if (loginType == E_LOGIN_TYPE.E_GOOGLE)
         {
-            Task<GoogleSignInUser> googleTask = GoogleSignIn.DefaultInstance.SignIn();
-            while (googleTask.IsCompleted == false)
+            bool isDone = false;
+            bool isSuccess = false;
+            PlayGamesPlatform.Instance.Authenticate(success => { isSuccess = success; isDone = true; });
+            while (isDone == false)
                 yield return null;
 
-            if (googleTask.IsFaulted || googleTask.IsCanceled)
+            if (isSuccess == false)
             {
                 Debug.Log("[Login] Google sign-in failed");
                 _isRunningLogin = false;
                 yield break;
             }
-            credential = GoogleAuthProvider.GetCredential(googleTask.Result.IdToken, null);
+            credential = PlayGamesAuthProvider.GetCredential(PlayGamesPlatform.Instance.GetServerAuthCode());
         }
         else if (loginType == E_LOGIN_TYPE.E_FACEBOOK)
         {
@@ -135,7 +134,7 @@ public class FireBaseManager : MonoSingleton<FireBaseManager>
         string loginType = PlayerPrefs.GetString("LOGIN_TYPE", "NULL");
         if (loginType == "GOOGLE")
         {
-            GoogleSignIn.DefaultInstance.SignOut();
+            PlayGamesPlatform.Instance.SignOut();
         }
         else if (loginType == "FACEBOOK" && FB.IsInitialized && FB.IsLoggedIn)
         {
