@@ -17,8 +17,7 @@ public class OptionManager : MonoSingleton<OptionManager>
         UNITOPTION,
         FRAMEOPTION,
         SHADOWOPTION,
-        EFFECTOPTION,
-        MAX
+        EFFECTOPTION
     }
 
     public enum SYSTEMOPTIONINFO
@@ -34,8 +33,7 @@ public class OptionManager : MonoSingleton<OptionManager>
         AUTOREVIVALOPTION,
         IMMEDIATELYREVIVALOPTION,
         MYSKILLRANGEVIEWOPTION,
-        TARGETSKILLRANGEVIEWOPTION,
-        MAX
+        TARGETSKILLRANGEVIEWOPTION
     }
 
     /// <summary>Potion use thresholds: 30, 50, 70 and 90 percent (UIGamePad).</summary>
@@ -65,8 +63,8 @@ public class OptionManager : MonoSingleton<OptionManager>
     /// <summary>Frame rate by frame level.</summary>
     static readonly int[] FRAME_RATES = { 30, 45, 60 };
 
-    private int[] _graphicOption = new int[(int)GRAPHICOPTIONINFO.MAX];
-    private int[] _systemOption = new int[(int)SYSTEMOPTIONINFO.MAX];
+    private int[] _graphicOption = new int[GRAPHIC_KEYS.Length];
+    private int[] _systemOption = new int[SYSTEM_KEYS.Length];
 
     /// <summary>How many nearby players keep their model active; 0 means no limit.</summary>
     public int UnitCount { get; private set; }
