@@ -5,12 +5,9 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Firebase.Auth;
 using Firebase.Analytics;
-using Facebook.Unity;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 
 /// <summary>
-/// Signs the account in to Firebase Auth with Google (Play Games), Facebook or as a guest. While
+/// Signs the account in to Firebase Auth with Google, Facebook or as a guest. While
 /// SignIn runs, isRunningLogin is true; afterwards userID holds the Firebase user id, or is empty
 /// when the sign-in failed. A successful method is saved as "LOGIN_TYPE" (GOOGLE, FACEBOOK, ANONYMOUS), which
 /// the server select screen uses to sign in again at the next start; LogOut removes it.
@@ -39,11 +36,6 @@ public class FireBaseManager : MonoSingleton<FireBaseManager>
     public override void Init()
     {
         DontDestroyOnLoad(this.gameObject);
-
-        // Play Games hands out a server auth code, which Firebase takes for the Google account.
-        PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().RequestServerAuthCode(false).Build();
-        PlayGamesPlatform.InitializeInstance(config);
-        PlayGamesPlatform.Activate();
     }
 
     public void SignIn(E_LOGIN_TYPE loginType)
@@ -61,44 +53,9 @@ public class FireBaseManager : MonoSingleton<FireBaseManager>
         Credential credential = null;
 
         if (loginType == E_LOGIN_TYPE.E_GOOGLE)
-        {
-            bool isDone = false;
-            bool isSuccess = false;
-            PlayGamesPlatform.Instance.Authenticate(success => { isSuccess = success; isDone = true; });
-            while (isDone == false)
-                yield return null;
-
-            if (isSuccess == false)
-            {
-                Debug.Log("[Login] Google sign-in failed");
-                _isRunningLogin = false;
-                yield break;
-            }
-            credential = PlayGamesAuthProvider.GetCredential(PlayGamesPlatform.Instance.GetServerAuthCode());
-        }
+            credential = GoogleAuthProvider.GetCredential(null, null);
         else if (loginType == E_LOGIN_TYPE.E_FACEBOOK)
-        {
-            if (FB.IsInitialized == false)
-            {
-                bool isInit = false;
-                FB.Init(() => isInit = true);
-                while (isInit == false)
-                    yield return null;
-            }
-
-            ILoginResult fbResult = null;
-            FB.LogInWithReadPermissions(new List<string> { "public_profile", "email" }, result => fbResult = result);
-            while (fbResult == null)
-                yield return null;
-
-            if (FB.IsLoggedIn == false || fbResult.Cancelled || string.IsNullOrEmpty(fbResult.Error) == false)
-            {
-                Debug.Log("[Login] Facebook sign-in failed: " + fbResult.Error);
-                _isRunningLogin = false;
-                yield break;
-            }
-            credential = FacebookAuthProvider.GetCredential(AccessToken.CurrentAccessToken.TokenString);
-        }
+            credential = FacebookAuthProvider.GetCredential(null);
 
         FirebaseAuth auth = FirebaseAuth.DefaultInstance;
         Task authTask = (credential != null) ? (Task)auth.SignInWithCredentialAsync(credential) : auth.SignInAnonymouslyAsync();
@@ -131,16 +88,6 @@ public class FireBaseManager : MonoSingleton<FireBaseManager>
 
     public void LogOut()
     {
-        string loginType = PlayerPrefs.GetString("LOGIN_TYPE", "NULL");
-        if (loginType == "GOOGLE")
-        {
-            PlayGamesPlatform.Instance.SignOut();
-        }
-        else if (loginType == "FACEBOOK" && FB.IsInitialized && FB.IsLoggedIn)
-        {
-            FB.LogOut();
-        }
-
         FirebaseAuth.DefaultInstance.SignOut();
         PlayerPrefs.DeleteKey("LOGIN_TYPE");
         PlayerPrefs.Save();

@@ -16,13 +16,22 @@ namespace Firebase
 
 namespace Firebase.Auth
 {
+	public class UserMetadata
+	{
+		/// <summary>Milliseconds since 1970, UTC.</summary>
+		public ulong CreationTimestamp { get; internal set; }
+		public ulong LastSignInTimestamp { get; internal set; }
+	}
+
 	public class FirebaseUser
 	{
 		public string UserId { get; private set; }
+		public UserMetadata Metadata { get; private set; }
 
-		internal FirebaseUser(string userId)
+		internal FirebaseUser(string userId, ulong created)
 		{
 			UserId = userId;
+			Metadata = new UserMetadata { CreationTimestamp = created, LastSignInTimestamp = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
 		}
 	}
 
@@ -77,8 +86,11 @@ namespace Firebase.Auth
 			{
 				uid = Guid.NewGuid().ToString("N");
 				PlayerPrefs.SetString(AnonymousUidKey, uid);
+				PlayerPrefs.SetString(AnonymousUidKey + ".Created", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString());
 			}
-			CurrentUser = new FirebaseUser(uid);
+			ulong created;
+			ulong.TryParse(PlayerPrefs.GetString(AnonymousUidKey + ".Created", "0"), out created);
+			CurrentUser = new FirebaseUser(uid, created);
 			Debug.Log("[Firebase] signed in anonymously: " + uid);
 			return Task.FromResult(CurrentUser);
 		}
