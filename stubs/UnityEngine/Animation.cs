@@ -63,7 +63,6 @@ namespace UnityEngine
         sealed class Layer
         {
             public string name;
-            public float weight;
             public string state;      // null: the entry state
             public int stateHash;
             public float time;        // seconds in the current state
@@ -73,7 +72,7 @@ namespace UnityEngine
         readonly Dictionary<int, AnimatorControllerParameter> m_Parameters = new Dictionary<int, AnimatorControllerParameter>();
         readonly Dictionary<int, object> m_Values = new Dictionary<int, object>();
         readonly HashSet<int> m_States = new HashSet<int>();
-        readonly List<Layer> m_Layers = new List<Layer> { new Layer { name = BaseLayer, weight = 1f } };
+        readonly List<Layer> m_Layers = new List<Layer> { new Layer { name = BaseLayer } };
         readonly Dictionary<int, AnimationClip> m_Clips = new Dictionary<int, AnimationClip>();
 
         public float speed { get; set; } = 1f;
@@ -85,9 +84,9 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(name)) return 0;
             // Unity's hash is a CRC-32 of the name
             uint crc = 0xFFFFFFFFu;
-            foreach (char ch in name)
+            foreach (byte ch in System.Text.Encoding.UTF8.GetBytes(name))
             {
-                crc ^= (byte)ch;
+                crc ^= ch;
                 for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
             }
             return (int)~crc;
@@ -125,11 +124,10 @@ namespace UnityEngine
         public void ResetTrigger(int id) => Set(id, false);
 
         // ---- layers ----
-        public float GetLayerWeight(int layerIndex) => layerIndex >= 0 && layerIndex < m_Layers.Count ? m_Layers[layerIndex].weight : 0f;
+        /// <summary>Weights blend poses, which are not kept; the layer comes into being.</summary>
         public void SetLayerWeight(int layerIndex, float weight)
         {
             while (m_Layers.Count <= layerIndex) m_Layers.Add(new Layer { name = "Layer " + m_Layers.Count });
-            m_Layers[layerIndex].weight = weight;
         }
         Layer LayerAt(int layerIndex) => layerIndex >= 0 && layerIndex < m_Layers.Count ? m_Layers[layerIndex] : m_Layers[0];
 
@@ -137,22 +135,11 @@ namespace UnityEngine
         /// <summary>A state the Animator knows: one that has been played on it.</summary>
         public bool HasState(int layerIndex, int stateID) => m_States.Contains(stateID);
 
-        public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
-        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
-        public void Play(string stateName, int layer, float normalizedTime) => GoTo(stateName, 0, layer, normalizedTime);
-        public void Play(int stateNameHash) => Play(stateNameHash, -1, float.NegativeInfinity);
-        public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, float.NegativeInfinity);
-        public void Play(int stateNameHash, int layer, float normalizedTime) => GoTo(null, stateNameHash, layer, normalizedTime);
-
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => GoTo(stateName, 0, layer, normalizedTime);
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => GoTo(null, stateNameHash, layer, normalizedTime);
         /// <summary>No blending: the state is entered at once.</summary>
-        public void CrossFade(string stateName, float normalizedTransitionDuration) => CrossFade(stateName, normalizedTransitionDuration, -1, float.NegativeInfinity);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => CrossFade(stateName, normalizedTransitionDuration, layer, float.NegativeInfinity);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset)
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
             => GoTo(stateName, 0, layer, normalizedTimeOffset);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration) => CrossFade(stateHashName, normalizedTransitionDuration, -1, float.NegativeInfinity);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer) => CrossFade(stateHashName, normalizedTransitionDuration, layer, float.NegativeInfinity);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset)
-            => GoTo(null, stateHashName, layer, normalizedTimeOffset);
 
         /// <summary>A state by name or by hash; a name "Layer.State" is a full path. Playing a state
         /// that is already current without a time keeps its time, as in Unity.</summary>
@@ -203,7 +190,7 @@ namespace UnityEngine
                 m_Path = entry ? 0 : layer.state != null ? StringToHash(layer.name + "." + layer.state) : layer.stateHash,
                 m_Length = length,
                 m_NormalizedTime = layer.time / length,
-                m_Speed = speed,
+                m_Speed = 1f,
             };
         }
         /// <summary>There are no transitions: the next state is always empty.</summary>

@@ -65,7 +65,6 @@ namespace UnityEngine
                 if (!byte.TryParse(hashString.Substring(2 * i, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out bytes[i])) break;
             return new Hash128 { m_Low = BitConverter.ToUInt64(bytes, 0), m_High = BitConverter.ToUInt64(bytes, 8) };
         }
-        public bool isValid => m_Low != 0 || m_High != 0;
         public override string ToString()
         {
             var bytes = BitConverter.GetBytes(m_Low).Concat(BitConverter.GetBytes(m_High));

@@ -60,6 +60,7 @@ namespace UnityEngine.Networking
         Dictionary<string, string> m_Headers;
         UnityWebRequestAsyncOperation m_Operation;
         internal bool m_FromCache;
+        bool m_Done;
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
@@ -68,7 +69,7 @@ namespace UnityEngine.Networking
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public long responseCode { get; private set; }
-        public bool isDone { get; private set; }
+        public bool isDone => Finish();
         public bool isNetworkError { get; private set; }
         public bool isHttpError => responseCode >= 400;
         public string error { get; private set; }
@@ -98,16 +99,16 @@ namespace UnityEngine.Networking
         /// <summary>Takes the response once it is in; true when the request is done.</summary>
         internal bool Finish()
         {
-            if (isDone) return true;
+            if (m_Done) return true;
             if (m_Task == null || !m_Task.IsCompleted) return false;
-            isDone = true;
+            m_Done = true;
             if (m_Task.IsFaulted || m_Task.IsCanceled)
             {
                 isNetworkError = true;
                 var e = m_Task.Exception?.GetBaseException();
                 error = m_Task.IsCanceled || e is TaskCanceledException || e is TimeoutException ? "Request timeout"
-                      : e is FileNotFoundException || e is DirectoryNotFoundException ? "Cannot connect to destination host"
-                      : e?.Message ?? "Unknown Error";
+                      : m_Task.Exception?.InnerException is HttpRequestException he && he.HttpRequestError == HttpRequestError.NameResolutionError ? "Cannot resolve destination host"
+                      : "Cannot connect to destination host";
                 m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                 downloadHandler?.Receive(this, new byte[0]);
                 return true;

@@ -20,9 +20,8 @@ namespace UnityEngine.Purchasing
 
     public sealed class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
         public string id { get; }
-        public string storeSpecificId { get; }
         public ProductType type { get; }
     }
 
@@ -30,7 +29,6 @@ namespace UnityEngine.Purchasing
     {
         public string localizedPriceString { get; } = "";
         public string localizedTitle { get; } = "";
-        public string localizedDescription { get; } = "";
         public string isoCurrencyCode { get; } = "";
         public decimal localizedPrice { get; }
     }
@@ -40,10 +38,8 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition) { this.definition = definition; }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
-        public bool availableToPurchase => true;
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
     }
 
     public sealed class ProductCollection

@@ -54,7 +54,6 @@ namespace UnityEngine
         internal static string PropertyName(int nameID) => nameID >= 1 && nameID <= s_Names.Count ? s_Names[nameID - 1] : "";
         public static void SetGlobalTexture(string name, Texture value) => SetGlobalTexture(PropertyToID(name), value);
         public static void SetGlobalTexture(int nameID, Texture value) => s_GlobalTextures[nameID] = value;
-        public static Texture GetGlobalTexture(string name) => s_GlobalTextures.TryGetValue(PropertyToID(name), out var t) ? t : null;
     }
 
     /// <summary>Holds the values set on it by property name; an unset property reads as zero.</summary>
@@ -84,10 +83,10 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Values[name] = value;
         public float GetFloat(string name) => Get(name, 0f);
         public void SetTexture(string name, Texture value) => m_Values[name] = value;
-        public Texture GetTexture(string name) => Get<Texture>(name, null);
+        Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetTextureOffset(string name, Vector2 value) => m_Values[name + "_Offset"] = value;
         public void SetTextureOffset(int nameID, Vector2 value) => SetTextureOffset(Shader.PropertyName(nameID), value);
-        public Vector2 GetTextureOffset(string name) => Get(name + "_Offset", Vector2.zero);
+        Vector2 GetTextureOffset(string name) => Get(name + "_Offset", Vector2.zero);
     }
 
     public sealed class Mesh : Object
@@ -122,11 +121,6 @@ namespace UnityEngine
         {
             get => Shared.Length > 0 ? Shared[0] : null;
             set { m_Shared = new[] { value }; m_Instanced = false; }
-        }
-        public Material[] sharedMaterials
-        {
-            get => (Material[])Shared.Clone();
-            set { m_Shared = (Material[])value.Clone(); m_Instanced = false; }
         }
         public Material material
         {
@@ -180,7 +174,6 @@ namespace UnityEngine
             set { var p = new Vector3[Math.Max(0, value)]; Array.Copy(m_Positions, p, Math.Min(p.Length, m_Positions.Length)); m_Positions = p; }
         }
         public Vector3 GetPosition(int index) => m_Positions[index];
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public void SetPositions(Vector3[] positions) => Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
     }
 
@@ -191,13 +184,9 @@ namespace UnityEngine
         public Material material { get; set; }
     }
 
-    public enum LightType { Spot = 0, Directional = 1, Point = 2 }
-
     public sealed class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-        public LightType type { get; set; } = LightType.Point;
     }
 
     public sealed class LightProbes : Object { }
