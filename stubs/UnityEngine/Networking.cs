@@ -31,14 +31,25 @@ namespace UnityEngine.Networking
         internal readonly Hash128? m_Hash;
         internal DownloadHandlerAssetBundle(string url, Hash128? hash) { m_BundleName = Caching.BundleName(url); m_Hash = hash; }
 
-        public AssetBundle assetBundle { get; private set; }
+        bool m_Received, m_Opened;
+        AssetBundle m_Bundle;
+
+        /// <summary>The bundle is opened when it is first asked for; null when the download failed.</summary>
+        public AssetBundle assetBundle
+        {
+            get
+            {
+                if (m_Received && !m_Opened) { m_Opened = true; m_Bundle = AssetBundle.Open(m_BundleName, m_Data); }
+                return m_Bundle;
+            }
+        }
 
         internal override void Receive(UnityWebRequest request, byte[] bytes)
         {
             base.Receive(request, bytes);
             if (request.isNetworkError || request.isHttpError) return;
             if (m_Hash.HasValue && !request.m_FromCache) Caching.Store(m_BundleName, m_Hash.Value, bytes);
-            assetBundle = AssetBundle.Open(m_BundleName, bytes);
+            m_Received = true;
         }
     }
 

@@ -108,7 +108,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] m_Shared;
-        bool m_Instanced;
+        int m_InstancedBy;   // the instance id of the renderer whose own copies m_Shared holds; a clone's differs
+        bool Instanced { get => m_InstancedBy == GetInstanceID(); set => m_InstancedBy = value ? GetInstanceID() : 0; }
 
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
@@ -120,25 +121,25 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get => Shared.Length > 0 ? Shared[0] : null;
-            set { m_Shared = new[] { value }; m_Instanced = false; }
+            set { m_Shared = new[] { value }; Instanced = false; }
         }
         public Material material
         {
             get { var m = materials; return m.Length > 0 ? m[0] : null; }
-            set { m_Shared = new[] { value }; m_Instanced = true; }
+            set { m_Shared = new[] { value }; Instanced = true; }
         }
         public Material[] materials
         {
             get
             {
-                if (!m_Instanced)
+                if (!Instanced)
                 {
                     m_Shared = Shared.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
-                    m_Instanced = true;
+                    Instanced = true;
                 }
                 return (Material[])m_Shared.Clone();
             }
-            set { m_Shared = (Material[])value.Clone(); m_Instanced = true; }
+            set { m_Shared = (Material[])value.Clone(); Instanced = true; }
         }
     }
 
