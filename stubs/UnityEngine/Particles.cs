@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): ParticleSystem. No particles are drawn; a system
-// keeps whether it plays, its time and the module settings the scripts set. A system plays for
-// its duration (5 s, looping, as Unity's defaults) and is alive while it plays.
+// keeps whether it plays, its time and the module settings the scripts set. Its art is missing:
+// a blank system plays once for 1 s, as a blank clip does, and is alive while it plays.
 namespace UnityEngine
 {
     public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
@@ -31,8 +31,7 @@ namespace UnityEngine
 
         MinMaxGradient m_StartColor = new MinMaxGradient { colorMin = Color.white, colorMax = Color.white };
         ParticleSystemScalingMode m_ScalingMode = ParticleSystemScalingMode.Local;
-        readonly float m_Duration = 5f;
-        readonly bool m_Loop = true;
+        const float Duration = 1f;
         bool m_Emission = true;
         bool m_Playing, m_Alive;
         float m_Time;
@@ -41,8 +40,7 @@ namespace UnityEngine
         public EmissionModule emission => new EmissionModule(this);
         public bool isPlaying => m_Playing;
 
-        public void Play() { Play(true); }
-        public void Play(bool withChildren)
+        public void Play(bool withChildren = true)
         {
             foreach (var ps in Systems(withChildren))
             {
@@ -50,24 +48,21 @@ namespace UnityEngine
                 ps.m_Playing = ps.m_Alive = true;
             }
         }
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren)
+        public void Stop(bool withChildren = true)
         {
             foreach (var ps in Systems(withChildren)) ps.m_Playing = ps.m_Alive = false;
         }
         /// <summary>Runs the system on to t seconds (from the start when restart is set) and pauses it there.</summary>
-        public void Simulate(float t) => Simulate(t, true, true);
-        public void Simulate(float t, bool withChildren, bool restart)
+        public void Simulate(float t, bool withChildren = true, bool restart = true)
         {
             foreach (var ps in Systems(withChildren))
             {
                 ps.m_Time = restart ? t : ps.m_Time + t;
                 ps.m_Playing = false;
-                ps.m_Alive = ps.m_Loop || ps.m_Time < ps.m_Duration;
+                ps.m_Alive = ps.m_Time < Duration;
             }
         }
-        public bool IsAlive() => IsAlive(true);
-        public bool IsAlive(bool withChildren)
+        public bool IsAlive(bool withChildren = true)
         {
             foreach (var ps in Systems(withChildren)) if (ps.m_Alive) return true;
             return false;
@@ -79,9 +74,7 @@ namespace UnityEngine
         {
             if (!m_Playing) return;
             m_Time += Time.deltaTime;
-            if (m_Time < m_Duration) return;
-            if (m_Loop) m_Time -= m_Duration;
-            else m_Playing = m_Alive = false;
+            if (m_Time >= Duration) m_Playing = m_Alive = false;
         }
     }
 }
