@@ -31,14 +31,25 @@ namespace UnityEngine.Networking
         internal readonly Hash128? m_Hash;
         internal DownloadHandlerAssetBundle(string url, Hash128? hash) { m_BundleName = Caching.BundleName(url); m_Hash = hash; }
 
-        public AssetBundle assetBundle { get; private set; }
+        bool m_Received, m_Opened;
+        AssetBundle m_Bundle;
+
+        /// <summary>The bundle is opened when it is first asked for; null when the download failed.</summary>
+        public AssetBundle assetBundle
+        {
+            get
+            {
+                if (m_Received && !m_Opened) { m_Opened = true; m_Bundle = AssetBundle.Open(m_BundleName, m_Data); }
+                return m_Bundle;
+            }
+        }
 
         internal override void Receive(UnityWebRequest request, byte[] bytes)
         {
             base.Receive(request, bytes);
             if (request.isNetworkError || request.isHttpError) return;
             if (m_Hash.HasValue && !request.m_FromCache) Caching.Store(m_BundleName, m_Hash.Value, bytes);
-            assetBundle = AssetBundle.Open(m_BundleName, bytes);
+            m_Received = true;
         }
     }
 
@@ -60,6 +71,7 @@ namespace UnityEngine.Networking
         Dictionary<string, string> m_Headers;
         UnityWebRequestAsyncOperation m_Operation;
         internal bool m_FromCache;
+        bool m_Done;
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
@@ -68,7 +80,7 @@ namespace UnityEngine.Networking
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public long responseCode { get; private set; }
-        public bool isDone { get; private set; }
+        public bool isDone => Finish();
         public bool isNetworkError { get; private set; }
         public bool isHttpError => responseCode >= 400;
         public string error { get; private set; }
@@ -98,16 +110,16 @@ namespace UnityEngine.Networking
         /// <summary>Takes the response once it is in; true when the request is done.</summary>
         internal bool Finish()
         {
-            if (isDone) return true;
+            if (m_Done) return true;
             if (m_Task == null || !m_Task.IsCompleted) return false;
-            isDone = true;
+            m_Done = true;
             if (m_Task.IsFaulted || m_Task.IsCanceled)
             {
                 isNetworkError = true;
                 var e = m_Task.Exception?.GetBaseException();
                 error = m_Task.IsCanceled || e is TaskCanceledException || e is TimeoutException ? "Request timeout"
-                      : e is FileNotFoundException || e is DirectoryNotFoundException ? "Cannot connect to destination host"
-                      : e?.Message ?? "Unknown Error";
+                      : m_Task.Exception?.InnerException is HttpRequestException he && he.HttpRequestError == HttpRequestError.NameResolutionError ? "Cannot resolve destination host"
+                      : "Cannot connect to destination host";
                 m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                 downloadHandler?.Receive(this, new byte[0]);
                 return true;

@@ -54,7 +54,6 @@ namespace UnityEngine
         internal static string PropertyName(int nameID) => nameID >= 1 && nameID <= s_Names.Count ? s_Names[nameID - 1] : "";
         public static void SetGlobalTexture(string name, Texture value) => SetGlobalTexture(PropertyToID(name), value);
         public static void SetGlobalTexture(int nameID, Texture value) => s_GlobalTextures[nameID] = value;
-        public static Texture GetGlobalTexture(string name) => s_GlobalTextures.TryGetValue(PropertyToID(name), out var t) ? t : null;
     }
 
     /// <summary>Holds the values set on it by property name; an unset property reads as zero.</summary>
@@ -84,10 +83,10 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Values[name] = value;
         public float GetFloat(string name) => Get(name, 0f);
         public void SetTexture(string name, Texture value) => m_Values[name] = value;
-        public Texture GetTexture(string name) => Get<Texture>(name, null);
+        Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetTextureOffset(string name, Vector2 value) => m_Values[name + "_Offset"] = value;
         public void SetTextureOffset(int nameID, Vector2 value) => SetTextureOffset(Shader.PropertyName(nameID), value);
-        public Vector2 GetTextureOffset(string name) => Get(name + "_Offset", Vector2.zero);
+        Vector2 GetTextureOffset(string name) => Get(name + "_Offset", Vector2.zero);
     }
 
     public sealed class Mesh : Object
@@ -109,7 +108,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] m_Shared;
-        bool m_Instanced;
+        int m_InstancedBy;   // the instance id of the renderer whose own copies m_Shared holds; a clone's differs
+        bool Instanced { get => m_InstancedBy == GetInstanceID(); set => m_InstancedBy = value ? GetInstanceID() : 0; }
 
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
@@ -121,30 +121,25 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get => Shared.Length > 0 ? Shared[0] : null;
-            set { m_Shared = new[] { value }; m_Instanced = false; }
-        }
-        public Material[] sharedMaterials
-        {
-            get => (Material[])Shared.Clone();
-            set { m_Shared = (Material[])value.Clone(); m_Instanced = false; }
+            set { m_Shared = new[] { value }; Instanced = false; }
         }
         public Material material
         {
             get { var m = materials; return m.Length > 0 ? m[0] : null; }
-            set { m_Shared = new[] { value }; m_Instanced = true; }
+            set { m_Shared = new[] { value }; Instanced = true; }
         }
         public Material[] materials
         {
             get
             {
-                if (!m_Instanced)
+                if (!Instanced)
                 {
                     m_Shared = Shared.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
-                    m_Instanced = true;
+                    Instanced = true;
                 }
                 return (Material[])m_Shared.Clone();
             }
-            set { m_Shared = (Material[])value.Clone(); m_Instanced = true; }
+            set { m_Shared = (Material[])value.Clone(); Instanced = true; }
         }
     }
 
@@ -180,7 +175,6 @@ namespace UnityEngine
             set { var p = new Vector3[Math.Max(0, value)]; Array.Copy(m_Positions, p, Math.Min(p.Length, m_Positions.Length)); m_Positions = p; }
         }
         public Vector3 GetPosition(int index) => m_Positions[index];
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public void SetPositions(Vector3[] positions) => Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
     }
 
@@ -191,13 +185,9 @@ namespace UnityEngine
         public Material material { get; set; }
     }
 
-    public enum LightType { Spot = 0, Directional = 1, Point = 2 }
-
     public sealed class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-        public LightType type { get; set; } = LightType.Point;
     }
 
     public sealed class LightProbes : Object { }
