@@ -133,7 +133,7 @@ namespace UnityEngine
 
     public sealed class AssetBundle : Object
     {
-        static readonly HashSet<string> s_Loaded = new HashSet<string>();
+        static readonly Dictionary<string, AssetBundle> s_Loaded = new Dictionary<string, AssetBundle>();
         readonly string[] m_Lines;
         readonly Dictionary<(string, Type), Object> m_Assets = new Dictionary<(string, Type), Object>();
 
@@ -147,13 +147,15 @@ namespace UnityEngine
         /// <summary>Opens a bundle; null (with Unity's error) when one of that name is open already.</summary>
         internal static AssetBundle Open(string bundleName, byte[] bytes)
         {
-            if (!s_Loaded.Add(bundleName))
+            if (s_Loaded.ContainsKey(bundleName))
             {
                 Debug.LogError($"The AssetBundle '{bundleName}' can't be loaded because another AssetBundle with the same files is already loaded.");
                 return null;
             }
-            return new AssetBundle(bundleName, bytes);
+            return s_Loaded[bundleName] = new AssetBundle(bundleName, bytes);
         }
+
+        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => s_Loaded.Values.ToArray();
 
         public static AssetBundle LoadFromFile(string path)
         {

@@ -150,6 +150,8 @@ namespace UnityEngine
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public Mesh sharedMesh { get; set; }
+        /// <summary>Nothing is skinned here: the mesh stays as it is.</summary>
+        public void BakeMesh(Mesh mesh) { }
     }
 
     public sealed class MeshFilter : Component

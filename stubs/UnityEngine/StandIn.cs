@@ -20,6 +20,9 @@ namespace UnityEngine
         public static Func<string, string[]> sceneTable = name => null;
         /// <summary>Which types a scene or prefab fills into its null public fields, beside the engine's own.</summary>
         public static Func<Type, bool> isPrefabContent = t => false;
+        /// <summary>The scripts a prefab's root carries, by the prefab's name, where they are not just
+        /// the script of that name. Null: the script of that name, if one exists.</summary>
+        public static Func<string, string[]> prefabTable = name => null;
 
         public static void Configure(string dataPath, string persistentDataPath, float frameStep)
         {
@@ -128,16 +131,19 @@ namespace UnityEngine
         }
 
         /// <summary>An object not yet in any scene, carrying the script of its name, with its fields filled.</summary>
-        static GameObject Build(string name)
+        static GameObject Build(string name, string[] scripts = null)
         {
             var go = new GameObject(name, false);
-            var type = FindScriptType(name);
-            if (type != null && type != typeof(Transform)) go.AddComponent(type);
+            foreach (var script in scripts ?? new[] { name })
+            {
+                var type = FindScriptType(script);
+                if (type != null && type != typeof(Transform)) go.AddComponent(type);
+            }
             foreach (var c in go.m_Components.ToArray()) FillFields(c, c, 0);
             return go;
         }
 
-        internal static GameObject Placeholder(string name) => Build(name);
+        internal static GameObject Placeholder(string name) => Build(name, prefabTable(name));
 
         /// <summary>The placeholder asset of a name and type: a prefab carrying the script of that
         /// name (or the asked component on it), a TextAsset holding the given file when it exists,
