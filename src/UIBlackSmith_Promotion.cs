@@ -454,9 +454,9 @@ public class UIBlackSmith_Promotion : MonoBehaviour
         string optionValue02 = string.Empty;
         string optionValue03 = string.Empty;
 
-        optionType01 = CommonUtil.GetStatusText((int)uiData.main_StatType01);
-        optionType02 = CommonUtil.GetStatusText((int)uiData.main_StatType02);
-        optionType03 = CommonUtil.GetStatusText((int)uiData.main_StatType03);
+        optionType01 = CommonUtil.GetStatusText(uiData.main_StatType01);
+        optionType02 = CommonUtil.GetStatusText(uiData.main_StatType02);
+        optionType03 = CommonUtil.GetStatusText(uiData.main_StatType03);
 
         if (uiData.main_StatValue01 > 0)
         {
@@ -539,9 +539,9 @@ public class UIBlackSmith_Promotion : MonoBehaviour
         string optionValue02 = string.Empty;
         string optionValue03 = string.Empty;
 
-        optionType01 = CommonUtil.GetStatusText((int)data.main_StatType01);
-        optionType02 = CommonUtil.GetStatusText((int)data.main_StatType02);
-        optionType03 = CommonUtil.GetStatusText((int)data.main_StatType03);
+        optionType01 = CommonUtil.GetStatusText(data.main_StatType01);
+        optionType02 = CommonUtil.GetStatusText(data.main_StatType02);
+        optionType03 = CommonUtil.GetStatusText(data.main_StatType03);
 
         if (data.main_StatValue01 > 0)
         {

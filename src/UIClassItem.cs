@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using CommonUtil;
 using VelveVio;
 
 /// <summary>

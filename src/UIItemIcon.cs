@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonUtil;
 using VelveVio;
 
 /// <summary>
@@ -41,10 +40,10 @@ public class UIItemIcon : MonoBehaviour {
         }
         else
         {
-            GradeIconSpr.spriteName = CommonUtil.CommonUtil.GetItemGradeName(data.grade);
+            GradeIconSpr.spriteName = CommonUtil.GetItemGradeName(data.grade);
         }
 
-        GradeBgSpr.spriteName = CommonUtil.CommonUtil.GetItemGradeBGName(data.grade, data.iconeffect);
+        GradeBgSpr.spriteName = CommonUtil.GetItemGradeBGName(data.grade, data.iconeffect);
         // Hidden first because the widget may be reused; it is only turned back on below when the
         // item has a skill.
         SkillHaveSpr.gameObject.SetActive(false);
@@ -67,7 +66,7 @@ public class UIItemIcon : MonoBehaviour {
         // A count of 0 or 1 leaves the label blank; only stacks of two or more show a number.
         if (data.itemCount > 1) // 갯수가 1개보다 많으면 갯수 Display
         {
-            CountLabel.text = CommonUtil.CommonUtil.ConvertValueStringFormat(data.itemCount, VelveVio.STRINGFORMATTYPE.NUMBERING);
+            CountLabel.text = CommonUtil.ConvertValueStringFormat(data.itemCount, VelveVio.STRINGFORMATTYPE.NUMBERING);
         }
         else
         {
@@ -85,7 +84,7 @@ public class UIItemIcon : MonoBehaviour {
         // Enchant level 0 clears the label so a reused slot never keeps an old "+N".
         if (data.itemEnchat_Level > 0) // 강화 아이템은 레벨과 강화수치 배열
         {
-            UpgradeLabel.text = CommonUtil.CommonUtil.ConvertValueStringFormat(data.itemEnchat_Level, VelveVio.STRINGFORMATTYPE.PLUS);
+            UpgradeLabel.text = CommonUtil.ConvertValueStringFormat(data.itemEnchat_Level, VelveVio.STRINGFORMATTYPE.PLUS);
         }
         else
         {

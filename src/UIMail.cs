@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonUtil;
 using VelveVio;
 using System;
 using LantaRex;
@@ -78,7 +77,7 @@ public class UIMail : MonoBehaviour {
 				MiroZa.Network_Send.Instance.C2G_MAIL_RecvAll();
 			}
 		} else {
-			CommonUtil.CommonUtil.OpenWarningMsg(6117, false);
+			CommonUtil.OpenWarningMsg(6117, false);
 		}
 	}
 	private void Clear() {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonUtil;
 using System;
 using VelveVio;
 using LantaRex;
@@ -23,7 +22,7 @@ public class UIMail_Item : MonoBehaviour {
 			GameObject itemp = MonoSingleton<ResourceManager>.instance.LoadUI("UI/UIItem/UIPopupItemIcon") as GameObject;
 			GameObject itemSlot = Instantiate (itemp) as GameObject;
 			itemSlot.transform.parent = IconSlot.transform;
-			CommonUtil.CommonUtil.InitTransform (itemSlot.transform);
+			CommonUtil.InitTransform (itemSlot.transform);
 			itemicon = itemSlot.GetComponent<UIPopupItemIcon> ();
 		}
 	}
@@ -88,7 +87,7 @@ public class UIMail_Item : MonoBehaviour {
 				// 인벤이 꽉차있는데 아이템을 얻으면 알려준다.
 				if(ObjectManager.instance.playerData.itemList.Count >= ObjectManager.instance.playerData.MY_INVENTORY_COUNT)
 				{
-					CommonUtil.CommonUtil.OpenWarningMsg(5001, false);
+					CommonUtil.OpenWarningMsg(5001, false);
 					return;
 				}
 			}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonUtil;
 
 /// <summary>
 /// Full menu panel: owns the "new" badges on its buttons and swaps the main menu button's icon
@@ -26,7 +25,7 @@ public class UIMenu : MonoBehaviour
         for(int i = 0; i < BtnObjArr.Length; i++)
         {
             // Every button must have a child named "new"; a missing one throws here.
-            CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(false);
+            CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(false);
         }
 
         NewInfo();
@@ -42,7 +41,7 @@ public class UIMenu : MonoBehaviour
             // Matched by the exact object name "Btn_Menu"; only the first such object is changed.
             if (UIGame.instance.arrSingleHideUI[i].name == "Btn_Menu")
             {
-                var bamBtn = CommonUtil.CommonUtil.FindChild(UIGame.instance.arrSingleHideUI[i].transform, "Sprite")
+                var bamBtn = CommonUtil.FindChild(UIGame.instance.arrSingleHideUI[i].transform, "Sprite")
                     .GetComponent<UISprite>();
 			    bamBtn.spriteName = "btn_menu_close";
                 // MakePixelPerfect resizes the widget to the new sprite, which may differ in size
@@ -50,7 +49,7 @@ public class UIMenu : MonoBehaviour
                 bamBtn.MakePixelPerfect();
                 // The menu button's own badge is cleared because the badges now show on the open
                 // panel's buttons.
-                CommonUtil.CommonUtil.FindChild(UIGame.instance.arrSingleHideUI[i].transform, "new").gameObject.SetActive(false);
+                CommonUtil.FindChild(UIGame.instance.arrSingleHideUI[i].transform, "new").gameObject.SetActive(false);
                 break;
             }
         }
@@ -78,7 +77,7 @@ public class UIMenu : MonoBehaviour
                                 // the keyword anywhere, e.g. "btn_skill_2", also lights up.
                                 if (BtnObjArr[i].name.Contains("skill"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -89,7 +88,7 @@ public class UIMenu : MonoBehaviour
                             {
                                 if (BtnObjArr[i].name.Contains("guardian"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -100,7 +99,7 @@ public class UIMenu : MonoBehaviour
                             {
                                 if (BtnObjArr[i].name.Contains("blacksmith"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -111,7 +110,7 @@ public class UIMenu : MonoBehaviour
                             {
                                 if (BtnObjArr[i].name.Contains("itemCraft"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -122,7 +121,7 @@ public class UIMenu : MonoBehaviour
                             {
                                 if (BtnObjArr[i].name.Contains("training"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -133,7 +132,7 @@ public class UIMenu : MonoBehaviour
                             {
                                 if (BtnObjArr[i].name.Contains("challenge"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -146,7 +145,7 @@ public class UIMenu : MonoBehaviour
                                 // name must contain "PVP" in capitals.
                                 if (BtnObjArr[i].name.Contains("PVP"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -157,7 +156,7 @@ public class UIMenu : MonoBehaviour
                             {
                                 if (BtnObjArr[i].name.Contains("raid"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -168,7 +167,7 @@ public class UIMenu : MonoBehaviour
                             {
                                 if (BtnObjArr[i].name.Contains("quest"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -179,7 +178,7 @@ public class UIMenu : MonoBehaviour
                             {
                                 if (BtnObjArr[i].name.Contains("achievement"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -190,7 +189,7 @@ public class UIMenu : MonoBehaviour
                             {
                                 if (BtnObjArr[i].name.Contains("shop"))
                                 {
-                                    CommonUtil.CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
+                                    CommonUtil.FindChild(BtnObjArr[i].transform, "new").gameObject.SetActive(true);
                                 }
                             }
                             break;
@@ -252,7 +251,7 @@ public class UIMenu : MonoBehaviour
     public void OpenGuild()
     {
         UIGameMenu.instance.PlayUISound("UI_Button_Click_01");
-        CommonUtil.CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
+        CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
     }
 
     public void OpenTraining()
@@ -284,7 +283,7 @@ public class UIMenu : MonoBehaviour
     public void OpenBattleField()
     {
         UIGameMenu.instance.PlayUISound("UI_Button_Click_01");
-        CommonUtil.CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
+        CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
     }
 
     public void OpenRaid()
@@ -325,7 +324,7 @@ public class UIMenu : MonoBehaviour
     public void OpenRanking()
     {
         UIGameMenu.instance.PlayUISound("UI_Button_Click_01");
-        CommonUtil.CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
+        CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
     }
 
     public void OpenOption()
@@ -337,13 +336,13 @@ public class UIMenu : MonoBehaviour
     public void OpenCollect()
     {
         UIGameMenu.instance.PlayUISound("UI_Button_Click_01");
-        CommonUtil.CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
+        CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
     }
 
     public void OpenReward()
     {
         UIGameMenu.instance.PlayUISound("UI_Button_Click_01");
-        CommonUtil.CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
+        CommonUtil.OpenWarningMsg(6101, false);//준비중입니다
     }
 
     public void OpenFriend()
@@ -376,7 +375,7 @@ public class UIMenu : MonoBehaviour
         {
             if (UIGame.instance.arrSingleHideUI[i].name == "Btn_Menu")
             {
-                var iconBtn = CommonUtil.CommonUtil.FindChild(UIGame.instance.arrSingleHideUI[i].transform, "Sprite")
+                var iconBtn = CommonUtil.FindChild(UIGame.instance.arrSingleHideUI[i].transform, "Sprite")
                     .GetComponent<UISprite>();
 			    iconBtn.spriteName = "icon_menu";
                 iconBtn.MakePixelPerfect();

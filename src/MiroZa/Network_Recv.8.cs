@@ -602,7 +602,7 @@ namespace MiroZa
 
                         // Updates the mode flag on whatever object owns it. Unknown owners, and
                         // objects that carry no player data, are skipped.
-                        VelveVio.ObjectData user = ObjectManager.instance.GetObject(owner);
+                        ObjectData user = ObjectManager.instance.GetObject(owner);
 
                         if (user != null)
                         {
@@ -629,7 +629,7 @@ namespace MiroZa
 
                         // The blacklist belongs to the local player, not to the player id named in
                         // the packet.
-                        VelveVio.PlayerData user = ObjectManager.instance.playerData;
+                        PlayerData user = ObjectManager.instance.playerData;
 
                         if(user == null)
                         {
@@ -711,7 +711,7 @@ namespace MiroZa
 
                         byte pk_attack = ReadByte(packetData);
 
-                        VelveVio.PlayerData user = ObjectManager.instance.playerData;
+                        PlayerData user = ObjectManager.instance.playerData;
 
                         if (user == null)
                         {
@@ -739,12 +739,12 @@ namespace MiroZa
                         int uid = ReadInt32(packetData);
                         byte grade = ReadByte(packetData);
 
-                        VelveVio.ObjectData objData = null;
+                        ObjectData objData = null;
                         objData = ObjectManager.instance.GetPlayer(uid);
 
                         // The "as" cast yields null when the uid is unknown or is not a
                         // PlayerData, and in that case the grade is not stored.
-                        VelveVio.PlayerData player = objData as PlayerData;
+                        PlayerData player = objData as PlayerData;
                         if (player != null)
                             player.pkp_grade = grade;
                     }
