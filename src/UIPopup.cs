@@ -4,9 +4,6 @@ using Firebase.Analytics;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
-using Xsolla.Core;
-using Xsolla.Catalog;
-using Newtonsoft.Json.Linq;
 
 
 using MiroZa;
