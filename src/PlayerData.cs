@@ -91,15 +91,18 @@ public class PlayerData : ObjectData
 	public long ActiveHPPotionItem_IID;
 	public long ActiveMPPotionItem_IID;
 
-	/// <summary>The amount of a currency the character has.</summary>
-	public ulong GetMyMoney(ITEM_MONEY_TYPE type)
+	/// <summary>
+	/// The amount of a currency the character has. Unsigned, and no wider than an item count, so
+	/// callers compare it with int prices and keep it in ulong alike.
+	/// </summary>
+	public uint GetMyMoney(ITEM_MONEY_TYPE type)
 	{
 		ItemData money = MoneyList.Find(s => s.index == (int)type);
 		if (money == null || money.itemCount < 0)
 		{
 			return 0;
 		}
-		return (ulong)money.itemCount;
+		return (uint)money.itemCount;
 	}
 
 	/// <summary>How many of the item with that table index the character has.</summary>
