@@ -684,7 +684,7 @@ public class PlayerData : ObjectData
 	/// high detail body of path with the equipped items, on the UI_Char layer, with no movement
 	/// or network part. When it has loaded, the live scripts get RecvLoadingDoneHighPlayer.
 	/// </summary>
-	public new void MakeGameObject(string path)
+	public void MakeGameObject(string path)
 	{
 		isLoadingComplete = false;
 		gameObject = new GameObject(szName);
