@@ -1788,7 +1788,7 @@ public partial class CharAnimator : ResObject
             if (runAutoAttack == null)
             {
                 // Starting auto-attack first clears the warning PK flag on the server.
-                if ((playerData.Pk_mode_type_flag & (((int)PK_MODE_TYPE.PMTF_ON)) > 0))
+                if ((playerData.Pk_mode_type_flag & ((int)PK_MODE_TYPE.PMTF_ON)) > 0)
                 {
                     int pkFlag = playerData.Pk_mode_type_flag;
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -250,9 +251,9 @@ public class OptionManager : MonoSingleton<OptionManager>
         if (ObjectManager.instance == null || ObjectManager.instance.playerData == null)
             return null;
 
-        List<ItemData> potions = ObjectManager.instance.playerData.itemList.FindAll(s => s.sub_type == "isc_potion"
+        List<ItemData> potions = ObjectManager.instance.playerData.itemList.Values.Where(s => s.sub_type == "isc_potion"
             && s.item_Effect != null
-            && (isHp ? s.item_Effect.iut_potion_hp.Count > 0 : s.item_Effect.iut_potion_mp.Count > 0));
+            && (isHp ? s.item_Effect.iut_potion_hp.Count > 0 : s.item_Effect.iut_potion_mp.Count > 0)).ToList();
         if (potions.Count == 0)
             return null;
 

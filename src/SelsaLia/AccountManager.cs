@@ -22,32 +22,10 @@ namespace SelsaLia
 			}
 		}
 
-		private string _userID = string.Empty;
-
 		/// <summary>
-		/// The account ID. Setting it marks a sign-in: LastSignInTime becomes now, and the first
-		/// time an ID is seen on this device its CreationTime is stored in PlayerPrefs.
+		/// The account ID: the signed-in Firebase user's id.
 		/// </summary>
-		public string userID
-		{
-			get
-			{
-				return _userID;
-			}
-			set
-			{
-				_userID = value;
-				LastSignInTime = DateTime.Now;
-				string key = "ACCOUNT_CREATION_" + _userID;
-				long ticks;
-				if (!long.TryParse(PlayerPrefs.GetString(key, string.Empty), out ticks))
-				{
-					ticks = LastSignInTime.Ticks;
-					PlayerPrefs.SetString(key, ticks.ToString());
-				}
-				CreationTime = new DateTime(ticks);
-			}
-		}
+		public string userID = string.Empty;
 
 		public string userPassWord = string.Empty;
 
@@ -55,9 +33,12 @@ namespace SelsaLia
 
 		public ACCOUNT_AGE_TYPE ageType = ACCOUNT_AGE_TYPE.AAT_NONE;
 
-		public DateTime CreationTime { get; private set; }
+		/// <summary>
+		/// When the signed-in account was made and last signed in, as the sign-in service gives them.
+		/// </summary>
+		public DateTime CreationTime { get; set; }
 
-		public DateTime LastSignInTime { get; private set; }
+		public DateTime LastSignInTime { get; set; }
 
 		/// <summary>
 		/// Given by the lobby on a successful login.

@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         const float NearClipPlane = 0.3f;
 
+        public float depth { get; set; }
+
         /// <summary>The first enabled camera tagged MainCamera, or else any enabled camera.</summary>
         public static Camera main
         {

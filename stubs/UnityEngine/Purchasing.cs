@@ -40,6 +40,8 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; } = new ProductMetadata();
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
+        /// <summary>Every product the store was set up with can be offered.</summary>
+        public bool availableToPurchase => true;
     }
 
     public sealed class ProductCollection
