@@ -89,8 +89,9 @@ public class UIInventoryBundleSellPage : MonoBehaviour
 
         m_nTotalSellCost = 0;
 
-        // In the cart tab the rarity checkboxes are hidden, leaving only hand-picked items.
-        if (UIInventory.instance._tabStatusNum == (int)UIInventory.INVEN_TYEP.CART) // cart specifications blank when clicking on cart
+        // In the general (sundries) tab the rarity checkboxes are hidden, leaving only hand-picked
+        // items.
+        if (UIInventory.instance._tabStatusNum == (int)VelveVio.INVEN_TAB_TYPE.GENERAL) // cart specifications blank when clicking on cart
         {
             checkboxRoot.SetActive(false);
         }
