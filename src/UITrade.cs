@@ -175,9 +175,15 @@ public class UITrade : MonoBehaviour
         SetItemList();
     }
 
+    /// <summary>
+    /// Whispers to and from the trade target are echoed in the window's own chat, when it has one.
+    /// </summary>
     public void OnRecvChat(string msg, bool isReverse, bool updateVisible)
     {
-        tradeChat.OnRecvChat(msg, isReverse, updateVisible);
+        if (tradeChat != null)
+        {
+            tradeChat.OnRecvChat(msg, isReverse, updateVisible);
+        }
     }
 
     /// <summary>

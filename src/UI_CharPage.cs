@@ -46,10 +46,6 @@ public class UI_CharPage : MonoBehaviour
             _beginRotation = cameraLook.localRotation;
             _isDrag = true;
         }
-        else if (Input.GetMouseButtonUp(0))
-        {
-            _isDrag = false;
-        }
         else if (_isDrag && Input.GetMouseButton(0))
         {
             // A drag across the whole screen width turns the model 500 degrees, as on the select
@@ -58,6 +54,10 @@ public class UI_CharPage : MonoBehaviour
             Vector3 euler = _beginRotation.eulerAngles;
             euler.y += angle;
             cameraLook.localRotation = Quaternion.Euler(euler);
+        }
+        else
+        {
+            _isDrag = false;
         }
     }
 }
