@@ -264,7 +264,7 @@ public class UIItemPopupInfo : MonoBehaviour
         tradeBtn.SetActive(false);
         // Items with no UID are not owned, so they show only a count of random options and never a
         // trade button.
-        if (this.itemData.itemUID == 0uL)
+        if (this.itemData.itemUID == 0L)
         {
             if (this.itemData.maintype != INVEN_TAB_TYPE.GENERAL)
             {

@@ -181,6 +181,6 @@ public class UISignatureSlot : MonoBehaviour
             return;
         }
 
-        ObjectManager.instance.playerData.objectData.animator.OnSkill(_skillIndex);
+        ObjectManager.instance.playerData.objectData.animator.OnSkill(_skillIndex, 1f);
     }
 }

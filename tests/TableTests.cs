@@ -27,7 +27,7 @@ namespace Tests
             Assert.True(tables.GetTable<XML_Skill_Table>().skill.Find(s => s.index == 4).getLevelInfo(1).sk_effect[0].se_damage[0].damage > 0);
             Assert.Equal(101, tables.GetTable<XML_Map_Table>().smap.Find(s => s.filename == "golddungeon").index);
             Assert.Equal(2, tables.GetTable<XML_Npc_Table>().mapNpc[2003].boss);
-            Assert.Equal(E_PLAYERCLASS.EXILESS, (E_PLAYERCLASS)tables.GetTable<XML_Item_Table>().mapItem[1006].userclass);
+            Assert.Equal(MiroZa.PC_CLASS.PC_EXILESS, (MiroZa.PC_CLASS)tables.GetTable<XML_Item_Table>().mapItem[1006].userclass);
             Assert.Equal(5f, tables.GetTable<XML_ClassDataTable>().getMoveSpeed_Base(3));
             Assert.Equal("Sound/Ambient/wind", tables.GetTable<XML_Sound_Table>().lagacy_sound.Find(s => s.index == 0).path1);
             Assert.Equal(20, tables.GetTable<XML_GameData_Table>().tabledata[0].general_const_value[0].const_value.Find(s => s.const_type == "gct_general_1").value_9);
