@@ -34,11 +34,11 @@ public class UI_CharCreate : UI_CharPage
     }
 
     /// <summary>
-    /// Class buttons are named by class index ("0" to "3").
+    /// Each class button passes its class index (0 to 3).
     /// </summary>
-    public void ClickCharType(GameObject obj)
+    public void ClickCharType(int charType)
     {
-        selectCharType = int.Parse(obj.name);
+        selectCharType = charType;
         ShowChar();
     }
 

@@ -65,15 +65,18 @@ namespace GameServer
                         m_Pc = m_Account.characters.FirstOrDefault(c => c.pid == pid);
                         if (m_Pc == null) break;
                         m_Pc.loginTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                        m_Pc.tutorial = 1;   // in the world once: the offline tutorial is behind it
                         m_Oid = World.NewOid();
                         Console.Out.WriteLine($"[GameServer] enter: {m_Pc.name} as object {m_Oid}");
                         Send(P(G2C_PROTOCOL.G2C_R_LOAD).d(m_Oid).d(m_Pc.pid).b(m_Pc.mapId).d(m_Pc.x).d(m_Pc.z).d(m_Pc.y).w(m_Pc.angle));
                         break;
                     }
                 case C2G_PROTOCOL.C2G_START:
+                    Console.Out.WriteLine($"[GameServer] start: {m_Pc?.name}");
                     if (m_Pc != null) SendAttribute();
                     break;
                 case C2G_PROTOCOL.C2G_RESTART:
+                    Console.Out.WriteLine($"[GameServer] back to character select: {m_Pc?.name}");
                     m_Pc = null;
                     SendPcList();
                     break;

@@ -7,7 +7,7 @@ using UnityEngine;
 public class UISprite : UIBasicSprite
 {
     [HideInInspector][SerializeField] UIAtlas mAtlas;
-    [HideInInspector][SerializeField] string mSpriteName;
+    [HideInInspector][SerializeField] string mSpriteName = "";
 
     public UIAtlas atlas { get => mAtlas; set => mAtlas = value; }
 

@@ -3,6 +3,8 @@
 // scripts that the scene holds. The touch screen is a device: typed commands on stdin stand for it.
 //   click Type.Method [arg...]   calls that public handler on the live object, as NGUI's
 //                                inspector-wired EventDelegate does
+//   click Type.field             touches the widget that the live object holds in that field
+//                                (NGUI's OnClick, as a tap on it sends)
 //   type Type.field text         sets the value of that UIInput (or string field)
 //   screen                       prints the text of every active UILabel
 //   wait N                       runs N frames
@@ -30,12 +32,56 @@ public static class Player
     {
         ["Logo"] = new[] { "UILogoPage" },
         ["Patcher"] = new[] { "PatchLuncher" },
-        ["StarGate"] = new[] { "StarGateManager", "ObjectManager", "ConnectRewardData" },
-        ["ServerSelect_mobile"] = new[] { "UIServerSelect_mobile" },
-        ["CharSelect_New2"] = new[] { "UI_CharSelectScene" },
+        ["StarGate"] = new[] { "StarGateManager", "ObjectManager", "ConnectRewardData", "UILoadingPage", "UILoadingPage/arrAtlas[15]", "GameTalkUI" },
+        ["ServerSelect_mobile"] = new[] { "UIServerSelect_mobile", "UIServerSelect_mobile/accessTermsObj:UIAccessTerms", "UICamera" },
+        ["CharSelect_New2"] = new[] { "UI_CharSelectScene", "UICharacterSelect", "UICamera",
+            "UICharacterSelect/goCharacter_Create01:UIPanel", "UICharacterSelect/goCharacter_Create02:UIPanel" }
+            .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { "", ":UISprite", "/symbol:UISprite", "/character:UISprite",
+                "/tribe_Label:UILabel", "/Lv_Label:UILabel", "/name_Label:UILabel", "/select_marker:" }
+                .Select(part => $"UICharacterSelect/selectBtnSlot/{i}{(part == "" ? ":UIButton" : part)}"))).ToArray(),
         ["TutorialScene"] = new[] { "TutorialManager" },
         ["ClearScene"] = new[] { "MAP" },
+        ["Opening_village_Cut"] = new[] { "Opening_village_ALL:PlayableDirector" },
     };
+
+    /// <summary>The scripts of the prefabs whose root script is not named like the prefab; an entry
+    /// "child:Script" is a script on the object of that name below the root.</summary>
+    static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+    {
+        ["UI_CharSelect_Create"] = new[] { "UI_CharCreate" },
+        ["UI_CharSelect_Costume"] = new[] { "UI_CharCostume", "nickNameWindow:TweenScale", "msgWindow:TweenScale" },
+        // the HUD, with the parts that UIGame holds and the HUD's other screens
+        ["00_UIGame_Main3"] = new[] { "UIGame", "Camera:Camera", "Camera:UICamera", "uiStick:UIGameStick", "uiHPGaugeMgr:UIPartyHPManager",
+            "Raid_button:UIRaidSearchingBtn", "sigSkillSlot:UISignatureSlot", "mapLoadSpr:TweenAlpha", "UIPlayerInfo:UIPlayerInfo",
+            "UIIngameMsg:UIIngameMsg", "UIBuffToolTip:UIBuffToolTip", "UIDungeonCount:UIDungeonCount", "UINotice:UINotice",
+            "UITimeCounter:UITimeCounter", "UIDebuffWarnning:UIDebuffWarnning", "UIBottomChat:UIBottomChat", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
+            "UIGamePad:UIGamePad", "UIGamePad/guardianSlot:UISkillSlot", "UIGamePad/attckBtn:UIPressButton" }
+            .Concat(Enumerable.Range(0, 9).Select(i => $"UIGamePad/_skillBtn{i}:UISkillSlot")).ToArray(),
+        ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
+        // the options window and its four tabs
+        ["07_UIOption"] = new[] { "UIOptionManager", "Options[4]", "Options0:UIOption_Graphic", "Options1:UIOption_Sound",
+            "Options2:UIOption_System", "Options3:UIOption_Account", "Options3/GoogleObj[2]", "Options3/FacebookObj[2]", "Options3/GamePushTab:UITabBase",
+            "Options0/ShadowOptionTab:UITabBase", "Options0/EffectOptionTab:UITabBase" }
+            .Concat(Array("Options0/BaseOptionTabs", 3, "UITabBase")).Concat(Array("Options0/TextureOptionTabs", 3, "UITabBase"))
+            .Concat(Array("Options0/ResolutionOptionTabs", 3, "UITabBase")).Concat(Array("Options0/UnitOptionTabs", 4, "UITabBase"))
+            .Concat(Array("Options0/FrameOptionTabs", 3, "UITabBase"))
+            .Concat(new[] { "PartyInviteOptionTab", "GuildInviteOptionTab", "WhisperOptionTab", "AutoRevivalOptionTab",
+                "immediatelyRevivalOptionTab", "MySkillRangeViewOptionTab", "TargetSkillRangeViewOptionTab" }.Select(t => $"Options2/{t}:UITabBase"))
+            .Concat(Array("Options2/HpPotionOptionTabs", 4, "UITabBase")).Concat(Array("Options2/HpPotionGradeOptionTabs", 3, "UITabBase"))
+            .Concat(Array("Options2/MpPotionOptionTabs", 4, "UITabBase")).Concat(Array("Options2/MpPotionGradeOptionTabs", 3, "UITabBase"))
+            .Concat(Array("Options2/SleepModeOptionTabs", 3, "UITabBase")).ToArray(),
+        ["FreeLockGameCamera"] = new[] { "FreeLockGameCamera", "mainCamera:Camera", "mainCamera:CameraController", "mainCamera:Animator", "mainCamera:CameraWork" },
+        // an overhead name and gauges: the children in the order the code reads them
+        ["ObjectInfoItem2"] = new[] { "name:UILabel", "hp:UISprite", "hpBack:UISprite", "mp:UISprite", "mpBack:UISprite" },
+        ["DamageTextItem"] = new[] { "UIDamageTextItem" },
+        ["CharLight"] = new[] { "CharLightMgr" },
+        ["UIRaidResult"] = new[] { "UIRaid_Result" },
+        ["UI_Trade"] = new[] { "UITrade" },
+    };
+
+    /// <summary>An array field of n elements, each a child carrying the script.</summary>
+    static IEnumerable<string> Array(string field, int n, string script)
+        => Enumerable.Range(0, n).Select(i => $"{field}{i}:{script}").Prepend($"{field}[{n}]");
 
     static int Main(string[] args)
     {
@@ -48,6 +94,9 @@ public static class Player
             .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"\bclass\s+(\w+)").Select(m => m.Groups[1].Value)));
         StandIn.isPrefabContent = t => t.Namespace == null && ngui.Contains(t.Name);
         StandIn.sceneTable = name => Scenes.TryGetValue(name, out var roots) ? roots : new[] { "MAP" };
+        // a numbered window such as 02_UIInventory carries the script of the name after the number
+        StandIn.prefabTable = name => Prefabs.TryGetValue(name, out var scripts) ? scripts
+            : Regex.IsMatch(name, @"^\d+_") ? new[] { name.Substring(name.IndexOf('_') + 1) } : null;
         SceneManager.sceneLoaded += (scene, mode) =>
             Console.Out.WriteLine($"[Player] scene loaded: {scene.name}{(mode == LoadSceneMode.Additive ? " (additive)" : "")}");
 
@@ -160,6 +209,13 @@ public static class Player
         var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var target = words[0].Split('.');
         var live = Live(target[0]);
+        // a widget that the script holds: a touch on it, which NGUI's camera sends as OnClick
+        var member = (object)live.GetType().GetField(target[1], BindingFlags.Public | BindingFlags.Instance)?.GetValue(live);
+        if (member is GameObject || member is Component)
+        {
+            (member as GameObject ?? ((Component)member).gameObject).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            return;
+        }
         var method = live.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == target[1] && m.GetParameters().Length == words.Length - 1)
             ?? throw new Exception($"{target[0]} has no public {target[1]} taking {words.Length - 1} argument(s)");

@@ -30,6 +30,16 @@ namespace UnityEngine
             Application.persistentDataPath = persistentDataPath;
             Time.s_Step = frameStep;
             PlayerPrefs.Reload();
+            // the player settings that Unity builds in: ProjectSettings/ beside Assets/
+            var settings = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataPath)), "ProjectSettings", "ProjectSettings.asset");
+            if (!File.Exists(settings)) return;
+            foreach (var line in File.ReadAllLines(settings))
+            {
+                var kv = line.Trim().Split(':', 2);
+                if (kv.Length < 2) continue;
+                if (kv[0] == "bundleVersion") Application.version = kv[1].Trim();
+                else if (kv[0] == "productName") Application.productName = kv[1].Trim();
+            }
         }
 
         public static bool quitRequested => Application.s_Quit;
@@ -100,7 +110,10 @@ namespace UnityEngine
                 foreach (var s in s_Scenes.Where(s => s.isLoaded).ToArray()) UnloadScene(s);
             var scene = NewScene(path);
             if (mode == LoadSceneMode.Single) activeScene = scene;
-            var built = roots.Select(r => Build(r)).ToList();
+            // an entry "Root:Script" puts a script on a root, "Root/child:Script" on an object below it
+            var built = roots.GroupBy(r => r.Split('/', ':')[0])
+                .Select(g => Build(g.Key, g.Select(r => r.Contains('/') ? r.Substring(r.IndexOf('/') + 1)
+                    : r.Contains(':') ? r.Substring(r.IndexOf(':') + 1) : r).ToArray())).ToList();
             foreach (var go in built) AddRoot(go, scene);
             foreach (var go in built) Refresh(go);
             Time.s_LevelLoadTime = Time.time;
@@ -131,15 +144,35 @@ namespace UnityEngine
         }
 
         /// <summary>An object not yet in any scene, carrying the script of its name, with its fields filled.</summary>
+        /// <summary>An object not yet in any scene, carrying the scripts named (the script of its name
+        /// by default); an entry "child/path:Script" puts a script on an object below it, and
+        /// "[child/]field[N]" gives an array field of the scripts there N elements. Then the null
+        /// public fields of every script are filled.</summary>
         static GameObject Build(string name, string[] scripts = null)
         {
             var go = new GameObject(name, false);
-            foreach (var script in scripts ?? new[] { name })
+            var sizes = new List<(Transform at, string field, int size)>();
+            foreach (var entry in scripts ?? new[] { name })
             {
-                var type = FindScriptType(script);
-                if (type != null && type != typeof(Transform)) go.AddComponent(type);
+                var target = go.m_Transform;
+                string item = entry;
+                int cut = entry.Contains('[') ? entry.LastIndexOf('/') : entry.IndexOf(':');
+                if (cut >= 0)
+                {
+                    foreach (var part in entry.Substring(0, cut).Split('/')) target = Child(target, part);
+                    item = entry.Substring(cut + 1);
+                }
+                if (item.EndsWith("]")) { sizes.Add((target, item.Substring(0, item.IndexOf('[')), int.Parse(item.Substring(item.IndexOf('[') + 1).TrimEnd(']')))); continue; }
+                var type = FindScriptType(item);
+                if (type != null && type != typeof(Transform)) target.m_GameObject.AddComponent(type);
             }
-            foreach (var c in go.m_Components.ToArray()) FillFields(c, c, 0);
+            foreach (var (at, field, size) in sizes)
+                foreach (var c in at.m_GameObject.m_Components)
+                {
+                    var f = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.Instance);
+                    if (f != null && f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), size));
+                }
+            foreach (var c in go.Descendants(true).SelectMany(g => g.m_Components).ToArray()) FillFields(c, c, 0);
             return go;
         }
 
@@ -181,22 +214,19 @@ namespace UnityEngine
             {
                 if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector))) continue;
                 if (f.DeclaringType.Assembly == typeof(StandIn).Assembly && target is Component) continue;
-                if (f.GetValue(target) != null) continue;
                 Type ft = f.FieldType;
+                if (f.GetValue(target) is Array sized && target is Component)
+                {
+                    // an array the code sizes: the scene or prefab holds its elements
+                    for (int i = 0; i < sized.Length; i++)
+                        if (sized.GetValue(i) == null) sized.SetValue(Element(owner, ft.GetElementType(), f.Name + i, depth), i);
+                    continue;
+                }
+                if (f.GetValue(target) != null) continue;
                 object value = null;
                 if (ft == typeof(string)) value = "";
                 else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
-                else if (ft == typeof(GameObject)) value = Child(owner, f.Name).gameObject;
-                else if (ft == typeof(Transform)) value = Child(owner, f.Name);
-                else if (typeof(Component).IsAssignableFrom(ft))
-                {
-                    if (!ft.IsAbstract && IsFilled(ft) && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour))
-                    {
-                        var c = Child(owner, f.Name).gameObject.AddComponent(ft);
-                        value = c;
-                        FillFields(c, c, depth + 1);
-                    }
-                }
+                else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) value = Element(owner, ft, f.Name, depth);
                 else if (typeof(Object).IsAssignableFrom(ft)) { if (IsFilled(ft)) value = BlankAsset(ft, f.Name); }
                 else if (IsSerializableClass(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
                 {
@@ -207,11 +237,29 @@ namespace UnityEngine
             }
         }
 
-        static Transform Child(Component owner, string name)
+        /// <summary>What a field of an object or component type holds: the child of that name (made
+        /// when there is none), or the component of that type on it: the one a table put there, else
+        /// a new one for the engine's and NGUI's components.</summary>
+        static object Element(Component owner, Type type, string name, int depth)
         {
+            if (type == typeof(GameObject)) return Child(owner.transform, name).gameObject;
+            if (type == typeof(Transform)) return Child(owner.transform, name);
+            var existing = owner.transform.Find(name)?.m_GameObject.GetComponent(type);
+            if (existing != null) return existing;
+            if (type.IsAbstract || !IsFilled(type) || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) return null;
+            var c = Child(owner.transform, name).gameObject.AddComponent(type);
+            FillFields(c, c, depth + 1);
+            return c;
+        }
+
+        /// <summary>The child of that name, made when there is none.</summary>
+        static Transform Child(Transform parent, string name)
+        {
+            var found = parent.Find(name);
+            if (found != null) return found;
             var go = new GameObject(name, false);
-            go.m_Transform.m_Parent = owner.transform;
-            owner.transform.m_Children.Add(go.m_Transform);
+            go.m_Transform.m_Parent = parent;
+            parent.m_Children.Add(go.m_Transform);
             return go.m_Transform;
         }
 
