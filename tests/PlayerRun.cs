@@ -4,9 +4,12 @@ using System.IO;
 
 namespace Tests
 {
-    /// <summary>Runs the Player as a user would, with typed commands on its stdin, and gives what it printed.</summary>
+    /// <summary>Runs the Player as a user would, with typed commands on its stdin, and gives what it
+    /// printed; and the stand-in GameServer beside it.</summary>
     static class PlayerRun
     {
+        public const int WebPort = 18090;
+
         public static string Root
         {
             get
@@ -17,16 +20,25 @@ namespace Tests
             }
         }
 
-        public static string Run(string commands, string dataDir = null, int timeoutSeconds = 120)
-        {
-            var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
+        static ProcessStartInfo Start(string dll)
+            => new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, dll))
             {
                 WorkingDirectory = Root,
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
+
+        /// <summary>The Player with these commands; with a server, pointed at it as start.sh does.</summary>
+        public static string Run(string commands, string dataDir = null, bool withServer = false, int timeoutSeconds = 120)
+        {
+            var psi = Start("Player.dll");
             psi.Environment["PLAYER_DATA"] = dataDir ?? Directory.CreateTempSubdirectory("player").FullName;
+            if (withServer)
+            {
+                psi.Environment["http_proxy"] = $"http://127.0.0.1:{WebPort}";
+                psi.Environment["LOBBY_SERVER_IP"] = "127.0.0.1";
+            }
             using var p = Process.Start(psi);
             var stderr = p.StandardError.ReadToEndAsync();
             p.StandardInput.Write(commands.Replace("\r", ""));
@@ -34,6 +46,16 @@ namespace Tests
             var stdout = p.StandardOutput.ReadToEndAsync();
             if (!p.WaitForExit(timeoutSeconds * 1000)) { p.Kill(true); throw new TimeoutException(stdout.Result); }
             return stdout.Result + stderr.Result;
+        }
+
+        /// <summary>The stand-in GameServer on this machine's loopback ports; kill it when done.</summary>
+        public static Process Server()
+        {
+            var psi = Start("GameServer.dll");
+            psi.Environment["WEB_PORT"] = WebPort.ToString();
+            var p = Process.Start(psi);
+            p.StandardOutput.ReadLine();   // it prints its ports once it listens
+            return p;
         }
     }
 }
