@@ -112,16 +112,13 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => Set(name, value);
         public void SetBool(int id, bool value) => Set(id, value);
-        public bool GetBool(string name) => Get<bool>(StringToHash(name));
         public bool GetBool(int id) => Get<bool>(id);
         public void SetFloat(string name, float value) => Set(name, value);
         public void SetFloat(int id, float value) => Set(id, value);
-        public float GetFloat(string name) => Get<float>(StringToHash(name));
         public float GetFloat(int id) => Get<float>(id);
         public void SetTrigger(string name) => Set(name, true);
         public void SetTrigger(int id) => Set(id, true);
         public void ResetTrigger(string name) => Set(name, false);
-        public void ResetTrigger(int id) => Set(id, false);
 
         // ---- layers ----
         /// <summary>Weights blend poses, which are not kept; the layer comes into being.</summary>
@@ -252,19 +249,5 @@ namespace UnityEngine
     {
         readonly Keyframe[] m_Keys;
         public AnimationCurve(params Keyframe[] keys) { m_Keys = (keys ?? new Keyframe[0]).OrderBy(k => k.m_Time).ToArray(); }
-
-        public float Evaluate(float time)
-        {
-            if (m_Keys.Length == 0) return 0f;
-            if (time <= m_Keys[0].m_Time) return m_Keys[0].m_Value;
-            var last = m_Keys[m_Keys.Length - 1];
-            if (time >= last.m_Time) return last.m_Value;
-            int i = 1;
-            while (m_Keys[i].m_Time < time) i++;
-            Keyframe a = m_Keys[i - 1], b = m_Keys[i];
-            float dt = b.m_Time - a.m_Time, t = (time - a.m_Time) / dt, t2 = t * t, t3 = t2 * t;
-            return (2f * t3 - 3f * t2 + 1f) * a.m_Value + (t3 - 2f * t2 + t) * dt * a.m_OutTangent
-                 + (-2f * t3 + 3f * t2) * b.m_Value + (t3 - t2) * dt * b.m_InTangent;
-        }
     }
 }

@@ -44,7 +44,6 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
         public TextAsset() : this(new byte[0]) { }
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
         public byte[] bytes => (byte[])m_Bytes.Clone();
@@ -74,8 +73,6 @@ namespace UnityEngine
         public bool Equals(Hash128 other) => m_Low == other.m_Low && m_High == other.m_High;
         public override bool Equals(object obj) => obj is Hash128 h && Equals(h);
         public override int GetHashCode() => HashCode.Combine(m_Low, m_High);
-        public static bool operator ==(Hash128 a, Hash128 b) => a.Equals(b);
-        public static bool operator !=(Hash128 a, Hash128 b) => !a.Equals(b);
     }
 
     public static class Caching
@@ -118,12 +115,6 @@ namespace UnityEngine
         public Object asset => m_Asset;
     }
 
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        internal AssetBundle m_Bundle;
-        public AssetBundle assetBundle => m_Bundle;
-    }
-
     public sealed class AssetBundleManifest : Object
     {
         internal readonly List<(string name, Hash128 hash)> m_Bundles = new List<(string, Hash128)>();
@@ -157,20 +148,6 @@ namespace UnityEngine
 
         public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => s_Loaded.Values.ToArray();
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            if (!File.Exists(path)) { Debug.LogError($"Unable to open archive file: {path}"); return null; }
-            string bundleName = Path.GetFileName(path);
-            if (bundleName == "__data") bundleName = Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(path)));
-            return Open(bundleName, File.ReadAllBytes(path));
-        }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
-        {
-            var req = new AssetBundleCreateRequest { m_Bundle = LoadFromFile(path) };
-            req.Complete();
-            return req;
-        }
-
         public bool Contains(string name) => !string.IsNullOrEmpty(name);
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
@@ -196,7 +173,6 @@ namespace UnityEngine
         }
 
         public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
-        public AssetBundleRequest LoadAssetAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
         {
             var req = new AssetBundleRequest { m_Asset = LoadAsset(name, type) };

@@ -17,12 +17,10 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null && clip.length > 0f; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
@@ -55,7 +53,6 @@ namespace UnityEngine.Video
         public VideoAudioOutputMode audioOutputMode { get; set; }
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
         public void Play() { isPlaying = true; time = 0d; }
-        public void Stop() { isPlaying = false; time = 0d; }
 
         void Update()
         {

@@ -56,7 +56,6 @@ namespace UnityEngine.Networking
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal UnityWebRequest m_Request;
-        public UnityWebRequest webRequest => m_Request;
         internal override void Poll()
         {
             if (m_Request.Finish()) Complete();
@@ -179,8 +178,6 @@ namespace UnityEngine
 
         public bool isDone => m_Operation.isDone;
         public byte[] bytes => isDone ? m_Request.downloadHandler.data ?? new byte[0] : new byte[0];
-        public string text => isDone ? m_Request.downloadHandler.text ?? "" : "";
-        public string error => isDone ? m_Request.error : null;
         public void Dispose() => m_Request.Dispose();
     }
 }

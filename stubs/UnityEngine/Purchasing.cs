@@ -28,9 +28,6 @@ namespace UnityEngine.Purchasing
     public sealed class ProductMetadata
     {
         public string localizedPriceString { get; } = "";
-        public string localizedTitle { get; } = "";
-        public string isoCurrencyCode { get; } = "";
-        public decimal localizedPrice { get; }
     }
 
     public sealed class Product
@@ -63,7 +60,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
         void ConfirmPendingPurchase(Product product);
     }
 
@@ -111,7 +107,6 @@ namespace UnityEngine.Purchasing
             internal StoreController(IStoreListener listener, Product[] products) { m_Listener = listener; this.products = new ProductCollection(products); }
 
             public ProductCollection products { get; }
-            public void InitiatePurchase(string productId) => InitiatePurchase(products.WithID(productId));
             public void InitiatePurchase(Product product)
             {
                 if (product == null) { TestStore.Later(() => m_Listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable)); return; }

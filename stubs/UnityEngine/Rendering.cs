@@ -17,25 +17,20 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
     }
 
     public sealed class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
         internal Texture2D() { }
     }
 
     public sealed class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
         internal RenderTexture() { }
     }
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; internal set; }
     }
 
     public sealed class Shader : Object
@@ -67,7 +62,6 @@ namespace UnityEngine
             shader = source.shader;
             foreach (var kv in source.m_Values) m_Values[kv.Key] = kv.Value;
         }
-        public Material(Shader shader) { this.shader = shader; }
         internal Material() { }
 
         public Shader shader { get; set; }
@@ -158,13 +152,11 @@ namespace UnityEngine
     {
         Mesh m_Mesh;
         public Mesh mesh { get => m_Mesh ??= new Mesh { name = name }; set => m_Mesh = value; }
-        public Mesh sharedMesh { get => mesh; set => m_Mesh = value; }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class LineRenderer : Renderer
@@ -184,7 +176,6 @@ namespace UnityEngine
     {
         public float orthographicSize { get; set; } = 10f;
         public float aspectRatio { get; set; } = 1f;
-        public Material material { get; set; }
     }
 
     public sealed class Light : Behaviour

@@ -329,7 +329,6 @@ namespace UnityEngine
             return go;
         }
 
-        static readonly FieldInfo[] s_NoFields = new FieldInfo[0];
         /// <summary>Copies what Unity serializes: all state of an engine component, the public and
         /// [SerializeField] fields of a script; references inside the cloned tree point at the clones.</summary>
         static void CopyFields(object src, object dst, Dictionary<object, object> map, bool allFields)
@@ -573,8 +572,6 @@ namespace UnityEngine
             => s_Invokes.Add(new Invocation { owner = owner, name = name, time = Time.time + time, rate = rate });
         internal static void CancelInvokes(MonoBehaviour owner, string name)
             => s_Invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-            => s_Invokes.Any(i => i.owner == (object)owner && (name == null || i.name == name));
 
         static void RunInvokes()
         {

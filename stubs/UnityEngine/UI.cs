@@ -4,6 +4,5 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
     }
 }
