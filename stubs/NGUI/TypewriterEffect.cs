@@ -6,9 +6,6 @@ using UnityEngine;
 
 public class TypewriterEffect : MonoBehaviour
 {
-    /// <summary>The effect whose onFinished is running.</summary>
-    public static TypewriterEffect current;
-
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     bool mActive = false;
@@ -36,8 +33,6 @@ public class TypewriterEffect : MonoBehaviour
     {
         if (!mActive) return;
         mActive = false;
-        current = this;
         EventDelegate.Execute(onFinished);
-        current = null;
     }
 }

@@ -16,10 +16,9 @@ namespace UnityEngine.Networking
     public class DownloadHandler : IDisposable
     {
         internal byte[] m_Data;
-        public bool isDone { get; internal set; }
         public byte[] data => m_Data;
         public string text => m_Data == null ? null : System.Text.Encoding.UTF8.GetString(m_Data);
-        internal virtual void Receive(UnityWebRequest request, byte[] bytes) { m_Data = bytes; isDone = true; }
+        internal virtual void Receive(UnityWebRequest request, byte[] bytes) { m_Data = bytes; }
         public void Dispose() { }
     }
 

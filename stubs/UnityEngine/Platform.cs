@@ -77,7 +77,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
         public static string version { get; internal set; } = "1.0.0";
-        public static string productName { get; internal set; } = "Player";
         public static int targetFrameRate { get; set; } = -1;
 
         public static void Quit() { s_Quit = true; }
@@ -96,11 +95,10 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static float dpi => 160f;
-        public static bool fullScreen { get; set; } = true;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            Screen.width = width; Screen.height = height; fullScreen = fullscreen;
+            Screen.width = width; Screen.height = height;
         }
     }
 

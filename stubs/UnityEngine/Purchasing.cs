@@ -2,7 +2,7 @@
 // store initializes with the products it is given (no price known: the price strings are empty)
 // and answers every purchase unpaid (OnPurchaseFailed, PaymentDeclined). Only a test's own call,
 // TestStore.MarkPaid(productId), makes the next purchase of that product go through
-// (ProcessPurchase with a receipt). Callbacks come in the next frame, as the store's do.
+// (ProcessPurchase with a transaction id). Callbacks come in the next frame, as the store's do.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,9 +20,8 @@ namespace UnityEngine.Purchasing
 
     public sealed class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; }
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public sealed class ProductMetadata
@@ -36,7 +35,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
         public string transactionID { get; internal set; }
-        public string receipt { get; internal set; }
         /// <summary>Every product the store was set up with can be offered.</summary>
         public bool availableToPurchase => true;
     }
@@ -116,7 +114,6 @@ namespace UnityEngine.Purchasing
                     return;
                 }
                 product.transactionID = Guid.NewGuid().ToString("N");
-                product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
                 TestStore.Later(() => m_Listener.ProcessPurchase(new PurchaseEventArgs(product)));
             }
             public void ConfirmPendingPurchase(Product product) { }

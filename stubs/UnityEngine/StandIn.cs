@@ -38,7 +38,6 @@ namespace UnityEngine
                 var kv = line.Trim().Split(':', 2);
                 if (kv.Length < 2) continue;
                 if (kv[0] == "bundleVersion") Application.version = kv[1].Trim();
-                else if (kv[0] == "productName") Application.productName = kv[1].Trim();
             }
         }
 
