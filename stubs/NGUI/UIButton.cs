@@ -18,12 +18,6 @@ public class UIButtonColor : MonoBehaviour
     protected bool mInitDone = false;
     protected UIWidget mWidget;
 
-    public State state
-    {
-        get => mState;
-        set => SetState(value, false);
-    }
-
     public virtual bool isEnabled
     {
         get => enabled;

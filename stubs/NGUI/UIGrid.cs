@@ -22,15 +22,6 @@ public class UIGrid : MonoBehaviour
     public OnReposition onReposition;
     public System.Comparison<Transform> onCustomSort;
 
-    /// <summary>Asks for a reposition on the next Update.</summary>
-    public bool repositionNow
-    {
-        set
-        {
-            if (value) enabled = true;
-        }
-    }
-
     /// <summary>The children to lay out, in layout order.</summary>
     public List<Transform> GetChildList()
     {

@@ -150,8 +150,6 @@ public class UICenterOnChild : MonoBehaviour
 
     GameObject mCenteredObject;
 
-    public GameObject centeredObject => mCenteredObject;
-
     /// <summary>The panel of the scroll view above, or else the nearest panel above.</summary>
     UIPanel FindPanel()
     {

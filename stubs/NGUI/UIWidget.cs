@@ -82,7 +82,4 @@ public class UIBasicSprite : UIWidget
 
 public class UITexture : UIBasicSprite
 {
-    [HideInInspector][SerializeField] Texture mTexture;
-
-    public Texture mainTexture { get => mTexture; set => mTexture = value; }
 }
