@@ -5,17 +5,7 @@ namespace Firebase.Analytics
 {
 	public static class FirebaseAnalytics
 	{
-		public static void LogEvent(string name)
-		{
-			Debug.Log("[Firebase] event " + name);
-		}
-
 		public static void LogEvent(string name, string parameterName, string parameterValue)
-		{
-			Debug.Log("[Firebase] event " + name + ": " + parameterName + "=" + parameterValue);
-		}
-
-		public static void LogEvent(string name, string parameterName, long parameterValue)
 		{
 			Debug.Log("[Firebase] event " + name + ": " + parameterName + "=" + parameterValue);
 		}
