@@ -243,7 +243,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A curve of keys, evaluated by cubic Hermite interpolation as Unity does.</summary>
+    /// <summary>A curve of keys, kept in time order.</summary>
     [Serializable]
     public class AnimationCurve
     {

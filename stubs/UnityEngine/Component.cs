@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): Component, Behaviour and MonoBehaviour, with
 // coroutines and Invoke run by the stand-in's frame loop (StandIn).
-using System;
 using System.Collections;
 using System.Linq;
 

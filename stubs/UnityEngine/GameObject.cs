@@ -1,9 +1,8 @@
 // Stand-in for Unity's engine (UnityEngine): GameObject, with its components, active state,
-// layers, tags, the component searches and SendMessage/BroadcastMessage by reflection.
+// layers, tags, the component searches and SendMessage by reflection.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
