@@ -38,17 +38,16 @@ namespace Cinemachine
         public T GetCinemachineComponent<T>() where T : CinemachineComponentBase => GetComponentInChildren<T>(true);
     }
 
-    /// <summary>Three orbits (top, middle, bottom) with Cinemachine's default heights and radii.</summary>
+    /// <summary>Three orbits (top, middle, bottom) with Cinemachine's default radii.</summary>
     public sealed class CinemachineFreeLook : CinemachineVirtualCameraBase
     {
         public struct Orbit
         {
-            public float m_Height;
             public float m_Radius;
-            public Orbit(float h, float r) { m_Height = h; m_Radius = r; }
+            public Orbit(float r) { m_Radius = r; }
         }
 
-        public Orbit[] m_Orbits = { new Orbit(4.5f, 1.75f), new Orbit(2.5f, 3f), new Orbit(0.4f, 1.3f) };
+        public Orbit[] m_Orbits = { new Orbit(1.75f), new Orbit(3f), new Orbit(1.3f) };
         public AxisState m_XAxis;
         public AxisState m_YAxis = new AxisState { Value = 0.5f };
         public CinemachineTransposer.BindingMode m_BindingMode = CinemachineTransposer.BindingMode.SimpleFollowWithWorldUp;
