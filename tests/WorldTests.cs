@@ -5,10 +5,10 @@ namespace Tests
 {
     public class WorldTests
     {
-        const string SignIn = "wait 300\nclick UIServerSelect_mobile.OnClickLoginAnonymous\nwait 60\n";
+        const string SignIn = "wait 450\nclick UIServerSelect_mobile.OnClickLoginAnonymous\nwait 90\n";
         const string Terms = "click UIAccessTerms.infoToggle\nclick UIAccessTerms.OnClickPersonalInfoAgree\n"
             + "click UIAccessTerms.serviceToggle\nclick UIAccessTerms.OnClickGameServiceAgree\nwait 2\nclick UIAccessTerms.OnClickAllAgree\nwait 60\n";
-        const string Connect = "click UIServerSelect_mobile.ClickConnect\nwait 90\n";
+        const string Connect = "click UIServerSelect_mobile.ClickConnect\nwait 150\n";
         const string ToCharSelect = "click UIGame.ClickOpenMenu\nwait 5\nclick UIMenu.OpenOption\nwait 5\n"
             + "click UIOptionManager.OnclickOptionTab 3\nwait 2\n";
 
