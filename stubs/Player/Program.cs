@@ -1,6 +1,7 @@
 // Stand-in for Unity's player. It points Application.dataPath at Assets/ in the repo, loads the
-// first scene and runs frames until told to stop. Its scene table names, per scene, only the root
-// scripts that the scene holds. The touch screen is a device: typed commands on stdin stand for it.
+// first scene and runs frames until told to stop. Its scene and prefab tables name what each scene
+// and prefab holds, as the code shows it. The touch screen is a device: typed commands on stdin
+// stand for it.
 //   click Type.Method [arg...]   calls that public handler on the live object, as NGUI's
 //                                inspector-wired EventDelegate does
 //   click Type.field             touches the widget that the live object holds in that field
@@ -107,35 +108,18 @@ public static class Player
         return 0;
     }
 
-    /// <summary>The tables that TableManager loads, by file and class name.</summary>
-    static readonly string[] Tables =
-    {
-        "Table_Char XML_Char_Table", "Table_Skill XML_Skill_Table", "Table_Map XML_Map_Table", "Table_Npc XML_Npc_Table",
-        "Table_Item XML_Item_Table", "Table_ClassData XML_ClassDataTable", "Table_Sound XML_Sound_Table",
-        "Table_GameData XML_GameData_Table", "Table_mapoint XML_MapPoint_Table", "Table_StringQuest XML_String_Table",
-        "Table_Respawn XML_Respawn_Table", "Table_ItemStore XML_Store_Table", "Table_Buff XML_Buff_Table",
-        "Table_Plane_Dungeon XML_Plane_Dungeon_Table", "Table_Plane2_Dungeon XML_Plane2_Dungeon_Table",
-        "Table_talk XML_GameTalk_Table", "Table_Craft XML_Craft_Table", "Table_Guardian XML_Guardian_Table",
-        "Table_Shadow_Dungeon XML_Shadow_Dungeon_Table", "Table_Single_Dungeon XML_Single_Dungeon_Table",
-        "Table_PvpDummy XML_DummyPlayer_Table", "Table_StringToIndex XML_StringToIndex_Table", "Table_quest XML_Quest2_Table",
-        "Table_Portal XML_Portal_Table", "Table_StringSystem XML_SystemString_Table", "Table_RandomBox XML_RandomBox_Table",
-        "Table_Achievement XML_Achievement_Table", "Table_Trigger XML_Trigger_Table",
-    };
-
-    /// <summary>Turns each table's Assets/Table/XML/name.xml into the Assets/Table/Byte/name.bytes
-    /// that TableManager reads, with the project's XML_Convert (as _WorldManager.TestXML does),
-    /// where the bytes are missing or older than the XML.</summary>
+    /// <summary>Turns the tables' Assets/Table/XML/*.xml into the Assets/Table/Byte/*.bytes that
+    /// TableManager reads, with the project's own _WorldManager.TestXML, where bytes are missing or
+    /// older than their XML.</summary>
     public static void ConvertTables()
     {
-        var convert = typeof(LantaRex.XML_Convert).GetMethod("XmlToByte");
-        foreach (var pair in Tables.Select(t => t.Split(' ')))
+        string dir = Path.Combine(Application.dataPath, "Table");
+        bool stale = Directory.GetFiles(Path.Combine(dir, "XML"), "*.xml").Any(xml =>
         {
-            string xml = Path.Combine(Application.dataPath, "Table", "XML", pair[0] + ".xml");
-            string bytes = Path.Combine(Application.dataPath, "Table", "Byte", pair[0] + ".bytes");
-            var type = typeof(LantaRex.XML_Convert).Assembly.GetType("LantaRex." + pair[1]);
-            if (type != null && File.Exists(xml) && (!File.Exists(bytes) || File.GetLastWriteTimeUtc(bytes) < File.GetLastWriteTimeUtc(xml)))
-                convert.MakeGenericMethod(type).Invoke(null, new object[] { pair[0] });
-        }
+            string bytes = Path.Combine(dir, "Byte", Path.GetFileNameWithoutExtension(xml) + ".bytes");
+            return !File.Exists(bytes) || File.GetLastWriteTimeUtc(bytes) < File.GetLastWriteTimeUtc(xml);
+        });
+        if (stale) WorldManager.TestXML();
     }
 
     static string FindRoot()
