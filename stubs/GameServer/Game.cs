@@ -1,7 +1,9 @@
 // Stand-in for the game's servers: the game server's session with one client, from login and the
-// character list into the world.
+// character list into the world, and in the world: the objects around the character, moves and
+// map changes.
 using System;
 using System.Linq;
+using LantaRex;
 using MiroZa;
 
 namespace GameServer
@@ -15,13 +17,16 @@ namespace GameServer
 
         public GameSession(Connection conn) { m_Conn = conn; }
 
+        public Character pc => m_Pc;
+
         public void Serve()
         {
             for (var frame = m_Conn.Read(); frame != null; frame = m_Conn.Read())
                 Handle((C2G_PROTOCOL)frame.Value.id, new Reader(frame.Value.payload));
+            LeaveMap();
         }
 
-        void Send(Packet p) => m_Conn.Send(p);
+        public void Send(Packet p) => m_Conn.Send(p);
         static Packet P(G2C_PROTOCOL id) => new Packet((int)id);
 
         void Handle(C2G_PROTOCOL id, Reader r)
@@ -73,15 +78,19 @@ namespace GameServer
                     }
                 case C2G_PROTOCOL.C2G_START:
                     Console.Out.WriteLine($"[GameServer] start: {m_Pc?.name}");
-                    if (m_Pc != null) SendAttribute();
+                    if (m_Pc != null) { SendAttribute(); EnterMap(); }
                     break;
                 case C2G_PROTOCOL.C2G_RESTART:
                     Console.Out.WriteLine($"[GameServer] back to character select: {m_Pc?.name}");
+                    LeaveMap();
                     m_Pc = null;
                     SendPcList();
                     break;
                 case C2G_PROTOCOL.C2G_PCMOVE:
-                    if (m_Pc != null) { r.w(); m_Pc.x = r.d(); m_Pc.z = r.d(); m_Pc.y = r.d(); m_Pc.angle = r.w(); }
+                    if (m_Pc != null) Move(r.w(), r.d(), r.d(), r.d(), r.w());
+                    break;
+                case C2G_PROTOCOL.C2G_ETC:
+                    HandleEtc((EVENT_PROTOCOL)r.b(), r);
                     break;
                 case C2G_PROTOCOL.C2G_CHAT:
                     {
@@ -90,6 +99,7 @@ namespace GameServer
                         break;
                     }
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
+                    if (m_Pc != null) EnterMap();
                     break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: {id}");
@@ -130,6 +140,73 @@ namespace GameServer
             for (int i = 0; i < 3; i++) p.b(0);
             p.d(0).d(0);
             Send(p);
+        }
+
+        void HandleEtc(EVENT_PROTOCOL sub, Reader r)
+        {
+            switch (sub)
+            {
+                case EVENT_PROTOCOL.EP_TELEPORT_LATEST:
+                    {
+                        int index = r.d();
+                        var gameData = Tables.Get<XML_GameData_Table>("Table_GameData").tabledata[0];
+                        var tel = gameData.map_teleport[0].tel.Find(t => t.index == index);
+                        if (tel == null) { Console.Out.WriteLine($"[GameServer] teleport: no place {index}"); break; }
+                        Console.Out.WriteLine($"[GameServer] teleport: {m_Pc.name} to place {index} (map {tel.map})");
+                        Teleport(tel.map, tel.x, tel.z, tel.y, tel.dir);
+                        break;
+                    }
+                default:
+                    Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
+                    break;
+            }
+        }
+
+        /// <summary>G2C_TELEPORT: the character leaves its map for that place; the client confirms
+        /// with C2G_R_TELEPORT once it stands there, and then gets what is around it.</summary>
+        void Teleport(int map, int x, int z, int y, int angle)
+        {
+            LeaveMap();
+            m_Pc.mapId = (byte)map; m_Pc.x = x; m_Pc.z = z; m_Pc.y = y; m_Pc.angle = angle;
+            Send(P(G2C_PROTOCOL.G2C_TELEPORT).b(map).d(x).d(z).d(y).w(angle).b(1).b(0));
+        }
+
+        /// <summary>C2G_PCMOVE: the character's new place, kept and passed to the others on its map.</summary>
+        void Move(int kind, int x, int z, int y, int angle)
+        {
+            m_Pc.x = x; m_Pc.z = z; m_Pc.y = y; m_Pc.angle = angle;
+            Console.Out.WriteLine($"[GameServer] move: {m_Pc.name} {(MOVE_FLAG)kind} to ({x / 10f:0.0}, {z / 10f:0.0}) on map {m_Pc.mapId}");
+            foreach (var other in World.OnMap(this))
+                other.Send(P(G2C_PROTOCOL.G2C_PCMOVE).d(m_Oid).w(kind).d(x).d(z).d(y).w(angle));
+        }
+
+        /// <summary>The character stands on its map: it gets the map's monsters and NPCs and the
+        /// other characters there, and they get it.</summary>
+        void EnterMap()
+        {
+            var npcs = World.Npcs(m_Pc.mapId);
+            foreach (var npc in npcs)
+                Send(P(G2C_PROTOCOL.G2C_CREATENPC).d(npc.oid).d(npc.index).d(0).d(npc.x).d(npc.z).d(npc.y).w(0)
+                    .d(npc.hp).d(npc.maxHp).w(100).w(100).I(npc.hp > 0 ? 0 : 1).b(0).d(0).b(0));
+            var others = World.Enter(this);
+            foreach (var other in others) { Send(other.CreatePc()); other.Send(CreatePc()); }
+            Console.Out.WriteLine($"[GameServer] map {m_Pc.mapId}: {m_Pc.name} sees {npcs.Count} monsters and NPCs, {others.Count} characters");
+        }
+
+        /// <summary>The character leaves its map (teleport, character select, gone): the others there lose it.</summary>
+        void LeaveMap()
+        {
+            foreach (var other in World.Leave(this)) other.Send(P(G2C_PROTOCOL.G2C_REMOVEPC).d(m_Oid));
+        }
+
+        /// <summary>G2C_CREATEPC: this character as the others see it.</summary>
+        Packet CreatePc()
+        {
+            var c = m_Pc;
+            var p = P(G2C_PROTOCOL.G2C_CREATEPC).d(m_Oid).d(c.pid).s(c.name).b(c.realm).b(c.race).b(c.gender).b(c.cls).b(c.shape).b(c.level)
+                .d(c.x).d(c.z).d(c.y).w(c.angle).d(c.curHp).d(c.maxHp).w(100).w(100).I(0).b(c.equipped.Count);
+            foreach (var item in c.equipped) p.d(item.index).b(item.enchant);
+            return p.b(0).d(0).d(0).b(0).d(c.curMp).d(c.maxMp);
         }
     }
 }

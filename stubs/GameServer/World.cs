@@ -1,8 +1,11 @@
 // Stand-in for the game's servers: the little state kept per account for the run (characters,
-// their places and belongings), shared by the lobby and the game server.
+// their places and belongings), shared by the lobby and the game server; who is on which map, and
+// the maps' monsters and NPCs, from the client's own tables.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using LantaRex;
 
 namespace GameServer
 {
@@ -26,11 +29,42 @@ namespace GameServer
         public readonly List<Character> characters = new List<Character>();
     }
 
+    /// <summary>A monster or NPC standing on a map, as its Respawn-table row places it.</summary>
+    sealed class NpcObject
+    {
+        public int oid, index, x, z, y, hp, maxHp;
+    }
+
+    /// <summary>The client's tables, read from Assets/Table/XML through the project's own LantaRex classes.</summary>
+    static class Tables
+    {
+        static readonly Dictionary<Type, XML_Base> s_Tables = new Dictionary<Type, XML_Base>();
+        public static string root;
+
+        public static T Get<T>(string name) where T : XML_Base, new()
+        {
+            lock (s_Tables)
+            {
+                if (!s_Tables.TryGetValue(typeof(T), out var table))
+                {
+                    table = new T();
+                    table.DeSerialize(Path.Combine(root, "Assets", "Table", "XML", name + ".xml"), null);
+                    s_Tables[typeof(T)] = table;
+                }
+                return (T)table;
+            }
+        }
+
+        public static XML_Map Map(int index) => Get<XML_Map_Table>("Table_Map").smap.Find(m => m.index == index);
+    }
+
     static class World
     {
         static readonly object s_Lock = new object();
         static readonly Dictionary<string, Account> s_Accounts = new Dictionary<string, Account>();
         static readonly Random s_Random = new Random();
+        static readonly Dictionary<int, List<NpcObject>> s_Npcs = new Dictionary<int, List<NpcObject>>();
+        static readonly List<GameSession> s_InWorld = new List<GameSession>();
         static int s_NextPid = 1000, s_NextOid = 5000;
         static long s_NextUid = 1;
 
@@ -58,10 +92,57 @@ namespace GameServer
             lock (s_Lock)
             {
                 if (s_Accounts.Values.SelectMany(x => x.characters).Any(c => c.name == name)) return null;
-                var c = new Character { name = name, pid = ++s_NextPid, realm = realm, race = race, gender = gender, cls = cls, shape = shape };
+                var start = Tables.Map(1);
+                var c = new Character { name = name, pid = ++s_NextPid, realm = realm, race = race, gender = gender, cls = cls, shape = shape,
+                    x = start.sp_x, z = start.sp_z, y = start.sp_y };
                 a.characters.Add(c);
                 return c;
             }
+        }
+
+        /// <summary>The monsters and NPCs of a map, each at the middle of its Respawn-table area with
+        /// the HP of its Npc-table row, made at the map's first visit.</summary>
+        public static List<NpcObject> Npcs(int map)
+        {
+            lock (s_Lock)
+            {
+                if (s_Npcs.TryGetValue(map, out var list)) return list;
+                s_Npcs[map] = list = new List<NpcObject>();
+                var npcs = Tables.Get<XML_Npc_Table>("Table_Npc").npc;
+                int height = Tables.Map(map)?.sp_y ?? 0;
+                foreach (var r in Tables.Get<XML_Respawn_Table>("Table_Respawn").respawn.Where(m => m.map == map).SelectMany(m => m.resp))
+                {
+                    var row = npcs.Find(n => n.index == r.npc);
+                    if (row == null) continue;
+                    bool circle = r.resp_type == "respt_circle";
+                    list.Add(new NpcObject { oid = ++s_NextOid, index = r.npc, hp = row.max_hp, maxHp = row.max_hp, y = height,
+                        x = circle ? r.circle_pos_x : (r.left + r.right) / 2, z = circle ? r.circle_pos_y : (r.bottom + r.top) / 2 });
+                }
+                return list;
+            }
+        }
+
+        /// <summary>Puts a session on its character's map; gives the others already there.</summary>
+        public static List<GameSession> Enter(GameSession s)
+        {
+            lock (s_Lock)
+            {
+                var others = OnMap(s);
+                s_InWorld.Add(s);
+                return others;
+            }
+        }
+
+        /// <summary>Takes a session off its map; gives the others that were there.</summary>
+        public static List<GameSession> Leave(GameSession s)
+        {
+            lock (s_Lock) return s_InWorld.Remove(s) ? OnMap(s) : new List<GameSession>();
+        }
+
+        /// <summary>The other sessions on the same map as this one.</summary>
+        public static List<GameSession> OnMap(GameSession s)
+        {
+            lock (s_Lock) return s_InWorld.Where(o => o != s && o.pc.mapId == s.pc.mapId).ToList();
         }
     }
 }

@@ -28,7 +28,7 @@ public static class Player
     const string FirstScene = "Logo";
 
     /// <summary>The root scripts of each scene, as the code shows them; any other scene is a map
-    /// scene: an empty scene with a "MAP" object.</summary>
+    /// scene (MapScene).</summary>
     static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
         ["Logo"] = new[] { "UILogoPage" },
@@ -94,7 +94,7 @@ public static class Player
         var ngui = new HashSet<string>(Directory.GetFiles(Path.Combine(root, "stubs", "NGUI"), "*.cs", SearchOption.AllDirectories)
             .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"\bclass\s+(\w+)").Select(m => m.Groups[1].Value)));
         StandIn.isPrefabContent = t => t.Namespace == null && ngui.Contains(t.Name);
-        StandIn.sceneTable = name => Scenes.TryGetValue(name, out var roots) ? roots : new[] { "MAP" };
+        StandIn.sceneTable = name => Scenes.TryGetValue(name, out var roots) ? roots : MapScene(name);
         // a numbered window such as 02_UIInventory carries the script of the name after the number
         StandIn.prefabTable = name => Prefabs.TryGetValue(name, out var scripts) ? scripts
             : Regex.IsMatch(name, @"^\d+_") ? new[] { name.Substring(name.IndexOf('_') + 1) } : null;
@@ -106,6 +106,21 @@ public static class Player
         StandIn.Quit();
         Console.Out.WriteLine("[Player] quit");
         return 0;
+    }
+
+    /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the
+    /// teleport to its Portal-table row's map, standing at the row's place.</summary>
+    static string[] MapScene(string name)
+    {
+        string xml = Path.Combine(Application.dataPath, "Table", "XML");
+        var maps = new LantaRex.XML_Map_Table();
+        maps.DeSerialize(Path.Combine(xml, "Table_Map.xml"), null);
+        var portals = new LantaRex.XML_Portal_Table();
+        portals.DeSerialize(Path.Combine(xml, "Table_Portal.xml"), null);
+        var map = maps.smap.Find(m => m.scene == name);
+        return portals.portal.Where(p => p.map == map?.index).SelectMany(p => p.portal_info).SelectMany(i => i.portal_data)
+            .Select((d, i) => FormattableString.Invariant($"Portal{i}:PortalObject mapID={d.map} position={d.pos_x},0,{d.pos_z}"))
+            .Prepend("MAP").ToArray();
     }
 
     /// <summary>Turns the tables' Assets/Table/XML/*.xml into the Assets/Table/Byte/*.bytes that

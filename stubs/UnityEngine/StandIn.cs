@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -142,10 +143,10 @@ namespace UnityEngine
             return s_ScriptTypes[name] = t;
         }
 
-        /// <summary>An object not yet in any scene, carrying the script of its name, with its fields filled.</summary>
         /// <summary>An object not yet in any scene, carrying the scripts named (the script of its name
         /// by default); an entry "child/path:Script" puts a script on an object below it, and
-        /// "[child/]field[N]" gives an array field of the scripts there N elements. Then the null
+        /// "[child/]field[N]" gives an array field of the scripts there N elements, and "Script field=value
+        /// position=x,y,z" sets a field of the script and the place of its object. Then the null
         /// public fields of every script are filled.</summary>
         static GameObject Build(string name, string[] scripts = null)
         {
@@ -162,8 +163,16 @@ namespace UnityEngine
                     item = entry.Substring(cut + 1);
                 }
                 if (item.EndsWith("]")) { sizes.Add((target, item.Substring(0, item.IndexOf('[')), int.Parse(item.Substring(item.IndexOf('[') + 1).TrimEnd(']')))); continue; }
-                var type = FindScriptType(item);
-                if (type != null && type != typeof(Transform)) target.m_GameObject.AddComponent(type);
+                // "Script field=value position=x,y,z": the values that the scene or prefab gives the script and its object
+                var words = item.Split(' ');
+                var type = FindScriptType(words[0]);
+                var script = type != null && type != typeof(Transform) ? target.m_GameObject.AddComponent(type) : null;
+                foreach (var set in words.Skip(1).Select(w => w.Split('=')))
+                {
+                    if (set[0] == "position") { var v = set[1].Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); target.localPosition = new Vector3(v[0], v[1], v[2]); continue; }
+                    var f = script.GetType().GetField(set[0], BindingFlags.Public | BindingFlags.Instance);
+                    f.SetValue(script, Convert.ChangeType(set[1], f.FieldType, CultureInfo.InvariantCulture));
+                }
             }
             foreach (var (at, field, size) in sizes)
                 foreach (var c in at.m_GameObject.m_Components)
