@@ -5,14 +5,14 @@ namespace Tests
 {
     public class WorldTests
     {
-        const string SignIn = "wait 450\nclick UIServerSelect_mobile.OnClickLoginAnonymous\nwait 90\n";
-        const string Terms = "click UIAccessTerms.infoToggle\nclick UIAccessTerms.OnClickPersonalInfoAgree\n"
+        internal const string SignIn = "wait 450\nclick UIServerSelect_mobile.OnClickLoginAnonymous\nwait 90\n";
+        internal const string Terms = "click UIAccessTerms.infoToggle\nclick UIAccessTerms.OnClickPersonalInfoAgree\n"
             + "click UIAccessTerms.serviceToggle\nclick UIAccessTerms.OnClickGameServiceAgree\nwait 2\nclick UIAccessTerms.OnClickAllAgree\nwait 60\n";
-        const string Connect = "click UIServerSelect_mobile.ClickConnect\nwait 150\n";
-        const string ToCharSelect = "click UIGame.ClickOpenMenu\nwait 5\nclick UIMenu.OpenOption\nwait 5\n"
+        internal const string Connect = "click UIServerSelect_mobile.ClickConnect\nwait 150\n";
+        internal const string ToCharSelect = "click UIGame.ClickOpenMenu\nwait 5\nclick UIMenu.OpenOption\nwait 5\n"
             + "click UIOptionManager.OnclickOptionTab 3\nwait 2\n";
 
-        static string Create(int charType, string name)
+        internal static string Create(int charType, string name)
             => $"click UI_CharSelectScene.OnClickCreatePage\nwait 5\nclick UI_CharCreate.ClickCharType {charType}\n"
              + "click UI_CharSelectScene.OnClickCostumePage\nwait 5\nclick UI_CharCostume.openNickNameWindow\n"
              + $"type UI_CharCostume.inputBox {name}\nclick UI_CharCostume.ChangeNickName inputBox\nclick UI_CharCostume.createNewCharacter\n";

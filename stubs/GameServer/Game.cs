@@ -8,7 +8,7 @@ using MiroZa;
 
 namespace GameServer
 {
-    sealed class GameSession
+    sealed partial class GameSession
     {
         readonly Connection m_Conn;
         Account m_Account;
