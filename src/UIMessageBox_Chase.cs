@@ -114,7 +114,7 @@ public class UIMessageBox_Chase : MonoBehaviour
         ObjectManager.instance.playerData.objectData.animator.StopMoveTarget();
         UIGame.instance.ReleaseAutoBtn();
 
-        MiroZa.Network_Send.Instance.C2G_CashTeleport(UIWorldMap.instance.SelectMapinfo.index, movePos);
+        UIGameMenu.instance.StartTelCasting(UIWorldMap.instance.SelectMapinfo.index, movePos);
 
         ClickClose();
         UIGameMenu.instance.Close_Window();

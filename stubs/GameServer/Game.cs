@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using MiroZa;
+using Util_Network;
 
 namespace GameServer
 {
@@ -69,6 +70,7 @@ namespace GameServer
                         m_Oid = World.NewOid();
                         Console.Out.WriteLine($"[GameServer] enter: {m_Pc.name} as object {m_Oid}");
                         Send(P(G2C_PROTOCOL.G2C_R_LOAD).d(m_Oid).d(m_Pc.pid).b(m_Pc.mapId).d(m_Pc.x).d(m_Pc.z).d(m_Pc.y).w(m_Pc.angle));
+                        SendMoney();
                         break;
                     }
                 case C2G_PROTOCOL.C2G_START:
@@ -91,10 +93,75 @@ namespace GameServer
                     }
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     break;
+                case C2G_PROTOCOL.C2G_ETC:
+                    HandleEtc((ETC_PROTOCOL)r.b(), r);
+                    break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: {id}");
                     break;
             }
+        }
+
+        /// <summary>C2G_ETC: the sub-code (ETC_PROTOCOL) and its fields.</summary>
+        void HandleEtc(ETC_PROTOCOL sub, Reader r)
+        {
+            switch (sub)
+            {
+                case ETC_PROTOCOL.ETCP_TELEPORT_CASH:
+                    CashTeleport(r.d(), r.d(), r.d(), r.d());
+                    break;
+                default:
+                    Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
+                    break;
+            }
+        }
+
+        /// <summary>The price in blue diamonds of a paid teleport, as UIMessageBox_Chase.ClickImmediatelyMove
+        /// checks it.</summary>
+        const int CashTeleportPrice = 30;
+
+        /// <summary>ETCP_TELEPORT_CASH (map, x×10, z×10, y×100): takes the price off the blue diamonds,
+        /// tells the client their new count (G2C_ITEM IP_CHANGE_FORCE, the change that counts as
+        /// a loss) and moves the character (G2C_TELEPORT).</summary>
+        void CashTeleport(int map, int x, int z, int y)
+        {
+            if (m_Pc == null) return;
+            int before = m_Pc.blueDiamond;
+            if (before < CashTeleportPrice)
+            {
+                Console.Out.WriteLine($"[GameServer] cash teleport refused: {m_Pc.name} has {before} blue diamonds");
+                return;
+            }
+            m_Pc.blueDiamond -= CashTeleportPrice;
+            Console.Out.WriteLine($"[GameServer] cash teleport: {m_Pc.name} to map {map} ({x}, {z}), blue diamonds {before} -> {m_Pc.blueDiamond}");
+            Send(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_CHANGE_FORCE).b(0).I(MoneyUid(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE))
+                .b((int)INVEN_TYPE.IT_MONEY).w(0).d(m_Pc.blueDiamond));
+            SendTeleport((byte)map, x, z, y);
+        }
+
+        /// <summary>G2C_TELEPORT: the character's new map and place (x and z in tenths, y in hundredths);
+        /// on the same scene the client moves it at once.</summary>
+        void SendTeleport(byte map, int x, int z, int y)
+        {
+            m_Pc.mapId = map; m_Pc.x = x; m_Pc.z = z; m_Pc.y = y;
+            Send(P(G2C_PROTOCOL.G2C_TELEPORT).b(map).d(x).d(z).d(y).w(m_Pc.angle).b(0).b(0));   // channel, new user
+        }
+
+        /// <summary>The id of a character's stack of a currency: one per character and currency.</summary>
+        long MoneyUid(VelveVio.ITEM_MONEY_TYPE money) => ((long)m_Pc.pid << 32) | (uint)(int)money;
+
+        /// <summary>G2C_ITEM IP_ADD for the character's currencies, with the load (the client keeps them in
+        /// PlayerData.MoneyList, which GetMyMoney and UIMoney_Box read).</summary>
+        void SendMoney()
+        {
+            var money = VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE;
+            var p = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ADD).b(0).d((int)money).I(MoneyUid(money)).b(0)
+                .d(0).d(m_Pc.blueDiamond).b((int)INVEN_TYPE.IT_MONEY).w(0).d(0)   // bit, count, inventory, slot, data
+                .b(0).b(0).b(0).b(0).d(0).b(0).b(0);                                // grade, level, transcend count and bonus, exp, enchant, property
+            for (int i = 0; i < 5; i++) p.b(0).d(0);                                 // options
+            p.d(0).b(0).b(0);                                                        // skill, its level and bonus
+            for (int i = 0; i < 6; i++) p.I(0);                                      // sockets
+            Send(p);
         }
 
         /// <summary>G2C_MYPCINFO: the account's characters.</summary>

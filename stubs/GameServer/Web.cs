@@ -16,7 +16,7 @@ namespace GameServer
     static class Web
     {
         /// <summary>The bundles that the client's code opens by name.</summary>
-        static readonly string[] Bundles = { "vb_scene_now.unity3d" };
+        static readonly string[] Bundles = { "vb_scene_now.unity3d", "vb_fx.dat" };
         static string s_Version = "1.0.0.0";
 
         public static string FindRoot()

@@ -2,6 +2,7 @@
 // their places and belongings), shared by the lobby and the game server.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace GameServer
@@ -16,6 +17,7 @@ namespace GameServer
         public int x, z, y;          // x and z in tenths, y (height) in hundredths, as on the wire
         public int angle;
         public readonly List<(int index, byte enchant)> equipped = new List<(int, byte)>();
+        public int blueDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE);   // free cash, from the start
     }
 
     sealed class Account
@@ -46,6 +48,20 @@ namespace GameServer
                 a.authKey = s_Random.Next(1, int.MaxValue);
                 return a;
             }
+        }
+
+        /// <summary>How much of a currency a new character starts with: the GameData constant
+        /// "gct_start_money" names (item index, count) pairs in its values.</summary>
+        public static int StartingMoney(VelveVio.ITEM_MONEY_TYPE money)
+        {
+            var table = new LantaRex.XML_GameData_Table();
+            table.DeSerialize(Path.Combine(Web.FindRoot(), "Assets", "Table", "XML", "Table_GameData.xml"), null);
+            var c = table.tabledata[0].general_const_value[0].const_value.Find(v => v.const_type == "gct_start_money");
+            if (c == null) return 0;
+            int[] v = { c.value_1, c.value_2, c.value_3, c.value_4, c.value_5, c.value_6 };
+            for (int i = 0; i < v.Length; i += 2)
+                if (v[i] == (int)money) return v[i + 1];
+            return 0;
         }
 
         public static bool IsRegistered(string userId) { lock (s_Lock) return s_Accounts.ContainsKey(userId); }

@@ -56,9 +56,20 @@ public static class Player
             "Raid_button:UIRaidSearchingBtn", "sigSkillSlot:UISignatureSlot", "mapLoadSpr:TweenAlpha", "UIPlayerInfo:UIPlayerInfo",
             "UIIngameMsg:UIIngameMsg", "UIBuffToolTip:UIBuffToolTip", "UIDungeonCount:UIDungeonCount", "UINotice:UINotice",
             "UITimeCounter:UITimeCounter", "UIDebuffWarnning:UIDebuffWarnning", "UIBottomChat:UIBottomChat", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
-            "UIGamePad:UIGamePad", "UIGamePad/guardianSlot:UISkillSlot", "UIGamePad/attckBtn:UIPressButton" }
+            "UIGamePad:UIGamePad", "UIGamePad/guardianSlot:UISkillSlot", "UIGamePad/attckBtn:UIPressButton",
+            // the minimap (UIRader under minimapRoot), its toggle button and the map atlases
+            "minimapRoot/UIRader:UIRader", "minimapRoot/UIRader/map:UISprite", "minimapRoot/UIRader/opcIcon:UISprite",
+            "minimapBtn:UIPlaySound", "ArrAtlas[2]" }
             .Concat(Enumerable.Range(0, 9).Select(i => $"UIGamePad/_skillBtn{i}:UISkillSlot")).ToArray(),
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
+        // the world map: the world view (Area01 holds one label per map, named by the map's index),
+        // the area view, the title tabs, the list tabs, the list's scroll view and the currency box
+        ["03_UImap"] = new[] { "UIWorldMap", "UIScrollView", "worldMap/Area01/1:UILabel", "worldMap/Area01/2:UILabel",
+            "areaMap:UIWorldMapArea", "areaMap/characterLocation:UISprite", "UIMoney_Box:UIMoney_Box" }
+            .Concat(Enumerable.Range(0, 3).Select(i => $"WorldTabArray{i}:UILabel"))
+            .Concat(Enumerable.Range(0, 3).Select(i => $"mapInfoTabArray{i}:UITabBase")).ToArray(),
+        ["UIMessageBox_Chase"] = new[] { "UIMessageBox_Chase", "MoveBtn:UIButton", "ImmediatelyMoveBtn:UIButton",
+            "ProtalMoveBtn:UIButton", "WarningLabel:UILabel" },
         // the options window and its four tabs
         ["07_UIOption"] = new[] { "UIOptionManager", "Options[4]", "Options0:UIOption_Graphic", "Options1:UIOption_Sound",
             "Options2:UIOption_System", "Options3:UIOption_Account", "Options3/GoogleObj[2]", "Options3/FacebookObj[2]", "Options3/GamePushTab:UITabBase",
