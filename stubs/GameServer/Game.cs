@@ -81,7 +81,7 @@ namespace GameServer
                     SendPcList();
                     break;
                 case C2G_PROTOCOL.C2G_PCMOVE:
-                    if (m_Pc != null) { r.w(); m_Pc.x = r.d(); m_Pc.z = r.d(); m_Pc.y = r.d(); m_Pc.angle = r.w(); }
+                    Move(r);
                     break;
                 case C2G_PROTOCOL.C2G_CHAT:
                     {
@@ -95,6 +95,17 @@ namespace GameServer
                     Console.Out.WriteLine($"[GameServer] not answered: {id}");
                     break;
             }
+        }
+
+        /// <summary>C2G_PCMOVE: the character's new place (x, z in tenths, y in hundredths) and angle,
+        /// kept for the run; the kind is a MOVE_FLAG (run, walk, dash, or MF_LAST for a stop).</summary>
+        void Move(Reader r)
+        {
+            if (m_Pc == null) return;
+            var kind = (MOVE_FLAG)r.w();
+            m_Pc.x = r.d(); m_Pc.z = r.d(); m_Pc.y = r.d(); m_Pc.angle = r.w();
+            string how = kind == MOVE_FLAG.MF_LAST ? "stop at" : kind.ToString().Substring(3).ToLowerInvariant() + " to";
+            Console.Out.WriteLine(FormattableString.Invariant($"[GameServer] move: {m_Pc.name} {how} ({m_Pc.x / 10.0:0.0}, {m_Pc.z / 10.0:0.0})"));
         }
 
         /// <summary>G2C_MYPCINFO: the account's characters.</summary>
@@ -123,7 +134,7 @@ namespace GameServer
             var p = P(G2C_PROTOCOL.G2C_ATTRIBUTE).b(c.admin);
             int[] stats = new int[36];
             stats[0] = c.level; stats[1] = (int)c.exp; stats[2] = c.curHp; stats[3] = c.maxHp; stats[4] = c.curMp; stats[5] = c.maxMp;
-            stats[8] = 100; stats[9] = 100;   // move and attack speed, in percent
+            stats[8] = 10000; stats[9] = 10000;   // move and attack speed in 1/10000, as the ClassData rows hold them
             foreach (int v in stats) p.d(v);
             for (int i = 0; i < 14; i++) p.b(0);   // dungeon entrance counts
             for (int i = 0; i < 14; i++) p.d(0);   // tower, pvp and achievement figures

@@ -7,6 +7,10 @@
 //   click Type.field             touches the widget that the live object holds in that field
 //                                (NGUI's OnClick, as a tap on it sends)
 //   type Type.field text         sets the value of that UIInput (or string field)
+//   drag Type.field dx dy N      a finger on the widget that the live object holds in that field:
+//                                what NGUI's camera sends, OnPress(true), OnDragStart and
+//                                OnDrag((dx, dy)) in screen pixels, then N frames held still, then
+//                                OnDragEnd and OnPress(false) (e.g. the HUD stick: UIGame.uiStick)
 //   screen                       prints the text of every active UILabel
 //   wait N                       runs N frames
 //   quit                         stops
@@ -46,8 +50,9 @@ public static class Player
     };
 
     /// <summary>The scripts of the prefabs whose root script is not named like the prefab; an entry
-    /// "child:Script" is a script on the object of that name below the root.</summary>
-    static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+    /// "child:Script" is a script on the object of that name below the root. Names match in any case,
+    /// as a bundle's lower-cased asset paths do.</summary>
+    static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase)
     {
         ["UI_CharSelect_Create"] = new[] { "UI_CharCreate" },
         ["UI_CharSelect_Costume"] = new[] { "UI_CharCostume", "nickNameWindow:TweenScale", "msgWindow:TweenScale" },
@@ -55,7 +60,7 @@ public static class Player
         ["00_UIGame_Main3"] = new[] { "UIGame", "Camera:Camera", "Camera:UICamera", "uiStick:UIGameStick", "uiHPGaugeMgr:UIPartyHPManager",
             "Raid_button:UIRaidSearchingBtn", "sigSkillSlot:UISignatureSlot", "mapLoadSpr:TweenAlpha", "UIPlayerInfo:UIPlayerInfo",
             "UIIngameMsg:UIIngameMsg", "UIBuffToolTip:UIBuffToolTip", "UIDungeonCount:UIDungeonCount", "UINotice:UINotice",
-            "UITimeCounter:UITimeCounter", "UIDebuffWarnning:UIDebuffWarnning", "UIBottomChat:UIBottomChat", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
+            "UITimeCounter:UITimeCounter", "UIDebuffWarnning:UIDebuffWarnning", "UIBottomChat:UIBottomChat", "UIBottomChat/textList:UIChatTextList", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
             "UIGamePad:UIGamePad", "UIGamePad/guardianSlot:UISkillSlot", "UIGamePad/attckBtn:UIPressButton" }
             .Concat(Enumerable.Range(0, 9).Select(i => $"UIGamePad/_skillBtn{i}:UISkillSlot")).ToArray(),
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
@@ -75,6 +80,12 @@ public static class Player
         // an overhead name and gauges: the children in the order the code reads them
         ["ObjectInfoItem2"] = new[] { "name:UILabel", "hp:UISprite", "hpBack:UISprite", "mp:UISprite", "mpBack:UISprite" },
         ["DamageTextItem"] = new[] { "UIDamageTextItem" },
+        // the playable bodies (Table_Char's paths): the model's Animator on the root, which
+        // ObjectData.CompleteGameObject hands to CharAnimator
+        ["Exiless"] = new[] { "Animator" },
+        ["Lancer"] = new[] { "Animator" },
+        ["Edgewalker"] = new[] { "Animator" },
+        ["Gunner"] = new[] { "Animator" },
         ["CharLight"] = new[] { "CharLightMgr" },
         ["UIRaidResult"] = new[] { "UIRaid_Result" },
         ["UI_Trade"] = new[] { "UITrade" },
@@ -146,6 +157,7 @@ public static class Player
         while (!StandIn.quitRequested)
         {
             string command = null;
+            if (waiting == 0 && s_Release != null) { var release = s_Release; s_Release = null; release(); }
             if (waiting == 0)
             {
                 if (piped && !eof) { command = Console.ReadLine(); eof = command == null; }
@@ -178,7 +190,8 @@ public static class Player
             case "screen": Screen(); return 0;
             case "click": Click(rest); return 0;
             case "type": Type(rest); return 0;
-            default: Console.Out.WriteLine($"[Player] unknown command: {parts[0]} (click, type, screen, wait, quit)"); return 0;
+            case "drag": return Drag(rest);
+            default: Console.Out.WriteLine($"[Player] unknown command: {parts[0]} (click, type, drag, screen, wait, quit)"); return 0;
         }
     }
 
@@ -205,6 +218,30 @@ public static class Player
             ?? throw new Exception($"{target[0]} has no public {target[1]} taking {words.Length - 1} argument(s)");
         var args = method.GetParameters().Select((p, i) => Argument(live, p.ParameterType, words[i + 1])).ToArray();
         method.Invoke(live, args);
+    }
+
+    /// <summary>What lifts the finger of a drag once its frames have run.</summary>
+    static Action s_Release;
+
+    /// <summary>A finger pressed on a widget, moved by (dx, dy) and held for N frames, then lifted,
+    /// as NGUI's camera sends it to the widget's object.</summary>
+    static int Drag(string rest)
+    {
+        var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var target = words[0].Split('.');
+        var live = Live(target[0]);
+        var member = live.GetType().GetField(target[1], BindingFlags.Public | BindingFlags.Instance)?.GetValue(live);
+        var go = member as GameObject ?? (member as Component)?.gameObject ?? throw new Exception($"{target[0]}.{target[1]} is no widget");
+        var inv = System.Globalization.CultureInfo.InvariantCulture;
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnDrag", new Vector2(float.Parse(words[1], inv), float.Parse(words[2], inv)), SendMessageOptions.DontRequireReceiver);
+        s_Release = () =>
+        {
+            go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        };
+        return int.Parse(words[3]);
     }
 
     /// <summary>A handler's argument: an object or component by name (below the handler's object
