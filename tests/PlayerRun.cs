@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Threading;
 
 // Each test class runs its own GameServer on the fixed lobby port: one class at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -51,14 +53,32 @@ namespace Tests
             return stdout.Result + stderr.Result;
         }
 
-        /// <summary>The stand-in GameServer on this machine's loopback ports; kill it when done.</summary>
-        public static Process Server()
+        /// <summary>The stand-in GameServer on this machine's loopback ports, keeping what it prints;
+        /// disposing it stops it.</summary>
+        public static Server StartServer() => new Server(Start("GameServer.dll"));
+
+        public sealed class Server : IDisposable
         {
-            var psi = Start("GameServer.dll");
-            psi.Environment["WEB_PORT"] = WebPort.ToString();
-            var p = Process.Start(psi);
-            p.StandardOutput.ReadLine();   // it prints its ports once it listens
-            return p;
+            readonly Process m_Process;
+            readonly StringBuilder m_Log = new StringBuilder();
+
+            public Server(ProcessStartInfo psi)
+            {
+                psi.Environment["WEB_PORT"] = WebPort.ToString();
+                var listening = new ManualResetEventSlim();
+                m_Process = new Process { StartInfo = psi };
+                m_Process.OutputDataReceived += (_, e) => { lock (m_Log) m_Log.AppendLine(e.Data); listening.Set(); };
+                m_Process.ErrorDataReceived += (_, e) => { lock (m_Log) m_Log.AppendLine(e.Data); };
+                m_Process.Start();
+                m_Process.BeginOutputReadLine();
+                m_Process.BeginErrorReadLine();
+                listening.Wait(TimeSpan.FromSeconds(60));   // it prints its ports once it listens
+            }
+
+            /// <summary>What it has printed so far.</summary>
+            public string log { get { lock (m_Log) return m_Log.ToString(); } }
+
+            public void Dispose() { m_Process.Kill(true); m_Process.WaitForExit(); }
         }
     }
 }

@@ -175,7 +175,8 @@ namespace GameServer
             var p = P(G2C_PROTOCOL.G2C_ATTRIBUTE).b(c.admin);
             int[] stats = new int[36];
             stats[0] = c.level; stats[1] = (int)c.exp; stats[2] = c.curHp; stats[3] = c.maxHp; stats[4] = c.curMp; stats[5] = c.maxMp;
-            stats[8] = 100; stats[9] = 100;   // move and attack speed, in percent
+            var row = Tables.Get<XML_ClassDataTable>("Table_ClassData").getStatus(c.cls, c.level);
+            stats[8] = row.move_speed; stats[9] = row.attack_speed;   // in 1/10000
             foreach (int v in stats) p.d(v);
             for (int i = 0; i < 14; i++) p.b(0);   // dungeon entrance counts
             for (int i = 0; i < 14; i++) p.d(0);   // tower, pvp and achievement figures
@@ -220,7 +221,9 @@ namespace GameServer
         void Move(int kind, int x, int z, int y, int angle)
         {
             m_Pc.x = x; m_Pc.z = z; m_Pc.y = y; m_Pc.angle = angle;
-            Console.Out.WriteLine($"[GameServer] move: {m_Pc.name} {(MOVE_FLAG)kind} to ({x / 10f:0.0}, {z / 10f:0.0}) on map {m_Pc.mapId}");
+            var flag = (MOVE_FLAG)kind;
+            string how = flag == MOVE_FLAG.MF_LAST ? "stop at" : flag.ToString().Substring(3).ToLowerInvariant() + " to";
+            Console.Out.WriteLine(FormattableString.Invariant($"[GameServer] move: {m_Pc.name} {how} ({x / 10.0:0.0}, {z / 10.0:0.0}) on map {m_Pc.mapId}"));
             foreach (var other in World.OnMap(this))
                 other.Send(P(G2C_PROTOCOL.G2C_PCMOVE).d(m_Oid).w(kind).d(x).d(z).d(y).w(angle));
         }
