@@ -76,6 +76,7 @@ namespace GameServer
                         Console.Out.WriteLine($"[GameServer] enter: {m_Pc.name} as object {m_Oid}");
                         Send(P(G2C_PROTOCOL.G2C_R_LOAD).d(m_Oid).d(m_Pc.pid).b(m_Pc.mapId).d(m_Pc.x).d(m_Pc.z).d(m_Pc.y).w(m_Pc.angle));
                         SendMoney();
+                        SendSkills();
                         break;
                     }
                 case C2G_PROTOCOL.C2G_START:
@@ -100,6 +101,7 @@ namespace GameServer
                         Send(P(G2C_PROTOCOL.G2C_R_CHAT).b(channel).s(m_Pc?.name ?? "").s(r.s()));
                         break;
                     }
+                case C2G_PROTOCOL.C2G_SKILL: HandleSkill(r); break;
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;
@@ -139,14 +141,17 @@ namespace GameServer
         /// PlayerData.MoneyList, which GetMyMoney and UIMoney_Box read).</summary>
         void SendMoney()
         {
-            var money = VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE;
-            var p = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ADD).b(0).d((int)money).I(MoneyUid(money)).b(0)
-                .d(0).d(m_Pc.blueDiamond).b((int)INVEN_TYPE.IT_MONEY).w(0).d(0)   // bit, count, inventory, slot, data
-                .b(0).b(0).b(0).b(0).d(0).b(0).b(0);                                // grade, level, transcend count and bonus, exp, enchant, property
-            for (int i = 0; i < 5; i++) p.b(0).d(0);                                 // options
-            p.d(0).b(0).b(0);                                                        // skill, its level and bonus
-            for (int i = 0; i < 6; i++) p.I(0);                                      // sockets
-            Send(p);
+            foreach (var (money, count) in new[] { (VelveVio.ITEM_MONEY_TYPE.IMT_GOLD, m_Pc.gold),
+                (VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_RED, m_Pc.redDiamond), (VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE, m_Pc.blueDiamond) })
+            {
+                var p = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ADD).b(0).d((int)money).I(MoneyUid(money)).b(0)
+                    .d(0).d(count).b((int)INVEN_TYPE.IT_MONEY).w(0).d(0)                // bit, count, inventory, slot, data
+                    .b(0).b(0).b(0).b(0).d(0).b(0).b(0);                                // grade, level, transcend count and bonus, exp, enchant, property
+                for (int i = 0; i < 5; i++) p.b(0).d(0);                                 // options
+                p.d(0).b(0).b(0);                                                        // skill, its level and bonus
+                for (int i = 0; i < 6; i++) p.I(0);                                      // sockets
+                Send(p);
+            }
         }
 
         /// <summary>G2C_MYPCINFO: the account's characters.</summary>
@@ -177,6 +182,7 @@ namespace GameServer
             stats[0] = c.level; stats[1] = (int)c.exp; stats[2] = c.curHp; stats[3] = c.maxHp; stats[4] = c.curMp; stats[5] = c.maxMp;
             var row = Tables.Get<XML_ClassDataTable>("Table_ClassData").getStatus(c.cls, c.level);
             stats[8] = row.move_speed; stats[9] = row.attack_speed;   // in 1/10000
+            stats[35] = SkillPoints;
             foreach (int v in stats) p.d(v);
             for (int i = 0; i < 14; i++) p.b(0);   // dungeon entrance counts
             for (int i = 0; i < 14; i++) p.d(0);   // tower, pvp and achievement figures

@@ -20,6 +20,10 @@ namespace GameServer
         public int angle;
         public readonly List<(int index, byte enchant)> equipped = new List<(int, byte)>();
         public int blueDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE);   // free cash, from the start
+        public int gold = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_GOLD);
+        public int redDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_RED);
+        public readonly Dictionary<int, int> skills = new Dictionary<int, int>();   // skill index -> level
+        public int skillPointsSpent;
     }
 
     sealed class Account

@@ -68,6 +68,16 @@ public static class Player
             "minimapBtn:UIPlaySound", "ArrAtlas[2]" }
             .Concat(Enumerable.Range(0, 9).Select(i => $"UIGamePad/_skillBtn{i}:UISkillSlot")).ToArray(),
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
+        // the skill window: the active and passive lists, each in the page (scroll view) that its
+        // tab shows, the reset popup's labels in the popup, the six quick slots and the level-up
+        // effect; a list item, a toggle
+        ["04_UISkill"] = new[] { "activePage:UIScrollView", "activePage/activeRoot:UIGrid", "passivePage:UIScrollView", "passivePage/passiveRoot:UIGrid",
+            "InitPopupObj/InitQuestionLabel:UILabel", "InitPopupObj/SpCountLabel:UILabel", "InitPopupObj/CostLabel:UILabel",
+            "UISkill activeRoot=activePage/activeRoot passiveRoot=passivePage/passiveRoot InitQuestionLabel=InitPopupObj/InitQuestionLabel "
+                + "SpCountLabel=InitPopupObj/SpCountLabel CostLabel=InitPopupObj/CostLabel", "effectObj:TweenScale",
+            "skillTabs[2]", "skillTabs0:UITabBase LinkObj=activePage", "skillTabs1:UITabBase LinkObj=passivePage" }
+            .Concat(Array("arrSkillSlot", 6, "UIButton")).Concat(Enumerable.Range(0, 6).Select(i => $"arrSkillSlot{i}:UISkillSlot")).ToArray(),
+        ["ActiveSkillItem"] = new[] { "UIActiveSkillItem", "UIToggle" },
         // the world map: the world view (Area01 holds one label per map, named by the map's index),
         // the area view, the title tabs, the list tabs, the list's scroll view and the currency box
         ["03_UImap"] = new[] { "UIWorldMap", "UIScrollView", "worldMap/Area01/1:UILabel", "worldMap/Area01/2:UILabel",

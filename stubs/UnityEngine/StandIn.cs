@@ -146,7 +146,8 @@ namespace UnityEngine
         /// <summary>An object not yet in any scene, carrying the scripts named (the script of its name
         /// by default); an entry "child/path:Script" puts a script on an object below it, and
         /// "[child/]field[N]" gives an array field of the scripts there N elements, and "Script field=value
-        /// position=x,y,z" sets a field of the script and the place of its object. Then the null
+        /// position=x,y,z" sets a field of the script and the place of its object (an object field's
+        /// value is the path of an object below the root). Then the null
         /// public fields of every script are filled.</summary>
         static GameObject Build(string name, string[] scripts = null)
         {
@@ -171,6 +172,14 @@ namespace UnityEngine
                 {
                     if (set[0] == "position") { var v = set[1].Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); target.localPosition = new Vector3(v[0], v[1], v[2]); continue; }
                     var f = script.GetType().GetField(set[0], BindingFlags.Public | BindingFlags.Instance);
+                    if (typeof(Object).IsAssignableFrom(f.FieldType))
+                    {
+                        // "field=child/path": the object of that path below the root, as the inspector links it
+                        var at = go.m_Transform;
+                        foreach (var part in set[1].Split('/')) at = Child(at, part);
+                        f.SetValue(script, f.FieldType == typeof(GameObject) ? at.m_GameObject : f.FieldType == typeof(Transform) ? at : at.m_GameObject.GetComponent(f.FieldType));
+                        continue;
+                    }
                     f.SetValue(script, Convert.ChangeType(set[1], f.FieldType, CultureInfo.InvariantCulture));
                 }
             }
