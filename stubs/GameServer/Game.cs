@@ -77,6 +77,7 @@ namespace GameServer
                         Send(P(G2C_PROTOCOL.G2C_R_LOAD).d(m_Oid).d(m_Pc.pid).b(m_Pc.mapId).d(m_Pc.x).d(m_Pc.z).d(m_Pc.y).w(m_Pc.angle));
                         SendMoney();
                         SendSkills();
+                        SendItems();
                         break;
                     }
                 case C2G_PROTOCOL.C2G_START:
@@ -91,6 +92,9 @@ namespace GameServer
                     break;
                 case C2G_PROTOCOL.C2G_PCMOVE:
                     if (m_Pc != null) Move(r.w(), r.d(), r.d(), r.d(), r.w());
+                    break;
+                case C2G_PROTOCOL.C2G_ITEM:
+                    HandleItem((ITEM_PROTOCOL)r.b(), r);
                     break;
                 case C2G_PROTOCOL.C2G_ETC:
                     HandleEtc((EVENT_PROTOCOL)r.b(), r);
@@ -143,15 +147,19 @@ namespace GameServer
         {
             foreach (var (money, count) in new[] { (VelveVio.ITEM_MONEY_TYPE.IMT_GOLD, m_Pc.gold),
                 (VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_RED, m_Pc.redDiamond), (VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE, m_Pc.blueDiamond) })
-            {
-                var p = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ADD).b(0).d((int)money).I(MoneyUid(money)).b(0)
-                    .d(0).d(count).b((int)INVEN_TYPE.IT_MONEY).w(0).d(0)                // bit, count, inventory, slot, data
-                    .b(0).b(0).b(0).b(0).d(0).b(0).b(0);                                // grade, level, transcend count and bonus, exp, enchant, property
-                for (int i = 0; i < 5; i++) p.b(0).d(0);                                 // options
-                p.d(0).b(0).b(0);                                                        // skill, its level and bonus
-                for (int i = 0; i < 6; i++) p.I(0);                                      // sockets
-                Send(p);
-            }
+                Send(ItemAdd((int)money, MoneyUid(money), count, INVEN_TYPE.IT_MONEY, 0));
+        }
+
+        /// <summary>G2C_ITEM IP_ADD: one item's record (ITEMREC) of that index, id, count and place.</summary>
+        static Packet ItemAdd(int index, long uid, int count, INVEN_TYPE inventory, int slot)
+        {
+            var p = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ADD).b(0).d(index).I(uid).b(0)
+                .d(0).d(count).b((int)inventory).w(slot).d(0)                       // bit, count, inventory, slot, data
+                .b(0).b(0).b(0).b(0).d(0).b(0).b(0);                                // grade, level, transcend count and bonus, exp, enchant, property
+            for (int i = 0; i < 5; i++) p.b(0).d(0);                                 // options
+            p.d(0).b(0).b(0);                                                        // skill, its level and bonus
+            for (int i = 0; i < 6; i++) p.I(0);                                      // sockets
+            return p;
         }
 
         /// <summary>G2C_MYPCINFO: the account's characters.</summary>
@@ -208,6 +216,9 @@ namespace GameServer
                         Teleport(tel.map, tel.x, tel.z, tel.y, tel.dir);
                         break;
                     }
+                case EVENT_PROTOCOL.EP_ETCP_CANCEL_BUFF:
+                    CancelBuff(r.d());
+                    break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
                     break;

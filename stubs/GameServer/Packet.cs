@@ -38,6 +38,7 @@ namespace GameServer
         public byte b() => m_Data[m_Offset++];
         public ushort w() { var v = BitConverter.ToUInt16(m_Data, m_Offset); m_Offset += 2; return v; }
         public int d() { var v = BitConverter.ToInt32(m_Data, m_Offset); m_Offset += 4; return v; }
+        public long I() { var v = BitConverter.ToInt64(m_Data, m_Offset); m_Offset += 8; return v; }
         public string s()
         {
             int start = m_Offset;

@@ -24,6 +24,15 @@ namespace GameServer
         public int redDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_RED);
         public readonly Dictionary<int, int> skills = new Dictionary<int, int>();   // skill index -> level
         public int skillPointsSpent;
+        public readonly List<BagItem> bag = new List<BagItem>();               // items in the bag
+        public readonly Dictionary<int, long> buffs = new Dictionary<int, long>();   // buff index -> when it ends (Unix ms)
+    }
+
+    /// <summary>An item in a character's bag.</summary>
+    sealed class BagItem
+    {
+        public long uid;
+        public int index, count, slot;
     }
 
     sealed class Account
@@ -112,6 +121,7 @@ namespace GameServer
                 var start = Tables.Map(1);
                 var c = new Character { name = name, pid = ++s_NextPid, realm = realm, race = race, gender = gender, cls = cls, shape = shape,
                     x = start.sp_x, z = start.sp_z, y = start.sp_y };
+                c.bag.AddRange(GameSession.StartingItems(c.pid));
                 a.characters.Add(c);
                 return c;
             }

@@ -58,7 +58,7 @@ public static class Player
         ["UI_CharSelect_Create"] = new[] { "UI_CharCreate" },
         ["UI_CharSelect_Costume"] = new[] { "UI_CharCostume", "nickNameWindow:TweenScale", "msgWindow:TweenScale" },
         // the HUD, with the parts that UIGame holds and the HUD's other screens
-        ["00_UIGame_Main3"] = new[] { "UIGame", "Camera:Camera", "Camera:UICamera", "uiStick:UIGameStick", "uiHPGaugeMgr:UIPartyHPManager",
+        ["00_UIGame_Main3"] = new[] { "UIGame", "Camera:Camera", "Camera:UICamera", "uiStick:UIGameStick", "uiHPGaugeMgr:UIPartyHPManager", "uiHPGaugeMgr/HideObj:active=false",
             "Raid_button:UIRaidSearchingBtn", "sigSkillSlot:UISignatureSlot", "mapLoadSpr:TweenAlpha", "UIPlayerInfo:UIPlayerInfo",
             "UIIngameMsg:UIIngameMsg", "UIBuffToolTip:UIBuffToolTip", "UIDungeonCount:UIDungeonCount", "UINotice:UINotice",
             "UITimeCounter:UITimeCounter", "UIDebuffWarnning:UIDebuffWarnning", "UIBottomChat:UIBottomChat", "UIBottomChat/textList:UIChatTextList", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
@@ -66,8 +66,21 @@ public static class Player
             // the minimap (UIRader under minimapRoot), its toggle button and the map atlases
             "minimapRoot/UIRader:UIRader", "minimapRoot/UIRader/map:UISprite", "minimapRoot/UIRader/opcIcon:UISprite",
             "minimapBtn:UIPlaySound", "ArrAtlas[2]" }
-            .Concat(Enumerable.Range(0, 9).Select(i => $"UIGamePad/_skillBtn{i}:UISkillSlot")).ToArray(),
+            .Concat(Enumerable.Range(0, 9).Select(i => $"UIGamePad/_skillBtn{i}:UISkillSlot"))
+            // the potion buttons, HP then MP
+            .Concat(Array("UIGamePad/_potionSlot", 2, "UIPotionSlot")).Concat(Enumerable.Range(0, 2).Select(i => $"UIGamePad/_potionSlot{i}:UIButton")).ToArray(),
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
+        // the inventory: the list's scroll view (the grid's parent), its pages and popups, the five
+        // item tabs named by their index (off, on, count and "new" below each), the equip slots
+        ["02_UIInventory"] = new[] { "UIInventory", "UIScrollView", "EquipSlots[14]",
+            // the item page: level and grade each in a box of their own, which the page hides for general items
+            "itemInfoPage/level/label_item_level:UILabel", "itemInfoPage/grade/label_item_grade:UILabel",
+            "itemInfoPage:UIInventoryInfoPage label_item_level=itemInfoPage/level/label_item_level label_item_grade=itemInfoPage/grade/label_item_grade",
+            "itemInfoSource:UIItemInfoSource", "_uiPopupSell:UIInvenSellItem", "_uiBundleSellPage:UIInventoryBundleSellPage",
+            "skill_info:UIInventorySignatureSkillInfo", "_uiStatus:UIInventory_Status", "guardinRegisterResult:UIInventoryGuardianRegisterResult",
+            "_uiPopupSort:UIInvenSort _uiInven=/", "_uiPopupSort/tabNonActiveSprs[6]" }
+            .Concat(Array("_uiPopupSort/tabArray", 6, "UITabBase")).Concat(Enumerable.Range(0, 6).Select(i => $"_uiPopupSort/tabArray{i}:BoxCollider"))
+            .Concat(Enumerable.Range(0, 5).SelectMany(i => new[] { ":UIToggle", "/off:", "/on:", "/count:UILabel", "/new:" }.Select(part => $"itemTab/{i}{part}"))).ToArray(),
         // the skill window: the active and passive lists, each in the page (scroll view) that its
         // tab shows, the reset popup's labels in the popup, the six quick slots and the level-up
         // effect; a list item, a toggle
@@ -103,11 +116,12 @@ public static class Player
         ["ObjectInfoItem2"] = new[] { "name:UILabel", "hp:UISprite", "hpBack:UISprite", "mp:UISprite", "mpBack:UISprite" },
         ["DamageTextItem"] = new[] { "UIDamageTextItem" },
         // the playable bodies (Table_Char's paths): the model's Animator on the root, which
-        // ObjectData.CompleteGameObject hands to CharAnimator
-        ["Exiless"] = new[] { "Animator" },
-        ["Lancer"] = new[] { "Animator" },
-        ["Edgewalker"] = new[] { "Animator" },
-        ["Gunner"] = new[] { "Animator" },
+        // ObjectData.CompleteGameObject hands to CharAnimator, and its CharEvents (effects on the
+        // body, e.g. a potion's)
+        ["Exiless"] = new[] { "Animator", "CharEvents" },
+        ["Lancer"] = new[] { "Animator", "CharEvents" },
+        ["Edgewalker"] = new[] { "Animator", "CharEvents" },
+        ["Gunner"] = new[] { "Animator", "CharEvents" },
         ["CharLight"] = new[] { "CharLightMgr" },
         ["UIRaidResult"] = new[] { "UIRaid_Result" },
         ["UI_Trade"] = new[] { "UITrade" },

@@ -147,7 +147,8 @@ namespace UnityEngine
         /// by default); an entry "child/path:Script" puts a script on an object below it, and
         /// "[child/]field[N]" gives an array field of the scripts there N elements, and "Script field=value
         /// position=x,y,z" sets a field of the script and the place of its object (an object field's
-        /// value is the path of an object below the root). Then the null
+        /// value is the path of an object below the root, "/" the root itself; "child:active=false" leaves
+        /// that object inactive, as a holder of parked templates is). Then the null
         /// public fields of every script are filled.</summary>
         static GameObject Build(string name, string[] scripts = null)
         {
@@ -166,17 +167,18 @@ namespace UnityEngine
                 if (item.EndsWith("]")) { sizes.Add((target, item.Substring(0, item.IndexOf('[')), int.Parse(item.Substring(item.IndexOf('[') + 1).TrimEnd(']')))); continue; }
                 // "Script field=value position=x,y,z": the values that the scene or prefab gives the script and its object
                 var words = item.Split(' ');
-                var type = FindScriptType(words[0]);
+                var type = words[0].Contains('=') ? null : FindScriptType(words[0]);
                 var script = type != null && type != typeof(Transform) ? target.m_GameObject.AddComponent(type) : null;
-                foreach (var set in words.Skip(1).Select(w => w.Split('=')))
+                foreach (var set in words.Where(w => w.Contains('=')).Select(w => w.Split('=')))
                 {
                     if (set[0] == "position") { var v = set[1].Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); target.localPosition = new Vector3(v[0], v[1], v[2]); continue; }
+                    if (set[0] == "active") { target.m_GameObject.m_ActiveSelf = bool.Parse(set[1]); continue; }
                     var f = script.GetType().GetField(set[0], BindingFlags.Public | BindingFlags.Instance);
                     if (typeof(Object).IsAssignableFrom(f.FieldType))
                     {
                         // "field=child/path": the object of that path below the root, as the inspector links it
                         var at = go.m_Transform;
-                        foreach (var part in set[1].Split('/')) at = Child(at, part);
+                        foreach (var part in set[1].Split('/', StringSplitOptions.RemoveEmptyEntries)) at = Child(at, part);
                         f.SetValue(script, f.FieldType == typeof(GameObject) ? at.m_GameObject : f.FieldType == typeof(Transform) ? at : at.m_GameObject.GetComponent(f.FieldType));
                         continue;
                     }
