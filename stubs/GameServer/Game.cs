@@ -202,6 +202,9 @@ namespace GameServer
                         Teleport(tel.map, tel.x, tel.z, tel.y, tel.dir);
                         break;
                     }
+                case EVENT_PROTOCOL.EP_ETCP_REVIVAL:
+                    Revive(r.b());
+                    break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
                     break;

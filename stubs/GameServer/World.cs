@@ -20,6 +20,8 @@ namespace GameServer
         public int angle;
         public readonly List<(int index, byte enchant)> equipped = new List<(int, byte)>();
         public int blueDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE);   // free cash, from the start
+        public int redDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_RED);     // paid cash: none unless the table names some
+        public bool dead;            // killed, until its revival
     }
 
     sealed class Account

@@ -93,11 +93,14 @@ public static class Player
         ["ObjectInfoItem2"] = new[] { "name:UILabel", "hp:UISprite", "hpBack:UISprite", "mp:UISprite", "mpBack:UISprite" },
         ["DamageTextItem"] = new[] { "UIDamageTextItem" },
         // the playable bodies (Table_Char's paths): the model's Animator on the root, which
-        // ObjectData.CompleteGameObject hands to CharAnimator
-        ["Exiless"] = new[] { "Animator" },
-        ["Lancer"] = new[] { "Animator" },
-        ["Edgewalker"] = new[] { "Animator" },
-        ["Gunner"] = new[] { "Animator" },
+        // ObjectData.CompleteGameObject hands to CharAnimator, with its controller's IsDead (the
+        // death and revival in CharAnimator.Update); the model's CharEvents (the revival's effect,
+        // CharAnimator.RevivalPlayer) and TopSocket (hidden at death by EffectClear, shown again at
+        // the revival)
+        ["Exiless"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
+        ["Lancer"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
+        ["Edgewalker"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
+        ["Gunner"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
         ["CharLight"] = new[] { "CharLightMgr" },
         ["UIRaidResult"] = new[] { "UIRaid_Result" },
         ["UI_Trade"] = new[] { "UITrade" },

@@ -110,6 +110,12 @@ namespace UnityEngine
         }
         T Get<T>(int id) => m_Values.TryGetValue(id, out var v) && v is T t ? t : default;
 
+        /// <summary>Instantiate: the copy has the same controller, so the same named parameters and values.</summary>
+        internal void CopyParameters(Animator from)
+        {
+            foreach (var p in from.m_Parameters.Where(p => p.Value.name != "")) { m_Parameters[p.Key] = p.Value; m_Values[p.Key] = from.m_Values[p.Key]; }
+        }
+
         public void SetBool(string name, bool value) => Set(name, value);
         public void SetBool(int id, bool value) => Set(id, value);
         public bool GetBool(int id) => Get<bool>(id);

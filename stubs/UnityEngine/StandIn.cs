@@ -170,6 +170,8 @@ namespace UnityEngine
                 foreach (var set in words.Skip(1).Select(w => w.Split('=')))
                 {
                     if (set[0] == "position") { var v = set[1].Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); target.localPosition = new Vector3(v[0], v[1], v[2]); continue; }
+                    // on an Animator, name=value is a parameter of its controller, with its default value
+                    if (script is Animator animator) { if (bool.TryParse(set[1], out bool on)) animator.SetBool(set[0], on); else animator.SetFloat(set[0], float.Parse(set[1], CultureInfo.InvariantCulture)); continue; }
                     var f = script.GetType().GetField(set[0], BindingFlags.Public | BindingFlags.Instance);
                     f.SetValue(script, Convert.ChangeType(set[1], f.FieldType, CultureInfo.InvariantCulture));
                 }
@@ -290,7 +292,11 @@ namespace UnityEngine
             }
             var clone = CloneTree(src, map);
             foreach (var pair in map.ToArray())
-                if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map, c.GetType().Assembly == typeof(StandIn).Assembly);
+                if (pair.Key is Component c && !(c is Transform))
+                {
+                    CopyFields(c, (Component)pair.Value, map, c.GetType().Assembly == typeof(StandIn).Assembly);
+                    if (c is Animator a) ((Animator)pair.Value).CopyParameters(a);
+                }
             clone.name = src.name + "(Clone)";
             if (parent != null)
             {
