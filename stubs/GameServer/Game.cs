@@ -219,6 +219,9 @@ namespace GameServer
                 case EVENT_PROTOCOL.EP_ETCP_CANCEL_BUFF:
                     CancelBuff(r.d());
                     break;
+                case EVENT_PROTOCOL.EP_ETCP_REVIVAL:
+                    Revive(r.b());
+                    break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
                     break;

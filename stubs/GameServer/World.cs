@@ -26,6 +26,7 @@ namespace GameServer
         public int skillPointsSpent;
         public readonly List<BagItem> bag = new List<BagItem>();               // items in the bag
         public readonly Dictionary<int, long> buffs = new Dictionary<int, long>();   // buff index -> when it ends (Unix ms)
+        public bool dead;            // killed, until its revival
     }
 
     /// <summary>An item in a character's bag.</summary>

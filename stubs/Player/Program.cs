@@ -116,12 +116,14 @@ public static class Player
         ["ObjectInfoItem2"] = new[] { "name:UILabel", "hp:UISprite", "hpBack:UISprite", "mp:UISprite", "mpBack:UISprite" },
         ["DamageTextItem"] = new[] { "UIDamageTextItem" },
         // the playable bodies (Table_Char's paths): the model's Animator on the root, which
-        // ObjectData.CompleteGameObject hands to CharAnimator, and its CharEvents (effects on the
-        // body, e.g. a potion's)
-        ["Exiless"] = new[] { "Animator", "CharEvents" },
-        ["Lancer"] = new[] { "Animator", "CharEvents" },
-        ["Edgewalker"] = new[] { "Animator", "CharEvents" },
-        ["Gunner"] = new[] { "Animator", "CharEvents" },
+        // ObjectData.CompleteGameObject hands to CharAnimator, with its controller's IsDead (the
+        // death and revival in CharAnimator.Update); the model's CharEvents (effects on the body: a potion's,
+        // the revival's in CharAnimator.RevivalPlayer) and TopSocket (hidden at death by EffectClear, shown again at
+        // the revival)
+        ["Exiless"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
+        ["Lancer"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
+        ["Edgewalker"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
+        ["Gunner"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
         ["CharLight"] = new[] { "CharLightMgr" },
         ["UIRaidResult"] = new[] { "UIRaid_Result" },
         ["UI_Trade"] = new[] { "UITrade" },
