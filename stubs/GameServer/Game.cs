@@ -271,8 +271,9 @@ namespace GameServer
         Packet CreatePc()
         {
             var c = m_Pc;
+            var row = Tables.Get<XML_ClassDataTable>("Table_ClassData").getStatus(c.cls, c.level);
             var p = P(G2C_PROTOCOL.G2C_CREATEPC).d(m_Oid).d(c.pid).s(c.name).b(c.realm).b(c.race).b(c.gender).b(c.cls).b(c.shape).b(c.level)
-                .d(c.x).d(c.z).d(c.y).w(c.angle).d(c.curHp).d(c.maxHp).w(100).w(100).I(0).b(c.equipped.Count);
+                .d(c.x).d(c.z).d(c.y).w(c.angle).d(c.curHp).d(c.maxHp).w(row.move_speed).w(row.attack_speed).I(c.dead ? 1 : 0).b(c.equipped.Count);
             foreach (var item in c.equipped) p.d(item.index).b(item.enchant);
             return p.b(0).d(0).d(0).b(0).d(c.curMp).d(c.maxMp);
         }
