@@ -106,6 +106,7 @@ namespace GameServer
                         break;
                     }
                 case C2G_PROTOCOL.C2G_SKILL: HandleSkill(r); break;
+                case C2G_PROTOCOL.C2G_CRAFT: r.b(); Craft(r); break;   // CRAFT_PROTOCOL_CREATE, the only sub-code
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;

@@ -19,7 +19,8 @@ namespace GameServer
             var bag = new List<BagItem>();
             var c = Tables.Get<XML_GameData_Table>("Table_GameData").tabledata[0].general_const_value[0].const_value.Find(v => v.const_type == "gct_start_item");
             if (c == null) return bag;
-            int[] v = { c.value_1, c.value_2, c.value_3, c.value_4, c.value_5, c.value_6 };
+            int[] v = { c.value_1, c.value_2, c.value_3, c.value_4, c.value_5, c.value_6, c.value_7, c.value_8, c.value_9, c.value_10,
+                c.value_11, c.value_12, c.value_13, c.value_14, c.value_15, c.value_16, c.value_17, c.value_18, c.value_19, c.value_20 };
             for (int i = 0; i + 1 < v.Length; i += 2)
                 if (v[i] != 0 && v[i + 1] > 0)
                     bag.Add(new BagItem { uid = ((long)pid << 32) | (uint)(0x10000 + bag.Count), index = v[i], count = v[i + 1], slot = bag.Count + 1 });

@@ -25,6 +25,7 @@ namespace GameServer
         public readonly Dictionary<int, int> skills = new Dictionary<int, int>();   // skill index -> level
         public int skillPointsSpent;
         public readonly List<BagItem> bag = new List<BagItem>();               // items in the bag
+        public long nextItemUid;                                                // running number of the new items' ids, never reused
         public readonly Dictionary<int, long> buffs = new Dictionary<int, long>();   // buff index -> when it ends (Unix ms)
     }
 

@@ -91,6 +91,18 @@ public static class Player
             "skillTabs[2]", "skillTabs0:UITabBase LinkObj=activePage", "skillTabs1:UITabBase LinkObj=passivePage" }
             .Concat(Array("arrSkillSlot", 6, "UIButton")).Concat(Enumerable.Range(0, 6).Select(i => $"arrSkillSlot{i}:UISkillSlot")).ToArray(),
         ["ActiveSkillItem"] = new[] { "UIActiveSkillItem", "UIToggle" },
+        // the craft window: three material slots with their glows and pipes, the result popup (its
+        // icon and labels, hidden until a result comes); a recipe row with its icon and three counts
+        ["14_UIItemCraft"] = new[] { "craftSlots[3]", "Glow[3]", "PipeEffectAnims[3]", "ResultObj:UIPopupBase", "ResultObj:active=false",
+            "ResultObj/itemIcon:UIItemIcon", "ResultObj/nameLabel:UILabel", "ResultObj/countLabel:UILabel",
+            "UIItemCraft itemIcon=ResultObj/itemIcon nameLabel=ResultObj/nameLabel countLabel=ResultObj/countLabel" },
+        ["UICraft_Item"] = new[] { "UICraft_Item", "CraftItemIcon:UIPopupItemIcon", "MateirialItemNumLabels[3]" },
+        // the reward window; its change-event tab exchanges the event items by the Craft rows 3
+        // (base box) and 4 (special box), its counts on the event page
+        ["09_UIReward"] = new[] { "UIConnectReward", "ChangeEventRootObj/eventPage/baseBoxCountLabel:UILabel",
+            "ChangeEventRootObj/eventPage/specialBoxCountLabel:UILabel", "ChangeEventRootObj/itemRawCountLabels[3]",
+            "ChangeEventRootObj:UIChanageEvent changeBaseBoxIndex=3 changeSpecialBoxIndex=4 baseBoxCountLabel=ChangeEventRootObj/eventPage/baseBoxCountLabel "
+                + "specialBoxCountLabel=ChangeEventRootObj/eventPage/specialBoxCountLabel" },
         // the world map: the world view (Area01 holds one label per map, named by the map's index),
         // the area view, the title tabs, the list tabs, the list's scroll view and the currency box
         ["03_UImap"] = new[] { "UIWorldMap", "UIScrollView", "worldMap/Area01/1:UILabel", "worldMap/Area01/2:UILabel",
