@@ -39,6 +39,12 @@ namespace LantaRex
         public int              aggro_radius                ;
         public int              chase_range                 ;
         public int              attack_range                ;
+        /// <summary>
+        /// What killing it gives: exp, and drop_count of the item drop_item (0: nothing).
+        /// </summary>
+        public int              exp                         ;
+        public int              drop_item                   ;
+        public int              drop_count                  ;
 
         public int              Hit_sound                   ;
         public int              Hit_voice                   ;

@@ -100,6 +100,12 @@ namespace GameServer
                         Send(P(G2C_PROTOCOL.G2C_R_CHAT).b(channel).s(m_Pc?.name ?? "").s(r.s()));
                         break;
                     }
+                case C2G_PROTOCOL.C2G_TARGET:
+                    Target(r.b(), r.d());
+                    break;
+                case C2G_PROTOCOL.C2G_SKILL:
+                    HandleSkill((SKILL_PROTOCOL)r.b(), r);
+                    break;
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;
@@ -174,15 +180,29 @@ namespace GameServer
             var c = m_Pc;
             var p = P(G2C_PROTOCOL.G2C_ATTRIBUTE).b(c.admin);
             int[] stats = new int[36];
-            stats[0] = c.level; stats[1] = (int)c.exp; stats[2] = c.curHp; stats[3] = c.maxHp; stats[4] = c.curMp; stats[5] = c.maxMp;
-            var row = Tables.Get<XML_ClassDataTable>("Table_ClassData").getStatus(c.cls, c.level);
-            stats[8] = row.move_speed; stats[9] = row.attack_speed;   // in 1/10000
+            FillStats(stats);
             foreach (int v in stats) p.d(v);
             for (int i = 0; i < 14; i++) p.b(0);   // dungeon entrance counts
             for (int i = 0; i < 14; i++) p.d(0);   // tower, pvp and achievement figures
             for (int i = 0; i < 3; i++) p.b(0);
             p.d(0).d(0);
             Send(p);
+        }
+
+        void HandleSkill(SKILL_PROTOCOL sub, Reader r)
+        {
+            switch (sub)
+            {
+                case SKILL_PROTOCOL.SP_EXECUTE_READY:
+                    SkillReady(r.d());
+                    break;
+                case SKILL_PROTOCOL.SP_EXECUTE:
+                    SkillExecute(r.d());
+                    break;
+                default:
+                    Console.Out.WriteLine($"[GameServer] not answered: C2G_SKILL {sub}");
+                    break;
+            }
         }
 
         void HandleEtc(EVENT_PROTOCOL sub, Reader r)

@@ -20,6 +20,16 @@ namespace GameServer
         public int angle;
         public readonly List<(int index, byte enchant)> equipped = new List<(int, byte)>();
         public int blueDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE);   // free cash, from the start
+        public int targetOid;                                                  // what it targets (C2G_TARGET)
+        public readonly Dictionary<int, long> skillReadyAt = new Dictionary<int, long>();   // skill -> when its cooldown ends (ms)
+        public readonly List<BagItem> bag = new List<BagItem>();               // items in the bag (drops)
+    }
+
+    /// <summary>An item in a character's bag.</summary>
+    sealed class BagItem
+    {
+        public long uid;
+        public int index, count, slot;
     }
 
     sealed class Account
@@ -108,6 +118,7 @@ namespace GameServer
                 var start = Tables.Map(1);
                 var c = new Character { name = name, pid = ++s_NextPid, realm = realm, race = race, gender = gender, cls = cls, shape = shape,
                     x = start.sp_x, z = start.sp_z, y = start.sp_y };
+                Combat.SetLevelStats(c, true);
                 a.characters.Add(c);
                 return c;
             }
@@ -150,6 +161,12 @@ namespace GameServer
         public static List<GameSession> Leave(GameSession s)
         {
             lock (s_Lock) return s_InWorld.Remove(s) ? OnMap(s) : new List<GameSession>();
+        }
+
+        /// <summary>The sessions on a map.</summary>
+        public static List<GameSession> OnMap(int map)
+        {
+            lock (s_Lock) return s_InWorld.Where(o => o.pc.mapId == map).ToList();
         }
 
         /// <summary>The other sessions on the same map as this one.</summary>

@@ -92,6 +92,10 @@ public static class Player
         // an overhead name and gauges: the children in the order the code reads them
         ["ObjectInfoItem2"] = new[] { "name:UILabel", "hp:UISprite", "hpBack:UISprite", "mp:UISprite", "mpBack:UISprite" },
         ["DamageTextItem"] = new[] { "UIDamageTextItem" },
+        // a drop's notice on the HUD: the item's icon and name
+        ["UIDropItem"] = new[] { "UIDropItem", "itemicon:UIItemIcon" },
+        // the level-up banner: the new level's label
+        ["Level_Up"] = new[] { "levelLabel:UILabel" },
         // the playable bodies (Table_Char's paths): the model's Animator on the root, which
         // ObjectData.CompleteGameObject hands to CharAnimator
         ["Exiless"] = new[] { "Animator" },
@@ -122,6 +126,7 @@ public static class Player
         StandIn.prefabTable = name => Prefabs.TryGetValue(name, out var scripts) ? scripts
             : Regex.IsMatch(name, @"^\d+_") ? new[] { name.Substring(name.IndexOf('_') + 1) }
             : Regex.IsMatch(name, @"^npc_\d+$", RegexOptions.IgnoreCase) ? new[] { "Animator" } : null;   // a monster's or NPC's body
+        StandIn.stateBehaviours = (animator, state) => MotionEvents(state);
         SceneManager.sceneLoaded += (scene, mode) =>
             Console.Out.WriteLine($"[Player] scene loaded: {scene.name}{(mode == LoadSceneMode.Additive ? " (additive)" : "")}");
 
@@ -145,6 +150,28 @@ public static class Player
         return portals.portal.Where(p => p.map == map?.index).SelectMany(p => p.portal_info).SelectMany(i => i.portal_data)
             .Select((d, i) => FormattableString.Invariant($"Portal{i}:PortalObject mapID={d.map} position={d.pos_x},0,{d.pos_z}"))
             .Prepend("MAP").ToArray();
+    }
+
+    static LantaRex.XML_Skill_Table s_Skills;
+
+    /// <summary>The bodies' animation controller: the state of a skill's motion (Skill.motionname)
+    /// carries a MotionEventState whose hit times are the skill's motionhittime (ten-thousandths of
+    /// the 1 s clip).</summary>
+    static StateMachineBehaviour[] MotionEvents(string state)
+    {
+        if (s_Skills == null)
+        {
+            s_Skills = new LantaRex.XML_Skill_Table();
+            s_Skills.DeSerialize(Path.Combine(Application.dataPath, "Table", "XML", "Table_Skill.xml"), null);
+        }
+        var skill = s_Skills.skill.Find(s => s.motionname == state && !string.IsNullOrEmpty(s.motionhittime) && s.motionhittime != "0");
+        if (skill == null) return null;
+        var events = ScriptableObject.CreateInstance<MotionEventState>();
+        events.hitTime = skill.motionhittime.Split(',').Select(t => float.Parse(t, System.Globalization.CultureInfo.InvariantCulture) * 0.0001f).ToArray();
+        events.cameraShake = new MotionEventState.ShakeInfo[0];
+        events.cameraZoom = new MotionEventState.ZoomInfo[0];
+        events.soundTime = new MotionEventState.SoundInfo[0];
+        return new StateMachineBehaviour[] { events };
     }
 
     /// <summary>Turns the tables' Assets/Table/XML/*.xml into the Assets/Table/Byte/*.bytes that

@@ -2,7 +2,10 @@
 // AnimationClip, AnimationEvent and AnimationCurve. There is no controller asset: an Animator holds
 // the parameters that are set on it and the states that are played on it; a state's clip is blank
 // (1 s, no events) and plays once, then the layer goes back to its entry state, as an exit-time
-// transition would. normalizedTime moves on with the clock at the Animator's speed.
+// transition would. normalizedTime moves on with the clock at the Animator's speed. The
+// StateMachineBehaviours of a state are those the Player's controller table gives for its name
+// (StandIn.stateBehaviours): they get OnStateEnter when it is played, OnStateUpdate as it plays and
+// OnStateExit when it ends or another state is played.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,6 +77,7 @@ namespace UnityEngine
         readonly HashSet<int> m_States = new HashSet<int>();
         readonly List<Layer> m_Layers = new List<Layer> { new Layer { name = BaseLayer } };
         readonly Dictionary<int, AnimationClip> m_Clips = new Dictionary<int, AnimationClip>();
+        readonly Dictionary<int, StateMachineBehaviour[]> m_Behaviours = new Dictionary<int, StateMachineBehaviour[]>();
 
         public float speed { get; set; } = 1f;
         public AnimatorCullingMode cullingMode { get; set; }
@@ -152,6 +156,7 @@ namespace UnityEngine
                 m_States.Add(StringToHash(layer.name + "." + shortName));
                 if (hash == 0) return;
                 if (hash == layer.stateHash && float.IsNegativeInfinity(normalizedTime)) return;
+                Exit(layer);
                 layer.state = shortName;
             }
             else
@@ -159,10 +164,29 @@ namespace UnityEngine
                 if (hash == 0) return;
                 m_States.Add(hash);
                 if (hash == layer.stateHash && float.IsNegativeInfinity(normalizedTime)) return;
+                Exit(layer);
                 if (hash != layer.stateHash) layer.state = null;
             }
             layer.stateHash = hash;
             layer.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * Clip(hash).length;
+            foreach (var b in Behaviours(layer)) b.OnStateEnter(this, GetCurrentAnimatorStateInfo(m_Layers.IndexOf(layer)), m_Layers.IndexOf(layer));
+        }
+
+        /// <summary>The behaviours of a layer's current state, made once per state from the controller table.</summary>
+        StateMachineBehaviour[] Behaviours(Layer layer)
+        {
+            if (layer.stateHash == 0) return new StateMachineBehaviour[0];
+            if (!m_Behaviours.TryGetValue(layer.stateHash, out var b))
+                m_Behaviours[layer.stateHash] = b = (layer.state != null ? StandIn.stateBehaviours(this, layer.state) : null) ?? new StateMachineBehaviour[0];
+            return b;
+        }
+
+        /// <summary>The layer's current state ends: its behaviours get OnStateExit.</summary>
+        void Exit(Layer layer)
+        {
+            if (layer.stateHash == 0) return;
+            var info = GetCurrentAnimatorStateInfo(m_Layers.IndexOf(layer));
+            foreach (var b in Behaviours(layer)) b.OnStateExit(this, info, m_Layers.IndexOf(layer));
         }
 
         AnimationClip Clip(int hash)
@@ -204,16 +228,19 @@ namespace UnityEngine
         /// <summary>Moves every layer on by deltaTime at the Animator's speed.</summary>
         public void Update(float deltaTime)
         {
-            foreach (var layer in m_Layers)
+            foreach (var layer in m_Layers.ToArray())
             {
                 layer.time += deltaTime * speed;
                 if (layer.stateHash != 0 && layer.time >= Clip(layer.stateHash).length)
                 {
                     // the clip has ended: back to the entry state
+                    Exit(layer);
                     layer.time -= Clip(layer.stateHash).length;
                     layer.state = null;
                     layer.stateHash = 0;
                 }
+                else
+                    foreach (var b in Behaviours(layer)) b.OnStateUpdate(this, GetCurrentAnimatorStateInfo(m_Layers.IndexOf(layer)), m_Layers.IndexOf(layer));
             }
         }
 

@@ -24,6 +24,9 @@ namespace UnityEngine
         /// <summary>The scripts a prefab's root carries, by the prefab's name, where they are not just
         /// the script of that name. Null: the script of that name, if one exists.</summary>
         public static Func<string, string[]> prefabTable = name => null;
+        /// <summary>The StateMachineBehaviours that an Animator's controller puts on a state, by the
+        /// state's name. Null: none.</summary>
+        public static Func<Animator, string, StateMachineBehaviour[]> stateBehaviours = (animator, state) => null;
 
         public static void Configure(string dataPath, string persistentDataPath, float frameStep)
         {
