@@ -62,6 +62,7 @@ namespace GameServer
     {
         public int oid => m_Oid;
         bool m_BagSized;
+        int m_RefusedCast;   // the skill whose cast was refused: its hit does nothing
 
         /// <summary>The stats of G2C_ATTRIBUTE from the class's ClassData row at the character's level.</summary>
         void FillStats(int[] stats)
@@ -109,14 +110,17 @@ namespace GameServer
                 if (m_Pc.skillReadyAt.TryGetValue(index, out long ready) && now < ready)
                 {
                     Console.Out.WriteLine($"[GameServer] skill ready refused: {m_Pc.name}'s {skill.name_string} cools down for {(ready - now) / 1000.0:0.0} s");
+                    m_RefusedCast = index;
                     return;
                 }
                 int mp = info != null && info.spend_type == "st_mp" ? info.spend_value : 0;
                 if (mp > m_Pc.curMp)
                 {
                     Console.Out.WriteLine($"[GameServer] skill ready refused: {m_Pc.name} has {m_Pc.curMp} MP, {skill.name_string} needs {mp}");
+                    m_RefusedCast = index;
                     return;
                 }
+                if (m_RefusedCast == index) m_RefusedCast = 0;
                 if (skill.cool_time > 0) m_Pc.skillReadyAt[index] = now + skill.cool_time;
                 if (mp > 0)
                 {
@@ -139,6 +143,12 @@ namespace GameServer
         {
             var skill = Combat.Skill(index);
             if (m_Pc == null || skill == null) { Console.Out.WriteLine($"[GameServer] skill hit: no skill {index}"); return; }
+            if (m_RefusedCast == index)
+            {
+                m_RefusedCast = 0;
+                Console.Out.WriteLine($"[GameServer] skill hit refused: {m_Pc.name}'s cast of {skill.name_string} ({index}) was refused");
+                return;
+            }
             int level = SkillLevel(skill);
             var effect = Combat.DamageEffect(skill, level);
             var row = Combat.Stats(m_Pc);

@@ -137,8 +137,15 @@ public static class Player
         return 0;
     }
 
+    /// <summary>What a map scene holds beside its portals: the village's safe zone, a trigger on the
+    /// SafeZone layer around the square where its NPCs stand (CharAnimator.OnTriggerEnter).</summary>
+    static readonly Dictionary<string, string[]> MapContent = new Dictionary<string, string[]>
+    {
+        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8,10,8 layer=SafeZone position=85,0,25" },
+    };
+
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the
-    /// teleport to its Portal-table row's map, standing at the row's place.</summary>
+    /// teleport to its Portal-table row's map, standing at the row's place, and what MapContent names.</summary>
     static string[] MapScene(string name)
     {
         string xml = Path.Combine(Application.dataPath, "Table", "XML");
@@ -149,7 +156,7 @@ public static class Player
         var map = maps.smap.Find(m => m.scene == name);
         return portals.portal.Where(p => p.map == map?.index).SelectMany(p => p.portal_info).SelectMany(i => i.portal_data)
             .Select((d, i) => FormattableString.Invariant($"Portal{i}:PortalObject mapID={d.map} position={d.pos_x},0,{d.pos_z}"))
-            .Prepend("MAP").ToArray();
+            .Prepend("MAP").Concat(MapContent.TryGetValue(name, out var content) ? content : new string[0]).ToArray();
     }
 
     static LantaRex.XML_Skill_Table s_Skills;

@@ -1,16 +1,20 @@
 // Stand-in for Unity's engine (UnityEngine): layers, colliders and raycasts. There is no physics
 // simulation: a ray hits only the colliders that exist (box, sphere, and the character
-// controller's capsule), with real ray geometry, nearest first.
+// controller's capsule), with real ray geometry, nearest first. A character controller that comes
+// into or leaves a trigger collider (box or sphere) sends OnTriggerEnter/OnTriggerExit to both
+// objects, once a frame after FixedUpdate, as the physics step does.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>Unity's built-in layers; the project's own layer names are project settings that
-    /// are not here, so they have no layer (-1) and add nothing to a mask.</summary>
+    /// <summary>Unity's built-in layers and the project's own layers from its project settings
+    /// (ProjectSettings/TagManager.asset); a name that is neither has no layer (-1) and adds nothing
+    /// to a mask.</summary>
     public struct LayerMask
     {
-        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        internal static string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
         public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(s_Names, layerName);
@@ -38,6 +42,10 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+
+        /// <summary>Whether a sphere (world centre and radius) touches this collider's volume.</summary>
+        internal virtual bool Touches(Vector3 point, float radius) => false;
 
         /// <summary>The distance along a ray in world space to this collider and the normal there.</summary>
         internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal) { distance = 0f; normal = Vector3.zero; return false; }
@@ -82,6 +90,14 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
+        internal override bool Touches(Vector3 point, float radius)
+        {
+            Vector3 p = transform.InverseTransformPoint(point) - center, s = transform.lossyScale;
+            for (int i = 0; i < 3; i++)
+                if (Mathf.Abs(p[i]) > size[i] * 0.5f + (s[i] != 0f ? radius / Mathf.Abs(s[i]) : 0f)) return false;
+            return true;
+        }
+
         internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
         {
             distance = 0f; normal = Vector3.zero;
@@ -115,6 +131,12 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
+
+        internal override bool Touches(Vector3 point, float r)
+        {
+            Vector3 s = transform.lossyScale;
+            return Vector3.Distance(transform.TransformPoint(center), point) <= radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))) + r;
+        }
 
         internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
         {
@@ -176,6 +198,33 @@ namespace UnityEngine
     public static class Physics
     {
         const int DefaultRaycastLayers = ~(1 << 2);
+        static HashSet<(Collider trigger, CharacterController mover)> s_Touching = new HashSet<(Collider, CharacterController)>();
+
+        /// <summary>The trigger step: each enabled character controller against each enabled trigger
+        /// collider on an active object; a new touch sends OnTriggerEnter, an ended one OnTriggerExit.</summary>
+        internal static void StepTriggers()
+        {
+            var live = StandIn.FindLive(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
+            var touching = new HashSet<(Collider, CharacterController)>();
+            foreach (var mover in live.OfType<CharacterController>())
+            {
+                Vector3 c = mover.transform.TransformPoint(mover.center), s = mover.transform.lossyScale;
+                float r = mover.radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.z));
+                foreach (var trigger in live.Where(t => t.isTrigger && !(t is CharacterController)))
+                    if (trigger.Touches(c, r)) touching.Add((trigger, mover));
+            }
+            foreach (var (trigger, mover) in touching.Where(t => !s_Touching.Contains(t)).ToList())
+            {
+                mover.gameObject.SendMessage("OnTriggerEnter", trigger, SendMessageOptions.DontRequireReceiver);
+                trigger.gameObject.SendMessage("OnTriggerEnter", mover, SendMessageOptions.DontRequireReceiver);
+            }
+            foreach (var (trigger, mover) in s_Touching.Where(t => !touching.Contains(t) && t.trigger && t.mover && t.trigger.enabled && t.mover.enabled).ToList())
+            {
+                mover.gameObject.SendMessage("OnTriggerExit", trigger, SendMessageOptions.DontRequireReceiver);
+                trigger.gameObject.SendMessage("OnTriggerExit", mover, SendMessageOptions.DontRequireReceiver);
+            }
+            s_Touching = touching;
+        }
 
         /// <summary>The nearest enabled collider on an active object in the layer mask along the ray.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)

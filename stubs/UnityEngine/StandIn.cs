@@ -35,6 +35,10 @@ namespace UnityEngine
             Time.s_Step = frameStep;
             PlayerPrefs.Reload();
             // the player settings that Unity builds in: ProjectSettings/ beside Assets/
+            var tags = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataPath)), "ProjectSettings", "TagManager.asset");
+            if (File.Exists(tags))
+                LayerMask.s_Names = File.ReadAllLines(tags).SkipWhile(l => l.Trim() != "layers:").Skip(1)
+                    .TakeWhile(l => l.TrimStart().StartsWith("-")).Select(l => l.Trim().Substring(1).Trim()).ToArray();
             var settings = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataPath)), "ProjectSettings", "ProjectSettings.asset");
             if (!File.Exists(settings)) return;
             foreach (var line in File.ReadAllLines(settings))
@@ -149,7 +153,8 @@ namespace UnityEngine
         /// <summary>An object not yet in any scene, carrying the scripts named (the script of its name
         /// by default); an entry "child/path:Script" puts a script on an object below it, and
         /// "[child/]field[N]" gives an array field of the scripts there N elements, and "Script field=value
-        /// position=x,y,z" sets a field of the script and the place of its object. Then the null
+        /// position=x,y,z layer=Name" sets a field or property of the script, and the place and layer of its
+        /// object. Then the null
         /// public fields of every script are filled.</summary>
         static GameObject Build(string name, string[] scripts = null)
         {
@@ -172,9 +177,11 @@ namespace UnityEngine
                 var script = type != null && type != typeof(Transform) ? target.m_GameObject.AddComponent(type) : null;
                 foreach (var set in words.Skip(1).Select(w => w.Split('=')))
                 {
-                    if (set[0] == "position") { var v = set[1].Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); target.localPosition = new Vector3(v[0], v[1], v[2]); continue; }
+                    if (set[0] == "position") { target.localPosition = (Vector3)Value(set[1], typeof(Vector3)); continue; }
+                    if (set[0] == "layer") { target.m_GameObject.layer = LayerMask.NameToLayer(set[1]); continue; }
                     var f = script.GetType().GetField(set[0], BindingFlags.Public | BindingFlags.Instance);
-                    f.SetValue(script, Convert.ChangeType(set[1], f.FieldType, CultureInfo.InvariantCulture));
+                    if (f != null) f.SetValue(script, Value(set[1], f.FieldType));
+                    else { var p = script.GetType().GetProperty(set[0], BindingFlags.Public | BindingFlags.Instance); p.SetValue(script, Value(set[1], p.PropertyType)); }
                 }
             }
             foreach (var (at, field, size) in sizes)
@@ -185,6 +192,14 @@ namespace UnityEngine
                 }
             foreach (var c in go.Descendants(true).SelectMany(g => g.m_Components).ToArray()) FillFields(c, c, 0);
             return go;
+        }
+
+        /// <summary>A value as a scene or prefab table writes it: "x,y,z" for a Vector3.</summary>
+        static object Value(string text, Type type)
+        {
+            if (type != typeof(Vector3)) return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            var v = text.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(v[0], v[1], v[2]);
         }
 
         internal static GameObject Placeholder(string name) => Build(name, prefabTable(name));
@@ -652,6 +667,7 @@ namespace UnityEngine
             foreach (var c in s_Awoken.ToArray())
                 if (c.m_Live && !c.m_Started && !c.m_Destroyed) { c.m_Started = true; Call(c, "Start"); }
             Run("FixedUpdate");
+            Physics.StepTriggers();
             Run("Update");
             RunCoroutines(false);
             RunInvokes();
