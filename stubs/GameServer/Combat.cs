@@ -155,6 +155,7 @@ namespace GameServer
             var npcs = World.Npcs(m_Pc.mapId);
             var area = effect?.skill_target_info.FirstOrDefault();
             var hits = new List<(NpcObject npc, int damage, bool dead)>();
+            var watchers = World.OnMap(this);
             lock (Combat.fightLock)
             {
                 var targets = new List<NpcObject>();
@@ -171,11 +172,10 @@ namespace GameServer
                     int before = npc.hp;
                     npc.hp = Math.Max(0, npc.hp - damage);
                     hits.Add((npc, damage, npc.hp == 0));
-                    Console.Out.WriteLine($"[GameServer] skill hit: {m_Pc.name}'s {skill.name_string} ({index}) hits {NpcName(npc)} for {damage}, HP {before} -> {npc.hp}");
+                    Console.Out.WriteLine($"[GameServer] skill hit: {m_Pc.name}'s {skill.name_string} ({index}) hits {NpcName(npc)} for {damage}, HP {before} -> {npc.hp}, seen by {watchers.Count} others");
                 }
             }
             if (hits.Count == 0) { Console.Out.WriteLine($"[GameServer] skill hit: {m_Pc.name}'s {skill.name_string} ({index}) hits nothing"); return; }
-            var watchers = World.OnMap(this);
             foreach (var hit in hits.Where(h => h.dead))
             {
                 var dead = P(G2C_PROTOCOL.G2C_GSTATE_OPTION).d(hit.npc.oid).b(0).b(0).I((long)CGS.CGSF_DEAD).d(m_Oid);
@@ -202,7 +202,7 @@ namespace GameServer
         {
             var row = Combat.Npc(npc.index);
             int map = m_Pc.mapId;
-            Console.Out.WriteLine($"[GameServer] monster dies: {NpcName(npc)}, killed by {m_Pc.name}");
+            Console.Out.WriteLine($"[GameServer] monster dies: {NpcName(npc)}, killed by {m_Pc.name}, seen by {World.OnMap(this).Count} others");
             GainExp(row?.exp ?? 0);
             if (row != null && row.drop_item != 0) Drop(row.drop_item, Math.Max(1, row.drop_count));
             new Timer(_ => { foreach (var s in World.OnMap(map)) s.Send(P(G2C_PROTOCOL.G2C_REMOVENPC).d(npc.oid)); }, null, BodyTime, Timeout.Infinite);
@@ -312,7 +312,7 @@ namespace GameServer
         /// bit0). False when the fight is over.</summary>
         bool MonsterStrikes(NpcObject npc, XML_Npc row, int index, int map, Character pc)
         {
-            if (m_Pc != pc || pc.mapId != map || npc.hp <= 0 || pc.curHp <= 0) return false;
+            if (m_Pc != pc || pc.mapId != map || npc.hp <= 0 || pc.curHp <= 0 || !World.OnMap(map).Contains(this)) return false;
             double distance = Combat.Distance(npc.x, npc.z, pc.x, pc.z);
             if (distance > row.chase_range) { Console.Out.WriteLine($"[GameServer] monster gives up: {NpcName(npc)}, {pc.name} is out of reach"); return false; }
             var skill = Combat.Skill(index);
@@ -321,8 +321,8 @@ namespace GameServer
             int damage = Combat.Damage(skill?.attacktype == "magic", row.physical_dmg, row.magic_dmg, stats?.physical_ac ?? 0, stats?.magic_ac ?? 0, Combat.DamageEffect(skill, 1)?.damage ?? 0);
             int before;
             lock (Combat.fightLock) { before = pc.curHp; pc.curHp = Math.Max(0, pc.curHp - damage); }
-            Console.Out.WriteLine($"[GameServer] monster hits: {NpcName(npc)}'s {skill?.name_string} hits {pc.name} for {damage}, HP {before} -> {pc.curHp}");
             var watchers = World.OnMap(this);
+            Console.Out.WriteLine($"[GameServer] monster hits: {NpcName(npc)}'s {skill?.name_string} hits {pc.name} for {damage}, HP {before} -> {pc.curHp}, seen by {watchers.Count} others");
             if (pc.curHp == 0)
             {
                 Console.Out.WriteLine($"[GameServer] character dies: {pc.name}, killed by {NpcName(npc)}");
