@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using LantaRex;
 using MiroZa;
 using Util_Network;
@@ -60,7 +61,6 @@ namespace GameServer
 
     sealed partial class GameSession
     {
-        public int oid => m_Oid;
         bool m_BagSized;
         int m_RefusedCast;   // the skill whose cast was refused: its hit does nothing
 
@@ -205,15 +205,15 @@ namespace GameServer
             Console.Out.WriteLine($"[GameServer] monster dies: {NpcName(npc)}, killed by {m_Pc.name}, seen by {World.OnMap(this).Count} others");
             GainExp(row?.exp ?? 0);
             if (row != null && row.drop_item != 0) Drop(row.drop_item, Math.Max(1, row.drop_count));
-            new Timer(_ => { foreach (var s in World.OnMap(map)) s.Send(P(G2C_PROTOCOL.G2C_REMOVENPC).d(npc.oid)); }, null, BodyTime, Timeout.Infinite);
-            new Timer(_ =>
+            Task.Delay(BodyTime).ContinueWith(_ => { foreach (var s in World.OnMap(map)) s.Send(P(G2C_PROTOCOL.G2C_REMOVENPC).d(npc.oid)); });
+            Task.Delay(RespawnTime).ContinueWith(_ =>
             {
                 lock (Combat.fightLock) npc.hp = npc.maxHp;
                 Console.Out.WriteLine($"[GameServer] monster respawns: {NpcName(npc)} on map {map}");
                 foreach (var s in World.OnMap(map))
                     s.Send(P(G2C_PROTOCOL.G2C_CREATENPC).d(npc.oid).d(npc.index).d(0).d(npc.x).d(npc.z).d(npc.y).w(0)
                         .d(npc.hp).d(npc.maxHp).w(100).w(100).I(0).b(0).d(0).b(0));
-            }, null, RespawnTime, Timeout.Infinite);
+            });
         }
 
         /// <summary>How long a dead monster's body stays, and when it comes back (ms).</summary>
