@@ -111,7 +111,7 @@ namespace GameServer
                 }
                 int slot = 1;
                 while (m_Pc.bag.Any(b => b.slot == slot)) slot++;
-                item = new BagItem { uid = ((long)m_Pc.pid << 32) | (uint)(0x20000 + m_Pc.nextItemUid++), index = row.index, count = Math.Min(left, stack), slot = slot };
+                item = new BagItem { uid = m_Pc.NewItemUid(), index = row.index, count = Math.Min(left, stack), slot = slot };
                 m_Pc.bag.Add(item);
                 left -= item.count;
                 Send(ItemAdd(item.index, item.uid, item.count, INVEN_TYPE.IT_BASE, item.slot));

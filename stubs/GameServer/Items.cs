@@ -14,7 +14,7 @@ namespace GameServer
     {
         /// <summary>What a new character carries in its bag: the GameData constant "gct_start_item" names
         /// (item index, count) pairs in its values, as "gct_start_money" does for currencies.</summary>
-        public static List<BagItem> StartingItems(int pid)
+        public static List<BagItem> StartingItems(Character pc)
         {
             var bag = new List<BagItem>();
             var c = Tables.Get<XML_GameData_Table>("Table_GameData").tabledata[0].general_const_value[0].const_value.Find(v => v.const_type == "gct_start_item");
@@ -23,7 +23,7 @@ namespace GameServer
                 c.value_11, c.value_12, c.value_13, c.value_14, c.value_15, c.value_16, c.value_17, c.value_18, c.value_19, c.value_20 };
             for (int i = 0; i + 1 < v.Length; i += 2)
                 if (v[i] != 0 && v[i + 1] > 0)
-                    bag.Add(new BagItem { uid = ((long)pid << 32) | (uint)(0x10000 + bag.Count), index = v[i], count = v[i + 1], slot = bag.Count + 1 });
+                    bag.Add(new BagItem { uid = pc.NewItemUid(), index = v[i], count = v[i + 1], slot = bag.Count + 1 });
             return bag;
         }
 

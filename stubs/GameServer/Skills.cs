@@ -60,25 +60,6 @@ namespace GameServer
             => Send(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_CHANGE_FORCE).b(0).I(MoneyUid(money))
                 .b((int)INVEN_TYPE.IT_MONEY).w(0).d(count));
 
-        /// <summary>C2G_SKILL: learning and resetting; the casting sub-codes are combat's.</summary>
-        void HandleSkill(Reader r)
-        {
-            var sub = (SKILL_PROTOCOL)r.b();
-            if (m_Pc == null) { Console.Out.WriteLine($"[GameServer] not answered: C2G_SKILL {sub}"); return; }
-            switch (sub)
-            {
-                case SKILL_PROTOCOL.SKILL_LEARN:
-                    LearnSkill(r.d(), r.w());
-                    break;
-                case SKILL_PROTOCOL.SKILL_INIT:
-                    ResetSkill(r.d());
-                    break;
-                default:
-                    Console.Out.WriteLine($"[GameServer] not answered: C2G_SKILL {sub}");
-                    break;
-            }
-        }
-
         /// <summary>SKILL_LEARN (skill, level): the next level of a class skill, when the character's
         /// level, skill points and gold meet that level row's conditions; pays them and answers
         /// SP_INSERT for a new skill or SP_LEVEL_UP, with the new gold and skill points.</summary>

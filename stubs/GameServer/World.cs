@@ -25,9 +25,14 @@ namespace GameServer
         public readonly Dictionary<int, int> skills = new Dictionary<int, int>();   // skill index -> level
         public int skillPointsSpent;
         public readonly List<BagItem> bag = new List<BagItem>();               // items in the bag
-        public long nextItemUid;                                                // running number of the new items' ids, never reused
+        long nextItemUid;                                                       // running number of the new items' ids, never reused
+
+        /// <summary>A new item's id: the character's own, never reused.</summary>
+        public long NewItemUid() => ((long)pid << 32) | (uint)(0x10000 + nextItemUid++);
         public readonly Dictionary<int, long> buffs = new Dictionary<int, long>();   // buff index -> when it ends (Unix ms)
         public bool dead;            // killed, until its revival
+        public int targetOid;                                                  // what it targets (C2G_TARGET)
+        public readonly Dictionary<int, long> skillReadyAt = new Dictionary<int, long>();   // skill -> when its cooldown ends (ms)
     }
 
     /// <summary>An item in a character's bag.</summary>
@@ -123,7 +128,8 @@ namespace GameServer
                 var start = Tables.Map(1);
                 var c = new Character { name = name, pid = ++s_NextPid, realm = realm, race = race, gender = gender, cls = cls, shape = shape,
                     x = start.sp_x, z = start.sp_z, y = start.sp_y };
-                c.bag.AddRange(GameSession.StartingItems(c.pid));
+                c.bag.AddRange(GameSession.StartingItems(c));
+                Combat.SetLevelStats(c, true);
                 a.characters.Add(c);
                 return c;
             }
@@ -166,6 +172,12 @@ namespace GameServer
         public static List<GameSession> Leave(GameSession s)
         {
             lock (s_Lock) return s_InWorld.Remove(s) ? OnMap(s) : new List<GameSession>();
+        }
+
+        /// <summary>The sessions on a map.</summary>
+        public static List<GameSession> OnMap(int map)
+        {
+            lock (s_Lock) return s_InWorld.Where(o => o.pc.mapId == map).ToList();
         }
 
         /// <summary>The other sessions on the same map as this one.</summary>

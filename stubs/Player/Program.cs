@@ -127,6 +127,10 @@ public static class Player
         // an overhead name and gauges: the children in the order the code reads them
         ["ObjectInfoItem2"] = new[] { "name:UILabel", "hp:UISprite", "hpBack:UISprite", "mp:UISprite", "mpBack:UISprite" },
         ["DamageTextItem"] = new[] { "UIDamageTextItem" },
+        // a drop's notice on the HUD: the item's icon and name
+        ["UIDropItem"] = new[] { "UIDropItem", "itemicon:UIItemIcon" },
+        // the level-up banner: the new level's label
+        ["Level_Up"] = new[] { "levelLabel:UILabel" },
         // the playable bodies (Table_Char's paths): the model's Animator on the root, which
         // ObjectData.CompleteGameObject hands to CharAnimator, with its controller's IsDead (the
         // death and revival in CharAnimator.Update); the model's CharEvents (effects on the body: a potion's,
@@ -160,6 +164,7 @@ public static class Player
         StandIn.prefabTable = name => Prefabs.TryGetValue(name, out var scripts) ? scripts
             : Regex.IsMatch(name, @"^\d+_") ? new[] { name.Substring(name.IndexOf('_') + 1) }
             : Regex.IsMatch(name, @"^npc_\d+$", RegexOptions.IgnoreCase) ? new[] { "Animator" } : null;   // a monster's or NPC's body
+        StandIn.stateBehaviours = (animator, state) => MotionEvents(state);
         SceneManager.sceneLoaded += (scene, mode) =>
             Console.Out.WriteLine($"[Player] scene loaded: {scene.name}{(mode == LoadSceneMode.Additive ? " (additive)" : "")}");
 
@@ -170,8 +175,15 @@ public static class Player
         return 0;
     }
 
+    /// <summary>What a map scene holds beside its portals: the village's safe zone, a trigger on the
+    /// SafeZone layer around the square where its NPCs stand (CharAnimator.OnTriggerEnter).</summary>
+    static readonly Dictionary<string, string[]> MapContent = new Dictionary<string, string[]>
+    {
+        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8,10,8 layer=SafeZone position=85,0,25" },
+    };
+
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the
-    /// teleport to its Portal-table row's map, standing at the row's place.</summary>
+    /// teleport to its Portal-table row's map, standing at the row's place, and what MapContent names.</summary>
     static string[] MapScene(string name)
     {
         string xml = Path.Combine(Application.dataPath, "Table", "XML");
@@ -182,7 +194,29 @@ public static class Player
         var map = maps.smap.Find(m => m.scene == name);
         return portals.portal.Where(p => p.map == map?.index).SelectMany(p => p.portal_info).SelectMany(i => i.portal_data)
             .Select((d, i) => FormattableString.Invariant($"Portal{i}:PortalObject mapID={d.map} position={d.pos_x},0,{d.pos_z}"))
-            .Prepend("MAP").ToArray();
+            .Prepend("MAP").Concat(MapContent.TryGetValue(name, out var content) ? content : new string[0]).ToArray();
+    }
+
+    static LantaRex.XML_Skill_Table s_Skills;
+
+    /// <summary>The bodies' animation controller: the state of a skill's motion (Skill.motionname)
+    /// carries a MotionEventState whose hit times are the skill's motionhittime (ten-thousandths of
+    /// the 1 s clip).</summary>
+    static StateMachineBehaviour[] MotionEvents(string state)
+    {
+        if (s_Skills == null)
+        {
+            s_Skills = new LantaRex.XML_Skill_Table();
+            s_Skills.DeSerialize(Path.Combine(Application.dataPath, "Table", "XML", "Table_Skill.xml"), null);
+        }
+        var skill = s_Skills.skill.Find(s => s.motionname == state && !string.IsNullOrEmpty(s.motionhittime) && s.motionhittime != "0");
+        if (skill == null) return null;
+        var events = ScriptableObject.CreateInstance<MotionEventState>();
+        events.hitTime = skill.motionhittime.Split(',').Select(t => float.Parse(t, System.Globalization.CultureInfo.InvariantCulture) * 0.0001f).ToArray();
+        events.cameraShake = new MotionEventState.ShakeInfo[0];
+        events.cameraZoom = new MotionEventState.ZoomInfo[0];
+        events.soundTime = new MotionEventState.SoundInfo[0];
+        return new StateMachineBehaviour[] { events };
     }
 
     /// <summary>Turns the tables' Assets/Table/XML/*.xml into the Assets/Table/Byte/*.bytes that
