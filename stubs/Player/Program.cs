@@ -3,7 +3,8 @@
 // and prefab holds, as the code shows it. The touch screen is a device: typed commands on stdin
 // stand for it.
 //   click Type.Method [arg...]   calls that public handler on the live object, as NGUI's
-//                                inspector-wired EventDelegate does
+//                                inspector-wired EventDelegate does ("object:Type" names the one
+//                                on the object of that name)
 //   click Type.field             touches the widget that the live object holds in that field
 //                                (NGUI's OnClick, as a tap on it sends)
 //   type Type.field text         sets the value of that UIInput (or string field)
@@ -295,10 +296,13 @@ public static class Player
         }
     }
 
+    /// <summary>The live script of that type; "object:Type" the one on the object of that name.</summary>
     static Component Live(string typeName)
     {
-        var type = StandIn.FindScriptType(typeName) ?? throw new Exception($"no script named {typeName}");
-        return (Component)UnityEngine.Object.FindObjectOfType(type) ?? throw new Exception($"no live {typeName}");
+        var parts = typeName.Split(':');
+        var type = StandIn.FindScriptType(parts[^1]) ?? throw new Exception($"no script named {parts[^1]}");
+        return UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => parts.Length == 1 || c.name == parts[0])
+            ?? throw new Exception($"no live {typeName}");
     }
 
     static void Click(string rest)
