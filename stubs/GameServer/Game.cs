@@ -155,7 +155,7 @@ namespace GameServer
         {
             var p = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ADD).b(0).d(index).I(uid).b(0)
                 .d(0).d(count).b((int)inventory).w(slot).d(0)                       // bit, count, inventory, slot, data
-                .b(0).b(0).b(0).b(0).d(0).b(0).b(0);                                // grade, level, transcend count and bonus, exp, enchant, property
+                .b(0).b(1).b(0).b(0).d(0).b(0).b(0);                                // grade, level (a new item's 1), transcend count and bonus, exp, enchant, property
             for (int i = 0; i < 5; i++) p.b(0).d(0);                                 // options
             p.d(0).b(0).b(0);                                                        // skill, its level and bonus
             for (int i = 0; i < 6; i++) p.I(0);                                      // sockets
@@ -184,19 +184,26 @@ namespace GameServer
         /// <summary>G2C_ATTRIBUTE, the reply to C2G_START: the character's attributes and counters.</summary>
         void SendAttribute()
         {
-            var c = m_Pc;
-            var p = P(G2C_PROTOCOL.G2C_ATTRIBUTE).b(c.admin);
-            int[] stats = new int[36];
-            stats[0] = c.level; stats[1] = (int)c.exp; stats[2] = c.curHp; stats[3] = c.maxHp; stats[4] = c.curMp; stats[5] = c.maxMp;
-            var row = Tables.Get<XML_ClassDataTable>("Table_ClassData").getStatus(c.cls, c.level);
-            stats[8] = row.move_speed; stats[9] = row.attack_speed;   // in 1/10000
-            stats[35] = SkillPoints;
-            foreach (int v in stats) p.d(v);
+            var p = P(G2C_PROTOCOL.G2C_ATTRIBUTE).b(m_Pc.admin);
+            foreach (int v in AttributeStats()) p.d(v);
             for (int i = 0; i < 14; i++) p.b(0);   // dungeon entrance counts
             for (int i = 0; i < 14; i++) p.d(0);   // tower, pvp and achievement figures
             for (int i = 0; i < 3; i++) p.b(0);
             p.d(0).d(0);
             Send(p);
+        }
+
+        /// <summary>G2C_ATTRIBUTE's 36 values: level, exp, HP, MP, the stats (with the worn items') and skill points.</summary>
+        int[] AttributeStats()
+        {
+            var c = m_Pc;
+            int[] stats = new int[36];
+            stats[0] = c.level; stats[1] = (int)c.exp; stats[2] = c.curHp; stats[3] = c.maxHp; stats[4] = c.curMp; stats[5] = c.maxMp;
+            var row = Tables.Get<XML_ClassDataTable>("Table_ClassData").getStatus(c.cls, c.level);
+            stats[8] = row.move_speed; stats[9] = row.attack_speed;   // in 1/10000
+            stats[35] = SkillPoints;
+            AddEquipStats(stats);
+            return stats;
         }
 
         void HandleEtc(EVENT_PROTOCOL sub, Reader r)

@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the character's bag (the items it starts with, sent at load) and
 // the use of an item from it (C2G_ITEM IP_USE): a potion heals by its Item-table row, a buff item
-// puts its buff on the character (G2C_BUFF), which the character may cancel (ETCP_CANCEL_BUFF).
+// puts its buff on the character (G2C_BUFF), which the character may cancel (ETCP_CANCEL_BUFF); a
+// random box and a guardian card are opened and registered in Inventory.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,16 +14,16 @@ namespace GameServer
     sealed partial class GameSession
     {
         /// <summary>What a new character carries in its bag: the GameData constant "gct_start_item" names
-        /// (item index, count) pairs in its values, as "gct_start_money" does for currencies.</summary>
-        public static List<BagItem> StartingItems(int pid)
+        /// (item index, count) pairs in its values (value_1 to value_20), as "gct_start_money" does for currencies.</summary>
+        public static List<BagItem> StartingItems(Character pc)
         {
             var bag = new List<BagItem>();
             var c = Tables.Get<XML_GameData_Table>("Table_GameData").tabledata[0].general_const_value[0].const_value.Find(v => v.const_type == "gct_start_item");
             if (c == null) return bag;
-            int[] v = { c.value_1, c.value_2, c.value_3, c.value_4, c.value_5, c.value_6 };
+            int[] v = Enumerable.Range(1, 20).Select(i => (int)typeof(XML_GameData_general_const_value).GetField("value_" + i).GetValue(c)).ToArray();
             for (int i = 0; i + 1 < v.Length; i += 2)
                 if (v[i] != 0 && v[i + 1] > 0)
-                    bag.Add(new BagItem { uid = ((long)pid << 32) | (uint)(0x10000 + bag.Count), index = v[i], count = v[i + 1], slot = bag.Count + 1 });
+                    bag.Add(new BagItem { uid = pc.NewItemUid(), index = v[i], count = v[i + 1], slot = bag.Count + 1 });
             return bag;
         }
 
@@ -30,9 +31,9 @@ namespace GameServer
         /// IP_ADD per item in it.</summary>
         void SendItems()
         {
-            Send(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_MAX_COUNT).b(1).w(0));
+            Send(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_MAX_COUNT).b(1).w(m_Pc.extraSlots));
             foreach (var item in m_Pc.bag)
-                Send(ItemAdd(item.index, item.uid, item.count, INVEN_TYPE.IT_BASE, item.slot));
+                Send(ItemAdd(item.index, item.uid, item.count, (INVEN_TYPE)item.inventory, item.slot));
         }
 
         void HandleItem(ITEM_PROTOCOL sub, Reader r)
@@ -41,6 +42,15 @@ namespace GameServer
             {
                 case ITEM_PROTOCOL.IP_USE:
                     if (m_Pc != null) UseItem(r.I(), r.b(), r.w());
+                    break;
+                case ITEM_PROTOCOL.IP_MOVEINVEN:
+                    if (m_Pc != null) MoveItem(r.b(), r.w(), r.b(), r.w());
+                    break;
+                case ITEM_PROTOCOL.IP_SELL:
+                    if (m_Pc != null) SellItems(r);
+                    break;
+                case ITEM_PROTOCOL.INVENSLOT_EXTEND:
+                    if (m_Pc != null) ExtendInventory(r.w());
                     break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ITEM {sub}");
@@ -61,6 +71,16 @@ namespace GameServer
             if (effect == null || item.count <= 0)
             {
                 Console.Out.WriteLine($"[GameServer] item use refused: {m_Pc.name} has no usable item {uid}");
+                return;
+            }
+            if (effect.iut_guardian_card.Count > 0 && m_Pc.guardians.ContainsKey(effect.iut_guardian_card[0].guardian_index))
+            {
+                Console.Out.WriteLine($"[GameServer] item use refused: {m_Pc.name} has guardian {effect.iut_guardian_card[0].guardian_index} already");
+                return;
+            }
+            if (effect.iut_random_box.Count > 0 && !RandomBoxFits(effect.iut_random_box[0]))
+            {
+                Console.Out.WriteLine($"[GameServer] item use refused: {m_Pc.name} has no room in the bag for {row.name}");
                 return;
             }
             item.count--;
@@ -95,6 +115,8 @@ namespace GameServer
                 foreach (var other in World.OnMap(this)) other.Send(add);
                 what += $", buff {buff.buff_index} for {seconds} s";
             }
+            if (effect.iut_random_box.Count > 0) what += OpenRandomBox(effect.iut_random_box[0]);
+            if (effect.iut_guardian_card.Count > 0) what += RegisterGuardian(effect.iut_guardian_card[0].guardian_index);
             Console.Out.WriteLine($"[GameServer] item use: {what}");
         }
 

@@ -18,7 +18,8 @@ namespace GameServer
         public int curHp = 100, maxHp = 100, curMp = 50, maxMp = 50, combatPoint;
         public int x, z, y;          // x and z in tenths, y (height) in hundredths, as on the wire
         public int angle;
-        public readonly List<(int index, byte enchant)> equipped = new List<(int, byte)>();
+        /// <summary>The worn items: the bag's items in the equipment (inventory 0), by equipment slot.</summary>
+        public List<(int index, byte enchant)> equipped => bag.Where(i => i.inventory == 0).OrderBy(i => i.slot).Select(i => (i.index, (byte)0)).ToList();
         public int blueDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE);   // free cash, from the start
         public int gold = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_GOLD);
         public int redDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_RED);
@@ -26,6 +27,12 @@ namespace GameServer
         public int skillPointsSpent;
         public readonly List<BagItem> bag = new List<BagItem>();               // items in the bag
         public readonly Dictionary<int, long> buffs = new Dictionary<int, long>();   // buff index -> when it ends (Unix ms)
+        public int extraSlots;                                                  // bag slots bought (INVENSLOT_EXTEND)
+        public int nextItemUid = 0x10000;                                       // the running number of its item uids
+        public readonly Dictionary<int, int> guardians = new Dictionary<int, int>();   // guardian index -> level
+
+        /// <summary>A new item uid of this character's, never used before.</summary>
+        public long NewItemUid() => ((long)pid << 32) | (uint)nextItemUid++;
     }
 
     /// <summary>An item in a character's bag.</summary>
@@ -33,6 +40,7 @@ namespace GameServer
     {
         public long uid;
         public int index, count, slot;
+        public byte inventory = 1;   // 1 the bag (slot: 1-based bag slot), 0 worn (slot: the equipment slot)
     }
 
     sealed class Account
@@ -121,7 +129,7 @@ namespace GameServer
                 var start = Tables.Map(1);
                 var c = new Character { name = name, pid = ++s_NextPid, realm = realm, race = race, gender = gender, cls = cls, shape = shape,
                     x = start.sp_x, z = start.sp_z, y = start.sp_y };
-                c.bag.AddRange(GameSession.StartingItems(c.pid));
+                c.bag.AddRange(GameSession.StartingItems(c));
                 a.characters.Add(c);
                 return c;
             }

@@ -76,11 +76,17 @@ public static class Player
             // the item page: level and grade each in a box of their own, which the page hides for general items
             "itemInfoPage/level/label_item_level:UILabel", "itemInfoPage/grade/label_item_grade:UILabel",
             "itemInfoPage:UIInventoryInfoPage label_item_level=itemInfoPage/level/label_item_level label_item_grade=itemInfoPage/grade/label_item_grade",
-            "itemInfoSource:UIItemInfoSource", "_uiPopupSell:UIInvenSellItem", "_uiBundleSellPage:UIInventoryBundleSellPage",
+            "itemInfoSource:UIItemInfoSource", "_uiPopupSell:UIInvenSellItem",
+            // the bulk sell page: the list of picked items in its scroll view
+            "_uiBundleSellPage/scroll:UIScrollView", "_uiBundleSellPage/scroll/itemListGrid:UIGrid",
+            "_uiBundleSellPage:UIInventoryBundleSellPage _uiInven=/ itemListGrid=_uiBundleSellPage/scroll/itemListGrid",
             "skill_info:UIInventorySignatureSkillInfo", "_uiStatus:UIInventory_Status", "guardinRegisterResult:UIInventoryGuardianRegisterResult",
-            "_uiPopupSort:UIInvenSort _uiInven=/", "_uiPopupSort/tabNonActiveSprs[6]" }
+            "_uiPopupSort:UIInvenSort _uiInven=/", "_uiPopupSort/tabNonActiveSprs[6]", "UIMoney_Box:UIMoney_Box" }
             .Concat(Array("_uiPopupSort/tabArray", 6, "UITabBase")).Concat(Enumerable.Range(0, 6).Select(i => $"_uiPopupSort/tabArray{i}:BoxCollider"))
-            .Concat(Enumerable.Range(0, 5).SelectMany(i => new[] { ":UIToggle", "/off:", "/on:", "/count:UILabel", "/new:" }.Select(part => $"itemTab/{i}{part}"))).ToArray(),
+            .Concat(Enumerable.Range(0, 5).SelectMany(i => new[] { ":UIToggle", "/off:", "/on:", "/count:UILabel", "/new:" }.Select(part => $"itemTab/{i}{part}")))
+            // the guardian register result's four stat rows, a title with its value below it
+            .Concat(Array("guardinRegisterResult/currSelectEquipItemStatTitleArray", 4, "UILabel"))
+            .Concat(Enumerable.Range(0, 4).Select(i => $"guardinRegisterResult/currSelectEquipItemStatTitleArray{i}/value:UILabel")).ToArray(),
         // the skill window: the active and passive lists, each in the page (scroll view) that its
         // tab shows, the reset popup's labels in the popup, the six quick slots and the level-up
         // effect; a list item, a toggle
@@ -97,6 +103,9 @@ public static class Player
             "areaMap:UIWorldMapArea", "areaMap/characterLocation:UISprite", "UIMoney_Box:UIMoney_Box" }
             .Concat(Enumerable.Range(0, 3).Select(i => $"WorldTabArray{i}:UILabel"))
             .Concat(Enumerable.Range(0, 3).Select(i => $"mapInfoTabArray{i}:UITabBase")).ToArray(),
+        // the money box (the inventory's extension) and the two-button box: their texts in the popup, the buttons' captions
+        ["UIMessageBox_Money"] = new[] { "UIMessageBox_Money", "Popup/Label_Text:UILabel", "Popup/Label_Cost:UILabel", "Popup/spr_icon_money:UISprite" },
+        ["UIMessageBox_TwoButton"] = new[] { "UIMessageBox_TwoButton", "Popup/Label_Text:UILabel", "YES_Btn/Label:UILabel", "NO_Btn/Label:UILabel" },
         ["UIMessageBox_Chase"] = new[] { "UIMessageBox_Chase", "MoveBtn:UIButton", "ImmediatelyMoveBtn:UIButton",
             "ProtalMoveBtn:UIButton", "WarningLabel:UILabel" },
         // the options window and its four tabs
@@ -124,6 +133,14 @@ public static class Player
         ["Gunner"] = new[] { "Animator", "CharEvents" },
         ["CharLight"] = new[] { "CharLightMgr" },
         ["UIRaidResult"] = new[] { "UIRaid_Result" },
+        // the guardian register direction (its bundle path spells it "UIDIrection") and a random box result's icon
+        ["UIDIrectionGuardianRegister"] = new[] { "UIDirectionGuardianRegister" },
+        ["UIRandomResultIcon"] = new[] { "UIRandomBoxResultIcon" },
+        // the random box result's effects, each a particle system that the icon plays
+        ["UIGuardian_gacha_back_eff"] = new[] { "ParticleSystem" },
+        ["UIGuardian_gacha_Eff"] = new[] { "ParticleSystem" },
+        ["UIGuardian_gacha_Eff_green"] = new[] { "ParticleSystem" },
+        ["UIGuardian_gacha_Eff_blue"] = new[] { "ParticleSystem" },
         ["UI_Trade"] = new[] { "UITrade" },
     };
 
