@@ -18,7 +18,8 @@ namespace GameServer
         public int curHp = 100, maxHp = 100, curMp = 50, maxMp = 50, combatPoint;
         public int x, z, y;          // x and z in tenths, y (height) in hundredths, as on the wire
         public int angle;
-        public readonly List<(int index, byte enchant)> equipped = new List<(int, byte)>();
+        /// <summary>The worn items: the bag's items in the equipment (inventory 0), by equipment slot.</summary>
+        public List<(int index, byte enchant)> equipped => bag.Where(i => i.inventory == 0).OrderBy(i => i.slot).Select(i => (i.index, (byte)0)).ToList();
         public int blueDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_BLUE);   // free cash, from the start
         public int gold = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_GOLD);
         public int redDiamond = World.StartingMoney(VelveVio.ITEM_MONEY_TYPE.IMT_DIAMOND_RED);
@@ -33,6 +34,8 @@ namespace GameServer
         public bool dead;            // killed, until its revival
         public int targetOid;                                                  // what it targets (C2G_TARGET)
         public readonly Dictionary<int, long> skillReadyAt = new Dictionary<int, long>();   // skill -> when its cooldown ends (ms)
+        public int extraSlots;                                                  // bag slots bought (INVENSLOT_EXTEND)
+        public readonly Dictionary<int, int> guardians = new Dictionary<int, int>();   // guardian index -> level
     }
 
     /// <summary>An item in a character's bag.</summary>
@@ -40,6 +43,7 @@ namespace GameServer
     {
         public long uid;
         public int index, count, slot;
+        public byte inventory = 1;   // 1 the bag (slot: 1-based bag slot), 0 worn (slot: the equipment slot)
     }
 
     sealed class Account
