@@ -19,10 +19,12 @@ namespace GameServer
             var bag = new List<BagItem>();
             var c = Tables.Get<XML_GameData_Table>("Table_GameData").tabledata[0].general_const_value[0].const_value.Find(v => v.const_type == "gct_start_item");
             if (c == null) return bag;
-            int[] v = { c.value_1, c.value_2, c.value_3, c.value_4, c.value_5, c.value_6 };
+            int[] v = { c.value_1, c.value_2, c.value_3, c.value_4, c.value_5, c.value_6, c.value_7, c.value_8, c.value_9, c.value_10,
+                c.value_11, c.value_12, c.value_13, c.value_14, c.value_15, c.value_16, c.value_17, c.value_18, c.value_19, c.value_20 };
             for (int i = 0; i + 1 < v.Length; i += 2)
-                if (v[i] != 0 && v[i + 1] > 0)
-                    bag.Add(new BagItem { uid = ((long)pid << 32) | (uint)(0x10000 + bag.Count), index = v[i], count = v[i + 1], slot = bag.Count + 1 });
+                // an item that does not stack (nps 1, equipment) comes as that many items
+                for (int n = ItemRow(v[i])?.nps == 1 ? v[i + 1] : Math.Min(v[i + 1], 1); n > 0 && v[i] != 0; n--)
+                    bag.Add(NewBagItem(((long)pid << 32) | (uint)(0x10000 + bag.Count), v[i], ItemRow(v[i])?.nps == 1 ? 1 : v[i + 1], bag.Count + 1));
             return bag;
         }
 
@@ -32,7 +34,7 @@ namespace GameServer
         {
             Send(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_MAX_COUNT).b(1).w(0));
             foreach (var item in m_Pc.bag)
-                Send(ItemAdd(item.index, item.uid, item.count, INVEN_TYPE.IT_BASE, item.slot));
+                Send(BagItemAdd(item));
         }
 
         void HandleItem(ITEM_PROTOCOL sub, Reader r)
@@ -42,6 +44,15 @@ namespace GameServer
                 case ITEM_PROTOCOL.IP_USE:
                     if (m_Pc != null) UseItem(r.I(), r.b(), r.w());
                     break;
+                case ITEM_PROTOCOL.IP_LEVELUP_REQUEST: if (m_Pc != null) SmithLevelUp(r); break;
+                case ITEM_PROTOCOL.IP_ENCHANT:
+                case ITEM_PROTOCOL.IP_ENCHANT_BLESS: if (m_Pc != null) SmithEnchant(sub, r); break;
+                case ITEM_PROTOCOL.IP_PROMOTION_REQUEST: if (m_Pc != null) SmithPromotion(r); break;
+                case ITEM_PROTOCOL.IP_COMPOSE_REQUEST: if (m_Pc != null) SmithCompose(r); break;
+                case ITEM_PROTOCOL.IP_OPTION_CHANGE_ALL: if (m_Pc != null) SmithOptionChange(r, false); break;
+                case ITEM_PROTOCOL.IP_OPTION_CHANGE_SELECT: if (m_Pc != null) SmithOptionChange(r, true); break;
+                case ITEM_PROTOCOL.IP_TRANSCEND: if (m_Pc != null) SmithTranscend(r); break;
+                case ITEM_PROTOCOL.IP_SIGNATURE_SKILLUP: if (m_Pc != null) SmithSkillUp(r); break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ITEM {sub}");
                     break;

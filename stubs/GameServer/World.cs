@@ -33,6 +33,10 @@ namespace GameServer
     {
         public long uid;
         public int index, count, slot;
+        public byte level = 1, enchant, transCount, skillLevel, skillBonus;   // the blacksmith's work on it
+        public int exp, skill;
+        public readonly byte[] attr = new byte[5];
+        public readonly int[] attrValue = new int[5];
     }
 
     sealed class Account

@@ -125,7 +125,46 @@ public static class Player
         ["CharLight"] = new[] { "CharLightMgr" },
         ["UIRaidResult"] = new[] { "UIRaid_Result" },
         ["UI_Trade"] = new[] { "UITrade" },
+        // the blacksmith: the seven tab buttons, the sound list and the panels, each with its item
+        // list (a grid in the panel, which scrolls), tab buttons in a row of their own (each with its
+        // off and on looks), result popup and what the code reads on them
+        ["13_UIBlackSmith"] = new[] { "UIBlackSmith", "blackSmithSoundList[1]", "_uiSort:UIBlackSmith_Sort", "_uiSort:active=false" }
+            .Concat(Array("tabBtns", 7, "UITabBase"))
+            .Concat(SmithPanel("_uiLevelup", "UIBlackSmith_Levelup", "goPopup_count:UIPopupBase", "levelupBtnCollider:BoxCollider", "bundleBtnCollier:BoxCollider",
+                "effectAnim:Animator", "effectAnim:UIBlackSmithEffect", "bundlePopupObj:UIBlackSmith_EnchantBundlePopup", "bundlePopupObj/allBtn:UITabBase"))
+            .Concat(Array("_uiLevelup/bundlePopupObj/gradeArray", 6, "UITabBase"))
+            .Concat(SmithPanel("_uiEnchant", "UIBlackSmith_Enchant", "label_stat_title[3]", "label_stat_value[3]", "label_next_value[3]",
+                "label_result_stat_title[3]", "label_result_stat_value[3]", "label_result_next_value[3]"))
+            .Concat(SmithPanel("_uiPromo", "UIBlackSmith_Promotion", "StatusLabels[5]", "ResultStatusLabels[5]"))
+            .Concat(SmithPanel("_uiCompose", "UIBlackSmith_Compose", "StatusLabels[5]"))
+            // option change: the option slots named by their number, the options, the reroll popup
+            .Concat(SmithPanel("_uiOptionChange", "UIBlackSmith_OptionChange goAttrSlot=" + string.Join(",", Enumerable.Range(1, 5).Select(i => $"_uiOptionChange/slots/{i}")),
+                "StatusLabels[5]", "popupOptionEffect:UIBlackSmith_PopupOptionEffect", "popupOptionEffect/NameSlots[5]", "popupOptionEffect/StatusLabels[5]",
+                "popupOptionEffect/effects[5]", "popupOptionEffect/cashingObj:UILabel", "popupOptionEffect/cashingObj:TweenPosition"))
+            .Concat(SmithPanel("_uiTranscend", "UIBlackSmith_Transcend"))
+            .Concat(SmithPanel("_uiSkillUp", "UIBlackSmith_SkillUp")).ToArray(),
+        ["UIBlackSmith_Item"] = new[] { "UIBlackSmith_Item", "checkObj:UISprite" },
+        // an item's info popup: level, grade and battle point each in a box of their own (the popup
+        // hides them for general items), the item icon and the signature skill's info
+        ["UIItemPopupInfo"] = new[] { "level/label_item_level:UILabel", "grade/label_item_grade:UILabel", "battlepoint:UIWidget", "battlepoint/label_item_battlepoint:UILabel",
+            "UIItemPopupInfo label_item_level=level/label_item_level label_item_grade=grade/label_item_grade label_item_battlepoint=battlepoint/label_item_battlepoint",
+            "itemIcon:UIItemIcon", "signatureInfoUI:UIInventorySignatureSkillInfo" },
+        ["UIMessageBox_TwoButton"] = new[] { "UIMessageBox_TwoButton", "Popup/Label_Text:UILabel", "YES_Btn/Label:UILabel", "NO_Btn/Label:UILabel" },
+        // the blacksmith's directions, with the item icons they show
+        ["UIDirectionEnchant"] = new[] { "UIDirectionEnchant", "itemIcon:UIItemIcon" },
+        ["UIDirectionPromotion"] = new[] { "UIDirectionPromotion", "itemIcon:UIItemIcon" },
+        ["UIDirectionTranscend"] = new[] { "UIDirectionTranscend", "itemIcon:UIItemIcon" },
+        ["UIDirectionCompose"] = new[] { "UIDirectionCompose", "LeftitemIcon:UIItemIcon", "RightItemIcon:UIItemIcon" },
     };
+
+    /// <summary>A blacksmith panel below the window: its script (with the field values given), the item
+    /// list's grid in the panel, which scrolls, its three tab buttons in a row of their own, each with
+    /// its off and on looks, its result popup, and the entries given below it.</summary>
+    static IEnumerable<string> SmithPanel(string panel, string script, params string[] entries)
+        => new[] { $"{panel}/itemListGrid:UIGrid", $"{panel}:UIScrollView", $"{panel}/goResult:UIPopupBase",
+                $"{panel}:{script} goTabButton=" + string.Join(",", Enumerable.Range(0, 3).Select(i => $"{panel}/tabs/{i}")) }
+            .Concat(Enumerable.Range(0, 3).SelectMany(i => new[] { $"{panel}/tabs/{i}/off:", $"{panel}/tabs/{i}/on:" }))
+            .Concat(entries.Select(e => $"{panel}/{e}"));
 
     /// <summary>An array field of n elements, each a child carrying the script.</summary>
     static IEnumerable<string> Array(string field, int n, string script)

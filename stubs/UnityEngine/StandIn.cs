@@ -177,9 +177,16 @@ namespace UnityEngine
                     if (typeof(Object).IsAssignableFrom(f.FieldType))
                     {
                         // "field=child/path": the object of that path below the root, as the inspector links it
-                        var at = go.m_Transform;
-                        foreach (var part in set[1].Split('/', StringSplitOptions.RemoveEmptyEntries)) at = Child(at, part);
-                        f.SetValue(script, f.FieldType == typeof(GameObject) ? at.m_GameObject : f.FieldType == typeof(Transform) ? at : at.m_GameObject.GetComponent(f.FieldType));
+                        f.SetValue(script, Linked(go, set[1], f.FieldType));
+                        continue;
+                    }
+                    if (f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                    {
+                        // "field=path,path,...": an array of the objects of those paths below the root
+                        var paths = set[1].Split(',');
+                        var array = Array.CreateInstance(f.FieldType.GetElementType(), paths.Length);
+                        for (int i = 0; i < paths.Length; i++) array.SetValue(Linked(go, paths[i], f.FieldType.GetElementType()), i);
+                        f.SetValue(script, array);
                         continue;
                     }
                     f.SetValue(script, Convert.ChangeType(set[1], f.FieldType, CultureInfo.InvariantCulture));
@@ -190,9 +197,23 @@ namespace UnityEngine
                 {
                     var f = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.Instance);
                     if (f != null && f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), size));
+                    else if (f != null && f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        var list = (IList)Activator.CreateInstance(f.FieldType);
+                        for (int i = 0; i < size; i++) list.Add(null);
+                        f.SetValue(c, list);
+                    }
                 }
             foreach (var c in go.Descendants(true).SelectMany(g => g.m_Components).ToArray()) FillFields(c, c, 0);
             return go;
+        }
+
+        /// <summary>The object of a path below a prefab's root ("/" the root itself), or its component of that type.</summary>
+        static object Linked(GameObject root, string path, Type type)
+        {
+            var at = root.m_Transform;
+            foreach (var part in path.Split('/', StringSplitOptions.RemoveEmptyEntries)) at = Child(at, part);
+            return type == typeof(GameObject) ? at.m_GameObject : type == typeof(Transform) ? (object)at : at.m_GameObject.GetComponent(type);
         }
 
         internal static GameObject Placeholder(string name) => Build(name, prefabTable(name));
@@ -226,31 +247,44 @@ namespace UnityEngine
         /// <summary>Fills the null public fields of a component (or of a [Serializable] object on it) the
         /// way a scene or prefab would: a child named after the field with that component, an empty
         /// array, a new [Serializable] object, an empty string, a blank asset.</summary>
-        static void FillFields(Component owner, object target, int depth)
+        static void FillFields(Component owner, object target, int depth, Transform under = null)
         {
             if (depth > 3) return;
+            under = under ?? owner.transform;
             foreach (var f in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector))) continue;
                 if (f.DeclaringType.Assembly == typeof(StandIn).Assembly && target is Component) continue;
                 Type ft = f.FieldType;
-                if (f.GetValue(target) is Array sized && target is Component)
+                if (f.GetValue(target) is IList sized && (sized is Array || ft.IsGenericType) && target is Component)
                 {
-                    // an array the code sizes: the scene or prefab holds its elements
-                    for (int i = 0; i < sized.Length; i++)
-                        if (sized.GetValue(i) == null) sized.SetValue(Element(owner, ft.GetElementType(), f.Name + i, depth), i);
+                    // an array (or list) the code or the table sizes: the scene or prefab holds its
+                    // elements; an element of a [Serializable] class has its widgets below a child of its name
+                    var et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                    for (int i = 0; i < sized.Count; i++)
+                    {
+                        if (sized[i] != null) continue;
+                        if (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)) sized[i] = Element(owner, et, f.Name + i, depth, under);
+                        else if (typeof(Object).IsAssignableFrom(et)) { if (IsFilled(et)) sized[i] = BlankAsset(et, f.Name + i); }
+                        else if (IsSerializableClass(et) && et.GetConstructor(Type.EmptyTypes) != null)
+                        {
+                            var element = Activator.CreateInstance(et);
+                            FillFields(owner, element, depth + 1, Child(under, f.Name + i));
+                            sized[i] = element;
+                        }
+                    }
                     continue;
                 }
                 if (f.GetValue(target) != null) continue;
                 object value = null;
                 if (ft == typeof(string)) value = "";
                 else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
-                else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) value = Element(owner, ft, f.Name, depth);
+                else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) value = Element(owner, ft, f.Name, depth, under);
                 else if (typeof(Object).IsAssignableFrom(ft)) { if (IsFilled(ft)) value = BlankAsset(ft, f.Name); }
                 else if (IsSerializableClass(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
                 {
                     value = Activator.CreateInstance(ft);
-                    if (!(value is IList)) FillFields(owner, value, depth + 1);
+                    if (!(value is IList)) FillFields(owner, value, depth + 1, under);
                 }
                 if (value != null) f.SetValue(target, value);
             }
@@ -259,14 +293,15 @@ namespace UnityEngine
         /// <summary>What a field of an object or component type holds: the child of that name (made
         /// when there is none), or the component of that type on it: the one a table put there, else
         /// a new one for the engine's and NGUI's components.</summary>
-        static object Element(Component owner, Type type, string name, int depth)
+        static object Element(Component owner, Type type, string name, int depth, Transform under = null)
         {
-            if (type == typeof(GameObject)) return Child(owner.transform, name).gameObject;
-            if (type == typeof(Transform)) return Child(owner.transform, name);
-            var existing = owner.transform.Find(name)?.m_GameObject.GetComponent(type);
+            under = under ?? owner.transform;
+            if (type == typeof(GameObject)) return Child(under, name).gameObject;
+            if (type == typeof(Transform)) return Child(under, name);
+            var existing = under.Find(name)?.m_GameObject.GetComponent(type);
             if (existing != null) return existing;
             if (type.IsAbstract || !IsFilled(type) || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) return null;
-            var c = Child(owner.transform, name).gameObject.AddComponent(type);
+            var c = Child(under, name).gameObject.AddComponent(type);
             FillFields(c, c, depth + 1);
             return c;
         }
