@@ -44,6 +44,10 @@ namespace GameServer
         public long uid;
         public int index, count, slot;
         public byte inventory = 1;   // 1 the bag (slot: 1-based bag slot), 0 worn (slot: the equipment slot)
+        public byte level = 1, enchant, transCount, skillLevel, skillBonus;   // the blacksmith's work on it
+        public int exp, skill;
+        public readonly byte[] attr = new byte[5];
+        public readonly int[] attrValue = new int[5];
     }
 
     sealed class Account
