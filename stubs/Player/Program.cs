@@ -405,13 +405,16 @@ public static class Player
     }
 
     /// <summary>A handler's argument: an object or component by name (below the handler's object
-    /// first), or a number, flag, enum or text.</summary>
+    /// first; "name#N" the N-th of that name there), or a number, flag, enum or text.</summary>
     static object Argument(Component owner, Type type, string word)
     {
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
-            var go = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == word)?.gameObject ?? GameObject.Find(word)
-                ?? throw new Exception($"no object named {word}");
+            // "name#N": the N-th object of that name below the handler's object, in the order it holds them
+            var named = word.Split('#');
+            int nth = named.Length > 1 ? int.Parse(named[1]) : 0;
+            var go = owner.GetComponentsInChildren<Transform>(true).Where(t => t.name == named[0]).Skip(nth).FirstOrDefault()?.gameObject
+                ?? (nth == 0 ? GameObject.Find(word) : null) ?? throw new Exception($"no object named {word}");
             return type == typeof(GameObject) ? go : go.GetComponent(type);
         }
         if (type.IsEnum) return Enum.Parse(type, word);

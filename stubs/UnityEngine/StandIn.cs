@@ -190,7 +190,7 @@ namespace UnityEngine
                         f.SetValue(script, Linked(go, set[1], f.FieldType));
                         continue;
                     }
-                    if (f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                    if (f != null && f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
                         // "field=path,path,...": an array of the objects of those paths below the root
                         var paths = set[1].Split(',');
