@@ -31,7 +31,9 @@ namespace Tests
                     + "click UIInventory.OnClose\nwait 10\nclick UIBuffItem.OnClickIcon\nwait 5\nscreen\nclick UIBuffToolTip.AuraCancel\nwait 10\n"
                     + "click CharAnimator.MoveMapTask 2\nwait 200\ndrag UIGame.uiStick 80 0 20\nwait 200\nclick CharAnimator.MoveNpcTask 2003 2\nwait 200\n"
                     + "click UIGame.ClickAutoBtn\nwait 1500\nscreen\nclick UIMessageBox_Revival.ClickCashRevival\nwait 10\nscreen\n"
-                    + "click UIMessageBox_Revival.ClickTownRevival\nwait 250\nscreen\nquit\n", null, true, 900);
+                    + "click UIMessageBox_Revival.ClickTownRevival\nwait 250\nscreen\n"
+                    + "click CharAnimator.MoveMapTask 2\nwait 200\ndrag UIGame.uiStick 80 0 20\nwait 200\nclick CharAnimator.MoveNpcTask 2003 2\nwait 200\n"
+                    + "click UIGame.ClickAutoBtn\nwait 1500\nclick UIMessageBox_Revival.ClickSafeZoneRevival\nwait 250\nscreen\nquit\n", null, true, 1200);
                 server = gameServer.log;
             }
         }
@@ -101,13 +103,15 @@ namespace Tests
         }
 
         [Fact]
-        public void TheDeadCharacterRevivesInTownAndTheCashRevivalNeedsItsDiamonds()
+        public void TheDeadCharacterRevivesInTownOrTheSafeZoneAndTheCashRevivalNeedsItsDiamonds()
         {
             Assert.Contains("death: Fita on map 2", m_Run.server);
             Assert.Contains("UIMessageBox_Revival(Clone)/FieldMoneyLabel: 50", m_Run.player);
             Assert.Contains("label_Text: System message 5002", m_Run.player);
             Assert.Contains("teleport: Fita to place 1 (map 1)", m_Run.server);
-            Assert.Contains("revival: Fita (town or safe zone) at (80.0, 20.0) on map 1", m_Run.server);
+            // the town revival, then after a second death the safe-zone one: both to the field's place 1 in the village
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(m_Run.server, @"death: Fita on map 2").Count);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(m_Run.server, @"revival: Fita \(town or safe zone\) at \(80\.0, 20\.0\) on map 1, HP 1100/1100").Count);
             string back = m_Run.player.Substring(m_Run.player.LastIndexOf("scene loaded: town_village"));
             Assert.Contains("mapName: Village", back);
             Assert.Matches(@"userHPLabel: ([\d,]+) / \1", back);
