@@ -3,7 +3,8 @@
 // the damage from the ClassData row of its class and level, the skill's damage and the Npc row's
 // defence, taken off the monster's HP); a monster at 0 HP dies (G2C_GSTATE_OPTION), gives its exp
 // (level-ups at GameData's level_up_exp) and its drop (G2C_ITEM IP_ADD_FORCE), and comes back after
-// a while; a monster that is hit fights back while the character stays within its reach.
+// a while; a monster that is hit fights back while the character stays within its reach. A skill's
+// buffs on the caster go with its hit (Signature.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -92,8 +93,8 @@ namespace GameServer
             foreach (var other in World.OnMap(this)) other.Send(P(G2C_PROTOCOL.G2C_TARGET).d(m_Oid).d(target));
         }
 
-        /// <summary>The level at which the character uses a skill.</summary>
-        int SkillLevel(XML_Skill skill) => m_Pc.skills.TryGetValue(skill.index, out int level) ? level : 1;
+        /// <summary>The level at which the character uses a skill (a signature skill: its weapon's, Signature.cs).</summary>
+        int SkillLevel(XML_Skill skill) => m_Pc.skills.TryGetValue(skill.index, out int level) ? level : SignatureLevel(skill);
 
         /// <summary>SP_EXECUTE_READY: the cast starts. A skill that is not a normal attack waits out its
         /// cooldown (cool_time, in ms) and takes its MP (spend_value of st_mp); the others on the map see
@@ -175,17 +176,20 @@ namespace GameServer
                     Console.Out.WriteLine($"[GameServer] skill hit: {m_Pc.name}'s {skill.name_string} ({index}) hits {NpcName(npc)} for {damage}, HP {before} -> {npc.hp}, seen by {watchers.Count} others");
                 }
             }
-            if (hits.Count == 0) { Console.Out.WriteLine($"[GameServer] skill hit: {m_Pc.name}'s {skill.name_string} ({index}) hits nothing"); return; }
+            var buffs = SelfBuffs(skill, level);
+            if (hits.Count == 0) Console.Out.WriteLine($"[GameServer] skill hit: {m_Pc.name}'s {skill.name_string} ({index}) hits nothing");
+            if (hits.Count == 0 && buffs.Count == 0) return;
             foreach (var hit in hits.Where(h => h.dead))
             {
                 var dead = P(G2C_PROTOCOL.G2C_GSTATE_OPTION).d(hit.npc.oid).b(0).b(0).I((long)CGS.CGSF_DEAD).d(m_Oid);
                 Send(dead);
                 foreach (var other in watchers) other.Send(dead);
             }
-            var p = P(G2C_PROTOCOL.G2C_SKILL).b((int)SKILL_PROTOCOL.SP_EXECUTE).d(index).b(level).d(m_Oid).d(m_Pc.targetOid)
-                .b((int)SKILL_EFFECT.SE_DAMAGE).b(1).b(hits.Count);
+            var p = P(G2C_PROTOCOL.G2C_SKILL).b((int)SKILL_PROTOCOL.SP_EXECUTE).d(index).b(level).d(m_Oid).d(m_Pc.targetOid);
+            if (hits.Count > 0) p.b((int)SKILL_EFFECT.SE_DAMAGE).b(1).b(hits.Count);
             foreach (var hit in hits)
                 p.d(hit.npc.oid).d(hit.dead ? 16 : 0).d(hit.damage).d(hit.damage).d(hit.npc.hp).d(0).d(0).d(0);
+            AddSelfBuffs(p, skill, level, buffs);
             p.b(255);
             Send(p);
             foreach (var other in watchers) other.Send(p);

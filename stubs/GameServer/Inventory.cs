@@ -72,13 +72,7 @@ namespace GameServer
         /// takes as the item's new state: its count and place, the bag slot or the equipment it fills.
         /// Result 5 (IP_MOVEINVEN) is a move, without the "new" badges.</summary>
         static Packet ItemRecord(BagItem item, int result)
-        {
-            var p = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ADD_FORCE).b(result).d(item.index).I(item.uid).b(0)
-                .d(0).d(item.count).b(item.inventory).w(item.slot).d(0)             // bit, count, inventory, slot, data
-                .b(0).b(1).b(0).b(0).d(0).b(0).b(0);                                // grade, level (a new item's 1), transcend count and bonus, exp, enchant, property
-            for (int i = 0; i < 5; i++) p.b(0).d(0);                                 // options
-            return p.d(0).b(0).b(0);                                                 // skill, its level and bonus
-        }
+            => Record(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ADD_FORCE).b(result).d(item.index).I(item.uid).b(0), item, false);
 
         /// <summary>G2C_ITEM IP_CHANGE (a gain) or IP_CHANGE_FORCE (a loss): an item's or a currency's new count.</summary>
         void SendCount(j_enum_PACKET_COMMAND_TYPE kind, long uid, byte inventory, int slot, int count)

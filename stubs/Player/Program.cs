@@ -144,12 +144,12 @@ public static class Player
         // the playable bodies (Table_Char's paths): the model's Animator on the root, which
         // ObjectData.CompleteGameObject hands to CharAnimator, with its controller's IsDead (the
         // death and revival in CharAnimator.Update); the model's CharEvents (effects on the body: a potion's,
-        // the revival's in CharAnimator.RevivalPlayer) and TopSocket (hidden at death by EffectClear, shown again at
-        // the revival)
-        ["Exiless"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
-        ["Lancer"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
-        ["Edgewalker"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
-        ["Gunner"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
+        // the revival's in CharAnimator.RevivalPlayer), TopSocket (hidden at death by EffectClear, shown again at
+        // the revival) and the AfterImageComponent beside the Animator (the fever mode's trail, CharAnimator.RunFeverMode)
+        ["Exiless"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
+        ["Lancer"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
+        ["Edgewalker"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
+        ["Gunner"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
         ["CharLight"] = new[] { "CharLightMgr" },
         ["UIRaidResult"] = new[] { "UIRaid_Result" },
         // the guardian register direction (its bundle path spells it "UIDIrection") and a random box result's icon
