@@ -33,7 +33,10 @@ namespace Tests
                     + "click UIGame.ClickAutoBtn\nwait 1500\nscreen\nclick UIMessageBox_Revival.ClickCashRevival\nwait 10\nscreen\n"
                     + "click UIMessageBox_Revival.ClickTownRevival\nwait 250\nscreen\n"
                     + "click CharAnimator.MoveMapTask 2\nwait 200\ndrag UIGame.uiStick 80 0 20\nwait 200\nclick CharAnimator.MoveNpcTask 2003 2\nwait 200\n"
-                    + "click UIGame.ClickAutoBtn\nwait 1500\nclick UIMessageBox_Revival.ClickSafeZoneRevival\nwait 250\nscreen\nquit\n", null, true, 1200);
+                    + "click UIGame.ClickAutoBtn\nwait 1500\nclick UIMessageBox_Revival.ClickSafeZoneRevival\nwait 250\nscreen\n"
+                    + "click UIGame.ClickOpenInventory\nwait 10\nclick UIInventory.ClickTab 0\nwait 5\nclick UIInventory.ClickItem UIInventoryItem(Clone)\nwait 5\n"
+                    + "click UIInventoryInfoPage.EquipItem\nwait 30\nclick UIInventory.OnClose\nwait 10\nclick CharAnimator.MoveNpcTask 2001 1\nwait 150\n"
+                    + "click UIGamePad.ClickAttack\nwait 45\nclick UISignatureSlot.OnClickSkill\nwait 1700\nclick UISignatureSlot.OnClickSkill\nwait 25\nscreen\nquit\n", null, true, 1500);
                 server = gameServer.log;
             }
         }
@@ -62,10 +65,13 @@ namespace Tests
         }
 
         [Fact]
-        public void ASlottedSkillCastsForItsMpAndCoolsDown()
+        public void ASlottedSkillCastsForItsMpAndTheWeaponsSignatureOnceTheRageIsFull()
         {
             Assert.Matches(@"skill ready: Fita casts Lancer skill 1 \(204\), MP 300 -> 2\d\d, cooldown 8.0 s", m_Run.server);
             Assert.Matches(@"userMPLabel: 2\d\d / 300", m_Run.player);
+            // the first click, before the rage is full, sends nothing
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(m_Run.server, @"skill ready: Fita casts Lancer signature \(251\)"));
+            Assert.Contains("skill buff: Fita's Lancer signature (251) puts Lancer fever (251) on Fita for 30 s, rage mode", m_Run.server);
         }
 
         [Fact]
