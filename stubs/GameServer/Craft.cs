@@ -111,10 +111,10 @@ namespace GameServer
                 }
                 int slot = 1;
                 while (m_Pc.bag.Any(b => b.slot == slot)) slot++;
-                item = new BagItem { uid = m_Pc.NewItemUid(), index = row.index, count = Math.Min(left, stack), slot = slot };
+                item = NewBagItem(m_Pc.NewItemUid(), row.index, Math.Min(left, stack), slot);
                 m_Pc.bag.Add(item);
                 left -= item.count;
-                Send(ItemAdd(item.index, item.uid, item.count, INVEN_TYPE.IT_BASE, item.slot));
+                Send(BagItemAdd(item));
             }
             return $", {row.name} now {m_Pc.bag.Where(b => b.index == row.index).Sum(b => b.count)}";
         }

@@ -33,8 +33,7 @@ namespace GameServer
 
         static XML_Item ItemRow(int index) => Tables.Get<XML_Item_Table>("Table_Item").mapItem.TryGetValue(index, out var row) ? row : null;
 
-        static int GameConst(string type) => Tables.Get<XML_GameData_Table>("Table_GameData").tabledata[0].general_const_value[0].const_value
-            .Find(v => v.const_type == type)?.value_1 ?? 0;
+        static int GameConst(string type) => Const(type)?.value_1 ?? 0;
 
         /// <summary>The bag's size: GameData's default and the slots bought.</summary>
         int BagSize => GameConst("gct_inventory_default_num") + m_Pc.extraSlots;
