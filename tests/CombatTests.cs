@@ -112,7 +112,7 @@ namespace Tests
         public void TheDeadCharacterRevivesInTownOrTheSafeZoneAndTheCashRevivalNeedsItsDiamonds()
         {
             Assert.Contains("death: Fita on map 2", m_Run.server);
-            Assert.Contains("UIMessageBox_Revival(Clone)/FieldMoneyLabel: 50", m_Run.player);
+            Assert.Contains("UIMessageBox_Revival(Clone)/FieldMoneyLabel: 100", m_Run.player);
             Assert.Contains("label_Text: System message 5002", m_Run.player);
             Assert.Contains("teleport: Fita to place 1 (map 1)", m_Run.server);
             // the town revival, then after a second death the safe-zone one: both to the field's place 1 in the village

@@ -18,6 +18,7 @@ namespace Tests
             static string S(int n) => "UIBlackSmith_Item" + string.Concat(Enumerable.Repeat("(Clone)", n));
 
             const string Lv = "click UIBlackSmith_Levelup.", Tab = "click UIBlackSmith.ClickTab ", Bag = "click UIInventory.ClickItem UIInventoryItem(Clone)";
+            const string Opt = "UIBlackSmith_OptionChange.", Reroll = "click UIMessageBox_TwoButton.AnswerYes; wait 30; click UIBlackSmith_PopupOptionEffect.SkipDirection; wait 2; screen; click UIBlackSmith_PopupOptionEffect.OnClickConfirmBtn; ";
 
             /// <summary>A level-up of the source with floatstones (count button 0: one, 2: as many as it takes).</summary>
             static string LevelUp(int source, int stone, int count) => $"{Lv}AddSourceItem {S(source)}; wait 2; {Lv}OpenPopupCount {S(stone)}; {Lv}ClickCountBtn {count}; "
@@ -39,9 +40,8 @@ namespace Tests
                     + "click UIInvenSellItem.ClickSellOK; wait 10; click UIInventory.ClickTab 1; wait 5; click UIInventory.OpenBundelSellPopup; wait 5; click UIInventoryBundleSellPage.OnClickRankN; wait 5; screen; "
                     + $"click UIInventoryBundleSellPage.Request_SellItemList; wait 10; click UIInventory.ClickTab 0; wait 5; click UIInventory.OpenBundelSellPopup; wait 5; {Bag}; wait 2; "
                     + "click UIInventoryBundleSellPage.Request_SellItemList; wait 10; screen; wait 45; "
-                    // 5. expand, then too few red diamonds
-                    + "click UIInventory.ClickExtend; wait 5; screen; click UIMessageBox_Money.AnswerYes; wait 10; screen; "
-                    + "click UIInventory.ClickExtend; wait 5; click UIMessageBox_Money.AnswerYes; wait 10; screen; click UIMessageBox_TwoButton.AnswerNo; click UIInventory.OnClose; wait 10; "
+                    // 5. expand (too few red diamonds once the option changes spent them: below)
+                    + "click UIInventory.ClickExtend; wait 5; screen; click UIMessageBox_Money.AnswerYes; wait 10; screen; click UIInventory.OnClose; wait 10; "
                     // 6. blacksmith: three Lancer weapons +1 to level 15 (the first without materials once), the +6 to 40 ...
                     + $"click UIGame.ClickOpenMenu; wait 10; click UIMenu.OpenBlackSmith; wait 30; {Lv}AddSourceItem {S(3)}; wait 2; {Lv}OnLevelUpClick; wait 2; screen; wait 45; "
                     + $"{Lv}OpenPopupCount {S(5)}; {Lv}ClickCountBtn 0; {Lv}ChangeStoneInput; {Lv}Confirm_StoneCount; {Lv}OnLevelUpClick; wait 2; click UIBlackSmithEffect.EndLevelupAnim; wait 60; "
@@ -53,8 +53,9 @@ namespace Tests
                     + $"click UIBlackSmith_Promotion.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 30; click UIDirectionPromotion.clickSkilp; wait 10; screen; click UIBlackSmith_Promotion.OnCloseResult; "
                     + $"{Tab}3; wait 5; click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
                     + "click UIDirectionCompose.clickSkilp; wait 10; screen; click UIBlackSmith_Compose.OnCloseResult; click UIBlackSmith_Compose.OnRequest_Compose; wait 2; screen; wait 45; "
-                    // ... the option change needs more red diamonds; transcend and skill-up the +6, each again once the gold is short
-                    + $"{Tab}4; wait 5; click UIBlackSmith_OptionChange.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_OptionChange.OnRequest_OptionChange_All; wait 2; screen; wait 45; "
+                    // ... a +2's options: one with no slot chosen, then all, then the first; transcend and skill-up the +6, each again once the gold is short
+                    + $"{Tab}4; wait 5; click {Opt}AddSourceItem {S(2)}; wait 2; click {Opt}OnRequest_OptionChange_Select; wait 2; screen; wait 45; click {Opt}OnRequest_OptionChange_All; wait 2; {Reroll}"
+                    + $"click {Opt}OnSelectSlot 1; click {Opt}OnRequest_OptionChange_Select; wait 2; {Reroll}"
                     + $"{Tab}5; wait 5; click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; "
                     + "click UIDirectionTranscend.clickSkilp; wait 10; screen; click UIBlackSmith_Transcend.OnCloseResult; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 2; screen; wait 45; "
                     + $"{Tab}6; wait 5; click UIBlackSmith_SkillUp.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_SkillUp.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_SkillUp.SkillUp_Request; wait 30; "
@@ -63,8 +64,9 @@ namespace Tests
                     + "click UIGame.ClickOpenMenu; wait 10; click UIMenu.OpenItemCraft; wait 10; click UIItemCraft.ClickItem 1; wait 2; click UIItemCraft.RequestCreate_One; wait 2; screen; wait 45; "
                     + "click UIItemCraft.ClickItem 2; wait 2; click UIItemCraft.RequestCreate_One; wait 65; screen; click UIItemCraft.OnClickResultOkBtn; wait 5; click UIGameMenu.Close_Window; wait 10; "
                     + "click UIGame.ClickOpenConnectReward; wait 10; click UIConnectReward.ClickChangeEventBtn; wait 10; screen; click UIChanageEvent.ChangeBox 3; wait 30; click UIChanageEvent.ChangeBox 4; wait 30; screen; "
-                    // 3. use: an event token (nothing to use), the guardian card, a supply box
-                    + $"click UIConnectReward.ConnectRewardExit; wait 10; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 3; wait 5; {Bag}#6; wait 5; click UIInventoryInfoPage.EquipItem; wait 10; "
+                    // 5. expanding again with too few red diamonds; 3. use: an event token (nothing to use), the guardian card, a supply box
+                    + "click UIConnectReward.ConnectRewardExit; wait 10; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickExtend; wait 5; click UIMessageBox_Money.AnswerYes; wait 10; screen; click UIMessageBox_TwoButton.AnswerNo; "
+                    + $"click UIInventory.ClickTab 3; wait 5; {Bag}#6; wait 5; click UIInventoryInfoPage.EquipItem; wait 10; "
                     + $"{Bag}#5; wait 5; click UIInventoryInfoPage.EquipItem; wait 30; click UIDirectionGuardianRegister.clickSkilp; wait 10; screen; click UIInventoryGuardianRegisterResult.Close; wait 10; "
                     + $"{Bag}#4; wait 5; click UIInventoryInfoPage.EquipItem; wait 30; click UIRandomBoxResult.AllClear; wait 60; screen; quit";
                 player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Itma") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
@@ -84,7 +86,7 @@ namespace Tests
         public void TheInventoryShowsTheBagAndMoneyAndSortingReordersATab()
         {
             Assert.DoesNotContain("Exception", m_Run.player + m_Run.server);
-            Assert.True(m_Run.Shown("label_invenCount: 21 / 100", "UIMoney_Box/label_gold: 20,000", "UIMoney_Box/label_cash: 10", "UIMoney_Box/label_freeCash: 50",
+            Assert.True(m_Run.Shown("label_invenCount: 21 / 100", "UIMoney_Box/label_gold: 20,000", "UIMoney_Box/label_cash: 70", "UIMoney_Box/label_freeCash: 50",
                 "_uiStatus/label_Name_Level: Lv.1 Itma [랜서]", "itemInfoPage/itemName: [FFFFFF]Event token 4[-]"));
             Assert.True(m_Run.Shown("itemInfoPage/itemName: [FFFFFF]HP potion[-]", "itemListGrid/UIInventoryItem(Clone)/count: 5"));
             Assert.True(m_Run.player.IndexOf("Event token 4[-]") < m_Run.player.IndexOf("HP potion[-]"));
@@ -125,8 +127,8 @@ namespace Tests
         public void ExpandingGrowsTheBagUntilTheRedDiamondsRunOut()
         {
             Assert.Contains("UIMessageBox_Money(Clone)/Popup/Label_Text: Add 10 inventory slots?", m_Run.player);
-            Assert.Contains("inventory extend: Itma bag 100 -> 110, red diamonds 10 -> 0", m_Run.server);
-            Assert.True(m_Run.Shown("label_invenCount: 20 / 110", "UIMoney_Box/label_cash: 0"));
+            Assert.Contains("inventory extend: Itma bag 100 -> 110, red diamonds 70 -> 60", m_Run.server);
+            Assert.True(m_Run.Shown("label_invenCount: 20 / 110", "UIMoney_Box/label_cash: 60"));
             Assert.Contains("Label_Text: Not enough red diamonds. Go to the store?", m_Run.player);
             Assert.Single(Regex.Matches(m_Run.server, "inventory extend:"));
         }
@@ -146,8 +148,10 @@ namespace Tests
             Assert.True(m_Run.Shown("_uiPromo/label_result_name: Lancer weapon +2"));
             Assert.Contains("compose: Itma's Lancer weapon +1 + Lancer weapon +1 -> Lancer weapon +2 (grade 2; ", m_Run.server);
             Assert.True(m_Run.Shown("_uiCompose/label_result_name: Lancer weapon +2", "label_Text: Not enough materials."));
-            Assert.True(m_Run.Shown("_uiOptionChange/label_src_name: Lancer weapon +6", "label_Text: System message 5002"));
-            Assert.DoesNotContain("option change", m_Run.server);
+            Assert.True(m_Run.Shown("_uiOptionChange/label_src_name: Lancer weapon +2", "label_Text: System message 6006"));
+            Assert.Matches(@"option change \(all\): Itma's Lancer weapon \+2 -> A_\w+ \d+, A_\w+ \d+, red diamonds -40 = 20", m_Run.server);
+            Assert.Matches(@"option change \(one\): Itma's Lancer weapon \+2 slot 1 -> A_\w+ \d+, A_\w+ \d+, red diamonds -20 = 0", m_Run.server);
+            Assert.Equal(2, Regex.Matches(m_Run.player, @"popupOptionEffect/itemName: Lancer weapon \+2\n(.*\n)*?.*popupOptionEffect/StatusLabels1/value: \S").Count);
             Assert.Contains("transcend success: Itma's Lancer weapon +6 0 -> 1 times (chance 100%, highest level 70), gold -10000 = 7320", m_Run.server);
             Assert.True(m_Run.Shown("_uiTranscend/label_result_state: 초월 성공", "label_Text: Not enough gold."));
             Assert.Contains("signature skill-up success: Itma's Lancer weapon +6 Lancer signature level 1 -> 2 (chance 100%, bonus 0%), gold -5000 = 2320", m_Run.server);
