@@ -78,6 +78,7 @@ namespace GameServer
                         SendMoney();
                         SendSkills();
                         SendItems();
+                        SendGuardians();
                         break;
                     }
                 case C2G_PROTOCOL.C2G_START:
@@ -106,6 +107,7 @@ namespace GameServer
                         break;
                     }
                 case C2G_PROTOCOL.C2G_CRAFT: r.b(); Craft(r); break;   // CRAFT_PROTOCOL_CREATE, the only sub-code
+                case C2G_PROTOCOL.C2G_GUARDIAN: HandleGuardian((CHARACTER_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_TARGET:
                     Target(r.b(), r.d());
                     break;

@@ -36,6 +36,8 @@ namespace GameServer
         public readonly Dictionary<int, long> skillReadyAt = new Dictionary<int, long>();   // skill -> when its cooldown ends (ms)
         public int extraSlots;                                                  // bag slots bought (INVENSLOT_EXTEND)
         public readonly Dictionary<int, int> guardians = new Dictionary<int, int>();   // guardian index -> level
+        public readonly Dictionary<int, int> guardianExp = new Dictionary<int, int>();   // guardian index -> exp within its level
+        public int summonedGuardian;                                            // the guardian summoned beside it (0: none)
     }
 
     /// <summary>An item in a character's bag.</summary>

@@ -64,6 +64,9 @@ public static class Player
             "UIIngameMsg:UIIngameMsg", "UIBuffToolTip:UIBuffToolTip", "UIDungeonCount:UIDungeonCount", "UINotice:UINotice",
             "UITimeCounter:UITimeCounter", "UIDebuffWarnning:UIDebuffWarnning", "UIBottomChat:UIBottomChat", "UIBottomChat/textList:UIChatTextList", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
             "UIGamePad:UIGamePad", "UIGamePad/guardianSlot:UISkillSlot", "UIGamePad/attckBtn:UIPressButton",
+            // the three guardian quick-summon slots (UIGuardianSlot, SlotNum 0..2)
+            "UIGamePad/uiguardianSlot[3]", "UIGamePad/uiguardianSlot0:UIGuardianSlot SlotNum=0", "UIGamePad/uiguardianSlot1:UIGuardianSlot SlotNum=1",
+            "UIGamePad/uiguardianSlot2:UIGuardianSlot SlotNum=2",
             // the minimap (UIRader under minimapRoot), its toggle button and the map atlases
             "minimapRoot/UIRader:UIRader", "minimapRoot/UIRader/map:UISprite", "minimapRoot/UIRader/opcIcon:UISprite",
             "minimapBtn:UIPlaySound", "ArrAtlas[2]" }
@@ -150,6 +153,11 @@ public static class Player
         ["Lancer"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
         ["Edgewalker"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
         ["Gunner"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
+        // the guardians' bodies (Guardian table's path), with the Animator that GuardianAI drives
+        ["guardian_1"] = new[] { "Animator" }, ["guardian_2"] = new[] { "Animator" }, ["guardian_3"] = new[] { "Animator" },
+        ["guardian_4"] = new[] { "Animator" }, ["guardian_5"] = new[] { "Animator" }, ["guardian_6"] = new[] { "Animator" },
+        ["guardian_7"] = new[] { "Animator" }, ["guardian_8"] = new[] { "Animator" }, ["guardian_9"] = new[] { "Animator" },
+        ["guardian_10"] = new[] { "Animator" }, ["guardian_85"] = new[] { "Animator" },
         ["CharLight"] = new[] { "CharLightMgr" },
         ["UIRaidResult"] = new[] { "UIRaid_Result" },
         // the guardian register direction (its bundle path spells it "UIDIrection") and a random box result's icon
@@ -191,6 +199,51 @@ public static class Player
         ["UIDirectionPromotion"] = new[] { "UIDirectionPromotion", "itemIcon:UIItemIcon" },
         ["UIDirectionTranscend"] = new[] { "UIDirectionTranscend", "itemIcon:UIItemIcon" },
         ["UIDirectionCompose"] = new[] { "UIDirectionCompose", "LeftitemIcon:UIItemIcon", "RightItemIcon:UIItemIcon" },
+        // the guardian book: its three tabs, each showing its page (the guardians, the collection, the
+        // decomposition); the guardian page's list (a grid in a scroll view), its three equip slots,
+        // the selected guardian's stats (a title with its value below it), sort tabs by skill type,
+        // the level-up and grade-up popups and their results (hidden until used)
+        ["UIGuardianBook"] = new[] { "UIGuardianBookManager", "TabArray[3]", "TabArray0:UITabBase LinkObj=guardianinfoPage",
+            "TabArray1:UITabBase LinkObj=guardianCollectionPage", "TabArray2:UITabBase LinkObj=guardianDecompositionPage",
+            "guardianinfoPage/scroll:UIScrollView", "guardianinfoPage/scroll/ListGrid:UIGrid", }
+            // the selected guardian's name, grade, stats (a title with its value below it), skill, tickets and buttons, in its info box
+            .Concat(new[] { "currSelectEquipItemNameLabel:UILabel", "currSelectEquipItemGradeLabel:UILabel", "uiSkillBtn:", "skillIcon:UISprite", "skillInfoLabel:UILabel",
+                "ticketCountLabel:UILabel", "equipBtnLabel:UILabel", "upBtnLabel:UILabel" }.Select(e => $"guardianinfoPage/currSelectInfo/{e}"))
+            .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { $"guardianinfoPage/currSelectInfo/stat{i}:UILabel", $"guardianinfoPage/currSelectInfo/stat{i}/value:UILabel" }))
+            .Concat(new[] { "guardianinfoPage:UIGuardianInfoPage ListGrid=guardianinfoPage/scroll/ListGrid " + string.Join(" ", new[] { "currSelectEquipItemNameLabel",
+                "currSelectEquipItemGradeLabel", "uiSkillBtn", "skillIcon", "skillInfoLabel", "ticketCountLabel", "equipBtnLabel", "upBtnLabel" }.Select(f => $"{f}=guardianinfoPage/currSelectInfo/{f}"))
+                + " currSelectEquipItemStatTitleArray=" + string.Join(",", Enumerable.Range(0, 4).Select(i => $"guardianinfoPage/currSelectInfo/stat{i}")),
+            "guardianinfoPage/hideObj:active=false", "guardianinfoPage/currInfoView:active=false",
+            "guardianinfoPage/autoSummonBtn:UITabBase", "guardianinfoPage/skillinfo:UIInventorySignatureSkillInfo",
+            "guardianinfoPage/levelupResult:UiGuardianLevelupResultPopup", "guardianinfoPage/levelupResult:active=false", "guardianinfoPage/levelupResult/GradeStatViewArray[4]",
+            "guardianinfoPage/gradeupResult:UIGuardianGradeUpResultPopup", "guardianinfoPage/gradeupResult:active=false",
+            "guardianinfoPage/gradeupResult/currStats[4]", "guardianinfoPage/gradeupResult/nextStats[4]",
+            "guardianinfoPage/LevelupPopupObj:UIGuardianLevelupPopup", "guardianinfoPage/LevelupPopupObj:active=false",
+            "guardianinfoPage/GradeupPopupObj:UIGuardianGradeUpPopup", "guardianinfoPage/GradeupPopupObj:active=false", "guardianinfoPage/GradeupPopupObj/GradeStatViewArray[4]",
+            // the selected guardian's view with its own level-up and equip buttons, over the same popups
+            "guardianinfoPage/currInfoView:UIGuardianCurrInfoView LevelupPopupObj=guardianinfoPage/LevelupPopupObj GradeupPopupObj=guardianinfoPage/GradeupPopupObj skillinfo=guardianinfoPage/skillinfo",
+            // the collection page: its list, the icons of the selected set (a grid)
+            "guardianCollectionPage:UIGuardianCollectionPage", "guardianCollectionPage/currIconGrid:UIGrid",
+            // the decomposition page: the cards and the picked ones (grids), the count and bundle popups and the result
+            "guardianDecompositionPage:UIGuardianDecompositionPage",
+            "guardianDecompositionPage/DecompositionPoup:UIGuardianDecompositionCountPopup", "guardianDecompositionPage/DecompositionPoup:active=false",
+            "guardianDecompositionPage/BundleSelectPopup:UIGuardianBundleSelectPopup", "guardianDecompositionPage/BundleSelectPopup:active=false",
+            "guardianDecompositionPage/BundleSelectPopup/allBtn:UITabBase", "guardianDecompositionPage/BundleSelectPopup/resistered:UITabBase",
+            "guardianDecompositionPage/resultPopup:UIGuardianDecompositionResult", "guardianDecompositionPage/resultPopup:active=false",
+            "guardianDecompositionPage/resultPopup/itemIcon:UIItemIcon" })
+            .Concat(Array("guardianinfoPage/sortTabs", 3, "UITabBase"))
+            .Concat(Array("guardianinfoPage/guardianEquipSlot", 3, "UIGuardianBookItem"))
+            .Concat(Enumerable.Range(0, 3).SelectMany(i => new[] { $"guardianinfoPage/guardianEquipSlot{i}:BoxCollider", $"guardianinfoPage/guardianEquipSlot{i}:active=false" }))
+            .Concat(Array("guardianinfoPage/currInfoView/statTitleArray", 4, "UILabel"))
+            .Concat(Enumerable.Range(0, 4).Select(i => $"guardianinfoPage/currInfoView/statTitleArray{i}/value:UILabel"))
+            .Concat(Array("guardianDecompositionPage/BundleSelectPopup/gradeArray", 6, "UITabBase")).ToArray(),
+        ["UIGuardianBookItem"] = new[] { "UIGuardianBookItem", "BoxCollider" },
+        ["UIGuardianCollectionItem"] = new[] { "UIGuardianCollectionListItem" },
+        // the guardian directions (some bundle paths spell them "UIDIrection"); the decomposition's cards
+        // fly to the centre for half a second
+        ["UIDIrectionGuardianLevelup"] = new[] { "UIDirectionGuardianLevelup" },
+        ["UIDIrectionGuardianGradeUp"] = new[] { "UIDirectionGuardianGradeUp" },
+        ["UIDirectionGuardianDecomposition"] = new[] { "UIDirectionGuardianDecomposition DelayTime=0.5", "centerItemIcon:UIGuardianCardListItem" },
     };
 
     /// <summary>A blacksmith panel below the window: its script (with the field values given), the item
