@@ -86,7 +86,7 @@ namespace Tests
         public void TheInventoryShowsTheBagAndMoneyAndSortingReordersATab()
         {
             Assert.DoesNotContain("Exception", m_Run.player + m_Run.server);
-            Assert.True(m_Run.Shown("label_invenCount: 21 / 100", "UIMoney_Box/label_gold: 20,000", "UIMoney_Box/label_cash: 70", "UIMoney_Box/label_freeCash: 50",
+            Assert.True(m_Run.Shown("label_invenCount: 22 / 100", "UIMoney_Box/label_gold: 20,000", "UIMoney_Box/label_cash: 70", "UIMoney_Box/label_freeCash: 50",
                 "_uiStatus/label_Name_Level: Lv.1 Itma [랜서]", "itemInfoPage/itemName: [FFFFFF]Event token 4[-]"));
             Assert.True(m_Run.Shown("itemInfoPage/itemName: [FFFFFF]HP potion[-]", "itemListGrid/UIInventoryItem(Clone)/count: 5"));
             Assert.True(m_Run.player.IndexOf("Event token 4[-]") < m_Run.player.IndexOf("HP potion[-]"));
@@ -106,7 +106,7 @@ namespace Tests
         public void UsingRegistersTheGuardianAndOpensTheSupplyBox()
         {
             Assert.Contains("item use refused: Itma has no usable item", m_Run.server);
-            Assert.Contains("item use: Itma uses Guardian card 1 (0 left), guardian Guardian 1 (1) registered", m_Run.server);
+            Assert.Contains("item use: Itma uses Guardian card 1 (4 left), guardian Guardian 1 (1) registered", m_Run.server);
             Assert.Contains("guardinRegisterResult/currSelectEquipItemStatTitleArray0/value: +20", m_Run.player);
             Assert.Contains("item use: Itma uses Supply box (1 left), box 1 gives HP potion, MP potion, ", m_Run.server);
             Assert.True(m_Run.Shown("UIRandomBoxResult(Clone)/itemGrid/UIRandomResultIcon(Clone)/nameLabel: HP potion", "UIRandomResultIcon(Clone)/nameLabel: MP potion"));
@@ -128,7 +128,7 @@ namespace Tests
         {
             Assert.Contains("UIMessageBox_Money(Clone)/Popup/Label_Text: Add 10 inventory slots?", m_Run.player);
             Assert.Contains("inventory extend: Itma bag 100 -> 110, red diamonds 70 -> 60", m_Run.server);
-            Assert.True(m_Run.Shown("label_invenCount: 20 / 110", "UIMoney_Box/label_cash: 60"));
+            Assert.True(m_Run.Shown("label_invenCount: 21 / 110", "UIMoney_Box/label_cash: 60"));
             Assert.Contains("Label_Text: Not enough red diamonds. Go to the store?", m_Run.player);
             Assert.Single(Regex.Matches(m_Run.server, "inventory extend:"));
         }

@@ -1,0 +1,109 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+using static Tests.WorldTests;
+
+namespace Tests
+{
+    /// <summary>Guardians (issue 15): one run of a new Lancer that registers a guardian from its cards,
+    /// equips and summons it, breaks the other cards into pieces, levels and grades it up, reads the
+    /// collection and summons the new guardian from the HUD.</summary>
+    public class GuardianTests : IClassFixture<GuardianTests.Run>
+    {
+        public sealed class Run
+        {
+            public readonly string player, server;
+
+            const string Info = "click UIGuardianInfoPage.", Pick = "click UIGuardianBookItem(Clone):UIGuardianBookItem.ClickGuardianItem; wait 5; ";
+
+            /// <summary>The level-up popup with its count buttons (0: +1, 2: the most), sent and its result closed.</summary>
+            static string LevelUp(params int[] buttons) => $"{Info}ClickUpBtn; wait 5; "
+                + string.Concat(buttons.Select(b => $"click UIGuardianLevelupPopup.ClickCountBtn {b}; "))
+                + "click UIGuardianLevelupPopup.OnClickSendLevelUp; wait 30; click UIDirectionGuardianLevelup.clickSkilp; wait 10; screen; click UiGuardianLevelupResultPopup.OnClickOk; wait 5; ";
+
+            public Run()
+            {
+                using var gameServer = PlayerRun.StartServer();
+                string jobs =
+                    // register: a card from the general tab
+                    "click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 3; wait 5; click UIInventory.ClickItem UIInventoryItem(Clone)#5; wait 5; "
+                    + "click UIInventoryInfoPage.EquipItem; wait 30; click UIDirectionGuardianRegister.clickSkilp; wait 10; click UIInventoryGuardianRegisterResult.Close; wait 10; click UIInventory.OnClose; wait 5; "
+                    // the book: select, equip, auto-equip, auto-summon, sort
+                    + $"click UIGame.ClickOpenMenu; click UIMenu.OpenGuardian; wait 10; {Pick}screen; {Info}OnclickEquip; wait 5; {Info}ClickAutoEquip; wait 5; {Info}OnClickAutoSummon; wait 5; "
+                    + $"{Info}OpenSortWindow; {Info}clickSortTab 1; wait 5; {Info}CloseSortWindow; screen; "
+                    // summon; the level-up with no pieces yet
+                    + $"{Info}OnClickSummon; wait 30; click UIDirectionGuardianSummon.clickSkilp; wait 10; screen; {Info}ClickUpBtn; wait 5; screen; wait 45; "
+                    // decomposition: a card by the count popup, then the grade's bundle
+                    + "click UIGuardianBookManager.ClickTab 2; wait 5; click UIGuardianCardListItem.OnClickItem; wait 5; click UIGuardianDecompositionCountPopup.ClickCountBtn 0; click UIGuardianDecompositionCountPopup.OnClickOk; wait 5; "
+                    + "click UIGuardianDecompositionPage.OpenBundleSelectPopup; wait 5; click UIGuardianBundleSelectPopup.OnclickGrade 0; click UIGuardianBundleSelectPopup.OnClickOk; wait 5; screen; "
+                    + "click UIGuardianDecompositionPage.OnClickDecompositionBtn; wait 60; click UIDirectionGuardianDecomposition.clickSkilp; wait 10; screen; click UIGuardianDecompositionResult.OnClickOkBtn; wait 5; "
+                    // level-up by one and ten, then to the top; grade-up
+                    + $"click UIGuardianBookManager.ClickTab 0; wait 5; {Pick}{LevelUp(1, 0, 0, 0, 0, 0)}{LevelUp(2)}"
+                    + $"{Info}ClickUpBtn; wait 5; screen; click UIGuardianGradeUpPopup.OnClickGradeUP; wait 30; click UIDirectionGuardianGradeUp.clickSkilp; wait 10; screen; click UIGuardianGradeUpResultPopup.OnClickOk; wait 5; "
+                    // collection
+                    + "click UIGuardianBookManager.ClickTab 1; wait 5; screen; click UIGuardianCollectionListItem.ClickItem; wait 5; "
+                    // the new guardian into the HUD's slot and summoned from there, twice
+                    + $"click UIGuardianBookManager.ClickTab 0; wait 5; {Pick}{Info}OnclickEquip; wait 5; click UIGameMenu.Close_Window; wait 10; "
+                    + "click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 30; click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 5; screen; quit";
+                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Guar") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 300);
+                server = gameServer.log;
+            }
+        }
+
+        readonly Run m_Run;
+        public GuardianTests(Run run) { m_Run = run; }
+
+        [Fact]
+        public void UsingACardRegistersTheGuardian()
+        {
+            Assert.Contains("guardians: Guar has 0", m_Run.server);
+            Assert.Contains("item use: Guar uses Guardian card 1 (4 left), guardian Guardian 1 (1) registered", m_Run.server);
+        }
+
+        [Fact]
+        public void TheBookListsTheGuardianAndEquipsIt()
+        {
+            Assert.DoesNotContain("Exception", m_Run.player + m_Run.server);
+            Assert.Contains("currSelectEquipItemNameLabel: Lv.1 Guardian 1", m_Run.player);
+            Assert.Contains("stat0/value: +20", m_Run.player);
+            Assert.Contains("equipBtnLabel: 퀵슬롯해제", m_Run.player);
+            Assert.Contains("label_Text: System message 20078", m_Run.player);
+        }
+
+        [Fact]
+        public void SummoningSpendsATicketAndTheNextOneDismissesIt()
+        {
+            Assert.Contains("guardian summon: Guar summons Guardian 1 Lv.1 (2 tickets left)", m_Run.server);
+            Assert.Contains("ticketCountLabel: x2", m_Run.player);
+            Assert.Contains("guardian summon: Guar summons Guardian 3 Lv.1 (1 tickets left), Guardian 1 dismissed", m_Run.server);
+            Assert.Contains("label_Text: System message 5016", m_Run.player);
+        }
+
+        [Fact]
+        public void LevelUpAndGradeUpFeedPiecesAndRefuseWithoutThem()
+        {
+            Assert.Contains("label_Text: System message 5014", m_Run.player);
+            Assert.Contains("guardian level-up: Guar's Guardian 1 Lv.1 -> Lv.2 (exp 5) for 15 pieces", m_Run.server);
+            Assert.Contains("guardian level-up: Guar's Guardian 1 Lv.2 -> Lv.30 (exp 0) for 95 pieces", m_Run.server);
+            Assert.Contains("levelupResult/nextLevelLabel: Lv.30", m_Run.player);
+            Assert.Contains("pieceNeedCountLabel: 가디언조각 필요 : 10", m_Run.player);
+            Assert.Contains("guardian grade-up: Guar's Guardian 1 (grade 1) -> Guardian 3 (grade 2) for 10 pieces and 5000 gold", m_Run.server);
+            Assert.Contains("gradeupResult/nextStats0/value: 40", m_Run.player);
+        }
+
+        [Fact]
+        public void DecompositionBreaksTheCardsIntoPieces()
+        {
+            Assert.Contains("pieceCountLabel: 120개 획득 가능", m_Run.player);
+            Assert.Contains("decomposition: Guar breaks 4 Guardian card 1 into 120 Guardian piece", m_Run.server);
+            Assert.Contains("resultPopup/CountLabel: 획득 개수: 120", m_Run.player);
+        }
+
+        [Fact]
+        public void TheCollectionListsItsSetsWithWhatTheCharacterHolds()
+        {
+            Assert.Contains("titleLabel: [808080]First friends (1 / 2)[-]", m_Run.player);
+            Assert.Contains("[808080]Rising stars (1 / 3)[-]", m_Run.player);
+        }
+    }
+}
