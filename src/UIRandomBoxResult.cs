@@ -449,6 +449,8 @@ public class UIRandomBoxResult : MonoBehaviour
         }
         count = 0;
         iconList.Clear();
+        // the last all-clear may have finished within its StartCoroutine call, which left its handle set
+        clearRoutine = null;
 
         bonusLabel.gameObject.SetActive(false);
         closeObj.SetActive(false);

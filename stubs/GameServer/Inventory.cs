@@ -142,8 +142,9 @@ namespace GameServer
 
         /// <summary>A random box's contents (its RandomBox row): the first fix_count entries of its list and
         /// random_box_get_count more drawn from the rest, one of each, into the bag (a currency to its
-        /// count); the client shows them from IP_ITEM_RANDOM_USE (index, count, uid each).</summary>
-        string OpenRandomBox(XML_Item_Effect_RandomBox use)
+        /// count); the client shows them from IP_ITEM_RANDOM_USE (index, count, uid each), or from
+        /// IP_ITEM_RANDOM_USE_SHOP for a box bought in the store.</summary>
+        string OpenRandomBox(XML_Item_Effect_RandomBox use, j_enum_PACKET_COMMAND_TYPE kind = j_enum_PACKET_COMMAND_TYPE.IP_ITEM_RANDOM_USE)
         {
             var box = Tables.Get<XML_RandomBox_Table>("Table_RandomBox").random_box.Find(b => b.index == use.random_box_index);
             var list = box?.random_list.FirstOrDefault()?.random_item_info.Select(i => i.item_index).ToList() ?? new List<int>();
@@ -155,7 +156,7 @@ namespace GameServer
                 got.Add(rest[pick]);
                 rest.RemoveAt(pick);
             }
-            var result = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ITEM_RANDOM_USE).w(got.Count);
+            var result = P(G2C_PROTOCOL.G2C_ITEM).b((int)kind).w(got.Count);
             foreach (int index in got) result.d(index).d(1).I(GiveItem(index, 1));
             Send(result);
             return $", box {use.random_box_index} gives {string.Join(", ", got.Select(i => ItemRow(i)?.name ?? i.ToString()))}";

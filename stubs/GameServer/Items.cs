@@ -64,6 +64,7 @@ namespace GameServer
                 case ITEM_PROTOCOL.IP_OPTION_CHANGE_SELECT: if (m_Pc != null) SmithOptionChange(r, true); break;
                 case ITEM_PROTOCOL.IP_TRANSCEND: if (m_Pc != null) SmithTranscend(r); break;
                 case ITEM_PROTOCOL.IP_SIGNATURE_SKILLUP: if (m_Pc != null) SmithSkillUp(r); break;
+                case ITEM_PROTOCOL.IP_BUY: if (m_Pc != null) BuyGoods(r); break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ITEM {sub}");
                     break;

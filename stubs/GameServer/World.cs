@@ -36,6 +36,7 @@ namespace GameServer
         public readonly Dictionary<int, long> skillReadyAt = new Dictionary<int, long>();   // skill -> when its cooldown ends (ms)
         public int extraSlots;                                                  // bag slots bought (INVENSLOT_EXTEND)
         public readonly Dictionary<int, int> guardians = new Dictionary<int, int>();   // guardian index -> level
+        public readonly Dictionary<int, (DateTime time, int count)> storeBuys = new Dictionary<int, (DateTime, int)>();   // store goods -> last buy, buys in its limit period
     }
 
     /// <summary>An item in a character's bag.</summary>

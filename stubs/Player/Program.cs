@@ -133,6 +133,15 @@ public static class Player
             .Concat(Array("Options2/HpPotionOptionTabs", 4, "UITabBase")).Concat(Array("Options2/HpPotionGradeOptionTabs", 3, "UITabBase"))
             .Concat(Array("Options2/MpPotionOptionTabs", 4, "UITabBase")).Concat(Array("Options2/MpPotionGradeOptionTabs", 3, "UITabBase"))
             .Concat(Array("Options2/SleepModeOptionTabs", 3, "UITabBase")).ToArray(),
+        // the store: four tabs (cash, diamond, gold, coin), each showing the window of main category
+        // tab + 1, the grid they share, the buy popups (the pk grade's sprite in its box), the
+        // costume popup, a window's category tab (a button with its caption) and the currency box
+        ["05_UIStore"] = new[] { "UIStore", "orginSubTab:UITabBase", "orginSubTab:UIButton", "orginSubTab/Label:UILabel",
+            "ui_buyitem:UIStore_PopupBuyItem", "ui_buyitem/pkLimitObj/icon:UISprite", "ui_buySetitem:UIStore_PopupBuyItem",
+            "ui_buySetitem/pkLimitObj/icon:UISprite", "ui_popupCostume:UIStore_PopupCostume", "UIMoney_Box:UIMoney_Box", "storeWindowArray[4]" }
+            .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { $"storeWindowArray{i}:UIStoreWindowBase mainCategoryIndex={i + 1}",
+                $"ShopTabArray{i}:UITabBase LinkObj=storeWindowArray{i}" }))
+            .Prepend("ShopTabArray[4]").ToArray(),
         ["FreeLockGameCamera"] = new[] { "FreeLockGameCamera", "mainCamera:Camera", "mainCamera:CameraController", "mainCamera:Animator", "mainCamera:CameraWork" },
         // an overhead name and gauges: the children in the order the code reads them
         ["ObjectInfoItem2"] = new[] { "name:UILabel", "hp:UISprite", "hpBack:UISprite", "mp:UISprite", "mpBack:UISprite" },

@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), a billing service. There is no store here: the
-// store initializes with the products it is given (no price known: the price strings are empty)
-// and answers every purchase unpaid (OnPurchaseFailed, PaymentDeclined). Only a test's own call,
+// store initializes with the products it is given, each priced "$0.01" as Unity IAP's own fake
+// store (the one it uses where no app store is) prices them, and answers every purchase unpaid
+// (OnPurchaseFailed, PaymentDeclined). Only a test's own call,
 // TestStore.MarkPaid(productId), makes the next purchase of that product go through
 // (ProcessPurchase with a transaction id). Callbacks come in the next frame, as the store's do.
 using System;
@@ -26,7 +27,7 @@ namespace UnityEngine.Purchasing
 
     public sealed class ProductMetadata
     {
-        public string localizedPriceString { get; } = "";
+        public string localizedPriceString { get; } = "$0.01";
     }
 
     public sealed class Product
