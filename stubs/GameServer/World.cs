@@ -38,6 +38,7 @@ namespace GameServer
         public readonly Dictionary<int, int> guardians = new Dictionary<int, int>();   // guardian index -> level
         public readonly Dictionary<int, int> guardianExp = new Dictionary<int, int>();   // guardian index -> exp within its level
         public int summonedGuardian;                                            // the guardian summoned beside it (0: none)
+        public readonly Dictionary<int, (DateTime time, int count)> storeBuys = new Dictionary<int, (DateTime, int)>();   // store goods -> last buy, buys in its limit period
     }
 
     /// <summary>An item in a character's bag.</summary>
