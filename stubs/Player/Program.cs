@@ -295,10 +295,12 @@ public static class Player
     }
 
     /// <summary>What a map scene holds beside its portals: the village's safe zone, a trigger on the
-    /// SafeZone layer around the square where its NPCs stand (CharAnimator.OnTriggerEnter).</summary>
+    /// SafeZone layer around the square where its NPCs stand (CharAnimator.OnTriggerEnter), and its
+    /// shop, which opens the store as the character walks up to it (CheckDistancePlayer).</summary>
     static readonly Dictionary<string, string[]> MapContent = new Dictionary<string, string[]>
     {
-        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8,10,8 layer=SafeZone position=85,0,25" },
+        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8,10,8 layer=SafeZone position=85,0,25",
+            "Shop:CheckDistancePlayer mapID=1 position=74,0,20" },
     };
 
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the

@@ -5,16 +5,17 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Guardians (issue 15): one run of a new Lancer that registers a guardian from its cards,
-    /// equips and summons it, breaks the other cards into pieces, levels and grades it up, reads the
-    /// collection and summons the new guardian from the HUD.</summary>
-    public class GuardianTests : IClassFixture<GuardianTests.Run>
+    /// <summary>Guardians and the store (issue 15): one run of a new Lancer that registers a guardian
+    /// from its cards, equips and summons it, breaks the other cards into pieces, levels and grades it
+    /// up, reads the collection and summons the new guardian from the HUD; then buys in the store.</summary>
+    public class GuardianStoreTests : IClassFixture<GuardianStoreTests.Run>
     {
         public sealed class Run
         {
             public readonly string player, server;
 
-            const string Info = "click UIGuardianInfoPage.", Pick = "click UIGuardianBookItem(Clone):UIGuardianBookItem.ClickGuardianItem; wait 5; ";
+            const string Info = "click UIGuardianInfoPage.", Pick = "click UIGuardianBookItem(Clone):UIGuardianBookItem.ClickGuardianItem; wait 5; ",
+                Buy = "click ui_buyitem:UIStore_PopupBuyItem.ClickBuyItem; wait 30; ";
 
             /// <summary>The level-up popup with its count buttons (0: +1, 2: the most), sent and its result closed.</summary>
             static string LevelUp(params int[] buttons) => $"{Info}ClickUpBtn; wait 5; "
@@ -44,14 +45,23 @@ namespace Tests
                     + "click UIGuardianBookManager.ClickTab 1; wait 5; screen; click UIGuardianCollectionListItem.ClickItem; wait 5; "
                     // the new guardian into the HUD's slot and summoned from there, twice
                     + $"click UIGuardianBookManager.ClickTab 0; wait 5; {Pick}{Info}OnclickEquip; wait 5; click UIGameMenu.Close_Window; wait 10; "
-                    + "click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 30; click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 5; screen; quit";
-                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Guar") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 300);
+                    + "click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 30; click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 5; screen; wait 45; "
+                    // the store, by walking up to the village's shop: the day's HP potions, again (past the limit), a costume with too few red diamonds; the bag
+                    + $"drag UIGame.uiStick -80 0 35; wait 30; click UIStore.ChangeTab 1; wait 5; click UIStoreItem.ClickItem; wait 5; screen; {Buy}screen; wait 30; "
+                    + "click UIStoreItem.ClickItem; wait 5; screen; wait 60; click UIStore.ChangeTab 3; wait 5; click UIStoreItem.ClickItem; wait 5; click UIStore_PopupCostume.ClickOk; wait 5; screen; "
+                    + "click UIStore_PopupCostume.ClickCancel; wait 60; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 3; wait 5; screen; click UIInventory.OnClose; wait 5; "
+                    // a random box, bought again from its result
+                    + $"click UIGame.ClickOpenStore; wait 30; click UIStore.ChangeTab 2; wait 5; click UIStoreItem.ClickItem; wait 5; {Buy}click UIRandomBoxResult.AllClear; wait 30; screen; "
+                    + "click UIRandomBoxResult.ReBuy; wait 30; click UIRandomBoxResult.AllClear; wait 30; click UIRandomBoxResult.CloseWindow; wait 5; "
+                    // a cash good
+                    + $"click UIStore.ChangeTab 0; wait 10; click UIStoreItem.ClickItem; wait 5; screen; {Buy}screen; quit";
+                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Guar") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 420);
                 server = gameServer.log;
             }
         }
 
         readonly Run m_Run;
-        public GuardianTests(Run run) { m_Run = run; }
+        public GuardianStoreTests(Run run) { m_Run = run; }
 
         [Fact]
         public void UsingACardRegistersTheGuardian()
@@ -104,6 +114,37 @@ namespace Tests
         {
             Assert.Contains("titleLabel: [808080]First friends (1 / 2)[-]", m_Run.player);
             Assert.Contains("[808080]Rising stars (1 / 3)[-]", m_Run.player);
+        }
+
+        [Fact]
+        public void TheStoreSellsAGoldGoodOnceADay()
+        {
+            Assert.Contains("grid_list/UIStoreItem(Clone)/BuyNumberCountLabel: 일일 한정 1 / 1", m_Run.player);
+            Assert.Contains("ui_buyitem/label_Name: HP potion x10", m_Run.player);
+            Assert.Contains("store buy: Guar buys HP potion x10 x1 for 1000 payt_gold (15000 -> 14000), gives HP potion x10; bought 1 of 1", m_Run.server);
+            Assert.Contains("UIMoney_Box/label_gold: 14,000", m_Run.player);
+            Assert.Contains("label_Text: System message 6304", m_Run.player);
+            Assert.Contains("ui_popupCostume/nameLabel: Festival costume", m_Run.player);
+            Assert.Contains("label_Text: System message 5002", m_Run.player);
+            Assert.Contains("02_UIInventory(Clone)/itemListGrid/UIInventoryItem(Clone)/count: 15", m_Run.player);
+            Assert.Single(Regex.Matches(m_Run.server, "buys HP potion x10"));
+        }
+
+        [Fact]
+        public void ARandomBoxShowsWhatItDrewAndIsBoughtAgain()
+        {
+            Assert.Contains("store buy: Guar buys Supply box x1 for 2000 payt_gold (14000 -> 12000), box 1 gives HP potion, MP potion, ", m_Run.server);
+            Assert.Contains("UIRandomBoxResult(Clone)/itemGrid/UIRandomResultIcon(Clone)/nameLabel: MP potion", m_Run.player);
+            Assert.Equal(2, Regex.Matches(m_Run.server, "store buy: Guar buys Supply box").Count);
+        }
+
+        [Fact]
+        public void ACashGoodShowsItsPriceAndEndsUnpaid()
+        {
+            Assert.Contains("grid_list/UIStoreItem(Clone)/label_cost: $0.01", m_Run.player);
+            Assert.Contains("ui_buyitem/priceLabel: 1,200 KRW", m_Run.player);
+            Assert.DoesNotContain("Diamond pack", m_Run.server);
+            Assert.Equal("UIMoney_Box/label_cash: 70", Regex.Matches(m_Run.player, @"UIMoney_Box/label_cash: \d+").Last().Value);
         }
     }
 }
