@@ -292,6 +292,7 @@ namespace GameServer
             var others = World.Enter(this);
             foreach (var other in others) { Send(other.CreatePc()); other.Send(CreatePc()); }
             Console.Out.WriteLine($"[GameServer] map {m_Pc.mapId}: {m_Pc.name} sees {npcs.Count} monsters and NPCs, {others.Count} characters");
+            SeenGuardians(others);
         }
 
         /// <summary>The character leaves its map (teleport, character select, gone): the others there lose it.</summary>
@@ -308,7 +309,7 @@ namespace GameServer
             var p = P(G2C_PROTOCOL.G2C_CREATEPC).d(m_Oid).d(c.pid).s(c.name).b(c.realm).b(c.race).b(c.gender).b(c.cls).b(c.shape).b(c.level)
                 .d(c.x).d(c.z).d(c.y).w(c.angle).d(c.curHp).d(c.maxHp).w(row.move_speed).w(row.attack_speed).I(c.dead ? 1 : 0).b(c.equipped.Count);
             foreach (var item in c.equipped) p.d(item.index).b(item.enchant);
-            return p.b(0).d(0).d(0).b(0).d(c.curMp).d(c.maxMp);
+            return p.b(0).d(c.summonedGuardian).d(SummonedLevel).b(0).d(c.curMp).d(c.maxMp);
         }
     }
 }

@@ -4,7 +4,7 @@
 // (GDP_LEVEL_UP, GameData guardian_levelup_info) and grades one up into its Guardian row's
 // gradeup_guardian_index (GDP_INSERT of the new one, GDP_GRADE_UP; GameData guardian_grade_info);
 // C2G_ITEM IP_DECOMPOSITION_REQUEST turns guardian cards into their Item rows' decomposition items
-// (IP_ITEM_DECOM_RET).
+// (IP_ITEM_DECOM_RET). A character that comes onto a map sees the guardians summoned there (G2C_CREATEPC).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -72,6 +72,19 @@ namespace GameServer
             m_Pc.summonedGuardian = index;
             ToMap(P(G2C_PROTOCOL.G2C_GUARDIAN).b((int)GUARDIAN_PROTOCOL.GDP_CREATE_GUARDIAN).d(m_Pc.pid).d(index).d(level));
             Console.Out.WriteLine($"[GameServer] guardian summon: {what}");
+        }
+
+        /// <summary>The level of the guardian summoned beside the character (0: none).</summary>
+        int SummonedLevel => m_Pc.guardians.GetValueOrDefault(m_Pc.summonedGuardian);
+
+        /// <summary>The guardians summoned beside the characters on the map that this one sees as it
+        /// comes (their G2C_CREATEPC carries them), and its own that they see.</summary>
+        void SeenGuardians(List<GameSession> others)
+        {
+            foreach (var o in others.Where(o => o.m_Pc.summonedGuardian != 0))
+                Console.Out.WriteLine($"[GameServer] guardian seen: {m_Pc.name} sees {o.m_Pc.name}'s {GuardianName(o.m_Pc.summonedGuardian)}");
+            if (m_Pc.summonedGuardian != 0 && others.Count > 0)
+                Console.Out.WriteLine($"[GameServer] guardian seen: {string.Join(", ", others.Select(o => o.m_Pc.name))} see {m_Pc.name}'s {GuardianName(m_Pc.summonedGuardian)}");
         }
 
         /// <summary>A packet to the character and to the others on its map.</summary>

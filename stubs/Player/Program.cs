@@ -12,6 +12,9 @@
 //                                what NGUI's camera sends, OnPress(true), OnDragStart and
 //                                OnDrag((dx, dy)) in screen pixels, then N frames held still, then
 //                                OnDragEnd and OnPress(false) (e.g. the HUD stick: UIGame.uiStick)
+//   tap name                     a finger put down on the world object of that name (e.g. a
+//                                monster, to select it), where the main camera shows it: for one
+//                                frame the mouse goes down there (Input.GetMouseButtonDown(0))
 //   screen                       prints the text of every active UILabel
 //   wait N                       runs N frames
 //   quit                         stops
@@ -401,7 +404,8 @@ public static class Player
             case "click": Click(rest); return 0;
             case "type": Type(rest); return 0;
             case "drag": return Drag(rest);
-            default: Console.Out.WriteLine($"[Player] unknown command: {parts[0]} (click, type, drag, screen, wait, quit)"); return 0;
+            case "tap": return Tap(rest);
+            default: Console.Out.WriteLine($"[Player] unknown command: {parts[0]} (click, type, drag, tap, screen, wait, quit)"); return 0;
         }
     }
 
@@ -455,6 +459,19 @@ public static class Player
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         };
         return int.Parse(words[3]);
+    }
+
+    /// <summary>A finger put down on a world object where the main camera shows it (its collider's
+    /// middle), lifted after one frame.</summary>
+    static int Tap(string name)
+    {
+        var go = GameObject.Find(name) ?? throw new Exception($"no object named {name}");
+        var cc = go.GetComponent<CharacterController>();
+        Vector3 view = Camera.main.WorldToViewportPoint(cc != null ? go.transform.TransformPoint(cc.center) : go.transform.position);
+        StandIn.mousePosition = new Vector3(view.x * UnityEngine.Screen.width, view.y * UnityEngine.Screen.height, 0f);
+        StandIn.mouseDown = true;
+        s_Release = () => StandIn.mouseDown = false;
+        return 1;
     }
 
     /// <summary>A handler's argument: an object or component by name (below the handler's object

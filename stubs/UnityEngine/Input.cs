@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): Input, with no touch screen, keyboard or mouse (the
-// Player's typed commands stand for the device instead), and the immediate-mode GUI and gizmos,
+// Player's typed commands stand for the device instead; its tap on the world is the mouse going down), and the immediate-mode GUI and gizmos,
 // which draw nothing.
 using System;
 
@@ -22,7 +22,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition => StandIn.mousePosition;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
@@ -31,7 +31,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => false;
         public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonDown(int button) => button == 0 && StandIn.mouseDown;
     }
 
     public sealed class GUIStyleState

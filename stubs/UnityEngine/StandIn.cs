@@ -27,6 +27,10 @@ namespace UnityEngine
         /// <summary>The StateMachineBehaviours that an Animator's controller puts on a state, by the
         /// state's name. Null: none.</summary>
         public static Func<Animator, string, StateMachineBehaviour[]> stateBehaviours = (animator, state) => null;
+        /// <summary>The finger on the screen outside the widgets, which Input gives as the mouse: where
+        /// it is (screen pixels) and whether it goes down in this frame.</summary>
+        public static Vector3 mousePosition;
+        public static bool mouseDown;
 
         public static void Configure(string dataPath, string persistentDataPath, float frameStep)
         {
