@@ -54,7 +54,9 @@ namespace Tests
                     + $"click UIGame.ClickOpenStore; wait 30; click UIStore.ChangeTab 2; wait 5; click UIStoreItem.ClickItem; wait 5; {Buy}click UIRandomBoxResult.AllClear; wait 30; screen; "
                     + "click UIRandomBoxResult.ReBuy; wait 30; click UIRandomBoxResult.AllClear; wait 30; click UIRandomBoxResult.CloseWindow; wait 5; "
                     // a cash good
-                    + $"click UIStore.ChangeTab 0; wait 10; click UIStoreItem.ClickItem; wait 5; screen; {Buy}screen; quit";
+                    + $"click UIStore.ChangeTab 0; wait 10; click UIStoreItem.ClickItem; wait 5; screen; {Buy}screen; "
+                    // the summoned guardian's skill on a tapped slime
+                    + "click UIGameMenu.Close_Window; wait 30; tap Slime; wait 5; click guardianSlot:UISkillSlot.OnClickGuardian; wait 150; quit";
                 player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Guar") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 420);
                 server = gameServer.log;
             }
@@ -81,12 +83,13 @@ namespace Tests
         }
 
         [Fact]
-        public void SummoningSpendsATicketAndTheNextOneDismissesIt()
+        public void ASummonedGuardianFightsAndTheNextOneDismissesIt()
         {
             Assert.Contains("guardian summon: Guar summons Guardian 1 Lv.1 (2 tickets left)", m_Run.server);
             Assert.Contains("ticketCountLabel: x2", m_Run.player);
             Assert.Contains("guardian summon: Guar summons Guardian 3 Lv.1 (1 tickets left), Guardian 1 dismissed", m_Run.server);
             Assert.Contains("label_Text: System message 5016", m_Run.player);
+            Assert.Matches(@"skill hit: Guar's Guardian skill 3 \(1003\) hits Slime \(object \d+\) for \d+", m_Run.server);
         }
 
         [Fact]
