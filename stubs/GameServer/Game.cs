@@ -15,6 +15,7 @@ namespace GameServer
         Account m_Account;
         Character m_Pc;
         int m_Oid;
+        int m_JustCreated;   // the character created last in this session, until it enters
 
         public GameSession(Connection conn) { m_Conn = conn; }
 
@@ -54,6 +55,7 @@ namespace GameServer
                         var pc = World.Create(m_Account, name, r.b(), r.b(), r.b(), r.b(), r.b());
                         if (pc == null) { Send(P(G2C_PROTOCOL.G2C_MESSAGE).d(1)); break; }
                         Console.Out.WriteLine($"[GameServer] new character: {pc.name} ({pc.pid})");
+                        m_JustCreated = pc.pid;
                         SendPcList();
                         break;
                     }
@@ -71,7 +73,11 @@ namespace GameServer
                         m_Pc = m_Account.characters.FirstOrDefault(c => c.pid == pid);
                         if (m_Pc == null) break;
                         m_Pc.loginTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-                        m_Pc.tutorial = 1;   // in the world once: the offline tutorial is behind it
+                        // From character select a character with Tutorial 0 plays the offline tutorial, which ends in
+                        // this request: the tutorial is behind it. A character just created enters straight (its
+                        // callback skips the tutorial), so its tutorial stays to be played.
+                        if (pid != m_JustCreated) m_Pc.tutorial = 1;
+                        m_JustCreated = 0;
                         m_Oid = World.NewOid();
                         Console.Out.WriteLine($"[GameServer] enter: {m_Pc.name} as object {m_Oid}");
                         Send(P(G2C_PROTOCOL.G2C_R_LOAD).d(m_Oid).d(m_Pc.pid).b(m_Pc.mapId).d(m_Pc.x).d(m_Pc.z).d(m_Pc.y).w(m_Pc.angle));
@@ -82,7 +88,7 @@ namespace GameServer
                     }
                 case C2G_PROTOCOL.C2G_START:
                     Console.Out.WriteLine($"[GameServer] start: {m_Pc?.name}");
-                    if (m_Pc != null) { SendAttribute(); EnterMap(); }
+                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); }
                     break;
                 case C2G_PROTOCOL.C2G_RESTART:
                     Console.Out.WriteLine($"[GameServer] back to character select: {m_Pc?.name}");
@@ -112,6 +118,7 @@ namespace GameServer
                 case C2G_PROTOCOL.C2G_SKILL:
                     HandleSkill((SKILL_PROTOCOL)r.b(), r);
                     break;
+                case C2G_PROTOCOL.C2G_QUEST: HandleQuest(r); break;
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;

@@ -36,6 +36,8 @@ namespace GameServer
         public readonly Dictionary<int, long> skillReadyAt = new Dictionary<int, long>();   // skill -> when its cooldown ends (ms)
         public int extraSlots;                                                  // bag slots bought (INVENSLOT_EXTEND)
         public readonly Dictionary<int, int> guardians = new Dictionary<int, int>();   // guardian index -> level
+        public readonly Dictionary<int, QuestState> quests = new Dictionary<int, QuestState>();   // the quests it holds, by index
+        public readonly HashSet<int> questsDone = new HashSet<int>();                              // the quests rewarded
     }
 
     /// <summary>An item in a character's bag.</summary>

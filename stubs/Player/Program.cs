@@ -38,14 +38,24 @@ public static class Player
     {
         ["Logo"] = new[] { "UILogoPage" },
         ["Patcher"] = new[] { "PatchLuncher" },
-        ["StarGate"] = new[] { "StarGateManager", "ObjectManager", "ConnectRewardData", "UILoadingPage", "UILoadingPage/arrAtlas[15]", "GameTalkUI" },
+        ["StarGate"] = new[] { "StarGateManager", "ObjectManager", "ConnectRewardData", "UILoadingPage", "UILoadingPage/arrAtlas[15]",
+            // the talk: each side's portrait, name and line (typed out) in the talk screen, the helper's line in its bubble
+            "GameTalkUI/cinemaRoot/cinemaLeft/cinemaPicLeft:UISprite", "GameTalkUI/cinemaRoot/cinemaLeft/cinemaNameLeft:UILabel",
+            "GameTalkUI/cinemaRoot/cinemaLeft/cinemaLeftText:UILabel", "GameTalkUI/cinemaRoot/cinemaLeft/cinemaLeftText:TypewriterEffect",
+            "GameTalkUI/cinemaRoot/cinemaRight/cinemaPicRight:UISprite", "GameTalkUI/cinemaRoot/cinemaRight/cinemaNameRight:UILabel",
+            "GameTalkUI/cinemaRoot/cinemaRight/cinemaRightText:UILabel", "GameTalkUI/cinemaRoot/cinemaRight/cinemaRightText:TypewriterEffect",
+            "GameTalkUI/helperRoot/helperText:UILabel", "GameTalkUI/helperRoot/helperText:TypewriterEffect",
+            "GameTalkUI cinemaLeft=cinemaRoot/cinemaLeft cinemaPicLeft=cinemaRoot/cinemaLeft/cinemaPicLeft cinemaNameLeft=cinemaRoot/cinemaLeft/cinemaNameLeft "
+                + "cinemaLeftText=cinemaRoot/cinemaLeft/cinemaLeftText cinemaRight=cinemaRoot/cinemaRight cinemaPicRight=cinemaRoot/cinemaRight/cinemaPicRight "
+                + "cinemaNameRight=cinemaRoot/cinemaRight/cinemaNameRight cinemaRightText=cinemaRoot/cinemaRight/cinemaRightText helperText=helperRoot/helperText" },
         ["ServerSelect_mobile"] = new[] { "UIServerSelect_mobile", "UIServerSelect_mobile/accessTermsObj:UIAccessTerms", "UICamera" },
         ["CharSelect_New2"] = new[] { "UI_CharSelectScene", "UICharacterSelect", "UICamera",
             "UICharacterSelect/goCharacter_Create01:UIPanel", "UICharacterSelect/goCharacter_Create02:UIPanel" }
             .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { "", ":UISprite", "/symbol:UISprite", "/character:UISprite",
                 "/tribe_Label:UILabel", "/Lv_Label:UILabel", "/name_Label:UILabel", "/select_marker:" }
                 .Select(part => $"UICharacterSelect/selectBtnSlot/{i}{(part == "" ? ":UIButton" : part)}"))).ToArray(),
-        ["TutorialScene"] = new[] { "TutorialManager" },
+        // the tutorial's logic scene: its six cut scenes and the six scene objects that go with them
+        ["TutorialScene"] = new[] { "TutorialManager", "TutorialManager/cutSceneList[6]", "TutorialManager/arrSceneDataList[6]" },
         ["ClearScene"] = new[] { "MAP" },
         ["Opening_village_Cut"] = new[] { "Opening_village_ALL:PlayableDirector" },
     };
@@ -71,6 +81,15 @@ public static class Player
             // the potion buttons, HP then MP
             .Concat(Array("UIGamePad/_potionSlot", 2, "UIPotionSlot")).Concat(Enumerable.Range(0, 2).Select(i => $"UIGamePad/_potionSlot{i}:UIButton")).ToArray(),
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
+        // the quest window: its two type tabs (quests, achievements), the quest page with a chapter tab and
+        // the list (a grid that centers on a row, in its scroll view), the achievement page
+        ["06_UIQuest"] = new[] { "UIQuestTop", "typeTab[2]", "typeTab0:UITabBase", "typeTab1:UITabBase", "subMenu:UIQuestSubMenu",
+            "mainMenu/ChapterTabs[1]", "mainMenu/ChapterTabs0:UITabBase",
+            "mainMenu/ListScrollView:UIPanel", "mainMenu/ListScrollView:UIScrollView", "mainMenu/ListScrollView/ListGrid:UIGrid",
+            "mainMenu/ListScrollView/ListGrid:UICenterOnChild",
+            "mainMenu:UIQuestMenu ListGrid=mainMenu/ListScrollView/ListGrid ListScrollView=mainMenu/ListScrollView" },
+        // a quest row of the quest window: its exp and gold each in a box of their own, which the row hides when empty
+        ["UIQuestListItem"] = new[] { "exp/expLabel:UILabel", "gold/goldLabel:UILabel", "UIQuestListItem expLabel=exp/expLabel goldLabel=gold/goldLabel" },
         // the inventory: the list's scroll view (the grid's parent), its pages and popups, the five
         // item tabs named by their index (off, on, count and "new" below each), the equip slots
         ["02_UIInventory"] = new[] { "UIInventory", "UIScrollView", "EquipSlots[14]",
@@ -222,6 +241,7 @@ public static class Player
             : Regex.IsMatch(name, @"^\d+_") ? new[] { name.Substring(name.IndexOf('_') + 1) }
             : Regex.IsMatch(name, @"^npc_\d+$", RegexOptions.IgnoreCase) ? new[] { "Animator" } : null;   // a monster's or NPC's body
         StandIn.stateBehaviours = (animator, state) => MotionEvents(state);
+        StandIn.stateLooping = (animator, state) => state == "collect";   // the gathering motion, until CollectComplete
         SceneManager.sceneLoaded += (scene, mode) =>
             Console.Out.WriteLine($"[Player] scene loaded: {scene.name}{(mode == LoadSceneMode.Additive ? " (additive)" : "")}");
 
@@ -233,10 +253,13 @@ public static class Player
     }
 
     /// <summary>What a map scene holds beside its portals: the village's safe zone, a trigger on the
-    /// SafeZone layer around the square where its NPCs stand (CharAnimator.OnTriggerEnter).</summary>
+    /// SafeZone layer around the square where its NPCs stand (CharAnimator.OnTriggerEnter), and its
+    /// collect objects (CollectItemManager).</summary>
     static readonly Dictionary<string, string[]> MapContent = new Dictionary<string, string[]>
     {
-        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8,10,8 layer=SafeZone position=85,0,25" },
+        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8,10,8 layer=SafeZone position=85,0,25",
+            // a relic (item 15001) to gather by the square, for the collect task of quest 101
+            "CollectItemManager/Relic0:CollectItem itemNum=15001 position=76,0,24", "CollectItemManager arrItems=Relic0" },
     };
 
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the
@@ -258,9 +281,10 @@ public static class Player
 
     /// <summary>The bodies' animation controller: the state of a skill's motion (Skill.motionname)
     /// carries a MotionEventState whose hit times are the skill's motionhittime (ten-thousandths of
-    /// the 1 s clip).</summary>
+    /// the 1 s clip); the gathering motion "collect" carries the CollectStateMachine.</summary>
     static StateMachineBehaviour[] MotionEvents(string state)
     {
+        if (state == "collect") return new StateMachineBehaviour[] { ScriptableObject.CreateInstance<CollectStateMachine>() };   // the gathering motion
         if (s_Skills == null)
         {
             s_Skills = new LantaRex.XML_Skill_Table();

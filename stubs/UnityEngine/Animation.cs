@@ -2,7 +2,8 @@
 // AnimationClip, AnimationEvent and AnimationCurve. There is no controller asset: an Animator holds
 // the parameters that are set on it and the states that are played on it; a state's clip is blank
 // (1 s, no events) and plays once, then the layer goes back to its entry state, as an exit-time
-// transition would. normalizedTime moves on with the clock at the Animator's speed. The
+// transition would; a looping one (StandIn.stateLooping) plays on until another state is played.
+// normalizedTime moves on with the clock at the Animator's speed. The
 // StateMachineBehaviours of a state are those the Player's controller table gives for its name
 // (StandIn.stateBehaviours): they get OnStateEnter when it is played, OnStateUpdate as it plays and
 // OnStateExit when it ends or another state is played.
@@ -46,6 +47,8 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length => 1f;
+        /// <summary>A looping clip plays on until another state is played (StandIn.stateLooping names them).</summary>
+        public bool isLooping { get; internal set; }
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
     }
 
@@ -200,7 +203,7 @@ namespace UnityEngine
             if (!m_Clips.TryGetValue(hash, out var clip))
             {
                 var layer = m_Layers.FirstOrDefault(l => l.stateHash == hash);
-                m_Clips[hash] = clip = new AnimationClip { name = layer?.state ?? "" };
+                m_Clips[hash] = clip = new AnimationClip { name = layer?.state ?? "", isLooping = layer?.state != null && StandIn.stateLooping(this, layer.state) };
             }
             return clip;
         }
@@ -237,7 +240,7 @@ namespace UnityEngine
             foreach (var layer in m_Layers.ToArray())
             {
                 layer.time += deltaTime * speed;
-                if (layer.stateHash != 0 && layer.time >= Clip(layer.stateHash).length)
+                if (layer.stateHash != 0 && !Clip(layer.stateHash).isLooping && layer.time >= Clip(layer.stateHash).length)
                 {
                     // the clip has ended: back to the entry state
                     Exit(layer);

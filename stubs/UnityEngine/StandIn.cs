@@ -27,6 +27,8 @@ namespace UnityEngine
         /// <summary>The StateMachineBehaviours that an Animator's controller puts on a state, by the
         /// state's name. Null: none.</summary>
         public static Func<Animator, string, StateMachineBehaviour[]> stateBehaviours = (animator, state) => null;
+        /// <summary>Whether a state's clip loops, as the Player's controller table gives it.</summary>
+        public static Func<Animator, string, bool> stateLooping = (animator, state) => false;
 
         public static void Configure(string dataPath, string persistentDataPath, float frameStep)
         {
@@ -117,10 +119,11 @@ namespace UnityEngine
                 foreach (var s in s_Scenes.Where(s => s.isLoaded).ToArray()) UnloadScene(s);
             var scene = NewScene(path);
             if (mode == LoadSceneMode.Single) activeScene = scene;
-            // an entry "Root:Script" puts a script on a root, "Root/child:Script" on an object below it
-            var built = roots.GroupBy(r => r.Split('/', ':')[0])
-                .Select(g => Build(g.Key, g.Select(r => r.Contains('/') ? r.Substring(r.IndexOf('/') + 1)
-                    : r.Contains(':') ? r.Substring(r.IndexOf(':') + 1) : r).ToArray())).ToList();
+            // an entry "Root:Script" puts a script on a root, "Root/child:Script" on an object below it,
+            // "Root field=value..." sets fields of the root's script
+            var built = roots.GroupBy(r => r.Split('/', ':', ' ')[0])
+                .Select(g => Build(g.Key, g.Select(r => r.IndexOfAny(new[] { '/', ':', ' ' }) is int at && (at < 0 || r[at] == ' ') ? r
+                    : r.Substring(at + 1)).ToArray())).ToList();
             foreach (var go in built) AddRoot(go, scene);
             foreach (var go in built) Refresh(go);
             Time.s_LevelLoadTime = Time.time;
