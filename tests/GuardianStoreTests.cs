@@ -47,7 +47,7 @@ namespace Tests
                     + $"click UIGuardianBookManager.ClickTab 0; wait 5; {Pick}{Info}OnclickEquip; wait 5; click UIGameMenu.Close_Window; wait 10; "
                     + "click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 30; click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 5; screen; wait 45; "
                     // the store, by walking up to the village's shop: the day's HP potions, again (past the limit), a costume with too few red diamonds; the bag
-                    + $"drag UIGame.uiStick -80 0 35; wait 30; click UIStore.ChangeTab 1; wait 5; click UIStoreItem.ClickItem; wait 5; screen; {Buy}screen; wait 30; "
+                    + $"drag UIGame.uiStick 0 -80 50; wait 30; click UIStore.ChangeTab 1; wait 5; click UIStoreItem.ClickItem; wait 5; screen; {Buy}screen; wait 30; "
                     + "click UIStoreItem.ClickItem; wait 5; screen; wait 60; click UIStore.ChangeTab 3; wait 5; click UIStoreItem.ClickItem; wait 5; click UIStore_PopupCostume.ClickOk; wait 5; screen; "
                     + "click UIStore_PopupCostume.ClickCancel; wait 60; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 3; wait 5; screen; click UIInventory.OnClose; wait 5; "
                     // a random box, bought again from its result

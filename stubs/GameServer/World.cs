@@ -39,6 +39,8 @@ namespace GameServer
         public readonly Dictionary<int, int> guardianExp = new Dictionary<int, int>();   // guardian index -> exp within its level
         public int summonedGuardian;                                            // the guardian summoned beside it (0: none)
         public readonly Dictionary<int, (DateTime time, int count)> storeBuys = new Dictionary<int, (DateTime, int)>();   // store goods -> last buy, buys in its limit period
+        public readonly Dictionary<int, QuestState> quests = new Dictionary<int, QuestState>();   // the quests it holds, by index
+        public readonly HashSet<int> questsDone = new HashSet<int>();                              // the quests rewarded
     }
 
     /// <summary>An item in a character's bag.</summary>
