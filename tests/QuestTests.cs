@@ -1,0 +1,76 @@
+using System.Text.RegularExpressions;
+using Xunit;
+using static Tests.WorldTests;
+
+namespace Tests
+{
+    /// <summary>Quests (issue 16): one run of a new Lancer through the first quests (a talk, a kill, a
+    /// gathering, a move), then back to character select and into the first-time tutorial.</summary>
+    public class QuestTests : IClassFixture<QuestTests.Run>
+    {
+        public sealed class Run
+        {
+            public readonly string player, server;
+
+            const string Reward = "click UIQuestReward.ClickReward; wait 60; ";
+
+            public Run()
+            {
+                using var gameServer = PlayerRun.StartServer();
+                string jobs =
+                    // quest 1 from the quest window: talk to the Elder
+                    "click GameTalkUI.OnClickTalkSkip; click GameTalkUI.OnClickTalkSkip; wait 300; click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenQuest; wait 5; screen; "
+                    + $"click UIQuestListItem.OnClickQuestItem; wait 300; screen; {Reward}"
+                    // from the tracker: kill a slime, gather the relic, go to the field
+                    + $"click QuestItem.ClickQuest; wait 600; screen; {Reward}click QuestItem.ClickQuest; wait 400; {Reward}"
+                    + $"click QuestItem.ClickQuest; wait 300; drag UIGame.uiStick 80 0 20; wait 300; screen; {Reward}"
+                    // back to character select; the next start plays the tutorial, skipped and finished
+                    + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenOption; wait 5; click UIOptionManager.OnclickOptionTab 3; wait 2; click UIOption_Account.GotoCharSelect; wait 200; "
+                    + "click UICharacterSelect.ClickSelectCharacter 0; click UICharacterSelect.ClickStart; wait 200; screen; "
+                    + "click TutorialManager.OnRecvSkip; wait 30; click TutorialManager.OnRecvFinishTutorial; wait 400; screen; quit";
+                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Ques") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
+                server = gameServer.log;
+            }
+        }
+
+        readonly Run m_Run;
+        public QuestTests(Run run) { m_Run = run; }
+
+        [Fact]
+        public void ANewCharacterEntersTheWorldAndItsNextStartPlaysTheTutorial()
+        {
+            Assert.DoesNotContain("Exception", m_Run.player + m_Run.server);
+            Assert.Contains("[Player] scene loaded: tutorial_field", m_Run.player);
+            Assert.Contains("[Player] scene loaded: TutorialScene (additive)", m_Run.player);
+            Assert.Equal(2, Regex.Matches(m_Run.server, @"enter: Ques as object").Count);
+        }
+
+        [Fact]
+        public void TheQuestsAreAcceptedTrackedAndRewarded()
+        {
+            Assert.Contains("ListGrid/UIQuestListItem(Clone)/TitleLabel: - Quest 1", m_Run.player);
+            Assert.Contains("quest accept: Ques quest 1 (qt_main), level 1", m_Run.server);
+            Assert.Contains("UIQuestReward(Clone)/questNameLabel: Quest 1", m_Run.player);
+            Assert.Contains("quest reward: Ques quest 1 (qt_main): exp 100, gold 50, HP potion x2, Gold x100", m_Run.server);
+            Assert.Contains("QuestItem(Clone)/qusetTaskLabel: Task of quest 1 (npc_talk)", m_Run.player);
+            Assert.Contains("quest complete: Ques quest 7", m_Run.server);
+            Assert.Contains("quest reward: Ques quest 7 (qt_main)", m_Run.server);
+        }
+
+        [Fact]
+        public void TalkingToTheElderAndKillingASlimeDoTheirTasks()
+        {
+            Assert.Contains("quest update: Ques quest 1 step 1 (npc_talk)", m_Run.server);
+            Assert.Contains("quest complete: Ques quest 1", m_Run.server);
+            Assert.Contains("quest update: Ques quest 2 step 1 (npc_kill) 1/1", m_Run.server);
+        }
+
+        [Fact]
+        public void GatheringTheRelicDoesTheCollectTask()
+        {
+            Assert.Contains("move: Ques collect_start", m_Run.server);
+            Assert.Contains("move: Ques collect_end", m_Run.server);
+            Assert.Contains("quest update: Ques quest 101 step 1 (item_collect) 1/1", m_Run.server);
+        }
+    }
+}
