@@ -82,7 +82,7 @@ namespace GameServer
                     }
                 case C2G_PROTOCOL.C2G_START:
                     Console.Out.WriteLine($"[GameServer] start: {m_Pc?.name}");
-                    if (m_Pc != null) { SendAttribute(); EnterMap(); }
+                    if (m_Pc != null) { SendAttribute(); EnterMap(); LoadRewards(); }
                     break;
                 case C2G_PROTOCOL.C2G_RESTART:
                     Console.Out.WriteLine($"[GameServer] back to character select: {m_Pc?.name}");
@@ -112,6 +112,10 @@ namespace GameServer
                 case C2G_PROTOCOL.C2G_SKILL:
                     HandleSkill((SKILL_PROTOCOL)r.b(), r);
                     break;
+                case C2G_PROTOCOL.C2G_ACHIEVEMENT: HandleAchievement((ACHIEVEMENT_PROTOCOL)r.b(), r); break;
+                case C2G_PROTOCOL.C2G_SYSTEM_GUIDE: HandleSystemGuide((GUIDE_PROTOCOL)r.b(), r); break;
+                case C2G_PROTOCOL.C2G_ATTENDANCE: HandleAttendance((ATTENDANCE_PROTOCOL)r.b(), r); break;
+                case C2G_PROTOCOL.C2G_MAIL: HandleMail((MAIL_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;
@@ -193,8 +197,10 @@ namespace GameServer
             var p = P(G2C_PROTOCOL.G2C_ATTRIBUTE).b(m_Pc.admin);
             foreach (int v in AttributeStats()) p.d(v);
             for (int i = 0; i < 14; i++) p.b(0);   // dungeon entrance counts
-            for (int i = 0; i < 14; i++) p.d(0);   // tower, pvp and achievement figures
-            for (int i = 0; i < 3; i++) p.b(0);
+            for (int i = 0; i < 12; i++) p.d(0);   // tower and pvp figures
+            var (grade, gradeExp, allClear) = AchievementAttributes();
+            p.d(grade).d(gradeExp);                // the achievement grade and its exp
+            foreach (bool taken in allClear) p.b(taken ? 1 : 0);   // the daily, weekly, monthly all-clear bonus taken
             p.d(0).d(0);
             Send(p);
         }

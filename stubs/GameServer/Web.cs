@@ -78,6 +78,7 @@ namespace GameServer
                 string uid = Query(uri, "uid");
                 return Json($"{{\"RegistUser\":\"{(World.IsRegistered(uid) ? "true" : "false")}\"}}");
             }
+            if (path.TrimEnd('/').EndsWith("/shop/Coupon")) return Coupon(uri);
             var bundle = Regex.Match(path, @"/Ver\.[^/]+/(.+)$");
             if (bundle.Success)
             {
@@ -86,6 +87,14 @@ namespace GameServer
                 if (Bundles.Contains(name)) return Bytes(new byte[0]);
             }
             return (404, "text/plain", Encoding.UTF8.GetBytes("not found"));
+        }
+
+        /// <summary>StoreManager.UseCoupon's GET /shop/Coupon/?uid=&amp;code=: GameServer's answer for the
+        /// code (Rewards.cs, Coupons.txt), as {"Result":"true" or "false","Message":text}.</summary>
+        static (int, string, byte[]) Coupon(Uri uri)
+        {
+            var (ok, message) = GameSession.UseCoupon(Query(uri, "uid"), Query(uri, "code"));
+            return Json($"{{\"Result\":\"{(ok ? "true" : "false")}\",\"Message\":\"{message.Replace("\"", "'")}\"}}");
         }
 
         static string Hash(string name)

@@ -36,6 +36,7 @@ namespace GameServer
         public readonly Dictionary<int, long> skillReadyAt = new Dictionary<int, long>();   // skill -> when its cooldown ends (ms)
         public int extraSlots;                                                  // bag slots bought (INVENSLOT_EXTEND)
         public readonly Dictionary<int, int> guardians = new Dictionary<int, int>();   // guardian index -> level
+        public readonly RewardState rewards = new RewardState();               // achievements, guides, attendance, mail (Rewards.cs)
     }
 
     /// <summary>An item in a character's bag.</summary>

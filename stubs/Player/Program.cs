@@ -38,7 +38,7 @@ public static class Player
     {
         ["Logo"] = new[] { "UILogoPage" },
         ["Patcher"] = new[] { "PatchLuncher" },
-        ["StarGate"] = new[] { "StarGateManager", "ObjectManager", "ConnectRewardData", "UILoadingPage", "UILoadingPage/arrAtlas[15]", "GameTalkUI" },
+        ["StarGate"] = new[] { "StarGateManager", "ObjectManager", "ConnectRewardData", "UILoadingPage", "UILoadingPage/arrAtlas[15]", "GameTalkUI", "GameTalkUI/Camera:Camera" },
         ["ServerSelect_mobile"] = new[] { "UIServerSelect_mobile", "UIServerSelect_mobile/accessTermsObj:UIAccessTerms", "UICamera" },
         ["CharSelect_New2"] = new[] { "UI_CharSelectScene", "UICharacterSelect", "UICamera",
             "UICharacterSelect/goCharacter_Create01:UIPanel", "UICharacterSelect/goCharacter_Create02:UIPanel" }
@@ -109,7 +109,39 @@ public static class Player
         ["09_UIReward"] = new[] { "UIConnectReward", "ChangeEventRootObj/eventPage/baseBoxCountLabel:UILabel",
             "ChangeEventRootObj/eventPage/specialBoxCountLabel:UILabel", "ChangeEventRootObj/itemRawCountLabels[3]",
             "ChangeEventRootObj:UIChanageEvent changeBaseBoxIndex=3 changeSpecialBoxIndex=4 baseBoxCountLabel=ChangeEventRootObj/eventPage/baseBoxCountLabel "
-                + "specialBoxCountLabel=ChangeEventRootObj/eventPage/specialBoxCountLabel" },
+                + "specialBoxCountLabel=ChangeEventRootObj/eventPage/specialBoxCountLabel",
+            // the playtime, week and month tabs' claimed marks and claim effects, one per slot
+            "timeCompleteObjs[6]", "timeEffect[6]", "weekCompleteObjs[7]", "weekEffect[7]", "monthCompleteObjs[28]", "monthEffect[28]" },
+        // a system guide: its full-screen button, the text box and the steps' objects
+        // (the guide index is its TUTORIAL_TYPE, as UIGameMenu.OpenIngameTutorial opens them)
+        ["UISkillTutorial"] = Guide("UISkillTutorial", 1),
+        ["UIPassiveSkillTutorial"] = Guide("UIPassiveSkillTutorial", 2),
+        ["UIGuardianTutorial"] = Guide("UIGuardianTutorial", 3),
+        ["UIItemLevelUpTutorial"] = Guide("UIItemLevelUpTutorial", 4),
+        ["UIItemEnchantTutorial"] = Guide("UIItemEnchantTutorial", 5),
+        ["UIItemGradeupTutorial"] = Guide("UIItemGradeupTutorial", 6),
+        ["UIItemComposeTutorial"] = Guide("UIItemComposeTutorial", 7),
+        ["UIItemOptionChanageTutorial"] = Guide("UIItemOptionChanageTutorial", 8),
+        ["UICraftTutorial"] = Guide("UICraftTutorial", 9),
+        ["UITrainingTutorial"] = Guide("UITrainingTutorial", 10),
+        ["UIChallengeTutorial"] = Guide("UIChallengeTutorial", 11),
+        ["UIBattleTutorial"] = Guide("UIBattleTutorial", 12),
+        ["UIMessageSmallBox_TwoButton"] = new[] { "UIMessageSmallBox_TwoButton", "Popup/Label_Text:UILabel", "YES_Btn/Label:UILabel", "NO_Btn/Label:UILabel" },
+        // the mail window's list in its scroll view
+        ["08_UIMail"] = new[] { "ListScroll:UIScrollView", "ListScroll/itemListGrid:UIGrid", "UIMail itemListGrid=ListScroll/itemListGrid scrollView=ListScroll" },
+        ["UI_Select"] = new[] { "ParticleSystem" },
+        ["UItutorial_highlight_Eff"] = new[] { "ParticleSystem" },
+        ["UIMessageBox"] = new[] { "UIMessageBox", "Popup/Label_Text:UILabel" },
+        // achievements: the seven category tabs (grade first), the list and grade strips in their
+        // scroll views; a list row (a mission row too) with its three reward icons, a grade row with
+        // its stat label; the grade-up popup with one stat row
+        ["16_UIAchievement"] = new[] { "ListScroll:UIScrollView", "ListScroll/ListGrid:UIGrid", "GradeScroll:UIScrollView", "GradeScroll/GradeGrid:UIGrid",
+            "UIAchievement ListGrid=ListScroll/ListGrid GradeGrid=GradeScroll/GradeGrid" }.Concat(Array("categoryTabs", 7, "UIAchieveTab")).ToArray(),
+        ["UIAchieveListItem"] = new[] { "UIAchievementListItem" }.Concat(Array("itemIconArr", 3, "UIPopupItemIcon")).ToArray(),
+        ["UIQuestSubItem"] = new[] { "UIAchievementListItem" }.Concat(Array("itemIconArr", 3, "UIPopupItemIcon")).ToArray(),
+        ["UIAchievementGradeItem"] = new[] { "UIAchievementGradeItem" }.Concat(Array("statusLabelArr", 1, "UILabel")).ToArray(),
+        ["Grade_Up"] = new[] { "UIAchieveGardeUPResult" }.Concat(Array("currGradeAttrLabels", 1, "UILabel"))
+            .Concat(Array("nextGradeAttrLabels", 1, "UILabel")).Concat(Array("GradeAttrGapLabels", 1, "UILabel")).ToArray(),
         // the world map: the world view (Area01 holds one label per map, named by the map's index),
         // the area view, the title tabs, the list tabs, the list's scroll view and the currency box
         ["03_UImap"] = new[] { "UIWorldMap", "UIScrollView", "worldMap/Area01/1:UILabel", "worldMap/Area01/2:UILabel",
@@ -123,7 +155,7 @@ public static class Player
             "ProtalMoveBtn:UIButton", "WarningLabel:UILabel" },
         // the options window and its four tabs
         ["07_UIOption"] = new[] { "UIOptionManager", "Options[4]", "Options0:UIOption_Graphic", "Options1:UIOption_Sound",
-            "Options2:UIOption_System", "Options3:UIOption_Account", "Options3/GoogleObj[2]", "Options3/FacebookObj[2]", "Options3/GamePushTab:UITabBase",
+            "Options2:UIOption_System", "Options3/couponPopupWindow:UIOption_Account_CouponPopup", "Options3/couponPopupWindow:TweenScale", "Options3:UIOption_Account", "Options3/GoogleObj[2]", "Options3/FacebookObj[2]", "Options3/GamePushTab:UITabBase",
             "Options0/ShadowOptionTab:UITabBase", "Options0/EffectOptionTab:UITabBase" }
             .Concat(Array("Options0/BaseOptionTabs", 3, "UITabBase")).Concat(Array("Options0/TextureOptionTabs", 3, "UITabBase"))
             .Concat(Array("Options0/ResolutionOptionTabs", 3, "UITabBase")).Concat(Array("Options0/UnitOptionTabs", 4, "UITabBase"))
@@ -203,6 +235,10 @@ public static class Player
             .Concat(entries.Select(e => $"{panel}/{e}"));
 
     /// <summary>An array field of n elements, each a child carrying the script.</summary>
+    /// <summary>A system guide's tutorial: its full-screen button, text box, step objects and guide index.</summary>
+    static string[] Guide(string script, int index)
+        => new[] { "UIButton", "BoxCollider", "textBox:UITutorialTextBox", "tutorialObjs[12]", $"{script} SystemGuideIndex={index}" };
+
     static IEnumerable<string> Array(string field, int n, string script)
         => Enumerable.Range(0, n).Select(i => $"{field}{i}:{script}").Prepend($"{field}[{n}]");
 
