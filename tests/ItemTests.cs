@@ -20,6 +20,10 @@ namespace Tests
             const string Lv = "click UIBlackSmith_Levelup.", Tab = "click UIBlackSmith.ClickTab ", Bag = "click UIInventory.ClickItem UIInventoryItem(Clone)";
             const string Opt = "UIBlackSmith_OptionChange.", Reroll = "click UIMessageBox_TwoButton.AnswerYes; wait 30; click UIBlackSmith_PopupOptionEffect.SkipDirection; wait 2; screen; click UIBlackSmith_PopupOptionEffect.OnClickConfirmBtn; ";
 
+            /// <summary>A tab's first use opens its system guide (GameServer gives its reward as it starts): the skip
+            /// prompt's No, then a tap on the guide's last line closes it.</summary>
+            static string SkipGuide(string tutorial) => $"click UIMessageSmallBox_TwoButton.AnswerNo; wait 2; click {tutorial}.Touch; wait 2; ";
+
             /// <summary>A level-up of the source with floatstones (count button 0: one, 2: as many as it takes).</summary>
             static string LevelUp(int source, int stone, int count) => $"{Lv}AddSourceItem {S(source)}; wait 2; {Lv}OpenPopupCount {S(stone)}; {Lv}ClickCountBtn {count}; "
                 + $"{Lv}ChangeStoneInput; {Lv}Confirm_StoneCount; {Lv}OnLevelUpClick; wait 2; click UIBlackSmithEffect.EndLevelupAnim; wait 60; ";
@@ -49,12 +53,12 @@ namespace Tests
                     // ... enchant it (no scroll once), promote a +1 (no stone once), compose the other two, again with none picked
                     + $"{Tab}1; wait 5; click UIBlackSmith_Enchant.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Enchant.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 30; click UIDirectionEnchant.clickSkilp; wait 10; screen; click UIBlackSmith_Enchant.OnCloseResult; "
-                    + $"{Tab}2; wait 5; click UIBlackSmith_Promotion.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 2; screen; wait 45; "
+                    + $"{Tab}2; wait 5; {SkipGuide("UIItemGradeupTutorial")}click UIBlackSmith_Promotion.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Promotion.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 30; click UIDirectionPromotion.clickSkilp; wait 10; screen; click UIBlackSmith_Promotion.OnCloseResult; "
-                    + $"{Tab}3; wait 5; click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
+                    + $"{Tab}3; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
                     + "click UIDirectionCompose.clickSkilp; wait 10; screen; click UIBlackSmith_Compose.OnCloseResult; click UIBlackSmith_Compose.OnRequest_Compose; wait 2; screen; wait 45; "
                     // ... a +2's options: one with no slot chosen, then all, then the first; transcend and skill-up the +6, each again once the gold is short
-                    + $"{Tab}4; wait 5; click {Opt}AddSourceItem {S(2)}; wait 2; click {Opt}OnRequest_OptionChange_Select; wait 2; screen; wait 45; click {Opt}OnRequest_OptionChange_All; wait 2; {Reroll}"
+                    + $"{Tab}4; wait 5; {SkipGuide("UIItemOptionChanageTutorial")}click {Opt}AddSourceItem {S(2)}; wait 2; click {Opt}OnRequest_OptionChange_Select; wait 2; screen; wait 45; click {Opt}OnRequest_OptionChange_All; wait 2; {Reroll}"
                     + $"click {Opt}OnSelectSlot 1; click {Opt}OnRequest_OptionChange_Select; wait 2; {Reroll}"
                     + $"{Tab}5; wait 5; click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; "
                     + "click UIDirectionTranscend.clickSkilp; wait 10; screen; click UIBlackSmith_Transcend.OnCloseResult; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 2; screen; wait 45; "
@@ -152,9 +156,9 @@ namespace Tests
             Assert.Matches(@"option change \(all\): Itma's Lancer weapon \+2 -> A_\w+ \d+, A_\w+ \d+, red diamonds -40 = 20", m_Run.server);
             Assert.Matches(@"option change \(one\): Itma's Lancer weapon \+2 slot 1 -> A_\w+ \d+, A_\w+ \d+, red diamonds -20 = 0", m_Run.server);
             Assert.Equal(2, Regex.Matches(m_Run.player, @"popupOptionEffect/itemName: Lancer weapon \+2\n(.*\n)*?.*popupOptionEffect/StatusLabels1/value: \S").Count);
-            Assert.Contains("transcend success: Itma's Lancer weapon +6 0 -> 1 times (chance 100%, highest level 70), gold -10000 = 7320", m_Run.server);
+            Assert.Contains("transcend success: Itma's Lancer weapon +6 0 -> 1 times (chance 100%, highest level 70), gold -10000 = 8820", m_Run.server);
             Assert.True(m_Run.Shown("_uiTranscend/label_result_state: 초월 성공", "label_Text: Not enough gold."));
-            Assert.Contains("signature skill-up success: Itma's Lancer weapon +6 Lancer signature level 1 -> 2 (chance 100%, bonus 0%), gold -5000 = 2320", m_Run.server);
+            Assert.Contains("signature skill-up success: Itma's Lancer weapon +6 Lancer signature level 1 -> 2 (chance 100%, bonus 0%), gold -5000 = 3820", m_Run.server);
             Assert.True(m_Run.Shown("_uiSkillUp/label_result_name_next: [ Lv.2 ] Lancer signature", "label_Text: Not enough gold."));
         }
 
@@ -162,7 +166,7 @@ namespace Tests
         public void CraftMakesAnItemFromItsMaterialsAndTheEventExchangeGivesItsItem()
         {
             Assert.True(m_Run.Shown("14_UIItemCraft(Clone)/label_raws_count01: (0/2)", "label_Text: Not enough materials."));
-            Assert.Contains("craft: Itma makes 1 HP potion (Brew HP potions) from 1 MP potion (4 left), gold 2320 -> 2270, HP potion now 5", m_Run.server);
+            Assert.Contains("craft: Itma makes 1 HP potion (Brew HP potions) from 1 MP potion (4 left), gold 3820 -> 3770, HP potion now 20", m_Run.server);
             Assert.Contains("ResultObj/countLabel: HP potion을 1개 획득하였습니다.", m_Run.player);
             Assert.Contains("craft: Itma makes 1 Supply box (Event exchange: box) from 1 Event token 1 (0 left), 1 Event token 2 (0 left), 1 Event token 3 (0 left), Supply box now 2", m_Run.server);
             Assert.Contains("craft: Itma makes 1 Red diamond (Event exchange: diamonds) from 3 Event token 4 (1 left), Red diamond 0 -> 1", m_Run.server);

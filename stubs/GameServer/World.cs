@@ -41,6 +41,7 @@ namespace GameServer
         public readonly Dictionary<int, (DateTime time, int count)> storeBuys = new Dictionary<int, (DateTime, int)>();   // store goods -> last buy, buys in its limit period
         public readonly Dictionary<int, QuestState> quests = new Dictionary<int, QuestState>();   // the quests it holds, by index
         public readonly HashSet<int> questsDone = new HashSet<int>();                              // the quests rewarded
+        public readonly RewardState rewards = new RewardState();               // achievements, guides, attendance, mail (Rewards.cs)
     }
 
     /// <summary>An item in a character's bag.</summary>

@@ -50,7 +50,8 @@ public static class Player
             "GameTalkUI/helperRoot/helperText:UILabel", "GameTalkUI/helperRoot/helperText:TypewriterEffect",
             "GameTalkUI cinemaLeft=cinemaRoot/cinemaLeft cinemaPicLeft=cinemaRoot/cinemaLeft/cinemaPicLeft cinemaNameLeft=cinemaRoot/cinemaLeft/cinemaNameLeft "
                 + "cinemaLeftText=cinemaRoot/cinemaLeft/cinemaLeftText cinemaRight=cinemaRoot/cinemaRight cinemaPicRight=cinemaRoot/cinemaRight/cinemaPicRight "
-                + "cinemaNameRight=cinemaRoot/cinemaRight/cinemaNameRight cinemaRightText=cinemaRoot/cinemaRight/cinemaRightText helperText=helperRoot/helperText" },
+                + "cinemaNameRight=cinemaRoot/cinemaRight/cinemaNameRight cinemaRightText=cinemaRoot/cinemaRight/cinemaRightText helperText=helperRoot/helperText",
+            "GameTalkUI/Camera:Camera" },
         ["ServerSelect_mobile"] = new[] { "UIServerSelect_mobile", "UIServerSelect_mobile/accessTermsObj:UIAccessTerms", "UICamera" },
         ["CharSelect_New2"] = new[] { "UI_CharSelectScene", "UICharacterSelect", "UICamera",
             "UICharacterSelect/goCharacter_Create01:UIPanel", "UICharacterSelect/goCharacter_Create02:UIPanel" }
@@ -87,9 +88,12 @@ public static class Player
             // the potion buttons, HP then MP
             .Concat(Array("UIGamePad/_potionSlot", 2, "UIPotionSlot")).Concat(Enumerable.Range(0, 2).Select(i => $"UIGamePad/_potionSlot{i}:UIButton")).ToArray(),
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
-        // the quest window: its two type tabs (quests, achievements), the quest page with a chapter tab and
-        // the list (a grid that centers on a row, in its scroll view), the achievement page
-        ["06_UIQuest"] = new[] { "UIQuestTop", "typeTab[2]", "typeTab0:UITabBase", "typeTab1:UITabBase", "subMenu:UIQuestSubMenu",
+        // the quest window: its four type tabs (quests; the daily, weekly and monthly missions, whose
+        // tab UIQuestSubMenu reads as typeTab[main type - 1]), the mission page with its list in a scroll view and the all-clear bonus icon,
+        // the quest page with a chapter tab and the list (a grid that centers on a row, in its scroll view)
+        ["06_UIQuest"] = new[] { "UIQuestTop", "typeTab[4]", "typeTab0:UITabBase", "typeTab1:UIAchieveTab", "typeTab2:UIAchieveTab", "typeTab3:UIAchieveTab",
+            "subMenu/ListScroll:UIScrollView", "subMenu/ListScroll/ListGrid:UIGrid", "subMenu/clearItemIcon:UIPopupItemIcon",
+            "subMenu:UIQuestSubMenu ListGrid=subMenu/ListScroll/ListGrid",
             "mainMenu/ChapterTabs[1]", "mainMenu/ChapterTabs0:UITabBase",
             "mainMenu/ListScrollView:UIPanel", "mainMenu/ListScrollView:UIScrollView", "mainMenu/ListScrollView/ListGrid:UIGrid",
             "mainMenu/ListScrollView/ListGrid:UICenterOnChild",
@@ -134,7 +138,41 @@ public static class Player
         ["09_UIReward"] = new[] { "UIConnectReward", "ChangeEventRootObj/eventPage/baseBoxCountLabel:UILabel",
             "ChangeEventRootObj/eventPage/specialBoxCountLabel:UILabel", "ChangeEventRootObj/itemRawCountLabels[3]",
             "ChangeEventRootObj:UIChanageEvent changeBaseBoxIndex=3 changeSpecialBoxIndex=4 baseBoxCountLabel=ChangeEventRootObj/eventPage/baseBoxCountLabel "
-                + "specialBoxCountLabel=ChangeEventRootObj/eventPage/specialBoxCountLabel" },
+                + "specialBoxCountLabel=ChangeEventRootObj/eventPage/specialBoxCountLabel",
+            // the playtime, week and month tabs' claimed marks and claim effects, one per slot
+            "timeCompleteObjs[6]", "timeEffect[6]", "weekCompleteObjs[7]", "weekEffect[7]", "monthCompleteObjs[28]", "monthEffect[28]" },
+        // a system guide: its full-screen button, the text box and the steps' objects
+        // (the guide index is its TUTORIAL_TYPE, as UIGameMenu.OpenIngameTutorial opens them)
+        // the skill guide's 15 steps: the skill points' and the cost's copies (steps 3, 4), the level-up button (6), the skill to equip (8)
+        ["UISkillTutorial"] = Guide("UISkillTutorial", 1, 15).Concat(new[] { "tutorialObjs3/obj/label:UILabel", "tutorialObjs4/obj/label:UILabel",
+            "tutorialObjs6/obj/button:UIButton", "tutorialObjs6/obj/button:BoxCollider", "tutorialObjs8/obj/skill:UIActiveSkillItem" }).ToArray(),
+        ["UIPassiveSkillTutorial"] = Guide("UIPassiveSkillTutorial", 2),
+        ["UIGuardianTutorial"] = Guide("UIGuardianTutorial", 3),
+        ["UIItemLevelUpTutorial"] = Guide("UIItemLevelUpTutorial", 4),
+        ["UIItemEnchantTutorial"] = Guide("UIItemEnchantTutorial", 5),
+        ["UIItemGradeupTutorial"] = Guide("UIItemGradeupTutorial", 6),
+        ["UIItemComposeTutorial"] = Guide("UIItemComposeTutorial", 7),
+        ["UIItemOptionChanageTutorial"] = Guide("UIItemOptionChanageTutorial", 8),
+        ["UICraftTutorial"] = Guide("UICraftTutorial", 9),
+        ["UITrainingTutorial"] = Guide("UITrainingTutorial", 10),
+        ["UIChallengeTutorial"] = Guide("UIChallengeTutorial", 11),
+        ["UIBattleTutorial"] = Guide("UIBattleTutorial", 12),
+        ["UIMessageSmallBox_TwoButton"] = new[] { "UIMessageSmallBox_TwoButton", "Popup/Label_Text:UILabel", "YES_Btn/Label:UILabel", "NO_Btn/Label:UILabel" },
+        // the mail window's list in its scroll view
+        ["08_UIMail"] = new[] { "ListScroll:UIScrollView", "ListScroll/itemListGrid:UIGrid", "UIMail itemListGrid=ListScroll/itemListGrid scrollView=ListScroll" },
+        ["UI_Select"] = new[] { "ParticleSystem" },
+        ["UItutorial_highlight_Eff"] = new[] { "ParticleSystem" },
+        ["UIMessageBox"] = new[] { "UIMessageBox", "Popup/Label_Text:UILabel" },
+        // achievements: the seven category tabs (grade first), the list and grade strips in their
+        // scroll views; a list row (a mission row too) with its three reward icons, a grade row with
+        // its stat label; the grade-up popup with one stat row
+        ["16_UIAchievement"] = new[] { "ListScroll:UIScrollView", "ListScroll/ListGrid:UIGrid", "GradeScroll:UIScrollView", "GradeScroll/GradeGrid:UIGrid",
+            "UIAchievement ListGrid=ListScroll/ListGrid GradeGrid=GradeScroll/GradeGrid" }.Concat(Array("categoryTabs", 7, "UIAchieveTab")).ToArray(),
+        ["UIAchieveListItem"] = new[] { "UIAchievementListItem" }.Concat(Array("itemIconArr", 3, "UIPopupItemIcon")).ToArray(),
+        ["UIQuestSubItem"] = new[] { "UIAchievementListItem" }.Concat(Array("itemIconArr", 3, "UIPopupItemIcon")).ToArray(),
+        ["UIAchievementGradeItem"] = new[] { "UIAchievementGradeItem" }.Concat(Array("statusLabelArr", 1, "UILabel")).ToArray(),
+        ["Grade_Up"] = new[] { "UIAchieveGardeUPResult" }.Concat(Array("currGradeAttrLabels", 1, "UILabel"))
+            .Concat(Array("nextGradeAttrLabels", 1, "UILabel")).Concat(Array("GradeAttrGapLabels", 1, "UILabel")).ToArray(),
         // the world map: the world view (Area01 holds one label per map, named by the map's index),
         // the area view, the title tabs, the list tabs, the list's scroll view and the currency box
         ["03_UImap"] = new[] { "UIWorldMap", "UIScrollView", "worldMap/Area01/1:UILabel", "worldMap/Area01/2:UILabel",
@@ -148,7 +186,7 @@ public static class Player
             "ProtalMoveBtn:UIButton", "WarningLabel:UILabel" },
         // the options window and its four tabs
         ["07_UIOption"] = new[] { "UIOptionManager", "Options[4]", "Options0:UIOption_Graphic", "Options1:UIOption_Sound",
-            "Options2:UIOption_System", "Options3:UIOption_Account", "Options3/GoogleObj[2]", "Options3/FacebookObj[2]", "Options3/GamePushTab:UITabBase",
+            "Options2:UIOption_System", "Options3/couponPopupWindow:UIOption_Account_CouponPopup", "Options3/couponPopupWindow:TweenScale", "Options3:UIOption_Account", "Options3/GoogleObj[2]", "Options3/FacebookObj[2]", "Options3/GamePushTab:UITabBase",
             "Options0/ShadowOptionTab:UITabBase", "Options0/EffectOptionTab:UITabBase" }
             .Concat(Array("Options0/BaseOptionTabs", 3, "UITabBase")).Concat(Array("Options0/TextureOptionTabs", 3, "UITabBase"))
             .Concat(Array("Options0/ResolutionOptionTabs", 3, "UITabBase")).Concat(Array("Options0/UnitOptionTabs", 4, "UITabBase"))
@@ -285,6 +323,10 @@ public static class Player
                 $"{panel}:{script} goTabButton=" + string.Join(",", Enumerable.Range(0, 3).Select(i => $"{panel}/tabs/{i}")) }
             .Concat(Enumerable.Range(0, 3).SelectMany(i => new[] { $"{panel}/tabs/{i}/off:", $"{panel}/tabs/{i}/on:" }))
             .Concat(entries.Select(e => $"{panel}/{e}"));
+
+    /// <summary>A system guide's tutorial: its full-screen button, text box, step objects and guide index.</summary>
+    static string[] Guide(string script, int index, int steps = 12)
+        => new[] { "UIButton", "BoxCollider", "textBox:UITutorialTextBox", $"tutorialObjs[{steps}]", $"{script} SystemGuideIndex={index}" };
 
     /// <summary>An array field of n elements, each a child carrying the script.</summary>
     static IEnumerable<string> Array(string field, int n, string script)
