@@ -5,7 +5,7 @@ using static Tests.WorldTests;
 namespace Tests
 {
     /// <summary>Quests (issue 16): one run of a new Lancer through the first quests (a talk, a kill, a
-    /// gathering, a move), then back to character select and into the first-time tutorial.</summary>
+    /// gathering, a weapon worn, a move), then back to character select and into the first-time tutorial.</summary>
     public class QuestTests : IClassFixture<QuestTests.Run>
     {
         public sealed class Run
@@ -18,17 +18,24 @@ namespace Tests
             {
                 using var gameServer = PlayerRun.StartServer();
                 string jobs =
-                    // quest 1 from the quest window: talk to the Elder
-                    "click GameTalkUI.OnClickTalkSkip; click GameTalkUI.OnClickTalkSkip; wait 300; click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenQuest; wait 5; screen; "
-                    + $"click UIQuestListItem.OnClickQuestItem; wait 300; screen; {Reward}"
-                    // from the tracker: kill a slime, gather the relic, go to the field
+                    // quest 1's accept talk (the Elder's two lines) plays on entering: its first line shows from about
+                    // 45 to 135 frames after createNewCharacter (a second's opening, then 3 s a line); a skip shows the next
+                    "screen; click GameTalkUI.OnClickTalkSkip; wait 2; screen; click GameTalkUI.OnClickTalkSkip; wait 300; "
+                    // quest 1 from the quest window: talk to the Elder; the completion talk shows 50..140 frames later
+                    + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenQuest; wait 5; screen; "
+                    + $"click UIQuestListItem.OnClickQuestItem; wait 100; screen; wait 200; screen; {Reward}"
+                    // from the tracker: kill a slime, gather the relic
                     + $"click QuestItem.ClickQuest; wait 600; screen; {Reward}click QuestItem.ClickQuest; wait 400; {Reward}"
+                    // quest 5: wear a weapon (the inventory's first weapon)
+                    + "wait 30; screen; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 0; wait 5; click UIInventory.ClickItem UIInventoryItem(Clone); wait 5; "
+                    + $"click UIInventoryInfoPage.EquipItem; wait 10; click UIInventory.OnClose; wait 60; screen; {Reward}"
+                    // go to the field
                     + $"click QuestItem.ClickQuest; wait 300; drag UIGame.uiStick 80 0 20; wait 300; screen; {Reward}"
                     // back to character select; the next start plays the tutorial, skipped and finished
                     + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenOption; wait 5; click UIOptionManager.OnclickOptionTab 3; wait 2; click UIOption_Account.GotoCharSelect; wait 200; "
                     + "click UICharacterSelect.ClickSelectCharacter 0; click UICharacterSelect.ClickStart; wait 200; screen; "
                     + "click TutorialManager.OnRecvSkip; wait 30; click TutorialManager.OnRecvFinishTutorial; wait 400; screen; quit";
-                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Ques") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
+                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Ques") + "wait 90\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
                 server = gameServer.log;
             }
         }
@@ -71,6 +78,28 @@ namespace Tests
             Assert.Contains("move: Ques collect_start", m_Run.server);
             Assert.Contains("move: Ques collect_end", m_Run.server);
             Assert.Contains("quest update: Ques quest 101 step 1 (item_collect) 1/1", m_Run.server);
+        }
+
+        [Fact]
+        public void TheTalksShowTheirSpeakersAndLines()
+        {
+            const string Left = "[screen] GameTalkUI/uiRoot/cinemaRoot/cinemaLeft/";
+            Assert.Contains($"{Left}cinemaNameLeft: Elder\n{Left}cinemaLeftText: Welcome to the village, Ques.", m_Run.player);
+            Assert.Contains($"{Left}cinemaNameLeft: Elder\n{Left}cinemaLeftText: Slimes trouble our fields.", m_Run.player);
+            Assert.Contains($"{Left}cinemaNameLeft: Merchant\n{Left}cinemaLeftText: Bring me wolf pelts and I will pay.", m_Run.player);
+            // the talk's ui root hides it while it opens: no empty or left-over line is shown
+            Assert.DoesNotMatch(@"cinema(Left|Right|Name)\w*: *\r?\n", m_Run.player);
+        }
+
+        [Fact]
+        public void WearingAWeaponDoesTheEquipTask()
+        {
+            Assert.Contains("QuestItem(Clone)/qusetTaskLabel: Task of quest 5 (item_equip)", m_Run.player);
+            Assert.Contains("quest update: Ques quest 5 step 1 (item_equip) 1/1", m_Run.server);
+            Assert.Contains("quest complete: Ques quest 5 (qt_main)", m_Run.server);
+            Assert.Contains("UIQuestReward(Clone)/questNameLabel: Quest 5", m_Run.player);
+            Assert.Contains("quest reward: Ques quest 5 (qt_main)", m_Run.server);
+            Assert.InRange(m_Run.server.IndexOf("quest accept: Ques quest 7"), m_Run.server.IndexOf("quest reward: Ques quest 5 (qt_main)") + 1, int.MaxValue);
         }
     }
 }

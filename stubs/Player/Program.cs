@@ -42,15 +42,16 @@ public static class Player
         ["Logo"] = new[] { "UILogoPage" },
         ["Patcher"] = new[] { "PatchLuncher" },
         ["StarGate"] = new[] { "StarGateManager", "ObjectManager", "ConnectRewardData", "UILoadingPage", "UILoadingPage/arrAtlas[15]",
-            // the talk: each side's portrait, name and line (typed out) in the talk screen, the helper's line in its bubble
-            "GameTalkUI/cinemaRoot/cinemaLeft/cinemaPicLeft:UISprite", "GameTalkUI/cinemaRoot/cinemaLeft/cinemaNameLeft:UILabel",
-            "GameTalkUI/cinemaRoot/cinemaLeft/cinemaLeftText:UILabel", "GameTalkUI/cinemaRoot/cinemaLeft/cinemaLeftText:TypewriterEffect",
-            "GameTalkUI/cinemaRoot/cinemaRight/cinemaPicRight:UISprite", "GameTalkUI/cinemaRoot/cinemaRight/cinemaNameRight:UILabel",
-            "GameTalkUI/cinemaRoot/cinemaRight/cinemaRightText:UILabel", "GameTalkUI/cinemaRoot/cinemaRight/cinemaRightText:TypewriterEffect",
-            "GameTalkUI/helperRoot/helperText:UILabel", "GameTalkUI/helperRoot/helperText:TypewriterEffect",
-            "GameTalkUI cinemaLeft=cinemaRoot/cinemaLeft cinemaPicLeft=cinemaRoot/cinemaLeft/cinemaPicLeft cinemaNameLeft=cinemaRoot/cinemaLeft/cinemaNameLeft "
-                + "cinemaLeftText=cinemaRoot/cinemaLeft/cinemaLeftText cinemaRight=cinemaRoot/cinemaRight cinemaPicRight=cinemaRoot/cinemaRight/cinemaPicRight "
-                + "cinemaNameRight=cinemaRoot/cinemaRight/cinemaNameRight cinemaRightText=cinemaRoot/cinemaRight/cinemaRightText helperText=helperRoot/helperText" },
+            // the talk: each side's portrait, name and line (typed out) in the talk screen, the helper's line in its bubble;
+            // both below the talk's ui root (uiRoot), which RunTalk hides for the second the talk screen opens
+            "GameTalkUI/uiRoot/cinemaRoot/cinemaLeft/cinemaPicLeft:UISprite", "GameTalkUI/uiRoot/cinemaRoot/cinemaLeft/cinemaNameLeft:UILabel",
+            "GameTalkUI/uiRoot/cinemaRoot/cinemaLeft/cinemaLeftText:UILabel", "GameTalkUI/uiRoot/cinemaRoot/cinemaLeft/cinemaLeftText:TypewriterEffect",
+            "GameTalkUI/uiRoot/cinemaRoot/cinemaRight/cinemaPicRight:UISprite", "GameTalkUI/uiRoot/cinemaRoot/cinemaRight/cinemaNameRight:UILabel",
+            "GameTalkUI/uiRoot/cinemaRoot/cinemaRight/cinemaRightText:UILabel", "GameTalkUI/uiRoot/cinemaRoot/cinemaRight/cinemaRightText:TypewriterEffect",
+            "GameTalkUI/uiRoot/helperRoot/helperText:UILabel", "GameTalkUI/uiRoot/helperRoot/helperText:TypewriterEffect",
+            "GameTalkUI cinemaRoot=uiRoot/cinemaRoot helperRoot=uiRoot/helperRoot cinemaLeft=uiRoot/cinemaRoot/cinemaLeft cinemaPicLeft=uiRoot/cinemaRoot/cinemaLeft/cinemaPicLeft cinemaNameLeft=uiRoot/cinemaRoot/cinemaLeft/cinemaNameLeft "
+                + "cinemaLeftText=uiRoot/cinemaRoot/cinemaLeft/cinemaLeftText cinemaRight=uiRoot/cinemaRoot/cinemaRight cinemaPicRight=uiRoot/cinemaRoot/cinemaRight/cinemaPicRight "
+                + "cinemaNameRight=uiRoot/cinemaRoot/cinemaRight/cinemaNameRight cinemaRightText=uiRoot/cinemaRoot/cinemaRight/cinemaRightText helperText=uiRoot/helperRoot/helperText" },
         ["ServerSelect_mobile"] = new[] { "UIServerSelect_mobile", "UIServerSelect_mobile/accessTermsObj:UIAccessTerms", "UICamera" },
         ["CharSelect_New2"] = new[] { "UI_CharSelectScene", "UICharacterSelect", "UICamera",
             "UICharacterSelect/goCharacter_Create01:UIPanel", "UICharacterSelect/goCharacter_Create02:UIPanel" }
