@@ -62,7 +62,7 @@ namespace Tests
         [Fact]
         public void TheDailyMissionAndItsAllClearBonusAreClaimedOnce()
         {
-            Assert.Contains("UIQuestSubItem(Clone)/titleLabel: Daily hunt 1", m_Run.player);
+            Assert.Contains("UIQuestSubItem(Clone)/titleLabel: Daily hunt 2", m_Run.player);
             Assert.Contains("achievement reward: Rewa Daily hunt 1 (5), 50 achievement exp; achievement grade 0 -> 1, 0 exp", m_Run.server);
             Assert.Contains("Grade_Up(Clone)/infoLabel: 1 등급이 되었습니다.", m_Run.player);
             Assert.Single(Regex.Matches(m_Run.server, @"daily all-clear: Rewa \(1 missions\) gets Red diamond x10"));
