@@ -41,7 +41,6 @@ namespace GameServer
         static readonly Dictionary<string, GameSession> s_ByUser = new Dictionary<string, GameSession>();
 
         RewardState Rw => m_Pc.rewards;
-        static XML_GameData Data => Tables.Get<XML_GameData_Table>("Table_GameData").tabledata[0];
         static XML_Achievement AchievementRow(int index)
             => Tables.Get<XML_Achievement_Table>("Table_Achievement").achievement.Find(a => a.index == index);
         static string ItemName(int index) => ItemRow(index)?.name ?? index.ToString();
@@ -85,13 +84,20 @@ namespace GameServer
             }
         }
 
+        /// <summary>Whether GiveItem has room for the item: a currency or a general item the bag holds adds to its
+        /// count, anything else needs a free bag slot.</summary>
+        bool FitsInBag(int index)
+        {
+            var row = ItemRow(index);
+            return row?.main_type == "ic_money" || (row?.main_type == "ic_general" && m_Pc.bag.Any(i => i.index == index && i.inventory == (byte)INVEN_TYPE.IT_BASE))
+                || FreeBagSlot() != 0;
+        }
+
         /// <summary>A reward into the bag (GiveItem), or into the mail when it needs a bag slot and the bag is full.</summary>
         string Reward(int index, int count, string from)
         {
             if (index == 0 || count == 0) return null;
-            var row = ItemRow(index);
-            bool stacks = row?.main_type == "ic_money" || (row?.main_type == "ic_general" && m_Pc.bag.Any(i => i.index == index && i.inventory == (byte)INVEN_TYPE.IT_BASE));
-            if (!stacks && FreeBagSlot() == 0)
+            if (!FitsInBag(index))
             {
                 AddMail(from, from, index, count);
                 return $"{ItemName(index)} x{count} (bag full: to the mail)";
@@ -166,7 +172,7 @@ namespace GameServer
             var rw = Rw;
             int level = rw.achievementLevel;
             rw.achievementExp += exp;
-            var grades = Data.achievement_levelup_info[0].achievement_levelup;
+            var grades = GameData.achievement_levelup_info[0].achievement_levelup;
             for (var next = grades.Find(g => g.index == rw.achievementLevel + 1); next != null && rw.achievementExp >= next.exp; next = grades.Find(g => g.index == rw.achievementLevel + 1))
             {
                 rw.achievementExp -= next.exp;
@@ -206,7 +212,7 @@ namespace GameServer
         {
             if (m_Pc == null) return;
             int guide = r.d();
-            var row = Data.system_guide[0].system_guide.Find(g => g.index == guide);
+            var row = GameData.system_guide[0].system_guide.Find(g => g.index == guide);
             lock (Rw)
             {
                 int state = Rw.guides.TryGetValue(guide, out var s) ? s : -1;
@@ -278,8 +284,8 @@ namespace GameServer
                             if (count != day) { refused = $"today is day {day + 1}"; break; }
                             if (week ? rw.weekTaken : rw.monthTaken) { refused = "already taken today"; break; }
                             var (item, num) = week
-                                ? Data.attendance_week_info[0].attendance_week.Where(x => x.index == day + 1).Select(x => (x.reward_item_index_1, x.reward_item_num_1)).FirstOrDefault()
-                                : Data.attendance_month_info[0].attendance_month.Where(x => x.index == day + 1).Select(x => (x.reward_item_index_1, x.reward_item_num_1)).FirstOrDefault();
+                                ? GameData.attendance_week_info[0].attendance_week.Where(x => x.index == day + 1).Select(x => (x.reward_item_index_1, x.reward_item_num_1)).FirstOrDefault()
+                                : GameData.attendance_month_info[0].attendance_month.Where(x => x.index == day + 1).Select(x => (x.reward_item_index_1, x.reward_item_num_1)).FirstOrDefault();
                             if (week) rw.weekTaken = true; else rw.monthTaken = true;
                             got = Reward(item, num, "Attendance") ?? "nothing";
                             break;
@@ -291,7 +297,7 @@ namespace GameServer
                             if (slot != rw.keepTaken + 1 || slot > PlaytimeSlots.Length) { refused = $"{rw.keepTaken} taken"; break; }
                             if (played < PlaytimeSlots[slot - 1]) { refused = $"{played} s played of {PlaytimeSlots[slot - 1]}"; break; }
                             rw.keepTaken = slot;
-                            var row = Data.attendance_keep_connection_info[0].attendance_keep_connection.Find(x => x.index == slot);
+                            var row = GameData.attendance_keep_connection_info[0].attendance_keep_connection.Find(x => x.index == slot);
                             got = row == null ? "nothing" : string.Join(", ", new[] { Reward(row.reward_item_index_1, row.reward_item_num_1, "Playtime"),
                                 Reward(row.reward_item_index_2, row.reward_item_num_2, "Playtime") }.Where(x => x != null));
                             break;
@@ -343,9 +349,7 @@ namespace GameServer
                 var got = new List<(int index, int count, long uid)>();
                 foreach (var m in mails)
                 {
-                    var row = ItemRow(m.itemIndex);
-                    bool stacks = row?.main_type == "ic_money" || (row?.main_type == "ic_general" && m_Pc.bag.Any(i => i.index == m.itemIndex && i.inventory == (byte)INVEN_TYPE.IT_BASE));
-                    if (!stacks && FreeBagSlot() == 0)
+                    if (!FitsInBag(m.itemIndex))
                     {
                         Console.Out.WriteLine($"[GameServer] mail refused: {m_Pc.name} mail {m.mid}: the bag is full");
                         continue;
