@@ -34,7 +34,9 @@ namespace Tests
                     // back to character select; the next start plays the tutorial, skipped and finished
                     + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenOption; wait 5; click UIOptionManager.OnclickOptionTab 3; wait 2; click UIOption_Account.GotoCharSelect; wait 200; "
                     + "click UICharacterSelect.ClickSelectCharacter 0; click UICharacterSelect.ClickStart; wait 200; screen; "
-                    + "click TutorialManager.OnRecvSkip; wait 30; click TutorialManager.OnRecvFinishTutorial; wait 400; screen; quit";
+                    + "click TutorialManager.OnRecvSkip; wait 30; click TutorialManager.OnRecvFinishTutorial; wait 400; screen; "
+                    // this second entry opens the event package, whose button opens the store
+                    + "click UIOpenEventPackage.OnClickOpenShop; wait 30; screen; quit";
                 player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Ques") + "wait 90\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
                 server = gameServer.log;
             }
@@ -50,6 +52,13 @@ namespace Tests
             Assert.Contains("[Player] scene loaded: tutorial_field", m_Run.player);
             Assert.Contains("[Player] scene loaded: TutorialScene (additive)", m_Run.player);
             Assert.Equal(2, Regex.Matches(m_Run.server, @"enter: Ques as object").Count);
+        }
+
+        [Fact]
+        public void AReturnVisitOpensTheEventPackageWhoseButtonOpensTheStore()
+        {
+            Assert.DoesNotContain("[Player] click UIOpenEventPackage", m_Run.player);
+            Assert.Contains("goMenuRoot/05_UIStore(Clone)/UIMoney_Box/label_gold: ", m_Run.player);
         }
 
         [Fact]

@@ -7,7 +7,7 @@ namespace Tests
 {
     /// <summary>Rewards (issue 16): one run of a new Lancer that kills slimes up to level 3, follows the
     /// skill guide to its reward, claims an achievement and the daily mission with its all-clear bonus,
-    /// takes the attendance reward twice, uses a wrong and a good coupon and takes the coupon's mail.</summary>
+    /// takes the attendance reward from the window that the event package opens and again from the HUD, uses a wrong and a good coupon and takes the coupon's mail.</summary>
     public class RewardTests : IClassFixture<RewardTests.Run>
     {
         public sealed class Run
@@ -28,9 +28,12 @@ namespace Tests
                     // the achievement, the daily mission and its all-clear bonus (twice)
                     + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenAchievement; wait 5; click UIAchievement.ChangeTab 1; wait 5; click UIAchievement.AllRequest; wait 10; screen; click UIGameMenu.Close_Window; wait 5; "
                     + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenQuest; wait 5; click UIQuestTop.ClicTypeTab 1; wait 5; click UIQuestSubMenu.OnClickAllRequest; wait 10; screen; "
-                    + "click UIQuestSubMenu.OnClickClearRequest; wait 10; screen; click UIQuestSubMenu.OnClickClearRequest; wait 10; screen; click UIGameMenu.Close_Window; wait 5; "
-                    // attendance, twice
-                    + "click UIGame.ClickOpenConnectReward; wait 10; click UIConnectReward.RewardButtonClick; wait 10; click UIConnectReward.RewardButtonClick; wait 10; screen; click UIGameMenu.Close_Window; wait 5; "
+                    + "click UIQuestSubMenu.OnClickClearRequest; wait 10; screen; click UIQuestSubMenu.OnClickClearRequest; wait 10; screen; "
+                    // the refusal's box waits behind the reward boxes (1.5 s each)
+                    + "wait 85; screen; wait 85; screen; wait 85; screen; click UIGameMenu.Close_Window; wait 5; "
+                    // attendance: closing the open event package opens the reward window 3 s later; then again from the HUD
+                    + "click UIOpenEventPackage.OnClickClose; wait 200; click UIConnectReward.RewardButtonClick; wait 10; click UIGameMenu.Close_Window; wait 5; "
+                    + "click UIGame.ClickOpenConnectReward; wait 10; click UIConnectReward.RewardButtonClick; wait 10; screen; click UIGameMenu.Close_Window; wait 5; "
                     // coupons: a wrong one, then a good one; its mail
                     + $"click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenOption; wait 5; click UIOptionManager.OnclickOptionTab 3; wait 5; {Coupon}WRONG1; wait 30; screen; {Coupon}WELCOME2024; wait 30; screen; "
                     + "click UIGameMenu.Close_Window; wait 5; click UIGame.ClickOpenMail; wait 10; screen; click UIMail_Item.ClickRecv; wait 10; screen; quit";
@@ -72,6 +75,9 @@ namespace Tests
         [Fact]
         public void TheAttendanceRewardIsTakenOnce()
         {
+            // the window that closing the event package opened took the claim; the HUD's found the day taken
+            Assert.DoesNotContain("[Player] click UIOpenEventPackage", m_Run.player);
+            Assert.DoesNotContain("[Player] click UIConnectReward", m_Run.player);
             Assert.Single(Regex.Matches(m_Run.server, "attendance: Rewa takes month day 1: Gold x500"));
         }
 

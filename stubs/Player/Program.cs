@@ -89,6 +89,8 @@ public static class Player
             // the potion buttons, HP then MP
             .Concat(Array("UIGamePad/_potionSlot", 2, "UIPotionSlot")).Concat(Enumerable.Range(0, 2).Select(i => $"UIGamePad/_potionSlot{i}:UIButton")).ToArray(),
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
+        // the open event package (a new character's first quest, or each later entry into the world)
+        ["UIOpenEvent_Pakage"] = new[] { "UIOpenEventPackage" },
         // the quest window: its four type tabs (quests; the daily, weekly and monthly missions, whose
         // tab UIQuestSubMenu reads as typeTab[main type - 1]), the mission page with its list in a scroll view and the all-clear bonus icon,
         // the quest page with a chapter tab and the list (a grid that centers on a row, in its scroll view)
