@@ -53,6 +53,58 @@ namespace Tests
             return stdout.Result + stderr.Result;
         }
 
+        /// <summary>A Player pointed at the server that takes its typed commands step by step, as a user
+        /// at a terminal does, so that two of them can take turns.</summary>
+        public sealed class Live
+        {
+            readonly Process m_Process;
+            readonly StringBuilder m_Output = new StringBuilder();
+
+            public Live()
+            {
+                var psi = Start("Player.dll");
+                psi.Environment["PLAYER_DATA"] = Directory.CreateTempSubdirectory("player").FullName;
+                psi.Environment["http_proxy"] = $"http://127.0.0.1:{WebPort}";
+                psi.Environment["LOBBY_SERVER_IP"] = "127.0.0.1";
+                m_Process = new Process { StartInfo = psi };
+                m_Process.OutputDataReceived += (_, e) => { lock (m_Output) m_Output.AppendLine(e.Data); };
+                m_Process.ErrorDataReceived += (_, e) => { lock (m_Output) m_Output.AppendLine(e.Data); };
+                m_Process.Start();
+                m_Process.BeginOutputReadLine();
+                m_Process.BeginErrorReadLine();
+            }
+
+            /// <summary>What it has printed so far.</summary>
+            public string output { get { lock (m_Output) return m_Output.ToString(); } }
+
+            /// <summary>Types the commands ("; " between them).</summary>
+            public void Type(string commands)
+            {
+                m_Process.StandardInput.Write(commands.Replace("; ", "\n").Replace("\r", "") + "\n");
+                m_Process.StandardInput.Flush();
+            }
+
+            /// <summary>Lets frames run until the text shows in what this Player or the server printed.</summary>
+            public void WaitFor(string text, Server server, int timeoutSeconds = 120)
+            {
+                for (var clock = Stopwatch.StartNew(); !output.Contains(text) && !server.log.Contains(text); Thread.Sleep(500))
+                {
+                    if (clock.Elapsed.TotalSeconds > timeoutSeconds) throw new TimeoutException(text + "\n" + output);
+                    Type("wait 30");
+                }
+            }
+
+            /// <summary>Quits and gives all that it printed.</summary>
+            public string Quit()
+            {
+                Type("quit");
+                m_Process.StandardInput.Close();
+                if (!m_Process.WaitForExit(120 * 1000)) m_Process.Kill(true);
+                m_Process.WaitForExit();
+                return output;
+            }
+        }
+
         /// <summary>The stand-in GameServer on this machine's loopback ports, keeping what it prints;
         /// disposing it stops it.</summary>
         public static Server StartServer() => new Server(Start("GameServer.dll"));
