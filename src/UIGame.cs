@@ -243,6 +243,7 @@ public class UIGame : MonoBehaviour {
 
 						if(goPopup_Player.activeSelf)
 							goPopup_Player.SetActive(false);
+						_IsPlayerUI(targetObject);
 					}
 				}
 			}

@@ -106,12 +106,7 @@ namespace GameServer
                 case C2G_PROTOCOL.C2G_ETC:
                     HandleEtc((EVENT_PROTOCOL)r.b(), r);
                     break;
-                case C2G_PROTOCOL.C2G_CHAT:
-                    {
-                        byte channel = r.b();
-                        Send(P(G2C_PROTOCOL.G2C_R_CHAT).b(channel).s(m_Pc?.name ?? "").s(r.s()));
-                        break;
-                    }
+                case C2G_PROTOCOL.C2G_CHAT: Chat(r); break;
                 case C2G_PROTOCOL.C2G_CRAFT: r.b(); Craft(r); break;   // CRAFT_PROTOCOL_CREATE, the only sub-code
                 case C2G_PROTOCOL.C2G_GUARDIAN: HandleGuardian((CHARACTER_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_TARGET:

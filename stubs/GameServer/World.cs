@@ -140,7 +140,7 @@ namespace GameServer
             {
                 if (s_Accounts.Values.SelectMany(x => x.characters).Any(c => c.name == name)) return null;
                 var start = Tables.Map(1);
-                var c = new Character { name = name, pid = ++s_NextPid, realm = realm, race = race, gender = gender, cls = cls, shape = shape,
+                var c = new Character { name = name, pid = ++s_NextPid, admin = GameSession.AdminOf(name), realm = realm, race = race, gender = gender, cls = cls, shape = shape,
                     x = start.sp_x, z = start.sp_z, y = start.sp_y };
                 c.bag.AddRange(GameSession.StartingItems(c));
                 Combat.SetLevelStats(c, true);
@@ -193,6 +193,12 @@ namespace GameServer
         {
             lock (s_Lock) return s_InWorld.Where(o => o.pc.mapId == map).ToList();
         }
+
+        /// <summary>The sessions in the world.</summary>
+        public static List<GameSession> InWorld() { lock (s_Lock) return s_InWorld.ToList(); }
+
+        /// <summary>The session in the world of the character of that name, or null.</summary>
+        public static GameSession ByName(string name) { lock (s_Lock) return s_InWorld.Find(o => o.pc.name == name); }
 
         /// <summary>The other sessions on the same map as this one.</summary>
         public static List<GameSession> OnMap(GameSession s)

@@ -74,10 +74,13 @@ public static class Player
         ["UI_CharSelect_Create"] = new[] { "UI_CharCreate" },
         ["UI_CharSelect_Costume"] = new[] { "UI_CharCostume", "nickNameWindow:TweenScale", "msgWindow:TweenScale" },
         // the HUD, with the parts that UIGame holds and the HUD's other screens
-        ["00_UIGame_Main3"] = new[] { "UIGame", "Camera:Camera", "Camera:UICamera", "uiStick:UIGameStick", "uiHPGaugeMgr:UIPartyHPManager", "uiHPGaugeMgr/HideObj:active=false",
+        ["00_UIGame_Main3"] = new[] {
+            // the target menu (UIPopupTargetInfoMenu) that a tap on another character opens, with its name label
+            "goPopup_Player:UIPopupTargetInfoMenu", "goPopup_Player:active=false", "goPopup_Player/goPopup_Name:UILabel",
+            "UIGame goPopup_Name=goPopup_Player/goPopup_Name", "Camera:Camera", "Camera:UICamera", "uiStick:UIGameStick", "uiHPGaugeMgr:UIPartyHPManager", "uiHPGaugeMgr/HideObj:active=false",
             "Raid_button:UIRaidSearchingBtn", "sigSkillSlot:UISignatureSlot", "mapLoadSpr:TweenAlpha", "UIPlayerInfo:UIPlayerInfo",
             "UIIngameMsg:UIIngameMsg", "UIBuffToolTip:UIBuffToolTip", "UIDungeonCount:UIDungeonCount", "UINotice:UINotice",
-            "UITimeCounter:UITimeCounter", "UIDebuffWarnning:UIDebuffWarnning", "UIBottomChat:UIBottomChat", "UIBottomChat/textList:UIChatTextList", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
+            "UITimeCounter:UITimeCounter", "UIDebuffWarnning:UIDebuffWarnning", "UIBottomChat:UIBottomChat", "UIBottomChat/textList:UIChatTextList style=Chat", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
             "UIGamePad:UIGamePad", "UIGamePad/guardianSlot:UISkillSlot", "UIGamePad/attckBtn:UIPressButton",
             // the three guardian quick-summon slots (UIGuardianSlot, SlotNum 0..2)
             "UIGamePad/uiguardianSlot[3]", "UIGamePad/uiguardianSlot0:UIGuardianSlot SlotNum=0", "UIGamePad/uiguardianSlot1:UIGuardianSlot SlotNum=1",
@@ -89,6 +92,19 @@ public static class Player
             // the potion buttons, HP then MP
             .Concat(Array("UIGamePad/_potionSlot", 2, "UIPotionSlot")).Concat(Enumerable.Range(0, 2).Select(i => $"UIGamePad/_potionSlot{i}:UIButton")).ToArray(),
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
+        // the chat window: its tabs named by their CHAT_TYPE (all types, sight, whisper, all, channel, party, system),
+        // the text list, the input (an edit runs OnChangeChat), the send button (sends the input's text; its first
+        // child the world chat's cost icon), the whisper-target popup (its friends, guild and search tabs named by their
+        // number; the search's row)
+        // and the emoticon popup (its button template)
+        ["UIChatWindow"] = new[] { "textList:UIChatTextList style=Chat", "sendBtn/costIcon:" }
+            .Concat(new[] { 9, 0, 1, 2, 4, 5, 6 }.Select(t => $"tabs/{t}:UIChatTab"))
+            .Concat(Enumerable.Range(0, 3).Select(i => $"SelectTargetPopup/tabs/{i}:UITabBase"))
+            .Concat(new[] { "SelectTargetPopup:UIChatPopupSelectTarget tabArray=SelectTargetPopup/tabs/0,SelectTargetPopup/tabs/1,SelectTargetPopup/tabs/2",
+                "SelectTargetPopup:active=false", "SelectTargetPopup/inputBox:UIInput", "SelectTargetPopup/SearchResult:UIChatWisperListItem",
+                "EmoticonPopup:UIChatPopupEmoticon", "EmoticonPopup:active=false", "EmoticonPopup/cashingObj:UISprite" })
+            .Concat(new[] { "UIChat chatPopupArray=SelectTargetPopup,EmoticonPopup chatTabArray=" + string.Join(",", new[] { 9, 0, 1, 2, 4, 5, 6 }.Select(t => $"tabs/{t}")),
+                "inputText:UIInput onChange=UIChat.OnChangeChat(inputText.value)", "sendBtn:UIButton onClick=UIChat.OnSendChat(inputText.value)" }).ToArray(),
         // the quest window: its four type tabs (quests; the daily, weekly and monthly missions, whose
         // tab UIQuestSubMenu reads as typeTab[main type - 1]), the mission page with its list in a scroll view and the all-clear bonus icon,
         // the quest page with a chapter tab and the list (a grid that centers on a row, in its scroll view)

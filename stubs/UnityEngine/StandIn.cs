@@ -161,7 +161,8 @@ namespace UnityEngine
         /// by default); an entry "child/path:Script" puts a script on an object below it, and
         /// "[child/]field[N]" gives an array field of the scripts there N elements, and "Script field=value
         /// position=x,y,z layer=Name" sets a field or property of the script, and the place and layer of its
-        /// object (an object field's value is the path of an object below the root, "/" the root itself;
+        /// object (an object field's value is the path of an object below the root, "/" the root itself, an array's
+        /// or list's paths separated by commas; "onClick=Script.Method(path.member)" adds an NGUI event call;
         /// "child:active=false" leaves that object inactive, as a holder of parked templates is). Then the null
         /// public fields of every script are filled.</summary>
         static GameObject Build(string name, string[] scripts = null)
@@ -197,13 +198,31 @@ namespace UnityEngine
                         f.SetValue(script, Linked(go, set[1], f.FieldType));
                         continue;
                     }
-                    if (f != null && f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                    var element = f == null ? null : f.FieldType.IsArray ? f.FieldType.GetElementType()
+                        : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : null;
+                    if (element != null && typeof(Object).IsAssignableFrom(element))
                     {
-                        // "field=path,path,...": an array of the objects of those paths below the root
+                        // "field=path,path,...": an array (or list) of the objects of those paths below the root
                         var paths = set[1].Split(',');
-                        var array = Array.CreateInstance(f.FieldType.GetElementType(), paths.Length);
-                        for (int i = 0; i < paths.Length; i++) array.SetValue(Linked(go, paths[i], f.FieldType.GetElementType()), i);
-                        f.SetValue(script, array);
+                        var array = Array.CreateInstance(element, paths.Length);
+                        for (int i = 0; i < paths.Length; i++) array.SetValue(Linked(go, paths[i], element), i);
+                        f.SetValue(script, f.FieldType.IsArray ? array : Activator.CreateInstance(f.FieldType, array));
+                        continue;
+                    }
+                    if (element != null && element.Name == "EventDelegate")
+                    {
+                        // "onClick=Script.Method(path.member)": NGUI's inspector-wired call of the prefab's script of that
+                        // type, its argument read from that member of the object of that path below the root
+                        var call = set[1].Split('(', ')', '.');
+                        var del = Activator.CreateInstance(element, go.Descendants(true).SelectMany(g => g.m_Components).First(c => c.GetType().Name == call[0]), call[1]);
+                        if (call.Length > 3)
+                        {
+                            var arg = Linked(go, call[2], typeof(GameObject)) as GameObject;
+                            var parameter = ((Array)element.GetProperty("parameters").GetValue(del)).GetValue(0);
+                            parameter.GetType().GetField("obj").SetValue(parameter, arg.m_Components.First(c => c.GetType().GetProperty(call[3]) != null || c.GetType().GetField(call[3]) != null));
+                            parameter.GetType().GetField("field").SetValue(parameter, call[3]);
+                        }
+                        ((IList)f.GetValue(script)).Add(del);
                         continue;
                     }
                     if (f != null) f.SetValue(script, Value(set[1], f.FieldType));
@@ -226,9 +245,10 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>A value as a scene or prefab table writes it: "x,y,z" for a Vector3.</summary>
+        /// <summary>A value as a scene or prefab table writes it: "x,y,z" for a Vector3, a member's name for an enum.</summary>
         static object Value(string text, Type type)
         {
+            if (type.IsEnum) return Enum.Parse(type, text);
             if (type != typeof(Vector3)) return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             var v = text.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
             return new Vector3(v[0], v[1], v[2]);
