@@ -840,7 +840,7 @@ namespace MiroZa
                 }
 
                 // Player moves always use run speed, whatever the flag says.
-                data.orgPos.nextPos(data, nX, nZ, nY, nAngle, data.runSpeed,(MOVE_FLAG)moveFlag);
+                data.orgPos.nextPos(data, nX, nY, nZ, nAngle, data.runSpeed,(MOVE_FLAG)moveFlag);
             }
         }
 

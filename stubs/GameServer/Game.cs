@@ -26,6 +26,7 @@ namespace GameServer
             for (var frame = m_Conn.Read(); frame != null; frame = m_Conn.Read())
                 Handle((C2G_PROTOCOL)frame.Value.id, new Reader(frame.Value.payload));
             LeaveMap();
+            FriendsLogout();
         }
 
         public void Send(Packet p) => m_Conn.Send(p);
@@ -89,11 +90,12 @@ namespace GameServer
                     }
                 case C2G_PROTOCOL.C2G_START:
                     Console.Out.WriteLine($"[GameServer] start: {m_Pc?.name}");
-                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); }
+                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); LoadFriends(); }
                     break;
                 case C2G_PROTOCOL.C2G_RESTART:
                     Console.Out.WriteLine($"[GameServer] back to character select: {m_Pc?.name}");
                     LeaveMap();
+                    FriendsLogout();
                     m_Pc = null;
                     SendPcList();
                     break;
@@ -125,6 +127,7 @@ namespace GameServer
                 case C2G_PROTOCOL.C2G_SYSTEM_GUIDE: HandleSystemGuide((GUIDE_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_ATTENDANCE: HandleAttendance((ATTENDANCE_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_MAIL: HandleMail((MAIL_PROTOCOL)r.b(), r); break;
+                case C2G_PROTOCOL.C2G_FRIEND: HandleFriend((BILLBOARD_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;

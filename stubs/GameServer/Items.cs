@@ -66,6 +66,9 @@ namespace GameServer
                 case ITEM_PROTOCOL.IP_SIGNATURE_SKILLUP: if (m_Pc != null) SmithSkillUp(r); break;
                 case ITEM_PROTOCOL.IP_DECOMPOSITION_REQUEST: if (m_Pc != null) Decompose(r); break;
                 case ITEM_PROTOCOL.IP_BUY: if (m_Pc != null) BuyGoods(r); break;
+                case ITEM_PROTOCOL.IP_TRADE_ASK: case ITEM_PROTOCOL.IP_TRADE_ANSWER: case ITEM_PROTOCOL.IP_TRADE_REGISTER_ITEM:
+                case ITEM_PROTOCOL.IP_TRADE_REGISTER_DIAMOND: case ITEM_PROTOCOL.IP_TRADE_LOCK_ITEM: case ITEM_PROTOCOL.IP_TRADE_LOCK_DIAMOND:
+                case ITEM_PROTOCOL.IP_TRADE_CONFIRM_ITEM: case ITEM_PROTOCOL.IP_TRADE_CONFIRM_DIAMOND: case ITEM_PROTOCOL.IP_TRADE_CANCEL: HandleTrade(sub, r); break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ITEM {sub}");
                     break;

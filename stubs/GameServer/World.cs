@@ -42,6 +42,7 @@ namespace GameServer
         public readonly Dictionary<int, QuestState> quests = new Dictionary<int, QuestState>();   // the quests it holds, by index
         public readonly HashSet<int> questsDone = new HashSet<int>();                              // the quests rewarded
         public readonly RewardState rewards = new RewardState();               // achievements, guides, attendance, mail (Rewards.cs)
+        public readonly FriendState friends = new FriendState();               // friends, requests, friendship points (Friends.cs)
     }
 
     /// <summary>An item in a character's bag.</summary>
@@ -127,6 +128,12 @@ namespace GameServer
             for (int i = 0; i < v.Length; i += 2)
                 if (v[i] == (int)money) return v[i + 1];
             return 0;
+        }
+
+        /// <summary>The character, of any account, that matches (null: none).</summary>
+        public static Character Find(Func<Character, bool> match)
+        {
+            lock (s_Lock) return s_Accounts.Values.SelectMany(a => a.characters).FirstOrDefault(match);
         }
 
         public static bool IsRegistered(string userId) { lock (s_Lock) return s_Accounts.ContainsKey(userId); }

@@ -88,7 +88,9 @@ public static class Player
             .Concat(Enumerable.Range(0, 9).Select(i => $"UIGamePad/_skillBtn{i}:UISkillSlot"))
             // the potion buttons, HP then MP
             .Concat(Array("UIGamePad/_potionSlot", 2, "UIPotionSlot")).Concat(Enumerable.Range(0, 2).Select(i => $"UIGamePad/_potionSlot{i}:UIButton")).ToArray(),
-        ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
+        // the menus' root, with the target menu (what the code offers on another character) until the target
+        // menu's own opening comes
+        ["00_UIGame_Menu"] = new[] { "UIGameMenu", "targetMenu:UIPopupTargetInfoMenu" },
         // the quest window: its four type tabs (quests; the daily, weekly and monthly missions, whose
         // tab UIQuestSubMenu reads as typeTab[main type - 1]), the mission page with its list in a scroll view and the all-clear bonus icon,
         // the quest page with a chapter tab and the list (a grid that centers on a row, in its scroll view)
@@ -238,7 +240,19 @@ public static class Player
         ["UIGuardian_gacha_Eff"] = new[] { "ParticleSystem" },
         ["UIGuardian_gacha_Eff_green"] = new[] { "ParticleSystem" },
         ["UIGuardian_gacha_Eff_blue"] = new[] { "ParticleSystem" },
-        ["UI_Trade"] = new[] { "UITrade" },
+        // the trade window: the item and diamond count popups (hidden until opened), the trade chat with its
+        // text list and its input, whose label the chat reads
+        ["UI_Trade"] = new[] { "UITrade", "popupItemCounter:UITrade_ItemCounter", "popupItemCounter:active=false",
+            "popupCashCounter:UITrade_CashCounter", "popupCashCounter:active=false", "tradeChat/textList:UIChatTextList",
+            "tradeChat/inputBox:UIInput", "tradeChat/inputBox/label:UILabel", "tradeChat:UITradeChat inputLabel=tradeChat/inputBox/label" },
+        // the friend window: four tabs named by their index (each with its "new" mark), the list (a grid in a
+        // scroll view) and the hidden pool of rows, the counts (a title, then its value), the search result row
+        ["20_UIFriend"] = new[] { "scrollView:UIScrollView", "scrollView:UIPanel", "scrollView/CurrList:UIGrid", "HideObj:active=false",
+            "RefreshRecommendListBtn:UIButton", "RefreshRecommendListBtn:UISprite" }
+            .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { $"tabs/{i}:UIFriendTab", $"tabs/{i}/NewRecvImage:" }))
+            .Concat(new[] { "FriendCount", "FriendShipCount", "WaitCount" }.SelectMany(c => new[] { $"{c}/title:UILabel", $"{c}/value:UILabel" }))
+            .Concat(FriendRow("searchResult")).Append("UIFriendManager tabs=tabs/0,tabs/1,tabs/2,tabs/3 CurrList=scrollView/CurrList").ToArray(),
+        ["UIFriend_CharacterItem"] = FriendRow(null).ToArray(),
         // the blacksmith: the seven tab buttons, the sound list and the panels, each with its item
         // list (a grid in the panel, which scrolls), tab buttons in a row of their own (each with its
         // off and on looks), result popup and what the code reads on them
@@ -324,6 +338,15 @@ public static class Player
                 $"{panel}:{script} goTabButton=" + string.Join(",", Enumerable.Range(0, 3).Select(i => $"{panel}/tabs/{i}")) }
             .Concat(Enumerable.Range(0, 3).SelectMany(i => new[] { $"{panel}/tabs/{i}/off:", $"{panel}/tabs/{i}/on:" }))
             .Concat(entries.Select(e => $"{panel}/{e}"));
+
+    /// <summary>A friend row (UIFriendCharacterItemInfo) on that object (null: the prefab's root): its eight
+    /// buttons (party, send points, delete, refuse, accept, cancel, request, receive points), each with its sprite.</summary>
+    static IEnumerable<string> FriendRow(string at)
+    {
+        string p = at == null ? "" : at + "/";
+        return Enumerable.Range(0, 8).SelectMany(i => new[] { $"{p}btnArray{i}:UIButton", $"{p}btnArray{i}:UISprite" })
+            .Prepend($"{p}btnArray[8]").Prepend(at == null ? "UIFriendCharacterItemInfo" : $"{at}:UIFriendCharacterItemInfo");
+    }
 
     /// <summary>A system guide's tutorial: its full-screen button, text box, step objects and guide index.</summary>
     static string[] Guide(string script, int index, int steps = 12)
