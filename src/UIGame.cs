@@ -240,6 +240,7 @@ public class UIGame : MonoBehaviour {
 							return;
 						}
 						ObjectManager.instance.playerData.objectData.animator.userSelectTargetData = targetObject;
+						m_TouchID = targetObject.nOID;
 
 						if(goPopup_Player.activeSelf)
 							goPopup_Player.SetActive(false);

@@ -125,6 +125,7 @@ namespace GameServer
                 case C2G_PROTOCOL.C2G_SYSTEM_GUIDE: HandleSystemGuide((GUIDE_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_ATTENDANCE: HandleAttendance((ATTENDANCE_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_MAIL: HandleMail((MAIL_PROTOCOL)r.b(), r); break;
+                case C2G_PROTOCOL.C2G_PARTY: HandleParty((PARTY_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;

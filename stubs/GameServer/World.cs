@@ -194,6 +194,12 @@ namespace GameServer
             lock (s_Lock) return s_InWorld.Where(o => o.pc.mapId == map).ToList();
         }
 
+        /// <summary>The session in the world whose character has that name, or null.</summary>
+        public static GameSession ByName(string name)
+        {
+            lock (s_Lock) return s_InWorld.FirstOrDefault(o => o.pc?.name == name);
+        }
+
         /// <summary>The other sessions on the same map as this one.</summary>
         public static List<GameSession> OnMap(GameSession s)
         {

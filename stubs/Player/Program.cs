@@ -4,7 +4,8 @@
 // stand for it.
 //   click Type.Method [arg...]   calls that public handler on the live object, as NGUI's
 //                                inspector-wired EventDelegate does ("object:Type" names the one
-//                                on the object of that name)
+//                                on the object of that name, "parent/object:Type" the one on the
+//                                object of that name below a parent of that name)
 //   click Type.field             touches the widget that the live object holds in that field
 //                                (NGUI's OnClick, as a tap on it sends)
 //   type Type.field text         sets the value of that UIInput (or string field)
@@ -89,6 +90,19 @@ public static class Player
             // the potion buttons, HP then MP
             .Concat(Array("UIGamePad/_potionSlot", 2, "UIPotionSlot")).Concat(Enumerable.Range(0, 2).Select(i => $"UIGamePad/_potionSlot{i}:UIButton")).ToArray(),
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
+        // the party window: the members' panel (PartyManaged) with five member slots in its grid, each with
+        // the leader's kick and entrust buttons (leaderbtns); the invite panel (SearchWindow) with the friend,
+        // guild and search tabs named by their index, the typed name (inputBox), the list in its scroll view,
+        // the spare list rows parked in HideObj
+        ["19_UIParty"] = new[] { "PartyManaged:TweenPosition", "PartyManaged/m_GridParty:UIGrid", "SearchWindow:TweenPosition",
+            "SearchWindow/SearchWindowView:UIScrollView", "SearchWindow/SearchWindowView:UIPanel", "SearchWindow/SearchWindowView/SearchGrid:UIGrid",
+            "SearchWindow/inputBox:UIInput", "SearchWindow/searchResult:UIPartySearchItem", "HideObj:active=false",
+            "SearchWindow/tabs/0:UITabBase", "SearchWindow/tabs/1:UITabBase", "SearchWindow/tabs/2:UITabBase",
+            "UIPartyManager m_GridParty=PartyManaged/m_GridParty partyManagedTweenPos=PartyManaged SearchWindowTweenPos=SearchWindow "
+                + "SearchWindowView=SearchWindow/SearchWindowView SearchGrid=SearchWindow/SearchWindowView/SearchGrid inputBox=SearchWindow/inputBox "
+                + "searchResult=SearchWindow/searchResult TabArray=SearchWindow/tabs/0,SearchWindow/tabs/1,SearchWindow/tabs/2" }
+            .Concat(Enumerable.Range(0, 5).Select(i => $"PartyManaged/m_GridParty/member{i}:UIPartyMember"))
+            .Concat(Enumerable.Range(0, 5).Select(i => $"HideObj/item{i}:UIPartySearchItem")).ToArray(),
         // the quest window: its four type tabs (quests; the daily, weekly and monthly missions, whose
         // tab UIQuestSubMenu reads as typeTab[main type - 1]), the mission page with its list in a scroll view and the all-clear bonus icon,
         // the quest page with a chapter tab and the list (a grid that centers on a row, in its scroll view)
@@ -183,6 +197,7 @@ public static class Player
         // the money box (the inventory's extension) and the two-button box: their texts in the popup, the buttons' captions
         ["UIMessageBox_Money"] = new[] { "UIMessageBox_Money", "Popup/Label_Text:UILabel", "Popup/Label_Cost:UILabel", "Popup/spr_icon_money:UISprite" },
         ["UIMessageBox_TwoButton"] = new[] { "UIMessageBox_TwoButton", "Popup/Label_Text:UILabel", "YES_Btn/Label:UILabel", "NO_Btn/Label:UILabel" },
+        ["UIMessageBox_Party"] = new[] { "UIMessageBox_Party", "Popup/Label_Text:UILabel" },
         ["UIMessageBox_Chase"] = new[] { "UIMessageBox_Chase", "MoveBtn:UIButton", "ImmediatelyMoveBtn:UIButton",
             "ProtalMoveBtn:UIButton", "WarningLabel:UILabel" },
         // the options window and its four tabs
@@ -487,12 +502,14 @@ public static class Player
         }
     }
 
-    /// <summary>The live script of that type; "object:Type" the one on the object of that name.</summary>
+    /// <summary>The live script of that type; "object:Type" the one on the object of that name
+    /// ("parent/object:Type" below a parent of that name).</summary>
     static Component Live(string typeName)
     {
         var parts = typeName.Split(':');
         var type = StandIn.FindScriptType(parts[^1]) ?? throw new Exception($"no script named {parts[^1]}");
-        return UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => parts.Length == 1 || c.name == parts[0])
+        return UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
+            .FirstOrDefault(c => parts.Length == 1 || c.name == parts[0] || c.transform.parent?.name + "/" + c.name == parts[0])
             ?? throw new Exception($"no live {typeName}");
     }
 
