@@ -36,8 +36,7 @@ namespace GameServer
             else if (channel == CHAT_TYPE.CT_SIGHT) to = World.OnMap(this).Append(this).ToList();
             else if (channel == CHAT_TYPE.CT_PARTY)
             {
-                to = new List<GameSession>();
-                PartySessions(to);
+                to = PartyMembers().ToList();
                 if (!to.Contains(this)) to.Add(this);
             }
             else to = World.InWorld();
@@ -45,9 +44,6 @@ namespace GameServer
             var p = P(G2C_PROTOCOL.G2C_R_CHAT).b((int)channel).s(m_Pc.name).s(text);
             foreach (var s in to) s.Send(p);
         }
-
-        /// <summary>The sessions of the character's party (Party.cs gives them); none outside a party.</summary>
-        partial void PartySessions(List<GameSession> members);
 
         /// <summary>A GM's cheat line, a slash command that UIChat does not run itself:
         /// "/item index [count]" gives an item, "/notice text" sends a notice to everyone.</summary>

@@ -123,6 +123,7 @@ namespace GameServer
                 case C2G_PROTOCOL.C2G_ATTENDANCE: HandleAttendance((ATTENDANCE_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_MAIL: HandleMail((MAIL_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_FRIEND: HandleFriend((BILLBOARD_PROTOCOL)r.b(), r); break;
+                case C2G_PROTOCOL.C2G_PARTY: HandleParty((PARTY_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;
