@@ -84,14 +84,21 @@ namespace Tests
                 m_Process.StandardInput.Flush();
             }
 
-            /// <summary>Lets frames run until the text shows in what this Player or the server printed.</summary>
-            public void WaitFor(string text, Server server, int timeoutSeconds = 120)
+            /// <summary>Lets frames run until the text shows (that many times) in what this Player or the server printed.</summary>
+            public void WaitFor(string text, Server server, int times = 1, int timeoutSeconds = 120)
             {
-                for (var clock = Stopwatch.StartNew(); !output.Contains(text) && !server.log.Contains(text); Thread.Sleep(500))
+                for (var clock = Stopwatch.StartNew(); Count(output, text) < times && Count(server.log, text) < times; Thread.Sleep(500))
                 {
                     if (clock.Elapsed.TotalSeconds > timeoutSeconds) throw new TimeoutException(text + "\n" + output);
-                    Type("wait 30");
+                    Type("wait 10");   // a third of a second of frames each half second, so that no waits pile up
                 }
+            }
+
+            static int Count(string s, string text)
+            {
+                int n = 0;
+                for (int i = s.IndexOf(text); i >= 0; i = s.IndexOf(text, i + text.Length)) n++;
+                return n;
             }
 
             /// <summary>Quits and gives all that it printed.</summary>
@@ -107,7 +114,12 @@ namespace Tests
 
         /// <summary>The stand-in GameServer on this machine's loopback ports, keeping what it prints;
         /// disposing it stops it.</summary>
-        public static Server StartServer() => new Server(Start("GameServer.dll"));
+        public static Server StartServer(string admins = null)
+        {
+            var psi = Start("GameServer.dll");
+            if (admins != null) psi.Environment["GAMESERVER_ADMINS"] = admins;
+            return new Server(psi);
+        }
 
         public sealed class Server : IDisposable
         {
