@@ -151,6 +151,7 @@ namespace GameServer
                 return;
             }
             int level = SkillLevel(skill);
+            if (PkHit(skill, index, level)) return;   // at another character (Pk.cs)
             var effect = Combat.DamageEffect(skill, level);
             var row = Combat.Stats(m_Pc);
             var npcs = World.Npcs(m_Pc.mapId);

@@ -89,7 +89,7 @@ namespace GameServer
                     }
                 case C2G_PROTOCOL.C2G_START:
                     Console.Out.WriteLine($"[GameServer] start: {m_Pc?.name}");
-                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); }
+                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); SendPkList(); }
                     break;
                 case C2G_PROTOCOL.C2G_RESTART:
                     Console.Out.WriteLine($"[GameServer] back to character select: {m_Pc?.name}");
@@ -125,6 +125,7 @@ namespace GameServer
                 case C2G_PROTOCOL.C2G_SYSTEM_GUIDE: HandleSystemGuide((GUIDE_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_ATTENDANCE: HandleAttendance((ATTENDANCE_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_MAIL: HandleMail((MAIL_PROTOCOL)r.b(), r); break;
+                case C2G_PROTOCOL.C2G_PK: HandlePk((PK_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;

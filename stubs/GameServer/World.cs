@@ -42,6 +42,8 @@ namespace GameServer
         public readonly Dictionary<int, QuestState> quests = new Dictionary<int, QuestState>();   // the quests it holds, by index
         public readonly HashSet<int> questsDone = new HashSet<int>();                              // the quests rewarded
         public readonly RewardState rewards = new RewardState();               // achievements, guides, attendance, mail (Rewards.cs)
+        public int pkFlag, pkPoints;                                            // PK mode (PK_MODE_TYPE bits) and PK points (Pk.cs)
+        public readonly Dictionary<(byte win, int pid), PkRecord> pkList = new Dictionary<(byte, int), PkRecord>();   // kill (1) and death (0) rows
     }
 
     /// <summary>An item in a character's bag.</summary>
@@ -192,6 +194,12 @@ namespace GameServer
         public static List<GameSession> OnMap(int map)
         {
             lock (s_Lock) return s_InWorld.Where(o => o.pc.mapId == map).ToList();
+        }
+
+        /// <summary>The session in the world of the character of that pid, or null.</summary>
+        public static GameSession InWorld(int pid)
+        {
+            lock (s_Lock) return s_InWorld.FirstOrDefault(o => o.pc?.pid == pid);
         }
 
         /// <summary>The other sessions on the same map as this one.</summary>

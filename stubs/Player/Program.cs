@@ -307,6 +307,13 @@ public static class Player
             .Concat(Array("guardianinfoPage/currInfoView/statTitleArray", 4, "UILabel"))
             .Concat(Enumerable.Range(0, 4).Select(i => $"guardianinfoPage/currInfoView/statTitleArray{i}/value:UILabel"))
             .Concat(Array("guardianDecompositionPage/BundleSelectPopup/gradeArray", 6, "UITabBase")).ToArray(),
+        // the PK window (UIGame.OpenPvp): the kill and death list (a grid in its scroll view), the
+        // option page (UIPvpSetting, hidden until opened) with its on/off tab pairs and toggles, the
+        // taunt and revenge popups
+        ["25_UIPK"] = new[] { "PvpEnemyList/scroll:UIScrollView", "PvpEnemyList/scroll/listGrid:UIGrid", "UIPvp listGrid=PvpEnemyList/scroll/listGrid",
+            "PvpOption:active=false", "PvpOption:UIPvpSetting", "PvpOption/PartyMemberAttackToggle:UITabBase", "PvpOption/GuildMemberAttackToggle:UITabBase" }
+            .Concat(Array("PvpOption/counterAttackTabs", 2, "UITabBase")).Concat(Array("PvpOption/PkOnOffTabs", 2, "UITabBase"))
+            .Concat(Array("PvpOption/TargetOnOffTabs", 2, "UITabBase")).ToArray(),
         ["UIGuardianBookItem"] = new[] { "UIGuardianBookItem", "BoxCollider" },
         ["UIGuardianCollectionItem"] = new[] { "UIGuardianCollectionListItem" },
         // the guardian directions (some bundle paths spell them "UIDIrection"); the decomposition's cards
