@@ -1,7 +1,6 @@
 // Stand-in for the game's servers: open-world PK. The PK mode (C2G_PK PK_PK_MODE_CHANGE, kept
 // and shown to the map as G2C_PK PKP_MODE_TYPE_FLAG), a hit on another character (C2G_SKILL
-// SP_EXECUTE at a character's OID, on a map whose Map row has pvp 1: the ClassData attack less a
-// third of its defence), its death,
+// SP_EXECUTE at a character's OID: the ClassData attack less a third of its defence), its death,
 // the kill and death lists (G2C_PK PKP_LOAD/INSERT/UPDATE, PKREC), the killer's PK points
 // (item 14013) and PK grade (GameData gct_pkp_grade, PKP_UPDATE_PKP_GRADE), the taunt
 // (PK_MOCK: the killed one gets a line) and the revenge teleport (PK_REVENGE_TELEPORT: the killed
@@ -78,12 +77,6 @@ namespace GameServer
             var victim = World.OnMap(this).FirstOrDefault(s => s.m_Oid == m_Pc.targetOid && s.m_Pc != null);
             if (victim == null) return false;
             var v = victim.m_Pc;
-            var map = Tables.Map(m_Pc.mapId);
-            if (map?.pvp != 1)
-            {
-                Console.Out.WriteLine($"[GameServer] pk hit refused: {m_Pc.name} at {v.name} on map {m_Pc.mapId} ({map?.name}), which is no PvP map");
-                return true;
-            }
             var row = Combat.Stats(m_Pc);
             var vRow = Combat.Stats(v);
             int damage = Combat.Damage(skill.attacktype == "magic", row?.physical_dmg ?? 0, row?.magic_dmg ?? 0, vRow?.physical_ac ?? 0, vRow?.magic_ac ?? 0,
