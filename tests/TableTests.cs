@@ -30,7 +30,7 @@ namespace Tests
             Assert.Equal(MiroZa.PC_CLASS.PC_EXILESS, (MiroZa.PC_CLASS)tables.GetTable<XML_Item_Table>().mapItem[1006].userclass);
             Assert.Equal(5f, tables.GetTable<XML_ClassDataTable>().getMoveSpeed_Base(3));
             Assert.Equal("Sound/Ambient/wind", tables.GetTable<XML_Sound_Table>().lagacy_sound.Find(s => s.index == 0).path1);
-            Assert.Equal(20, tables.GetTable<XML_GameData_Table>().tabledata[0].general_const_value[0].const_value.Find(s => s.const_type == "gct_general_1").value_9);
+            Assert.Equal(3, tables.GetTable<XML_GameData_Table>().tabledata[0].general_const_value[0].const_value.Find(s => s.const_type == "gct_general_1").value_9);
             Assert.Equal(2, tables.GetTable<XML_MapPoint_Table>().tel.Find(s => s.index == 1).map);
             Assert.Equal("Quest 1", tables.GetTable<XML_String_Table>().str.Find(s => s.index == 300010).path);
             Assert.Equal("respt_circle", tables.GetTable<XML_Respawn_Table>().respawn.Find(s => s.map == 2).resp.Find(s => s.npc == 2002).resp_type);

@@ -90,7 +90,7 @@ namespace GameServer
                     }
                 case C2G_PROTOCOL.C2G_START:
                     Console.Out.WriteLine($"[GameServer] start: {m_Pc?.name}");
-                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); LoadFriends(); }
+                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); LoadFriends(); SendPkList(); }
                     break;
                 case C2G_PROTOCOL.C2G_RESTART:
                     Console.Out.WriteLine($"[GameServer] back to character select: {m_Pc?.name}");
@@ -124,6 +124,7 @@ namespace GameServer
                 case C2G_PROTOCOL.C2G_MAIL: HandleMail((MAIL_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_FRIEND: HandleFriend((BILLBOARD_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_PARTY: HandleParty((PARTY_PROTOCOL)r.b(), r); break;
+                case C2G_PROTOCOL.C2G_PK: HandlePk((PK_PROTOCOL)r.b(), r); break;
                 case C2G_PROTOCOL.C2G_R_TELEPORT:
                     if (m_Pc != null) EnterMap();
                     break;

@@ -43,6 +43,8 @@ namespace GameServer
         public readonly HashSet<int> questsDone = new HashSet<int>();                              // the quests rewarded
         public readonly RewardState rewards = new RewardState();               // achievements, guides, attendance, mail (Rewards.cs)
         public readonly FriendState friends = new FriendState();               // friends, requests, friendship points (Friends.cs)
+        public int pkFlag, pkPoints;                                            // PK mode (PK_MODE_TYPE bits) and PK points (Pk.cs)
+        public readonly Dictionary<(byte win, int pid), PkRecord> pkList = new Dictionary<(byte, int), PkRecord>();   // kill (1) and death (0) rows
     }
 
     /// <summary>An item in a character's bag.</summary>
@@ -206,6 +208,11 @@ namespace GameServer
 
         /// <summary>The session in the world of the character of that name, or null.</summary>
         public static GameSession ByName(string name) { lock (s_Lock) return s_InWorld.Find(o => o.pc.name == name); }
+        /// <summary>The session in the world of the character of that pid, or null.</summary>
+        public static GameSession InWorld(int pid)
+        {
+            lock (s_Lock) return s_InWorld.FirstOrDefault(o => o.pc?.pid == pid);
+        }
 
         /// <summary>The other sessions on the same map as this one.</summary>
         public static List<GameSession> OnMap(GameSession s)
