@@ -268,6 +268,16 @@ namespace GameServer
                 case EVENT_PROTOCOL.EP_ETCP_REVIVAL:
                     Revive(r.b());
                     break;
+                case EVENT_PROTOCOL.EP_IN_GOLD: EnterDungeon(DUNGEON_TYPE.DT_GOLD, r.b()); break;
+                case EVENT_PROTOCOL.EP_IN_EXP: EnterDungeon(DUNGEON_TYPE.DT_EXP, r.b()); break;
+                case EVENT_PROTOCOL.EP_IN_DAY_DUNGEON: { int day = r.b(); EnterDungeon(DUNGEON_TYPE.DT_DAY, r.b(), day); break; }
+                case EVENT_PROTOCOL.EP_IN_EQUIPMENT: EnterDungeon(DUNGEON_TYPE.DT_EQUIP, r.b()); break;
+                case EVENT_PROTOCOL.EP_OUT_GOLD: GoldDungeonResult(r); break;
+                case EVENT_PROTOCOL.EP_OUT_EXP: ExpDungeonResult(r); break;
+                case EVENT_PROTOCOL.EP_OUT_DAY_DUNGEON: DayDungeonResult(r); break;
+                case EVENT_PROTOCOL.EP_OUT_EQUIPMENT: EquipDungeonResult(r); break;
+                case EVENT_PROTOCOL.EP_OUT_PLAY: ExitDungeon(); break;
+                case EVENT_PROTOCOL.EP_DUNGEON_RESET: ResetDungeon((DUNGEON_TYPE)r.b()); break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
                     break;

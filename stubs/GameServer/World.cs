@@ -42,6 +42,9 @@ namespace GameServer
         public readonly Dictionary<int, QuestState> quests = new Dictionary<int, QuestState>();   // the quests it holds, by index
         public readonly HashSet<int> questsDone = new HashSet<int>();                              // the quests rewarded
         public readonly RewardState rewards = new RewardState();               // achievements, guides, attendance, mail (Rewards.cs)
+        public readonly int[] dungeonTimes = new int[10], dungeonInits = new int[10];   // entries and resets used, by DUNGEON_TYPE (Dungeons.cs)
+        public int dungeon = -1;                                                // the training dungeon it is in (DUNGEON_TYPE), -1 none
+        public (int map, int x, int z, int y, int angle) dungeonBack;          // where it entered the dungeon from
     }
 
     /// <summary>An item in a character's bag.</summary>

@@ -63,6 +63,11 @@ public static class Player
         ["TutorialScene"] = new[] { "TutorialManager", "TutorialManager/cutSceneList[6]", "TutorialManager/arrSceneDataList[6]" },
         ["ClearScene"] = new[] { "MAP" },
         ["Opening_village_Cut"] = new[] { "Opening_village_ALL:PlayableDirector" },
+        // the training dungeons' instance maps (Table_Map's scenes), each holding its controller
+        ["golddungeon"] = new[] { "MAP", "SingleDungeon_Gold" },
+        ["expdungeon"] = new[] { "MAP", "SingleDungeon_Exp" },
+        ["daydungeon"] = new[] { "MAP", "SingleDungeon_Day" },
+        ["equipdungeon"] = new[] { "MAP", "SingleDungeon_Equip" },   // EquipDungeon, as its bundle lower-cases it
     };
 
     /// <summary>The scripts of the prefabs whose root script is not named like the prefab; an entry
@@ -315,6 +320,23 @@ public static class Player
         // fly to the centre for half a second
         ["UIDIrectionGuardianLevelup"] = new[] { "UIDirectionGuardianLevelup" },
         ["UIDIrectionGuardianGradeUp"] = new[] { "UIDirectionGuardianGradeUp" },
+        // the training hub: the remaining entries of gold, exp, day and equipment; each dungeon's screen with its
+        // five difficulty tabs (named by the 0-based difficulty, as ChangeDungeonLevel reads them); the day's
+        // seven day tabs (0 Monday .. 6 Sunday, as ClickDayTab reads them) on its map (Table_Map 103)
+        ["UI_Training"] = new[] { "UITrainingManager" }.Concat(Array("countLabelArray", 4, "UILabel")).ToArray(),
+        ["UIGoldDungeon"] = DungeonScreen("UIGoldDungeon"),
+        ["UIExpDungeon"] = DungeonScreen("UIExpDungeon"),
+        ["UIDayDungeon"] = Enumerable.Range(0, 7).Select(i => $"days/{i}:UITabBase")
+            .Concat(DungeonScreen("UIDailyDungeon mapID=103 TabArray=" + string.Join(",", Enumerable.Range(0, 7).Select(i => $"days/{i}")), "itemNameArr[2]")).ToArray(),
+        ["UIEquipDungeon"] = DungeonScreen("UIEquipDungeon", "itemNameArr[5]"),
+        // the old dungeon screen: its gold panel (UIDungeon_Window of type GOLD) in arrUI
+        ["10_UIDungeon"] = new[] { "arrUI[1]", "UIDungeon", "arrUI0/root:UIDungeon_Window" },
+        // the result window: the gold, exp and item rows of its success and fail panels
+        ["11_UIDungeon_result"] = new[] { "UIDungeon_Result", "SuccessObjArray[3]", "FailObjArray[3]" },
+        // the countdown at a dungeon's start
+        ["Wave_Count"] = new[] { "UIDungeonCount" },
+        // a gold coin that a gold dungeon's monster drops (ObjectManager.CreateItemCoin)
+        ["drop_Coin"] = new[] { "ItemDropItem" },
         ["UIDirectionGuardianDecomposition"] = new[] { "UIDirectionGuardianDecomposition DelayTime=0.5", "centerItemIcon:UIGuardianCardListItem" },
     };
 
@@ -326,6 +348,12 @@ public static class Player
                 $"{panel}:{script} goTabButton=" + string.Join(",", Enumerable.Range(0, 3).Select(i => $"{panel}/tabs/{i}")) }
             .Concat(Enumerable.Range(0, 3).SelectMany(i => new[] { $"{panel}/tabs/{i}/off:", $"{panel}/tabs/{i}/on:" }))
             .Concat(entries.Select(e => $"{panel}/{e}"));
+
+    /// <summary>A training dungeon's screen: its script (with the field values given) and five difficulty tabs named
+    /// 0..4, in LevelBtns, and the entries given.</summary>
+    static string[] DungeonScreen(string script, params string[] entries)
+        => Enumerable.Range(0, 5).Select(i => $"levels/{i}:UITabBase")
+            .Append($"{script} LevelBtns=" + string.Join(",", Enumerable.Range(0, 5).Select(i => $"levels/{i}"))).Concat(entries).ToArray();
 
     /// <summary>A system guide's tutorial: its full-screen button, text box, step objects and guide index.</summary>
     static string[] Guide(string script, int index, int steps = 12)
