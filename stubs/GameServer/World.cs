@@ -45,6 +45,9 @@ namespace GameServer
         public readonly FriendState friends = new FriendState();               // friends, requests, friendship points (Friends.cs)
         public int pkFlag, pkPoints;                                            // PK mode (PK_MODE_TYPE bits) and PK points (Pk.cs)
         public readonly Dictionary<(byte win, int pid), PkRecord> pkList = new Dictionary<(byte, int), PkRecord>();   // kill (1) and death (0) rows
+        public readonly int[] dungeonTimes = new int[10], dungeonInits = new int[10];   // entries and resets used, by DUNGEON_TYPE (Dungeons.cs)
+        public int dungeon = -1;                                                // the training dungeon it is in (DUNGEON_TYPE), -1 none
+        public (int map, int x, int z, int y, int angle) dungeonBack;          // where it entered the dungeon from
     }
 
     /// <summary>An item in a character's bag.</summary>
