@@ -89,7 +89,7 @@ namespace GameServer
                     }
                 case C2G_PROTOCOL.C2G_START:
                     Console.Out.WriteLine($"[GameServer] start: {m_Pc?.name}");
-                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); }
+                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); SendTowerFloors(); }
                     break;
                 case C2G_PROTOCOL.C2G_RESTART:
                     Console.Out.WriteLine($"[GameServer] back to character select: {m_Pc?.name}");
@@ -268,6 +268,17 @@ namespace GameServer
                 case EVENT_PROTOCOL.EP_ETCP_REVIVAL:
                     Revive(r.b());
                     break;
+                case EVENT_PROTOCOL.EP_IN_INFINITY_TOWER: EnterTower(r.d()); break;
+                case EVENT_PROTOCOL.EP_OUT_INFINITY_TOWER: TowerResult(r.d(), r.b(), r.d()); break;
+                case EVENT_PROTOCOL.EP_INFINITY_TOWER_MOPUP: MopUpTower(r.d()); break;
+                case EVENT_PROTOCOL.EP_PLAYERLIST_INFINITY_HONOR: HonorRivals(); break;
+                case EVENT_PROTOCOL.EP_IN_INFINITY_HONOR: EnterHonor(r.d()); break;
+                case EVENT_PROTOCOL.EP_OUT_INFINITY_HONOR: HonorResult(r.d(), r.b(), r.d()); break;
+                case EVENT_PROTOCOL.EP_IN_ELITE: EnterElite(r.b()); break;
+                case EVENT_PROTOCOL.EP_OUT_ELITE: EliteResult(r.b(), r.b(), r.d()); break;
+                case EVENT_PROTOCOL.EP_IN_SHADOW: EnterShadow(r.b()); break;
+                case EVENT_PROTOCOL.EP_OUT_SHADOW: ShadowResult(r.b(), r.b(), r.d()); break;
+                case EVENT_PROTOCOL.EP_OUT_PLAY: LeaveRoom(); break;   // C2G_Exit_Dungeon (Towers.cs; the training dungeons' Dungeons.cs has its own)
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
                     break;

@@ -42,6 +42,7 @@ namespace GameServer
         public readonly Dictionary<int, QuestState> quests = new Dictionary<int, QuestState>();   // the quests it holds, by index
         public readonly HashSet<int> questsDone = new HashSet<int>();                              // the quests rewarded
         public readonly RewardState rewards = new RewardState();               // achievements, guides, attendance, mail (Rewards.cs)
+        public readonly TowerState towers = new TowerState();                  // challenge rooms: floors, entries, the way back (Towers.cs)
     }
 
     /// <summary>An item in a character's bag.</summary>
@@ -187,6 +188,9 @@ namespace GameServer
         {
             lock (s_Lock) return s_InWorld.Remove(s) ? OnMap(s) : new List<GameSession>();
         }
+
+        /// <summary>Every character of every account (call under Locked).</summary>
+        public static IEnumerable<Character> Characters() => s_Accounts.Values.SelectMany(a => a.characters);
 
         /// <summary>The sessions on a map.</summary>
         public static List<GameSession> OnMap(int map)

@@ -309,6 +309,18 @@ public static class Player
             .Concat(Array("guardianinfoPage/currInfoView/statTitleArray", 4, "UILabel"))
             .Concat(Enumerable.Range(0, 4).Select(i => $"guardianinfoPage/currInfoView/statTitleArray{i}/value:UILabel"))
             .Concat(Array("guardianDecompositionPage/BundleSelectPopup/gradeArray", 6, "UITabBase")).ToArray(),
+        // the challenge hub (jobs 3-5): the towers' windows, each a floor list (50 floors cloned from the one
+        // UITowerItem, in a grid that centres on a floor, in its scroll view), the elite and shadow rooms' windows
+        ["UI_Challenge"] = new[] { "UIChallenge" },
+        ["UI_Challenge_InfinityTower"] = Tower("E_INFINITY").ToArray(),
+        ["UI_Challenge_FreeFightTower"] = Tower("E_FREEFIGHT").Concat(new[] { "MonsterScroll:UIScrollView", "MonsterScroll/monsterListRoot:UIGrid",
+            "UIChallengeTown eTowerType=E_FREEFIGHT monsterListRoot=MonsterScroll/monsterListRoot" }).ToArray(),
+        ["MonsterLabelItem"] = new[] { "label:UILabel" },
+        ["UIEliteDungeon"] = new[] { "UIEliteDungeon", "itemNameArr[5]", "ItemIconList:UIGrid" }.Concat(Array("LevelBtns", 5, "UITabBase")).ToArray(),
+        ["UI_Challenge_Shadow"] = new[] { "UIShadowDungeon", "itemNameArr[5]", "ItemIconList:UIGrid" }.Concat(Array("LevelBtns", 5, "UITabBase"))
+            .Concat(Array("ClassTabs", 5, "UITabBase")).ToArray(),
+        // a dungeon's result (its prefab spells it "result")
+        ["11_UIDungeon_result"] = new[] { "UIDungeon_Result", "SuccessObjArray[3]", "FailObjArray[3]" },
         ["UIGuardianBookItem"] = new[] { "UIGuardianBookItem", "BoxCollider" },
         ["UIGuardianCollectionItem"] = new[] { "UIGuardianCollectionListItem" },
         // the guardian directions (some bundle paths spell them "UIDIrection"); the decomposition's cards
@@ -326,6 +338,13 @@ public static class Player
                 $"{panel}:{script} goTabButton=" + string.Join(",", Enumerable.Range(0, 3).Select(i => $"{panel}/tabs/{i}")) }
             .Concat(Enumerable.Range(0, 3).SelectMany(i => new[] { $"{panel}/tabs/{i}/off:", $"{panel}/tabs/{i}/on:" }))
             .Concat(entries.Select(e => $"{panel}/{e}"));
+
+    /// <summary>A tower's window: its UIChallengeTown and the floor list (UITowerList on a grid that centres
+    /// on a floor, in its scroll view) with the one floor item that it clones, and its reward icon.</summary>
+    static IEnumerable<string> Tower(string type)
+        => new[] { $"UIChallengeTown eTowerType={type}", "TowerScroll:UIPanel", "TowerScroll:UIScrollView", "TowerScroll/TowerGrid:UIGrid",
+            "TowerScroll/TowerGrid:UICenterOnChild", $"TowerScroll/TowerGrid:UITowerList eTowerType={type}",
+            "TowerScroll/TowerGrid/UITowerItem:UITowerItem", "TowerScroll/TowerGrid/UITowerItem/icon:UIItemIcon" };
 
     /// <summary>A system guide's tutorial: its full-screen button, text box, step objects and guide index.</summary>
     static string[] Guide(string script, int index, int steps = 12)
@@ -372,6 +391,11 @@ public static class Player
             "Shop:CheckDistancePlayer mapID=1 position=80,0,12",
             // a relic (item 15001) to gather by the square, for the collect task of quest 101
             "CollectItemManager/Relic0:CollectItem itemNum=15001 position=76,0,24", "CollectItemManager arrItems=Relic0" },
+        // the challenge rooms' instance maps hold their controllers
+        ["infinitytower"] = new[] { "InfinityTower" },
+        ["freefighttower"] = new[] { "FreeFightTower" },
+        ["EliteDungeon"] = new[] { "SingleDungeon_Elite" },
+        ["ShadowDundeon"] = new[] { "ShadowDungeon" },
     };
 
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the

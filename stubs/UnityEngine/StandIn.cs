@@ -229,6 +229,7 @@ namespace UnityEngine
         /// <summary>A value as a scene or prefab table writes it: "x,y,z" for a Vector3.</summary>
         static object Value(string text, Type type)
         {
+            if (type.IsEnum) return Enum.Parse(type, text);
             if (type != typeof(Vector3)) return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             var v = text.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
             return new Vector3(v[0], v[1], v[2]);
