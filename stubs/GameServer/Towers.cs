@@ -99,7 +99,7 @@ namespace GameServer
                     got += $", floor {floor} -> {t.honorFloor}";
                 }
             }
-            Console.Out.WriteLine($"[GameServer] {RoomName(room)} {(clear == 1 ? "clear" : "fail")}: {m_Pc.name} {what} in {seconds} s{got}");
+            Console.Out.WriteLine($"[GameServer] {RoomName(room)} {(clear == 1 ? "clear" : "fail")}: {m_Pc.name} {what}, {seconds} s left{got}");
             Send(P(G2C_PROTOCOL.G2C_ETC).b((int)end));
         }
 
