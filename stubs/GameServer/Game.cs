@@ -90,7 +90,7 @@ namespace GameServer
                     }
                 case C2G_PROTOCOL.C2G_START:
                     Console.Out.WriteLine($"[GameServer] start: {m_Pc?.name}");
-                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); LoadFriends(); SendPkList(); }
+                    if (m_Pc != null) { SendAttribute(); EnterMap(); SendQuests(); LoadRewards(); LoadFriends(); SendPkList(); SendTowerFloors(); }
                     break;
                 case C2G_PROTOCOL.C2G_RESTART:
                     Console.Out.WriteLine($"[GameServer] back to character select: {m_Pc?.name}");
@@ -276,8 +276,18 @@ namespace GameServer
                 case EVENT_PROTOCOL.EP_OUT_EXP: ExpDungeonResult(r); break;
                 case EVENT_PROTOCOL.EP_OUT_DAY_DUNGEON: DayDungeonResult(r); break;
                 case EVENT_PROTOCOL.EP_OUT_EQUIPMENT: EquipDungeonResult(r); break;
-                case EVENT_PROTOCOL.EP_OUT_PLAY: ExitDungeon(); break;
+                case EVENT_PROTOCOL.EP_OUT_PLAY: if (m_Pc?.dungeon >= 0) ExitDungeon(); else LeaveRoom(); break;   // C2G_Exit_Dungeon: a training dungeon (Dungeons.cs) or a challenge room (Towers.cs)
                 case EVENT_PROTOCOL.EP_DUNGEON_RESET: ResetDungeon((DUNGEON_TYPE)r.b()); break;
+                case EVENT_PROTOCOL.EP_IN_INFINITY_TOWER: EnterTower(r.d()); break;
+                case EVENT_PROTOCOL.EP_OUT_INFINITY_TOWER: TowerResult(r.d(), r.b(), r.d()); break;
+                case EVENT_PROTOCOL.EP_INFINITY_TOWER_MOPUP: MopUpTower(r.d()); break;
+                case EVENT_PROTOCOL.EP_PLAYERLIST_INFINITY_HONOR: HonorRivals(); break;
+                case EVENT_PROTOCOL.EP_IN_INFINITY_HONOR: EnterHonor(r.d()); break;
+                case EVENT_PROTOCOL.EP_OUT_INFINITY_HONOR: HonorResult(r.d(), r.b(), r.d()); break;
+                case EVENT_PROTOCOL.EP_IN_ELITE: EnterElite(r.b()); break;
+                case EVENT_PROTOCOL.EP_OUT_ELITE: EliteResult(r.b(), r.b(), r.d()); break;
+                case EVENT_PROTOCOL.EP_IN_SHADOW: EnterShadow(r.b()); break;
+                case EVENT_PROTOCOL.EP_OUT_SHADOW: ShadowResult(r.b(), r.b(), r.d()); break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
                     break;

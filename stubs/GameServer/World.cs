@@ -48,6 +48,7 @@ namespace GameServer
         public readonly int[] dungeonTimes = new int[10], dungeonInits = new int[10];   // entries and resets used, by DUNGEON_TYPE (Dungeons.cs)
         public int dungeon = -1;                                                // the training dungeon it is in (DUNGEON_TYPE), -1 none
         public (int map, int x, int z, int y, int angle) dungeonBack;          // where it entered the dungeon from
+        public readonly TowerState towers = new TowerState();                  // challenge rooms: floors, entries, the way back (Towers.cs)
     }
 
     /// <summary>An item in a character's bag.</summary>
@@ -199,6 +200,9 @@ namespace GameServer
         {
             lock (s_Lock) return s_InWorld.Remove(s) ? OnMap(s) : new List<GameSession>();
         }
+
+        /// <summary>Every character of every account (call under Locked).</summary>
+        public static IEnumerable<Character> Characters() => s_Accounts.Values.SelectMany(a => a.characters);
 
         /// <summary>The sessions on a map.</summary>
         public static List<GameSession> OnMap(int map)
