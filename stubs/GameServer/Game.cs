@@ -276,7 +276,7 @@ namespace GameServer
                 case EVENT_PROTOCOL.EP_OUT_EXP: ExpDungeonResult(r); break;
                 case EVENT_PROTOCOL.EP_OUT_DAY_DUNGEON: DayDungeonResult(r); break;
                 case EVENT_PROTOCOL.EP_OUT_EQUIPMENT: EquipDungeonResult(r); break;
-                case EVENT_PROTOCOL.EP_OUT_PLAY: if (m_Pc?.dungeon >= 0) ExitDungeon(); else LeaveRoom(); break;   // C2G_Exit_Dungeon: a training dungeon (Dungeons.cs) or a challenge room (Towers.cs)
+                case EVENT_PROTOCOL.EP_OUT_PLAY: if (m_Pc?.dungeon >= 0) ExitDungeon(); else if (m_Pc?.pvp.rival > 0) LeavePvp(); else LeaveRoom(); break;   // C2G_Exit_Dungeon: a training dungeon (Dungeons.cs) or a challenge room (Towers.cs)
                 case EVENT_PROTOCOL.EP_DUNGEON_RESET: ResetDungeon((DUNGEON_TYPE)r.b()); break;
                 case EVENT_PROTOCOL.EP_IN_INFINITY_TOWER: EnterTower(r.d()); break;
                 case EVENT_PROTOCOL.EP_OUT_INFINITY_TOWER: TowerResult(r.d(), r.b(), r.d()); break;
@@ -288,6 +288,12 @@ namespace GameServer
                 case EVENT_PROTOCOL.EP_OUT_ELITE: EliteResult(r.b(), r.b(), r.d()); break;
                 case EVENT_PROTOCOL.EP_IN_SHADOW: EnterShadow(r.b()); break;
                 case EVENT_PROTOCOL.EP_OUT_SHADOW: ShadowResult(r.b(), r.b(), r.d()); break;
+                case EVENT_PROTOCOL.EP_PLAYERLIST_PVP: PvpRivals(); break;
+                case EVENT_PROTOCOL.EP_PLAYERLIST_INFO: PlayerInfo(r.s(), r.d()); break;
+                case EVENT_PROTOCOL.EP_IN_PVP: { int rival = r.d(); EnterPvp(rival, r.b(), r); break; }
+                case EVENT_PROTOCOL.EP_OUT_PVP: { int clear = r.b(), seconds = r.d(), rival = r.d(); PvpResult(clear, seconds, rival, r.b()); break; }
+                case EVENT_PROTOCOL.EP_PVP_RANKING_LIST: PvpRankingList(r.d()); break;
+                case EVENT_PROTOCOL.EP_PVP_REWARD: PvpReward(r.b()); break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
                     break;

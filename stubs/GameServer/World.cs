@@ -49,6 +49,7 @@ namespace GameServer
         public int dungeon = -1;                                                // the training dungeon it is in (DUNGEON_TYPE), -1 none
         public (int map, int x, int z, int y, int angle) dungeonBack;          // where it entered the dungeon from
         public readonly TowerState towers = new TowerState();                  // challenge rooms: floors, entries, the way back (Towers.cs)
+        public readonly PvpState pvp = new PvpState();                         // 1:1 PvP: score, record, entries, the way back (Battle.cs)
     }
 
     /// <summary>An item in a character's bag.</summary>

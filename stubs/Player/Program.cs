@@ -398,6 +398,16 @@ public static class Player
         // a gold coin that a gold dungeon's monster drops (ObjectManager.CreateItemCoin)
         ["drop_Coin"] = new[] { "ItemDropItem" },
         ["UIDirectionGuardianDecomposition"] = new[] { "UIDirectionGuardianDecomposition DelayTime=0.5", "centerItemIcon:UIGuardianCardListItem" },
+        // the battle hub (job 6): the PvP window with its three buff boxes (each a check sprite, off at first, and a price label),
+        // the ranking and reward popups (hidden until opened); a rival row; the result, whose rank and score gains each sit in a box
+        // of their own that the result hides when there is no gain, and its straight-win digits in their box
+        ["UI_Battle"] = new[] { "UIBattle" },
+        ["UI_Battle_Solo"] = new[] { "UIBattleSolo", "rankPopup:UIBattleRank", "rankPopup:active=false", "rewardPopup:UIBattleReward", "rewardPopup:active=false" }
+            .Concat(Array("BuffCheckBox", 3, "UITabBase"))
+            .Concat(Enumerable.Range(0, 3).SelectMany(i => new[] { $"BuffCheckBox{i}/CheckImage:UISprite", $"BuffCheckBox{i}/CheckImage:active=false", $"BuffCheckBox{i}/Label:UILabel" })).ToArray(),
+        ["UIBattlePlayerItem"] = new[] { "DungeonBattleSolo_Player" },
+        ["UIPvpResult"] = new[] { "changeRank/ChangeRankLabel:UILabel", "changeHonor/ChangeHonorPointLabel:UILabel", "Victories/victoriesNumberSpr:UISprite",
+            "UIPvpResult ChangeRankLabel=changeRank/ChangeRankLabel ChangeHonorPointLabel=changeHonor/ChangeHonorPointLabel victoriesNumberSpr=Victories/victoriesNumberSpr" },
     };
 
     /// <summary>A blacksmith panel below the window: its script (with the field values given), the item
@@ -481,6 +491,8 @@ public static class Player
         ["freefighttower"] = new[] { "FreeFightTower" },
         ["EliteDungeon"] = new[] { "SingleDungeon_Elite" },
         ["ShadowDundeon"] = new[] { "ShadowDungeon" },
+        // the PvP arena (Table_Map 107) holds the duel's controller
+        ["pvpdungeon"] = new[] { "DungeonBattleSolo" },
     };
 
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the
