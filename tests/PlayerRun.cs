@@ -55,7 +55,7 @@ namespace Tests
 
         /// <summary>A Player pointed at the server that takes its typed commands step by step, as a user
         /// at a terminal does, so that two of them can take turns.</summary>
-        public sealed class Live
+        public sealed class Live : IDisposable
         {
             readonly Process m_Process;
             readonly StringBuilder m_Output = new StringBuilder();
@@ -99,6 +99,12 @@ namespace Tests
                 int n = 0;
                 for (int i = s.IndexOf(text); i >= 0; i = s.IndexOf(text, i + text.Length)) n++;
                 return n;
+            }
+
+            /// <summary>Stops it if it still runs (a run that failed half-way).</summary>
+            public void Dispose()
+            {
+                if (!m_Process.HasExited) m_Process.Kill(true);
             }
 
             /// <summary>Quits and gives all that it printed.</summary>

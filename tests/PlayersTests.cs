@@ -15,8 +15,8 @@ namespace Tests
             public Run()
             {
                 using var gameServer = PlayerRun.StartServer(admins: "Alfa");
-                var pa = new PlayerRun.Live();
-                var pb = new PlayerRun.Live();
+                using var pa = new PlayerRun.Live();
+                using var pb = new PlayerRun.Live();
                 // one's commands, then frames until GameServer or its screen shows that they were done
                 Action<PlayerRun.Live, string, string, int> turn = (p, commands, done, times) => { p.Type(commands); p.WaitFor(done, gameServer, times); };
                 const string FriendRow = "click UIFriend_CharacterItem(Clone):UIFriendCharacterItemInfo.";
@@ -91,6 +91,23 @@ namespace Tests
                 turn(pb, "wait 5; screen; click UITrade.ClickConfirmItem; wait 10; click UITrade.ClickConfirmDia; wait 30", "trade complete: Alfa gives Beta", 1);
                 pa.Type("wait 10; screen; click UIGame.ClickOpenInventory; wait 10; screen");
                 pb.Type("wait 10; screen; click UIGame.ClickOpenInventory; wait 10; screen");
+
+                // PK: below GameData's PK level the window is refused; both go to level 3 on the slimes; Alfa turns PK on
+                // and kills Beta outside the safe zone, then taunts it; Beta, back in town, takes its revenge
+                const string Slimes = "click CharAnimator.MoveNpcTask 2001 1; wait 150; click UIGame.ClickAutoBtn", Guide = "click UIGame.ClickAutoBtn; wait 30; "
+                    + "click UIMessageSmallBox_TwoButton.AnswerNo; wait 2; click UISkillTutorial.Touch; wait 2";
+                turn(pa, "click UIGameMenu.Close_Window; wait 5; click UIGame.OpenPvp; wait 5; screen; " + Slimes, "level up: Alfa level 2 -> 3", 1);
+                pa.Type(Guide);
+                turn(pb, "click UIGameMenu.Close_Window; wait 5; " + Slimes, "level up: Beta level 2 -> 3", 1);
+                pb.Type(Guide + "; drag UIGame.uiStick 0 80 20; wait 30");
+                turn(pa, "wait 100; click UIGame.OpenPvp; wait 10; click UIPvp.OpenOption; wait 5; click UIPvpSetting.ClickPkOnOffTab 0; click UIPvpSetting.ClickCounterAttackTab 0; "
+                    + "click UIPvpSetting.ClickTargetUIOnOffTab 0; click UIPvpSetting.ClickPartyMemberTab; wait 5; click UIPvpSetting.ClickGuildMemberTab; wait 5; screen; "
+                    + "click UIPvp.OptionOkBtn; click UIPvp.CloseBtn; wait 30", "2 -> 6 (party, guild)", 1);
+                pa.Type("tap Beta; wait 2; " + string.Concat(System.Linq.Enumerable.Repeat("click UIGamePad.ClickAttack; wait 15; ", 200)));
+                pa.WaitFor("pk kill: Alfa kills Beta", gameServer, 1, 300);
+                turn(pa, "wait 30; click UIGame.OpenPvp; wait 10; screen; click UIPKListItem.ClickTauntBtn; wait 5; click UIPvp.OkTaunt; wait 10", "pk taunt: Alfa taunts Beta", 1);
+                turn(pb, "wait 30; screen; click UIMessageBox_Revival.ClickTownRevival; wait 250; click UIGame.OpenPvp; wait 10; screen; click UIPKListItem.ClickTauntBtn; wait 5; screen; "
+                    + "click UIPvp.OkRevenge; wait 250; screen", "pk revenge: Beta goes to Alfa", 1);
                 a = pa.Quit();
                 b = pb.Quit();
                 server = gameServer.log;
@@ -169,6 +186,26 @@ namespace Tests
             Assert.Contains("trade complete: Alfa gives Beta HP potion x2; Alfa gives Beta 10 red diamonds (70 -> 60, 70 -> 80)", m_Run.server);
             Assert.Contains("02_UIInventory(Clone)/UIMoney_Box/label_cash: 60", m_Run.a);
             Assert.Contains("02_UIInventory(Clone)/UIMoney_Box/label_cash: 80", m_Run.b);
+        }
+
+        [Fact]
+        public void BelowThePkLevelPkIsRefusedAndWithPkOnOneKillsTheOther()
+        {
+            Assert.Contains("UIMessageBox_NonBtn(Clone)/label_Text: Available from level 3.", m_Run.a);
+            Assert.Contains("pk mode: Alfa flag 2 -> 6 (party, guild)", m_Run.server);
+            Assert.Matches(@"pk hit: Alfa's .* hits Beta for \d+", m_Run.server);
+            Assert.Contains("pk kill: Alfa kills Beta on map 1", m_Run.server);
+            Assert.Matches(@"UIPKListItem\(Clone\)/nameLabel: Beta", m_Run.a);
+            Assert.Matches(@"UIPKListItem\(Clone\)/nameLabel: Alfa", m_Run.b);
+        }
+
+        [Fact]
+        public void ATauntIsSentAndTheRevengeTakesTheKilledOneToTheKiller()
+        {
+            Assert.Contains("pk taunt: Alfa taunts Beta for 1000 gold", m_Run.server);
+            Assert.Matches(@"revival: Beta \(town or safe zone\)", m_Run.server);
+            Assert.Contains("revengeCostLabel: 10 남은 복수횟수: 3", m_Run.b);
+            Assert.Contains("pk revenge: Beta goes to Alfa", m_Run.server);
         }
     }
 }

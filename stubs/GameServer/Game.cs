@@ -259,7 +259,11 @@ namespace GameServer
                         var tel = gameData.map_teleport[0].tel.Find(t => t.index == index);
                         if (tel == null) { Console.Out.WriteLine($"[GameServer] teleport: no place {index}"); break; }
                         Console.Out.WriteLine($"[GameServer] teleport: {m_Pc.name} to place {index} (map {tel.map})");
+                        // a dead character's town teleport within its map loads no scene, after which the client would ask
+                        // for its revival: it comes back alive (StarGateManager reads the server's state after a load)
+                        bool revive = m_Pc.dead && tel.map == m_Pc.mapId;
                         Teleport(tel.map, tel.x, tel.z, tel.y, tel.dir);
+                        if (revive) Revive(1);
                         break;
                     }
                 case EVENT_PROTOCOL.EP_ETCP_CANCEL_BUFF:
