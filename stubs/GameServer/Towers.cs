@@ -69,7 +69,8 @@ namespace GameServer
             Teleport(map, row.sp_x, row.sp_z, row.sp_y, 0);
         }
 
-        /// <summary>A room's result: on a clear its rewards (GiveItem) and, on a tower, the next floor; then the
+        /// <summary>A room's result (the towers send the seconds left, the elite and shadow rooms the seconds played):
+        /// on a clear its rewards (GiveItem) and, on a tower, the next floor; then the
         /// room's PLAY_END, which opens the result screen.</summary>
         void RoomResult(int room, int floor, int clear, int seconds, IEnumerable<(int index, int count)> rewards, ETC_PROTOCOL end)
         {
@@ -99,7 +100,7 @@ namespace GameServer
                     got += $", floor {floor} -> {t.honorFloor}";
                 }
             }
-            Console.Out.WriteLine($"[GameServer] {RoomName(room)} {(clear == 1 ? "clear" : "fail")}: {m_Pc.name} {what}, {seconds} s left{got}");
+            Console.Out.WriteLine($"[GameServer] {RoomName(room)} {(clear == 1 ? "clear" : "fail")}: {m_Pc.name} {what}, {(room == TowerRoom || room == HonorRoom ? $"{seconds} s left" : $"in {seconds} s")}{got}");
             Send(P(G2C_PROTOCOL.G2C_ETC).b((int)end));
         }
 
@@ -133,7 +134,7 @@ namespace GameServer
                 Send(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_DEL).b(0).I(ticket.uid).b(ticket.inventory).w(ticket.slot));
             }
             GiveItem(row.mopup_item_index_1, row.mopup_item_num_1);
-            Console.Out.WriteLine($"[GameServer] mop-up: {m_Pc.name} floor {floor} for a {ItemRow(ticket.index)?.name} ({ticket.count} left): "
+            Console.Out.WriteLine($"[GameServer] mop-up: {m_Pc.name} floor {floor} for one {ItemRow(ticket.index)?.name} ({ticket.count} left): "
                 + $"{ItemRow(row.mopup_item_index_1)?.name} x{row.mopup_item_num_1}");
             Send(P(G2C_PROTOCOL.G2C_ETC).b((int)ETC_PROTOCOL.ETCP_DUNGEON_INFINITY_TOWER_MOP_UP).d(floor));
         }

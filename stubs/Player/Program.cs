@@ -368,8 +368,8 @@ public static class Player
         // UITowerItem, in a grid that centres on a floor, in its scroll view), the elite and shadow rooms' windows
         ["UI_Challenge"] = new[] { "UIChallenge" },
         ["UI_Challenge_InfinityTower"] = Tower("E_INFINITY").ToArray(),
-        ["UI_Challenge_FreeFightTower"] = Tower("E_FREEFIGHT").Concat(new[] { "MonsterScroll:UIScrollView", "MonsterScroll/monsterListRoot:UIGrid",
-            "UIChallengeTown eTowerType=E_FREEFIGHT monsterListRoot=MonsterScroll/monsterListRoot" }).ToArray(),
+        ["UI_Challenge_FreeFightTower"] = Tower("E_FREEFIGHT", " monsterListRoot=MonsterScroll/monsterListRoot")
+            .Concat(new[] { "MonsterScroll:UIScrollView", "MonsterScroll/monsterListRoot:UIGrid" }).ToArray(),
         ["MonsterLabelItem"] = new[] { "label:UILabel" },
         ["UIEliteDungeon"] = new[] { "UIEliteDungeon", "itemNameArr[5]", "ItemIconList:UIGrid" }.Concat(Array("LevelBtns", 5, "UITabBase")).ToArray(),
         ["UI_Challenge_Shadow"] = new[] { "UIShadowDungeon", "itemNameArr[5]", "ItemIconList:UIGrid" }.Concat(Array("LevelBtns", 5, "UITabBase"))
@@ -426,8 +426,8 @@ public static class Player
 
     /// <summary>A tower's window: its UIChallengeTown and the floor list (UITowerList on a grid that centres
     /// on a floor, in its scroll view) with the one floor item that it clones, and its reward icon.</summary>
-    static IEnumerable<string> Tower(string type)
-        => new[] { $"UIChallengeTown eTowerType={type}", "TowerScroll:UIPanel", "TowerScroll:UIScrollView", "TowerScroll/TowerGrid:UIGrid",
+    static IEnumerable<string> Tower(string type, string links = "")
+        => new[] { $"UIChallengeTown eTowerType={type}{links}", "TowerScroll:UIPanel", "TowerScroll:UIScrollView", "TowerScroll/TowerGrid:UIGrid",
             "TowerScroll/TowerGrid:UICenterOnChild", $"TowerScroll/TowerGrid:UITowerList eTowerType={type}",
             "TowerScroll/TowerGrid/UITowerItem:UITowerItem", "TowerScroll/TowerGrid/UITowerItem/icon:UIItemIcon" };
 
@@ -479,8 +479,8 @@ public static class Player
         // the challenge rooms' instance maps hold their controllers
         ["infinitytower"] = new[] { "InfinityTower" },
         ["freefighttower"] = new[] { "FreeFightTower" },
-        ["EliteDungeon"] = new[] { "SingleDungeon_Elite" },
-        ["ShadowDundeon"] = new[] { "ShadowDungeon" },
+        ["elitedungeon"] = new[] { "SingleDungeon_Elite" },
+        ["shadowdundeon"] = new[] { "ShadowDungeon" },
     };
 
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the
