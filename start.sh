@@ -5,8 +5,8 @@
 # GameServer that is running already (started on its own) is used instead, with its accounts.
 set -e
 cd "$(dirname "$0")"
-dotnet build stubs/GameServer/GameServer.csproj -nologo -v q >/dev/null
-dotnet build stubs/Player/Player.csproj -nologo -v q >/dev/null
+dotnet build stubs/GameServer/GameServer.csproj -nologo -v q </dev/null >/dev/null   # the builds leave the typed commands to the Player
+dotnet build stubs/Player/Player.csproj -nologo -v q </dev/null >/dev/null
 WEB_PORT=${WEB_PORT:-18080}
 if ! (exec 3<>/dev/tcp/127.0.0.1/$WEB_PORT) 2>/dev/null; then
     WEB_PORT=$WEB_PORT dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll &
