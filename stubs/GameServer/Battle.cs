@@ -20,7 +20,6 @@ namespace GameServer
         public int score = PvpStartScore, dailyScore, win, draw, lose, straight, rewardTier, entries;
         public bool rewardTaken;                               // the tier reward taken (one a run)
         public int rival;                                      // the pid fought in the arena, 0: not in it
-        public (int map, int x, int z, int y, int angle) back; // where it entered from
         public const int PvpStartScore = 1000;
     }
 
@@ -119,7 +118,7 @@ namespace GameServer
             }
             s.entries++;
             s.rival = rival;
-            s.back = (m_Pc.mapId, m_Pc.x, m_Pc.z, m_Pc.y, m_Pc.angle);
+            m_Pc.dungeonBack = (m_Pc.mapId, m_Pc.x, m_Pc.z, m_Pc.y, m_Pc.angle);
             if (price > 0)
             {
                 m_Pc.redDiamond -= price;
@@ -154,15 +153,6 @@ namespace GameServer
             Console.Out.WriteLine($"[GameServer] pvp {(clear == 1 ? "win" : "loss")}: {m_Pc.name} against {rival}, {seconds} s left: score {before} -> {s.score}, "
                 + $"{s.win} wins {s.lose} losses ({s.straight} straight), rank {rankBefore} -> {rank} of {total}, tier {tier}, reward tier {s.rewardTier}");
             Send(PvpFigures(P(G2C_PROTOCOL.G2C_ETC).b((int)ETC_PROTOCOL.ETCP_DUNGEON_PVP_PLAY_END).b(clear)));
-        }
-
-        /// <summary>EP_OUT_PLAY from the PvP result: back to where the character entered the arena from.</summary>
-        void LeavePvp()
-        {
-            var s = m_Pc.pvp;
-            Console.Out.WriteLine($"[GameServer] dungeon exit: {m_Pc.name} leaves the arena for map {s.back.map}");
-            s.rival = 0;
-            Teleport(s.back.map, s.back.x, s.back.z, s.back.y, s.back.angle);
         }
 
         /// <summary>EP_PVP_RANKING_LIST (first rank): the characters from that rank on (pid, name, class, level,

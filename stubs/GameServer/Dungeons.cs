@@ -143,17 +143,22 @@ namespace GameServer
                 return $"{ItemRow(i.index)?.name ?? i.index.ToString()} x{i.count}";
             }));
 
-        /// <summary>EP_OUT_PLAY: the result window closed; the character goes back to where it entered from.</summary>
+        /// <summary>EP_OUT_PLAY (C2G_Exit_Dungeon, from a result window): the character leaves the training dungeon,
+        /// challenge room (Towers.cs) or arena (Battle.cs) it is in for the place it entered from.</summary>
         void ExitDungeon()
         {
-            if (m_Pc == null || m_Pc.dungeon < 0)
+            string place = m_Pc == null ? null : m_Pc.dungeon >= 0 ? $"{s_DungeonNames[m_Pc.dungeon]} dungeon"
+                : m_Pc.towers.room != 0 ? RoomName(m_Pc.towers.room) : m_Pc.pvp.rival != 0 ? "arena" : null;
+            if (place == null)
             {
                 Console.Out.WriteLine($"[GameServer] dungeon exit: {m_Pc?.name} is in no dungeon");
                 return;
             }
             var (map, x, z, y, angle) = m_Pc.dungeonBack;
-            Console.Out.WriteLine($"[GameServer] dungeon exit: {m_Pc.name} leaves the {s_DungeonNames[m_Pc.dungeon]} dungeon for map {map}");
+            Console.Out.WriteLine($"[GameServer] dungeon exit: {m_Pc.name} leaves the {place} for map {map}");
             m_Pc.dungeon = -1;
+            m_Pc.towers.room = 0;
+            m_Pc.pvp.rival = 0;
             Teleport(map, x, z, y, angle);
         }
 

@@ -280,7 +280,7 @@ namespace GameServer
                 case EVENT_PROTOCOL.EP_OUT_EXP: ExpDungeonResult(r); break;
                 case EVENT_PROTOCOL.EP_OUT_DAY_DUNGEON: DayDungeonResult(r); break;
                 case EVENT_PROTOCOL.EP_OUT_EQUIPMENT: EquipDungeonResult(r); break;
-                case EVENT_PROTOCOL.EP_OUT_PLAY: if (m_Pc?.dungeon >= 0) ExitDungeon(); else if (m_Pc?.pvp.rival > 0) LeavePvp(); else LeaveRoom(); break;   // C2G_Exit_Dungeon: a training dungeon (Dungeons.cs) or a challenge room (Towers.cs)
+                case EVENT_PROTOCOL.EP_OUT_PLAY: ExitDungeon(); break;
                 case EVENT_PROTOCOL.EP_DUNGEON_RESET: ResetDungeon((DUNGEON_TYPE)r.b()); break;
                 case EVENT_PROTOCOL.EP_IN_INFINITY_TOWER: EnterTower(r.d()); break;
                 case EVENT_PROTOCOL.EP_OUT_INFINITY_TOWER: TowerResult(r.d(), r.b(), r.d()); break;

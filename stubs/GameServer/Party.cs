@@ -43,8 +43,6 @@ namespace GameServer
 
     sealed partial class GameSession
     {
-        public int oid => m_Oid;
-
         /// <summary>The sessions of this character's party, itself included (none when it has no party):
         /// e.g. for the party chat channel.</summary>
         public IEnumerable<GameSession> PartyMembers()

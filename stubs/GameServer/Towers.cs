@@ -18,7 +18,6 @@ namespace GameServer
         public int towerFloor = 1, honorFloor = 1;             // the floor to fight next
         public readonly Dictionary<int, int> entries = new Dictionary<int, int>();   // ETCP_UPDATE_DUNGEON_ENTRANCE_TIMES type -> entries today
         public int room;                                       // the room the character is in (its entrance type), 0 none
-        public int backMap, backX, backZ, backY, backAngle;    // where it entered from
     }
 
     sealed partial class GameSession
@@ -61,7 +60,7 @@ namespace GameServer
             }
             t.entries[room] = ++used;
             t.room = room;
-            t.backMap = m_Pc.mapId; t.backX = m_Pc.x; t.backZ = m_Pc.z; t.backY = m_Pc.y; t.backAngle = m_Pc.angle;
+            m_Pc.dungeonBack = (m_Pc.mapId, m_Pc.x, m_Pc.z, m_Pc.y, m_Pc.angle);
             Send(P(G2C_PROTOCOL.G2C_ETC).b((int)ETC_PROTOCOL.ETCP_UPDATE_DUNGEON_ENTRANCE_TIMES).d(m_Oid).b(room).b(used));
             Send(start);
             var row = Tables.Map(map);
@@ -188,20 +187,5 @@ namespace GameServer
         void ShadowResult(int level, int clear, int seconds)
             => RoomResult(ShadowRoom, level, clear, seconds, RowRewards(RoomData.shadow_dungeon_info[0].shadow_dungeon.Find(d => d.difficulty == level + 1)),
                 ETC_PROTOCOL.ETCP_DUNGEON_SHADOW_PLAY_END);
-
-        /// <summary>EP_OUT_PLAY (C2G_Exit_Dungeon, from the result screen): back to the place the character
-        /// entered the room from (G2C_TELEPORT).</summary>
-        void LeaveRoom()
-        {
-            var t = m_Pc.towers;
-            if (t.room == 0)
-            {
-                Console.Out.WriteLine($"[GameServer] dungeon exit: {m_Pc.name} is in no room");
-                return;
-            }
-            Console.Out.WriteLine($"[GameServer] dungeon exit: {m_Pc.name} leaves the {RoomName(t.room)} for map {t.backMap}");
-            t.room = 0;
-            Teleport(t.backMap, t.backX, t.backZ, t.backY, t.backAngle);
-        }
     }
 }

@@ -47,7 +47,7 @@ namespace GameServer
         public readonly Dictionary<(byte win, int pid), PkRecord> pkList = new Dictionary<(byte, int), PkRecord>();   // kill (1) and death (0) rows
         public readonly int[] dungeonTimes = new int[10], dungeonInits = new int[10];   // entries and resets used, by DUNGEON_TYPE (Dungeons.cs)
         public int dungeon = -1;                                                // the training dungeon it is in (DUNGEON_TYPE), -1 none
-        public (int map, int x, int z, int y, int angle) dungeonBack;          // where it entered the dungeon from
+        public (int map, int x, int z, int y, int angle) dungeonBack;          // where it entered a dungeon, room or the arena from
         public readonly TowerState towers = new TowerState();                  // challenge rooms: floors, entries, the way back (Towers.cs)
         public readonly PvpState pvp = new PvpState();                         // 1:1 PvP: score, record, entries, the way back (Battle.cs)
     }
