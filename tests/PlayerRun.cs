@@ -4,8 +4,8 @@ using System.IO;
 using System.Text;
 using System.Threading;
 
-// Each test class runs its own GameServer on the fixed lobby port: one class at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+// Each test class runs its own GameServer on the fixed ports of its own loopback address, so classes run side by side.
+[assembly: Xunit.CollectionBehavior(MaxParallelThreads = 8)]
 
 namespace Tests
 {
@@ -14,6 +14,11 @@ namespace Tests
     static class PlayerRun
     {
         public const int WebPort = 18090;
+        static int s_Servers = 1;
+        static readonly AsyncLocal<string> s_Address = new AsyncLocal<string>();
+
+        /// <summary>The address of the server that this test class started (127.0.0.2, .3...).</summary>
+        static string Address => s_Address.Value ?? "127.0.0.1";
 
         public static string Root
         {
@@ -41,8 +46,8 @@ namespace Tests
             psi.Environment["PLAYER_DATA"] = dataDir ?? Directory.CreateTempSubdirectory("player").FullName;
             if (withServer)
             {
-                psi.Environment["http_proxy"] = $"http://127.0.0.1:{WebPort}";
-                psi.Environment["LOBBY_SERVER_IP"] = "127.0.0.1";
+                psi.Environment["http_proxy"] = $"http://{Address}:{WebPort}";
+                psi.Environment["LOBBY_SERVER_IP"] = Address;
             }
             using var p = Process.Start(psi);
             var stderr = p.StandardError.ReadToEndAsync();
@@ -64,8 +69,8 @@ namespace Tests
             {
                 var psi = Start("Player.dll");
                 psi.Environment["PLAYER_DATA"] = Directory.CreateTempSubdirectory("player").FullName;
-                psi.Environment["http_proxy"] = $"http://127.0.0.1:{WebPort}";
-                psi.Environment["LOBBY_SERVER_IP"] = "127.0.0.1";
+                psi.Environment["http_proxy"] = $"http://{Address}:{WebPort}";
+                psi.Environment["LOBBY_SERVER_IP"] = Address;
                 m_Process = new Process { StartInfo = psi };
                 m_Process.OutputDataReceived += (_, e) => { lock (m_Output) m_Output.AppendLine(e.Data); };
                 m_Process.ErrorDataReceived += (_, e) => { lock (m_Output) m_Output.AppendLine(e.Data); };
@@ -118,11 +123,13 @@ namespace Tests
             }
         }
 
-        /// <summary>The stand-in GameServer on this machine's loopback ports, keeping what it prints;
-        /// disposing it stops it.</summary>
+        /// <summary>The stand-in GameServer on a loopback address of its own, keeping what it prints;
+        /// disposing it stops it. The Players that this test class starts after it are pointed at it.</summary>
         public static Server StartServer(string admins = null)
         {
             var psi = Start("GameServer.dll");
+            s_Address.Value = $"127.0.0.{Interlocked.Increment(ref s_Servers)}";
+            psi.Environment["GAMESERVER_IP"] = Address;
             if (admins != null) psi.Environment["GAMESERVER_ADMINS"] = admins;
             return new Server(psi);
         }

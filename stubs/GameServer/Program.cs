@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the lobby (TCP 15401), the game server (TCP 15101, named with
-// its loopback address in the lobby's server list) and the web server (HTTP, reached as the
+// its address in the lobby's server list; both on GAMESERVER_IP, default 127.0.0.1) and the web server (HTTP, reached as the
 // client's http_proxy). A plain stand-in: a little state per account for the run.
 using System;
 using System.IO;
@@ -16,7 +16,7 @@ namespace GameServer
             Tcp.Listen(gamePort, conn => new GameSession(conn).Serve());
             Tables.root = Web.FindRoot();
             Web.Listen(webPort, Tables.root);
-            Console.Out.WriteLine($"[GameServer] lobby {lobbyPort}, game {gamePort}, web {webPort} (use http_proxy=http://127.0.0.1:{webPort})");
+            Console.Out.WriteLine($"[GameServer] lobby {lobbyPort}, game {gamePort}, web {webPort} on {Tcp.Address} (use http_proxy=http://{Tcp.Address}:{webPort})");
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

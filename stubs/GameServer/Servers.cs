@@ -10,10 +10,14 @@ namespace GameServer
 {
     static class Tcp
     {
+        /// <summary>The loopback address that the servers listen on (GAMESERVER_IP, default 127.0.0.1), so
+        /// that runs side by side can each have their own.</summary>
+        public static readonly IPAddress Address = IPAddress.Parse(Environment.GetEnvironmentVariable("GAMESERVER_IP") ?? "127.0.0.1");
+
         /// <summary>Accepts clients on the port, each served on its own thread.</summary>
         public static void Listen(int port, Action<Connection> serve)
         {
-            var listener = new TcpListener(IPAddress.Any, port);
+            var listener = new TcpListener(Address, port);
             listener.Start();
             new Thread(() =>
             {
@@ -53,7 +57,7 @@ namespace GameServer
                         Console.Out.WriteLine($"[GameServer] lobby login: {account.userId}");
                         conn.Send(new Packet((int)G2C_PROTOCOL.L2C_R_ENTERLOBBY).b((int)ANSWER.ANS_OK)
                             .d((int)account.uid).d(account.authKey)
-                            .b(1).d(1).s("Local").d(BitConverter.ToInt32(IPAddress.Loopback.GetAddressBytes(), 0)).d(m_GamePort)
+                            .b(1).d(1).s("Local").d(BitConverter.ToInt32(Tcp.Address.GetAddressBytes(), 0)).d(m_GamePort)
                             .b(1).b((int)SVR_BUSY_STATE.SVR_BUSY_STATE_LOW));
                         break;
                 }

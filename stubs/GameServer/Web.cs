@@ -33,7 +33,7 @@ namespace GameServer
             var settings = Path.Combine(root, "ProjectSettings", "ProjectSettings.asset");
             var m = File.Exists(settings) ? Regex.Match(File.ReadAllText(settings), @"bundleVersion:\s*(\S+)") : Match.Empty;
             if (m.Success) s_Version = m.Groups[1].Value;
-            var listener = new TcpListener(IPAddress.Loopback, port);
+            var listener = new TcpListener(Tcp.Address, port);
             listener.Start();
             new Thread(() =>
             {

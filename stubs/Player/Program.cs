@@ -535,9 +535,11 @@ public static class Player
 
     /// <summary>Turns the tables' Assets/Table/XML/*.xml into the Assets/Table/Byte/*.bytes that
     /// TableManager reads, with the project's own _WorldManager.TestXML, where bytes are missing or
-    /// older than their XML.</summary>
+    /// older than their XML; one run at a time, as runs side by side share the folder.</summary>
     public static void ConvertTables()
     {
+        using var tables = new Mutex(false, "PlayerTables");
+        tables.WaitOne();
         string dir = Path.Combine(Application.dataPath, "Table");
         bool stale = Directory.GetFiles(Path.Combine(dir, "XML"), "*.xml").Any(xml =>
         {
@@ -545,6 +547,7 @@ public static class Player
             return !File.Exists(bytes) || File.GetLastWriteTimeUtc(bytes) < File.GetLastWriteTimeUtc(xml);
         });
         if (stale) WorldManager.TestXML();
+        tables.ReleaseMutex();
     }
 
     static string FindRoot()
