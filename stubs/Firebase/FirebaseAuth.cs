@@ -1,18 +1,8 @@
-// Stand-in for Firebase Auth (Firebase Unity SDK, Firebase.Auth): anonymous sign-in gives a uid made
-// once and kept in PlayerPrefs; Google and Facebook sign-in find no account on this machine and fail.
+// Stand-in for Firebase Auth (Firebase Unity SDK, Firebase.Auth): anonymous sign-in and the sign-in with
+// a Google or Facebook credential each give a uid of their own, made once and kept in PlayerPrefs.
 using System;
 using System.Threading.Tasks;
 using UnityEngine;
-
-namespace Firebase
-{
-	public class FirebaseException : Exception
-	{
-		public FirebaseException(string message) : base(message)
-		{
-		}
-	}
-}
 
 namespace Firebase.Auth
 {
@@ -81,26 +71,30 @@ namespace Firebase.Auth
 
 		public Task<FirebaseUser> SignInAnonymouslyAsync()
 		{
-			string uid = PlayerPrefs.GetString(AnonymousUidKey, "");
+			return Task.FromResult(SignIn(AnonymousUidKey, "anonymously"));
+		}
+
+		/// <summary>The user of the credential's provider on this machine: its own uid, kept as the anonymous one is.</summary>
+		public Task<FirebaseUser> SignInWithCredentialAsync(Credential credential)
+		{
+			return Task.FromResult(SignIn("FirebaseAuth." + credential.Provider + ".Uid", "with " + credential.Provider));
+		}
+
+		/// <summary>The user whose uid is kept under the key, made at its first sign-in.</summary>
+		FirebaseUser SignIn(string key, string how)
+		{
+			string uid = PlayerPrefs.GetString(key, "");
 			if (uid.Length == 0)
 			{
 				uid = Guid.NewGuid().ToString("N");
-				PlayerPrefs.SetString(AnonymousUidKey, uid);
-				PlayerPrefs.SetString(AnonymousUidKey + ".Created", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString());
+				PlayerPrefs.SetString(key, uid);
+				PlayerPrefs.SetString(key + ".Created", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString());
 			}
 			ulong created;
-			ulong.TryParse(PlayerPrefs.GetString(AnonymousUidKey + ".Created", "0"), out created);
+			ulong.TryParse(PlayerPrefs.GetString(key + ".Created", "0"), out created);
 			CurrentUser = new FirebaseUser(uid, created);
-			Debug.Log("[Firebase] signed in anonymously: " + uid);
-			return Task.FromResult(CurrentUser);
-		}
-
-		public Task<FirebaseUser> SignInWithCredentialAsync(Credential credential)
-		{
-			// No provider account on this machine: the task faults as it does when the user cancels.
-			Debug.Log("[Firebase] sign-in with " + credential.Provider + ": no account on this machine");
-			return Task.FromException<FirebaseUser>(new FirebaseException(
-				"No " + credential.Provider + " account on this machine; sign-in cancelled."));
+			Debug.Log("[Firebase] signed in " + how + ": " + uid);
+			return CurrentUser;
 		}
 
 		public void SignOut()

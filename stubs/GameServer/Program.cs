@@ -13,7 +13,7 @@ namespace GameServer
         {
             int lobbyPort = 15401, gamePort = Port("GAME_PORT", 15101), webPort = Port("WEB_PORT", 18080);
             Tcp.Listen(lobbyPort, new Lobby(gamePort).Serve);
-            Tcp.Listen(gamePort, conn => new GameSession(conn).Serve());
+            Lobby.ListenGameServers(gamePort);   // GAMESERVER_LIST's servers from the game port on
             Tables.root = Web.FindRoot();
             Web.Listen(webPort, Tables.root);
             Console.Out.WriteLine($"[GameServer] lobby {lobbyPort}, game {gamePort}, web {webPort} (use http_proxy=http://127.0.0.1:{webPort})");

@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the lobby and the game server over TCP. For each request the
 // client sends, the reply that the client's handler reads, built from the request and the state.
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -33,7 +34,7 @@ namespace GameServer
         }
     }
 
-    /// <summary>The lobby: login, then the list of game servers (this one's game server alone).</summary>
+    /// <summary>The lobby: login, then the list of game servers (GAMESERVER_LIST; this one's game server alone by default).</summary>
     sealed class Lobby
     {
         readonly int m_GamePort;
@@ -51,12 +52,45 @@ namespace GameServer
                     case C2G_PROTOCOL.C2L_ENTERLOBBY:
                         var account = World.Login(r.s(), r.s());
                         Console.Out.WriteLine($"[GameServer] lobby login: {account.userId}");
-                        conn.Send(new Packet((int)G2C_PROTOCOL.L2C_R_ENTERLOBBY).b((int)ANSWER.ANS_OK)
-                            .d((int)account.uid).d(account.authKey)
-                            .b(1).d(1).s("Local").d(BitConverter.ToInt32(IPAddress.Loopback.GetAddressBytes(), 0)).d(m_GamePort)
-                            .b(1).b((int)SVR_BUSY_STATE.SVR_BUSY_STATE_LOW));
+                        conn.Send(ServerList(new Packet((int)G2C_PROTOCOL.L2C_R_ENTERLOBBY).b((int)ANSWER.ANS_OK)
+                            .d((int)account.uid).d(account.authKey)));
                         break;
                 }
+            }
+        }
+
+        /// <summary>The game servers it lists, from GAMESERVER_LIST: "name:busy,name:busy,..." (busy: a
+        /// SVR_BUSY_STATE number, 0 low, 1 middle, 2 high, 3 unavailable, 4 checked); server N (1-based, in list
+        /// order) is this machine's game port + N - 1. Unset: one server, "Local", low.</summary>
+        public static readonly (string name, SVR_BUSY_STATE busy)[] Servers =
+            (Environment.GetEnvironmentVariable("GAMESERVER_LIST") is string list && list.Trim().Length > 0 ? list : "Local:0")
+            .Split(',').Select(e => e.Split(':')).Select(e => (e[0].Trim(), (SVR_BUSY_STATE)(e.Length > 1 ? int.Parse(e[1]) : 0))).ToArray();
+
+        /// <summary>The list after the login answer: count, then each server's index, name, address, port,
+        /// platform bit and busy state.</summary>
+        Packet ServerList(Packet p)
+        {
+            p.b(Servers.Length);
+            for (int i = 0; i < Servers.Length; i++)
+                p.d(i + 1).s(Servers[i].name).d(BitConverter.ToInt32(IPAddress.Loopback.GetAddressBytes(), 0)).d(m_GamePort + i)
+                    .b(1).b((int)Servers[i].busy);
+            if (Servers.Length > 1)
+                Console.Out.WriteLine("[GameServer] lobby servers: " + string.Join(", ", Servers.Select((s, i) => $"{i + 1} {s.name} ({s.busy}, port {m_GamePort + i})")));
+            return p;
+        }
+
+        /// <summary>Each listed game server on its port, all of them this one world; a connection to a
+        /// server past the first is printed with that server's index and name.</summary>
+        public static void ListenGameServers(int gamePort)
+        {
+            for (int i = 0; i < Servers.Length; i++)
+            {
+                int n = i + 1;
+                Tcp.Listen(gamePort + i, conn =>
+                {
+                    if (n > 1) Console.Out.WriteLine($"[GameServer] game server {n} ({Servers[n - 1].name}): {conn.remote} connects");
+                    new GameSession(conn).Serve();
+                });
             }
         }
     }

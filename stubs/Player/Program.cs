@@ -54,7 +54,16 @@ public static class Player
                 + "cinemaLeftText=uiRoot/cinemaRoot/cinemaLeft/cinemaLeftText cinemaRight=uiRoot/cinemaRoot/cinemaRight cinemaPicRight=uiRoot/cinemaRoot/cinemaRight/cinemaPicRight "
                 + "cinemaNameRight=uiRoot/cinemaRoot/cinemaRight/cinemaNameRight cinemaRightText=uiRoot/cinemaRoot/cinemaRight/cinemaRightText helperText=uiRoot/helperRoot/helperText",
             "GameTalkUI/Camera:Camera" },
-        ["ServerSelect_mobile"] = new[] { "UIServerSelect_mobile", "UIServerSelect_mobile/accessTermsObj:UIAccessTerms", "UICamera" },
+        // the chosen server's name on the connect page; the server-select page, shut until OnClickServerSelect, with its
+        // grid and its entries, named by server index (1..4), each a toggle with a collider, set up by their Awake when
+        // the page first opens
+        ["ServerSelect_mobile"] = new[] { "UIServerSelect_mobile/connectPage/mainGameServerLabel:UILabel", "UIServerSelect_mobile/serverSelectPage/serverListGrid:UIGrid",
+            "UIServerSelect_mobile mainGameServerLabel=connectPage/mainGameServerLabel serverListGrid=serverSelectPage/serverListGrid",
+            "UIServerSelect_mobile/accessTermsObj:UIAccessTerms", "UICamera", "UIServerSelect_mobile/serverSelectPage:active=false" }
+            .Concat(Enumerable.Range(1, 4).SelectMany(n => new[] { $"UIServerSelect_mobile/serverSelectPage/{n}:BoxCollider", $"UIServerSelect_mobile/serverSelectPage/{n}:UIToggle group=1",
+                $"UIServerSelect_mobile/serverSelectPage/{n}:UIServerSelectItem mainGameServerLabel=connectPage/mainGameServerLabel" }))
+            // the QA server-IP page (qaServerIP): the desktop login, a typed user id and lobby address (UIServerSelect)
+            .Append("UIServerSelect_mobile/qaServerIP:UIServerSelect").ToArray(),
         ["CharSelect_New2"] = new[] { "UI_CharSelectScene", "UICharacterSelect", "UICamera",
             "UICharacterSelect/goCharacter_Create01:UIPanel", "UICharacterSelect/goCharacter_Create02:UIPanel" }
             .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { "", ":UISprite", "/symbol:UISprite", "/character:UISprite",
@@ -234,7 +243,8 @@ public static class Player
                 "immediatelyRevivalOptionTab", "MySkillRangeViewOptionTab", "TargetSkillRangeViewOptionTab" }.Select(t => $"Options2/{t}:UITabBase"))
             .Concat(Array("Options2/HpPotionOptionTabs", 4, "UITabBase")).Concat(Array("Options2/HpPotionGradeOptionTabs", 3, "UITabBase"))
             .Concat(Array("Options2/MpPotionOptionTabs", 4, "UITabBase")).Concat(Array("Options2/MpPotionGradeOptionTabs", 3, "UITabBase"))
-            .Concat(Array("Options2/SleepModeOptionTabs", 3, "UITabBase")).ToArray(),
+            .Concat(Array("Options2/SleepModeOptionTabs", 3, "UITabBase"))
+            .Concat(new[] { "Options3/GoogleObj1:UILabel text=Google", "Options3/FacebookObj1:UILabel text=Facebook" }).ToArray(),   // the linked sign-in's mark
         // the store: four tabs (cash, diamond, gold, coin), each showing the window of main category
         // tab + 1, the grid they share, the buy popups (the pk grade's sprite in its box), the
         // costume popup, a window's category tab (a button with its caption) and the currency box
