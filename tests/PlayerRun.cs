@@ -18,7 +18,7 @@ namespace Tests
         static readonly AsyncLocal<string> s_Address = new AsyncLocal<string>();
 
         /// <summary>The address of the server that this test class started (127.0.0.2, .3...).</summary>
-        static string Address => s_Address.Value ?? "127.0.0.1";
+        public static string Address => s_Address.Value ?? "127.0.0.1";
 
         public static string Root
         {
@@ -125,12 +125,13 @@ namespace Tests
 
         /// <summary>The stand-in GameServer on a loopback address of its own, keeping what it prints;
         /// disposing it stops it. The Players that this test class starts after it are pointed at it.</summary>
-        public static Server StartServer(string admins = null)
+        public static Server StartServer(string admins = null, string servers = null)
         {
             var psi = Start("GameServer.dll");
             s_Address.Value = $"127.0.0.{Interlocked.Increment(ref s_Servers)}";
             psi.Environment["GAMESERVER_IP"] = Address;
             if (admins != null) psi.Environment["GAMESERVER_ADMINS"] = admins;
+            if (servers != null) psi.Environment["GAMESERVER_LIST"] = servers;
             return new Server(psi);
         }
 
