@@ -103,6 +103,8 @@ public class OptionManager : MonoSingleton<OptionManager>
     /// </summary>
     public void InitOption()
     {
+        SetBaseOption(_graphicOption[(int)GRAPHICOPTIONINFO.BASEOPTION]);
+        SetShadowOption(_graphicOption[(int)GRAPHICOPTIONINFO.SHADOWOPTION]);
         SetResolutionOption(_graphicOption[(int)GRAPHICOPTIONINFO.RESOLUTIONOPTION]);
         SetUnitOption(_graphicOption[(int)GRAPHICOPTIONINFO.UNITOPTION]);
         SetFrameOption(_graphicOption[(int)GRAPHICOPTIONINFO.FRAMEOPTION]);
@@ -124,6 +126,7 @@ public class OptionManager : MonoSingleton<OptionManager>
     public void SetBaseOption(int option)
     {
         _graphicOption[(int)GRAPHICOPTIONINFO.BASEOPTION] = option;
+        QualitySettings.SetQualityLevel(option, true);
     }
 
     public void SetTextureOption(int option)
@@ -159,6 +162,7 @@ public class OptionManager : MonoSingleton<OptionManager>
     public void SetShadowOption(int option)
     {
         _graphicOption[(int)GRAPHICOPTIONINFO.SHADOWOPTION] = option;
+        QualitySettings.shadows = option == 1 ? ShadowQuality.All : ShadowQuality.Disable;
     }
 
     public void SetEffectOption(int option)

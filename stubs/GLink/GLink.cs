@@ -1,5 +1,6 @@
 // Stand-in for the Naver Cafe SDK's GLink (the in-game community widget): there is no cafe to open on
-// this machine, so executeHome only logs; the widget position is kept.
+// this machine, so executeHome only prints what it would open (as Application.OpenURL prints its address,
+// past the scripts' switch of Unity's logger); the widget position is kept.
 using UnityEngine;
 
 public class GLink
@@ -24,6 +25,6 @@ public class GLink
 
 	public void executeHome()
 	{
-		Debug.Log("[GLink] cafe home (cafe " + GLinkConfig.CafeId + ", widget " + (widgetOnLeft ? "left" : "right") + " at " + widgetHeightPercent + "%): nothing to open on this machine");
+		System.Console.Out.WriteLine("[GLink] cafe home (cafe " + GLinkConfig.CafeId + ", widget " + (widgetOnLeft ? "left" : "right") + " at " + widgetHeightPercent + "%): nothing to open on this machine");
 	}
 }

@@ -16,6 +16,8 @@
 //   tap name                     a finger put down on the world object of that name (e.g. a
 //                                monster, to select it), where the main camera shows it: for one
 //                                frame the mouse goes down there (Input.GetMouseButtonDown(0))
+//   key Name                     a device key (a KeyCode's name) goes down for one frame
+//                                (Input.GetKeyDown), e.g. Android's back key: key Escape
 //   screen                       prints the text of every active UILabel
 //   wait N                       runs N frames
 //   quit                         stops
@@ -93,7 +95,9 @@ public static class Player
             "UIGamePad/uiguardianSlot2:UIGuardianSlot SlotNum=2",
             // the minimap (UIRader under minimapRoot), its toggle button and the map atlases
             "minimapRoot/UIRader:UIRader", "minimapRoot/UIRader/map:UISprite", "minimapRoot/UIRader/opcIcon:UISprite",
-            "minimapBtn:UIPlaySound", "ArrAtlas[2]" }
+            "minimapBtn:UIPlaySound", "ArrAtlas[2]",
+            // the buttons of the activity and collect windows (their scripts' OnOpen)
+            "activityBtn:UIActivity", "collectBtn:UICollect" }
             .Concat(Enumerable.Range(0, 9).Select(i => $"UIGamePad/_skillBtn{i}:UISkillSlot"))
             // the potion buttons, HP then MP
             .Concat(Array("UIGamePad/_potionSlot", 2, "UIPotionSlot")).Concat(Enumerable.Range(0, 2).Select(i => $"UIGamePad/_potionSlot{i}:UIButton")).ToArray(),
@@ -234,7 +238,23 @@ public static class Player
                 "immediatelyRevivalOptionTab", "MySkillRangeViewOptionTab", "TargetSkillRangeViewOptionTab" }.Select(t => $"Options2/{t}:UITabBase"))
             .Concat(Array("Options2/HpPotionOptionTabs", 4, "UITabBase")).Concat(Array("Options2/HpPotionGradeOptionTabs", 3, "UITabBase"))
             .Concat(Array("Options2/MpPotionOptionTabs", 4, "UITabBase")).Concat(Array("Options2/MpPotionGradeOptionTabs", 3, "UITabBase"))
-            .Concat(Array("Options2/SleepModeOptionTabs", 3, "UITabBase")).ToArray(),
+            .Concat(Array("Options2/SleepModeOptionTabs", 3, "UITabBase"))
+            // each entry's checked look with its caption (the radio groups' start unchecked; Open checks the kept one)
+            .Concat(Checked("Options0/BaseOptionTabs", "Low", "Middle", "High")).Concat(Checked("Options0/TextureOptionTabs", "Low", "Middle", "High"))
+            .Concat(Checked("Options0/ResolutionOptionTabs", "1280x720", "1920x1080", "2560x1440")).Concat(Checked("Options0/UnitOptionTabs", "10", "20", "30", "All"))
+            .Concat(Checked("Options0/FrameOptionTabs", "30fps", "45fps", "60fps"))
+            .Concat(Checked("Options2/HpPotionOptionTabs", "30%", "50%", "70%", "90%")).Concat(Checked("Options2/HpPotionGradeOptionTabs", "1", "2", "3"))
+            .Concat(Checked("Options2/MpPotionOptionTabs", "30%", "50%", "70%", "90%")).Concat(Checked("Options2/MpPotionGradeOptionTabs", "1", "2", "3"))
+            .Concat(Checked("Options2/SleepModeOptionTabs", "0", "1", "2"))
+            .Concat(new[] { "Options0/ShadowOptionTab", "Options0/EffectOptionTab", "Options3/GamePushTab" }.Concat(new[] { "PartyInviteOptionTab", "GuildInviteOptionTab",
+                "WhisperOptionTab", "AutoRevivalOptionTab", "immediatelyRevivalOptionTab", "MySkillRangeViewOptionTab", "TargetSkillRangeViewOptionTab" }.Select(t => $"Options2/{t}"))
+                .Select(t => $"{t}/CheckImage/Label:UILabel text=On")).ToArray(),
+        // the back key's quit box (no script of the tree is on it)
+        ["UIQuitBox"] = new[] { "Popup/Label_Text:UILabel text=종료하시겠습니까?", "YES_Btn/Label:UILabel text=확인", "NO_Btn/Label:UILabel text=취소" },
+        // the windows of the HUD's activity and collect buttons and the item receive popup, each with its title
+        ["17_UICollect"] = new[] { "UICollect", "titleLabel:UILabel text=도감" },
+        ["18_UIActivity"] = new[] { "UIActivity", "titleLabel:UILabel text=이벤트" },
+        ["UIPopupReceive"] = new[] { "UIPopupReceive", "titleLabel:UILabel text=획득" },
         // the store: four tabs (cash, diamond, gold, coin), each showing the window of main category
         // tab + 1, the grid they share, the buy popups (the pk grade's sprite in its box), the
         // costume popup, a window's category tab (a button with its caption) and the currency box
@@ -445,6 +465,10 @@ public static class Player
     static string[] Guide(string script, int index, int steps = 12)
         => new[] { "UIButton", "BoxCollider", "textBox:UITutorialTextBox", $"tutorialObjs[{steps}]", $"{script} SystemGuideIndex={index}" };
 
+    /// <summary>The option entries of an array: each one's checked look (off at first) with its caption.</summary>
+    static IEnumerable<string> Checked(string tabs, params string[] captions)
+        => captions.SelectMany((c, i) => new[] { $"{tabs}{i}/CheckImage:active=false", $"{tabs}{i}/CheckImage/Label:UILabel text={c}" });
+
     /// <summary>An array field of n elements, each a child carrying the script.</summary>
     static IEnumerable<string> Array(string field, int n, string script)
         => Enumerable.Range(0, n).Select(i => $"{field}{i}:{script}").Prepend($"{field}[{n}]");
@@ -606,7 +630,8 @@ public static class Player
             case "type": Type(rest); return 0;
             case "drag": return Drag(rest);
             case "tap": return Tap(rest);
-            default: Console.Out.WriteLine($"[Player] unknown command: {parts[0]} (click, type, drag, tap, screen, wait, quit)"); return 0;
+            case "key": StandIn.keyDown = Enum.Parse<KeyCode>(rest); s_Release = () => StandIn.keyDown = KeyCode.None; return 1;
+            default: Console.Out.WriteLine($"[Player] unknown command: {parts[0]} (click, type, drag, tap, key, screen, wait, quit)"); return 0;
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): Input, with no touch screen, keyboard or mouse (the
-// Player's typed commands stand for the device instead; its tap on the world is the mouse going down), and the immediate-mode GUI and gizmos,
+// Player's typed commands stand for the device instead; its tap on the world is the mouse going down,
+// its key the device's key going down, e.g. Android's back key, Escape), and the immediate-mode GUI and gizmos,
 // which draw nothing.
 using System;
 
@@ -15,7 +16,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        Backspace = 8, Tab = 9, Escape = 27, Space = 32,
+        None = 0, Backspace = 8, Tab = 9, Escape = 27, Space = 32,
         Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, X = 120,
         F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F10 = 291, LeftAlt = 308,
     }
@@ -28,7 +29,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
         public static float GetAxis(string axisName) => 0f;
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetKeyDown(KeyCode key) => key != KeyCode.None && key == StandIn.keyDown;
         public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => button == 0 && StandIn.mouseDown;

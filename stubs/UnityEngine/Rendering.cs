@@ -232,9 +232,14 @@ namespace UnityEngine
     }
 
     public enum ShadowResolution { Low = 0, Medium = 1, High = 2, VeryHigh = 3 }
+    public enum ShadowQuality { Disable = 0, HardOnly = 1, All = 2 }
 
+    /// <summary>Kept for the run: nothing is drawn, so the quality level and the shadows change nothing else.</summary>
     public static class QualitySettings
     {
+        internal static int s_Level = 1;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = index; }
+        public static ShadowQuality shadows { get; set; } = ShadowQuality.All;
         public static float shadowDistance { get; set; } = 150f;
         public static ShadowResolution shadowResolution { get; set; } = ShadowResolution.Medium;
     }

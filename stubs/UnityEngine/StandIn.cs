@@ -31,6 +31,8 @@ namespace UnityEngine
         /// it is (screen pixels) and whether it goes down in this frame.</summary>
         public static Vector3 mousePosition;
         public static bool mouseDown;
+        /// <summary>The device key that goes down in this frame (Input.GetKeyDown), None for none.</summary>
+        public static KeyCode keyDown;
         /// <summary>Whether a state's clip loops, as the Player's controller table gives it.</summary>
         public static Func<Animator, string, bool> stateLooping = (animator, state) => false;
 
