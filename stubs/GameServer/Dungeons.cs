@@ -144,11 +144,13 @@ namespace GameServer
             }));
 
         /// <summary>EP_OUT_PLAY (C2G_Exit_Dungeon, from a result window): the character leaves the training dungeon,
-        /// challenge room (Towers.cs) or arena (Battle.cs) it is in for the place it entered from.</summary>
+        /// challenge room (Towers.cs), arena (Battle.cs) or quest instance (QuestInstances.cs, through EP_TELEPORT_QUEST)
+        /// it is in for the place it entered from.</summary>
         void ExitDungeon()
         {
             string place = m_Pc == null ? null : m_Pc.dungeon >= 0 ? $"{s_DungeonNames[m_Pc.dungeon]} dungeon"
-                : m_Pc.towers.room != 0 ? RoomName(m_Pc.towers.room) : m_Pc.pvp.rival != 0 ? "arena" : null;
+                : m_Pc.towers.room != 0 ? RoomName(m_Pc.towers.room) : m_Pc.pvp.rival != 0 ? "arena"
+                : m_Pc.questInstance != 0 ? $"quest {m_Pc.questInstance} instance" : null;
             if (place == null)
             {
                 Console.Out.WriteLine($"[GameServer] dungeon exit: {m_Pc?.name} is in no dungeon");
@@ -159,6 +161,7 @@ namespace GameServer
             m_Pc.dungeon = -1;
             m_Pc.towers.room = 0;
             m_Pc.pvp.rival = 0;
+            m_Pc.questInstance = 0;
             Teleport(map, x, z, y, angle);
         }
 

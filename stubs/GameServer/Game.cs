@@ -281,6 +281,7 @@ namespace GameServer
                 case EVENT_PROTOCOL.EP_OUT_DAY_DUNGEON: DayDungeonResult(r); break;
                 case EVENT_PROTOCOL.EP_OUT_EQUIPMENT: EquipDungeonResult(r); break;
                 case EVENT_PROTOCOL.EP_OUT_PLAY: ExitDungeon(); break;
+                case EVENT_PROTOCOL.EP_TELEPORT_QUEST: { int map = r.d(), x = r.d(), z = r.d(), y = r.d(), quest = r.d(); TeleportQuest(map, x, z, y, quest, r.d()); break; }
                 case EVENT_PROTOCOL.EP_DUNGEON_RESET: ResetDungeon((DUNGEON_TYPE)r.b()); break;
                 case EVENT_PROTOCOL.EP_IN_INFINITY_TOWER: EnterTower(r.d()); break;
                 case EVENT_PROTOCOL.EP_OUT_INFINITY_TOWER: TowerResult(r.d(), r.b(), r.d()); break;
