@@ -107,7 +107,7 @@ namespace Tests
                 pa.WaitFor("pk kill: Alfa kills Beta", gameServer, 1, 300);
                 turn(pa, "wait 30; click UIGame.OpenPvp; wait 10; screen; click UIPKListItem.ClickTauntBtn; wait 5; click UIPvp.OkTaunt; wait 10", "pk taunt: Alfa taunts Beta", 1);
                 turn(pb, "wait 30; screen; click UIMessageBox_Revival.ClickTownRevival; wait 250; click UIGame.OpenPvp; wait 10; screen; click UIPKListItem.ClickTauntBtn; wait 5; screen; "
-                    + "click UIPvp.OkRevenge; wait 250; screen", "pk revenge: Beta goes to Alfa", 1);
+                    + "click UIPvp.OkRevenge; wait 250; screen; click UIGame.ClickOpenChat; wait 5; click UIChat.ClickTab 6; wait 2; screen", "pk revenge: Beta goes to Alfa", 1);
                 a = pa.Quit();
                 b = pb.Quit();
                 server = gameServer.log;
@@ -203,6 +203,7 @@ namespace Tests
         public void ATauntIsSentAndTheRevengeTakesTheKilledOneToTheKiller()
         {
             Assert.Contains("pk taunt: Alfa taunts Beta for 1000 gold", m_Run.server);
+            Assert.Contains("[System] Alfa taunts you.", m_Run.b);
             Assert.Matches(@"revival: Beta \(town or safe zone\)", m_Run.server);
             Assert.Contains("revengeCostLabel: 10 남은 복수횟수: 3", m_Run.b);
             Assert.Contains("pk revenge: Beta goes to Alfa", m_Run.server);
