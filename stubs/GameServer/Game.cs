@@ -43,6 +43,7 @@ namespace GameServer
                 case C2G_PROTOCOL.C2G_LOGIN_EX:
                     m_Account = World.Login(r.s(), r.s());
                     Console.Out.WriteLine($"[GameServer] game login: {m_Account.userId}");
+                    if (Overpopulated()) break;
                     SendPcList();
                     break;
                 case C2G_PROTOCOL.C2G_PING:

@@ -68,6 +68,7 @@ namespace GameServer
             if (size < 3) return null;
             var payload = new byte[size - 3];
             if (!Fill(payload)) return null;
+            Admin.Hold();   // a pause (Admin.cs): the frame waits until it ends
             return (header[2], payload);
         }
 

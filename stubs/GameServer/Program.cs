@@ -17,6 +17,7 @@ namespace GameServer
             Tables.root = Web.FindRoot();
             Web.Listen(webPort, Tables.root);
             Console.Out.WriteLine($"[GameServer] lobby {lobbyPort}, game {gamePort}, web {webPort} (use http_proxy=http://127.0.0.1:{webPort})");
+            Admin.ReadCommands();
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

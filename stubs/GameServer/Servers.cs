@@ -50,6 +50,7 @@ namespace GameServer
                         break;
                     case C2G_PROTOCOL.C2L_ENTERLOBBY:
                         var account = World.Login(r.s(), r.s());
+                        if (Admin.Blocked(conn, account)) break;
                         Console.Out.WriteLine($"[GameServer] lobby login: {account.userId}");
                         conn.Send(new Packet((int)G2C_PROTOCOL.L2C_R_ENTERLOBBY).b((int)ANSWER.ANS_OK)
                             .d((int)account.uid).d(account.authKey)

@@ -70,8 +70,8 @@ namespace GameServer
             string path = uri.AbsolutePath;
             if (uri.Host == "ipinfo.io" && path == "/ip") return Text(remote + "\n");
             if (path.EndsWith("/shop/servercheck"))
-                return Json("{\"inspectInfo\":{\"Idx\":1,\"description\":\"\",\"status\":0,\"st_date\":\"\",\"ed_date\":\"\"," +
-                            $"\"app_and_version\":\"{s_Version}\",\"app_ios_version\":\"{s_Version}\",\"file_and_version\":\"1\",\"file_ios_version\":\"1\"}}," +
+                return Json("{\"inspectInfo\":{\"Idx\":1," + Admin.Inspection(s_Version) + "," +   // maintenance and app version: Admin.cs
+                            $"\"file_and_version\":\"1\",\"file_ios_version\":\"1\"}}," +
                             "\"serverInfo\":[{\"Idx\":1,\"ServerIdx\":1,\"Name\":\"Local\",\"Status\":0}]}");
             if (path.TrimEnd('/').EndsWith("/shop/UserCheck"))
             {
@@ -84,7 +84,7 @@ namespace GameServer
             {
                 string name = bundle.Groups[1].Value;
                 if (name == "Android") return Bytes(Encoding.UTF8.GetBytes(string.Join("\n", Bundles.Select(b => b + " " + Hash(b))) + "\n"));
-                if (Bundles.Contains(name)) return Bytes(new byte[0]);
+                if (Bundles.Contains(name)) return Bytes(Admin.Bundle());
             }
             return (404, "text/plain", Encoding.UTF8.GetBytes("not found"));
         }

@@ -41,7 +41,11 @@ public static class Player
     static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
         ["Logo"] = new[] { "UILogoPage" },
-        ["Patcher"] = new[] { "PatchLuncher" },
+        // the patcher: its download question, maintenance box and update box, each with its buttons, shown by VersionCheck
+        ["Patcher"] = new[] { "PatchLuncher/msgBox:active=false", "PatchLuncher/msgBox/msgLabel:UILabel", "PatchLuncher/msgBox/downloadBtn/Label:UILabel text=Download",
+            "PatchLuncher/msgBox/quitBtn/Label:UILabel text=Quit", "PatchLuncher/serverCheckBox:active=false", "PatchLuncher/serverCheckBox/serverCheckDec:UILabel",
+            "PatchLuncher/serverCheckBox/quitBtn/Label:UILabel text=Quit", "PatchLuncher/versionMsgBox/storeBtn/Label:UILabel text=Update",
+            "PatchLuncher msgLabel=msgBox/msgLabel serverCheckDec=serverCheckBox/serverCheckDec" },
         ["StarGate"] = new[] { "StarGateManager", "ObjectManager", "ConnectRewardData", "UILoadingPage", "UILoadingPage/arrAtlas[15]",
             // the talk: each side's portrait, name and line (typed out) in the talk screen, the helper's line in its bubble;
             // both below the talk's ui root (uiRoot), which RunTalk hides for the second the talk screen opens
@@ -201,6 +205,9 @@ public static class Player
         ["UI_Select"] = new[] { "ParticleSystem" },
         ["UItutorial_highlight_Eff"] = new[] { "ParticleSystem" },
         ["UIMessageBox"] = new[] { "UIMessageBox", "Popup/Label_Text:UILabel" },
+        // the reconnect box: its two buttons (hidden while a reconnect runs) and its wait sign
+        ["UIReconnectBox"] = new[] { "UIReconnectBox", "btnRoot/reconnectBtn/Label:UILabel text=Reconnect", "btnRoot/serverSelectBtn/Label:UILabel text=Servers",
+            "waitObj/Label:UILabel text=Connecting..." },
         // achievements: the seven category tabs (grade first), the list and grade strips in their
         // scroll views; a list row (a mission row too) with its three reward icons, a grade row with
         // its stat label; the grade-up popup with one stat row
