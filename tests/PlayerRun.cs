@@ -156,6 +156,9 @@ namespace Tests
             /// <summary>What it has printed so far.</summary>
             public string log { get { lock (m_Log) return m_Log.ToString(); } }
 
+            /// <summary>A command typed on its stdin.</summary>
+            public void Type(string line) { m_Process.StandardInput.WriteLine(line); m_Process.StandardInput.Flush(); }
+
             public void Dispose() { m_Process.Kill(true); m_Process.WaitForExit(); }
         }
     }

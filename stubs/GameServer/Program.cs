@@ -17,6 +17,7 @@ namespace GameServer
             Tables.root = Web.FindRoot();
             Web.Listen(webPort, Tables.root);
             Console.Out.WriteLine($"[GameServer] lobby {lobbyPort}, game {gamePort}, web {webPort} on {Tcp.Address} (use http_proxy=http://{Tcp.Address}:{webPort})");
+            Admin.ReadCommands();
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }
