@@ -19,6 +19,7 @@ namespace GameServer
             string text = r.s();
             if (m_Pc == null) return;
             if (channel == CHAT_TYPE.CT_CHEAT) { Cheat(text); return; }
+            if (channel == CHAT_TYPE.CT_PARTY && text.StartsWith("RAID_KILL ")) { RaidKill(text); return; }   // a kill report (Raid.cs)
             List<GameSession> to;
             if (channel == CHAT_TYPE.CT_WISPER)
             {

@@ -211,6 +211,7 @@ namespace GameServer
             GainExp(row?.exp ?? 0);
             if (row != null && row.drop_item != 0) Drop(row.drop_item, Math.Max(1, row.drop_count));
             Task.Delay(BodyTime).ContinueWith(_ => { foreach (var s in World.OnMap(map)) s.Send(P(G2C_PROTOCOL.G2C_REMOVENPC).d(npc.oid)); });
+            if (Tables.Map(map)?.map_sub_type == "mst_raid_dungeon") return;   // a raid's monsters come by its steps (Raid.cs)
             Task.Delay(RespawnTime).ContinueWith(_ =>
             {
                 lock (Combat.fightLock) npc.hp = npc.maxHp;

@@ -148,7 +148,7 @@ namespace GameServer
         void ExitDungeon()
         {
             string place = m_Pc == null ? null : m_Pc.dungeon >= 0 ? $"{s_DungeonNames[m_Pc.dungeon]} dungeon"
-                : m_Pc.towers.room != 0 ? RoomName(m_Pc.towers.room) : m_Pc.pvp.rival != 0 ? "arena" : null;
+                : m_Pc.towers.room != 0 ? RoomName(m_Pc.towers.room) : m_Pc.pvp.rival != 0 ? "arena" : m_Pc.raid != 0 ? "raid" : null;
             if (place == null)
             {
                 Console.Out.WriteLine($"[GameServer] dungeon exit: {m_Pc?.name} is in no dungeon");
@@ -159,6 +159,7 @@ namespace GameServer
             m_Pc.dungeon = -1;
             m_Pc.towers.room = 0;
             m_Pc.pvp.rival = 0;
+            m_Pc.raid = 0;
             Teleport(map, x, z, y, angle);
         }
 

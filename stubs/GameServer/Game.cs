@@ -298,6 +298,10 @@ namespace GameServer
                 case EVENT_PROTOCOL.EP_OUT_PVP: { int clear = r.b(), seconds = r.d(), rival = r.d(); PvpResult(clear, seconds, rival, r.b()); break; }
                 case EVENT_PROTOCOL.EP_PVP_RANKING_LIST: PvpRankingList(r.d()); break;
                 case EVENT_PROTOCOL.EP_PVP_REWARD: PvpReward(r.b()); break;
+                case EVENT_PROTOCOL.EP_IN_RAID_MATCHING: RaidMatchEnter(r.b()); break;
+                case EVENT_PROTOCOL.EP_OUT_RAID_MATCHING: RaidMatchLeave(r.b()); break;
+                case EVENT_PROTOCOL.EP_TRIGGER_EXECUTE: { int trigger = r.d(); RaidTrigger(trigger, r.d()); break; }
+                case EVENT_PROTOCOL.EP_OUT_RAID_CLEAR: case EVENT_PROTOCOL.EP_OUT_RAID_FAIL: case EVENT_PROTOCOL.EP_OUT_RAID: RaidOut(sub, r.b()); break;
                 default:
                     Console.Out.WriteLine($"[GameServer] not answered: C2G_ETC {sub}");
                     break;

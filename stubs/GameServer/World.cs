@@ -50,6 +50,7 @@ namespace GameServer
         public (int map, int x, int z, int y, int angle) dungeonBack;          // where it entered a dungeon, room or the arena from
         public readonly TowerState towers = new TowerState();                  // challenge rooms: floors, entries, the way back (Towers.cs)
         public readonly PvpState pvp = new PvpState();                         // 1:1 PvP: score, record, entries, the way back (Battle.cs)
+        public int raid;                                                        // the raid it plays (GameData raid index, 0 none; Raid.cs)
     }
 
     /// <summary>An item in a character's bag.</summary>

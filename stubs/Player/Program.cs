@@ -268,6 +268,8 @@ public static class Player
         ["guardian_10"] = new[] { "Animator" }, ["guardian_85"] = new[] { "Animator" },
         ["CharLight"] = new[] { "CharLightMgr" },
         ["UIRaidResult"] = new[] { "UIRaid_Result" },
+        // the raid's window (its one difficulty row of GameData raid_dungeon_info is tab 0) and its reward icons' grid
+        ["24_UIRaid"] = DungeonScreen("UIRaid", "ItemIconList:UIGrid"),
         // the guardian register direction (its bundle path spells it "UIDIrection") and a random box result's icon
         ["UIDIrectionGuardianRegister"] = new[] { "UIDirectionGuardianRegister" },
         ["UIRandomResultIcon"] = new[] { "UIRandomBoxResultIcon" },
@@ -493,6 +495,11 @@ public static class Player
         ["shadowdundeon"] = new[] { "ShadowDungeon" },
         // the PvP arena (Table_Map 107) holds the duel's controller
         ["pvpdungeon"] = new[] { "DungeonBattleSolo" },
+        // the raid's map (Table_Map 104): RaidDungeon with its two doors (a NavMeshObstacle, the leaf that slides open) and
+        // two gates (a PortalObject with its effect), which its Trigger row's steps name from 1
+        ["raiddungeon"] = new[] { "RaidDungeon", "RaidDungeon/Doors[2]", "RaidDungeon/Gates[2]" }
+            .Concat(Enumerable.Range(0, 2).SelectMany(i => new[] { $"RaidDungeon/Doors{i}:NavMeshObstacle position=10,0,{20 + 15 * i}", $"RaidDungeon/Doors{i}/leaf:TweenPosition",
+                $"RaidDungeon/Gates{i}:PortalObject mapID=104 position=10,0,{60 + 20 * i}", $"RaidDungeon/Gates{i}/effect:" })).ToArray(),
     };
 
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the
