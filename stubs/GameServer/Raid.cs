@@ -169,7 +169,7 @@ namespace GameServer
             {
                 var room = Raids.Rooms.Find(r => r.members.Contains(this));
                 int alive = room == null ? 0 : World.Npcs(room.row.map_index).Count(n => n.hp > 0);
-                string refused = room == null || room.over ? "is in no raid being played" : trigger != room.row.trigger_index ? $"asks trigger {trigger}, the raid's is {room.row.trigger_index}"
+                string refused = room == null ? "is in no raid" : room.over ? $"asks step {step}, the raid is over" : trigger != room.row.trigger_index ? $"asks trigger {trigger}, the raid's is {room.row.trigger_index}"
                     : step != room.step + 1 ? $"asks step {step}, the raid is at step {room.step}" : alive > 0 ? $"asks step {step}, {alive} monsters of step {room.step} live" : null;
                 if (refused != null)
                 {
