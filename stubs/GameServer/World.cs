@@ -51,6 +51,7 @@ namespace GameServer
         public readonly TowerState towers = new TowerState();                  // challenge rooms: floors, entries, the way back (Towers.cs)
         public readonly PvpState pvp = new PvpState();                         // 1:1 PvP: score, record, entries, the way back (Battle.cs)
         public int questInstance;                                              // the quest whose instance map it is on, 0 none (QuestInstances.cs)
+        public int raid;                                                        // the raid it plays (GameData raid index, 0 none; Raid.cs)
     }
 
     /// <summary>An item in a character's bag.</summary>
