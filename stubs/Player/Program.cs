@@ -117,18 +117,18 @@ public static class Player
         ["00_UIGame_Menu"] = new[] { "UIGameMenu" },
         // the open event package (a new character's first quest, or each later entry into the world)
         ["UIOpenEvent_Pakage"] = new[] { "UIOpenEventPackage" },
-        // the chat window: its tabs named by their CHAT_TYPE (all types, sight, whisper, all, channel, party, system),
+        // the chat window: its tabs named by their CHAT_TYPE (all types, sight, whisper, all, channel, party, system, guild),
         // the text list, the input (an edit runs OnChangeChat), the send button (sends the input's text; its first
         // child the world chat's cost icon), the whisper-target popup (its friends, guild and search tabs named by their
         // number; the search's row)
         // and the emoticon popup (its button template)
         ["UIChatWindow"] = new[] { "textList:UIChatTextList style=Chat", "sendBtn/costIcon:" }
-            .Concat(new[] { 9, 0, 1, 2, 4, 5, 6 }.Select(t => $"tabs/{t}:UIChatTab"))
+            .Concat(new[] { 9, 0, 1, 2, 4, 5, 6, 7 }.Select(t => $"tabs/{t}:UIChatTab"))
             .Concat(Enumerable.Range(0, 3).Select(i => $"SelectTargetPopup/tabs/{i}:UITabBase"))
             .Concat(new[] { "SelectTargetPopup:UIChatPopupSelectTarget tabArray=SelectTargetPopup/tabs/0,SelectTargetPopup/tabs/1,SelectTargetPopup/tabs/2",
                 "SelectTargetPopup:active=false", "SelectTargetPopup/inputBox:UIInput", "SelectTargetPopup/SearchResult:UIChatWisperListItem",
                 "EmoticonPopup:UIChatPopupEmoticon", "EmoticonPopup:active=false", "EmoticonPopup/cashingObj:UISprite" })
-            .Concat(new[] { "UIChat chatPopupArray=SelectTargetPopup,EmoticonPopup chatTabArray=" + string.Join(",", new[] { 9, 0, 1, 2, 4, 5, 6 }.Select(t => $"tabs/{t}")),
+            .Concat(new[] { "UIChat chatPopupArray=SelectTargetPopup,EmoticonPopup chatTabArray=" + string.Join(",", new[] { 9, 0, 1, 2, 4, 5, 6, 7 }.Select(t => $"tabs/{t}")),
                 "inputText:UIInput onChange=UIChat.OnChangeChat(inputText.value)", "sendBtn:UIButton onClick=UIChat.OnSendChat(inputText.value)" }).ToArray(),
         // the party window: the members' panel (PartyManaged) with five member slots in its grid, each with
         // the leader's kick and entrust buttons (leaderbtns); the invite panel (SearchWindow) with the friend,
