@@ -606,7 +606,7 @@ public static class Player
         return Directory.GetCurrentDirectory();
     }
 
-    /// <summary>Frames run at the pace of the clock. Commands typed at a terminal run between
+    /// <summary>Frames run at the pace of the clock, never ahead of it. Commands typed at a terminal run between
     /// frames as they come; piped commands run in order, with frames only where they wait, so that
     /// a run repeats.</summary>
     static void Run()
@@ -639,6 +639,7 @@ public static class Player
             if (waiting > 0) waiting--;
             var ahead = TimeSpan.FromSeconds(frames * FrameStep) - clock.Elapsed;
             if (ahead > TimeSpan.Zero) Thread.Sleep(ahead);
+            else { clock.Restart(); frames = 0; }   // behind (it waited for typed commands, or the machine is busy): no burst of frames to catch up
         }
     }
 
