@@ -7,7 +7,8 @@ namespace Tests
 {
     /// <summary>Guardians and the store (issue 15): one run of a new Lancer that registers a guardian
     /// from its cards, equips and summons it, breaks the other cards into pieces, levels and grades it
-    /// up, reads the collection and summons the new guardian from the HUD; then buys in the store.</summary>
+    /// up, reads the collection and summons the new guardian from the HUD; then buys in the store; last, summons a
+    /// transform guardian whose card it bought there (issue 27).</summary>
     public class GuardianStoreTests : IClassFixture<GuardianStoreTests.Run>
     {
         public sealed class Run
@@ -56,7 +57,14 @@ namespace Tests
                     // a cash good
                     + $"click UIStore.ChangeTab 0; wait 10; click UIStoreItem.ClickItem; wait 5; screen; {Buy}screen; "
                     // the summoned guardian's skill on a tapped slime
-                    + "click UIGameMenu.Close_Window; wait 30; tap Slime; wait 5; click guardianSlot:UISkillSlot.OnClickGuardian; wait 150; quit";
+                    + "click UIGameMenu.Close_Window; wait 30; tap Slime; wait 5; click guardianSlot:UISkillSlot.OnClickGuardian; wait 150; "
+                    // a transform guardian's card from the store, registered and summoned; its form, an attack in it, its end
+                    + "click UIGame.ClickOpenStore; wait 30; click UIStore.ChangeTab 1; wait 5; click storeWindowArray1:UIStoreWindowBase.ChangeCategory 3; wait 5; "
+                    + $"click UIStoreItem.ClickItem; wait 5; {Buy}click UIGameMenu.Close_Window; wait 10; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 3; wait 5; "
+                    + "click UIInventory.ClickItem UIInventoryItem(Clone)#0; wait 5; click UIInventoryInfoPage.EquipItem; wait 30; click UIDirectionGuardianRegister.clickSkilp; wait 10; "
+                    + $"click UIInventoryGuardianRegisterResult.Close; wait 10; click UIInventory.OnClose; wait 5; click UIGame.ClickOpenMenu; click UIMenu.OpenGuardian; wait 10; {Pick}"
+                    + $"{Info}OnClickSummon; wait 30; click UIDirectionGuardianSummon.clickSkilp; wait 10; click UIGameMenu.Close_Window; wait 30; "
+                    + "click guardianSlot:UISkillSlot.OnClickGuardian; wait 5; click UIGamePad.ClickAttack; wait 45; screen; wait 270; screen; click UIGamePad.ClickAttack; wait 45; quit";
                 player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Guar") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 420);
                 server = gameServer.log;
             }
@@ -148,6 +156,22 @@ namespace Tests
             Assert.Contains("ui_buyitem/priceLabel: 1,200 KRW", m_Run.player);
             Assert.DoesNotContain("Diamond pack", m_Run.server);
             Assert.Equal("UIMoney_Box/label_cash: 70", Regex.Matches(m_Run.player, @"UIMoney_Box/label_cash: \d+").Last().Value);
+        }
+
+        [Fact]
+        public void ATransformGuardiansSummonLendsItsFormUntilTheBuffEnds()
+        {
+            Assert.Contains("store buy: Guar buys Guardian card 9 x1 for 5000 payt_gold (10000 -> 5000)", m_Run.server);
+            Assert.Contains("guardian summon: Guar summons Guardian 9 Lv.1 (0 tickets left), Guardian 3 dismissed", m_Run.server);
+            Assert.Contains("guardian form: Guar's Guardian 9 (Guardian skill 9, 1009) puts Guardian 9 form (1009) on Guar for 10 s", m_Run.server);
+            // in the form the attack is the guardian's (skill_index_by_transform) and the transform button keeps the
+            // form; after the buff the character's own attack
+            Assert.Matches(@"skill hit: Guar's Guardian transform skill 64 \(1064\) hits Slime", m_Run.server);
+            Assert.DoesNotContain("buff cancel", m_Run.server);
+            int end = m_Run.server.IndexOf("buff ends: Guar's Guardian 9 form (1009)");
+            Assert.True(end > 0 && m_Run.server.IndexOf("skill ready: Guar attacks with Lancer attack", end) > end);
+            // the HUD's warning shows the form's buff in the screen during it, and not in the one after
+            Assert.Single(Regex.Matches(m_Run.player, "UIDebuffWarnning/warningObj/buffNameLabel: Guardian 9 form"));
         }
     }
 }

@@ -72,6 +72,28 @@ namespace GameServer
             m_Pc.summonedGuardian = index;
             ToMap(P(G2C_PROTOCOL.G2C_GUARDIAN).b((int)GUARDIAN_PROTOCOL.GDP_CREATE_GUARDIAN).d(m_Pc.pid).d(index).d(level));
             Console.Out.WriteLine($"[GameServer] guardian summon: {what}");
+            GuardianForm(GuardianRow(index));
+        }
+
+        /// <summary>A guardian whose Guardian row has transform set lends the character its form: its skill's
+        /// buffs on the caster (the Buff row's special_effect sp_guard, which the client's transform button reads)
+        /// go on with the summon (G2C_BUFF BUFF_ADD, to the character and the others on its map) and come off when
+        /// their buff_time is over (BuffEnds), which gives the character its own body back.</summary>
+        void GuardianForm(XML_Guardian row)
+        {
+            var skill = row.transform == 0 ? null : Combat.Skill(row.skill_index);
+            if (skill == null) return;
+            var pc = m_Pc;
+            foreach (var buff in SelfBuffs(skill, 1))
+            {
+                long until = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + buff.buff_time * 1000L;
+                lock (pc.buffs) pc.buffs[buff.buff_index] = until;
+                ToMap(P(G2C_PROTOCOL.G2C_BUFF).b((int)NetEventState.BUFF_ADD).d(m_Oid).d(buff.buff_index).d(buff.buff_time).b(1));
+                string name = Tables.Get<XML_Buff_Table>("Table_Buff").buff.Find(b => b.index == buff.buff_index)?.name_string;
+                Console.Out.WriteLine($"[GameServer] guardian form: {pc.name}'s {row.name} ({skill.name_string}, {skill.index}) puts {name} ({buff.buff_index}) on {pc.name} for {buff.buff_time} s");
+                int index = buff.buff_index;
+                System.Threading.Tasks.Task.Delay(buff.buff_time * 1000).ContinueWith(_ => BuffEnds(pc, index, until, name));
+            }
         }
 
         /// <summary>The level of the guardian summoned beside the character (0: none).</summary>

@@ -101,7 +101,10 @@ public static class Player
             "UIGame goPopup_Name=goPopup_Player/goPopup_Name", "Camera:Camera", "Camera:UICamera", "uiStick:UIGameStick", "uiHPGaugeMgr:UIPartyHPManager", "uiHPGaugeMgr/HideObj:active=false",
             "Raid_button:UIRaidSearchingBtn", "sigSkillSlot:UISignatureSlot", "mapLoadSpr:TweenAlpha", "UIPlayerInfo:UIPlayerInfo",
             "UIIngameMsg:UIIngameMsg", "UIBuffToolTip:UIBuffToolTip", "UIDungeonCount:UIDungeonCount", "UINotice:UINotice",
-            "UITimeCounter:UITimeCounter", "UIDebuffWarnning:UIDebuffWarnning", "UIBottomChat:UIBottomChat", "UIBottomChat/textList:UIChatTextList style=Chat", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
+            "UITimeCounter:UITimeCounter", "UIBottomChat:UIBottomChat", "UIBottomChat/textList:UIChatTextList style=Chat", "UIQuest:UIQuest", "UIQuest/QuestList:UIGrid",
+            // the special state's warning (a guardian's form, a stun...): the buff's icon and name inside the part that it shows and hides
+            "UIDebuffWarnning/warningObj/buffIcon:UISprite", "UIDebuffWarnning/warningObj/buffNameLabel:UILabel",
+            "UIDebuffWarnning:UIDebuffWarnning buffIcon=UIDebuffWarnning/warningObj/buffIcon buffNameLabel=UIDebuffWarnning/warningObj/buffNameLabel",
             "UIGamePad:UIGamePad", "UIGamePad/guardianSlot:UISkillSlot", "UIGamePad/attckBtn:UIPressButton",
             // the three guardian quick-summon slots (UIGuardianSlot, SlotNum 0..2)
             "UIGamePad/uiguardianSlot[3]", "UIGamePad/uiguardianSlot0:UIGuardianSlot SlotNum=0", "UIGamePad/uiguardianSlot1:UIGuardianSlot SlotNum=1",
