@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: a character's guardians. They come with the load (G2C_GUARDIAN
 // GDP_LOAD, GDP_LOAD_COMPLETE); C2G_GUARDIAN summons one for a summon ticket (GDP_CREATE_GUARDIAN,
-// the one it replaces dismissed with GDP_REMOVE_GUARDIAN), levels one up with guardian pieces
+// the one it replaces dismissed with GDP_REMOVE_GUARDIAN; a transform guardian lends its form, G2C_BUFF), levels one up with guardian pieces
 // (GDP_LEVEL_UP, GameData guardian_levelup_info) and grades one up into its Guardian row's
 // gradeup_guardian_index (GDP_INSERT of the new one, GDP_GRADE_UP; GameData guardian_grade_info);
 // C2G_ITEM IP_DECOMPOSITION_REQUEST turns guardian cards into their Item rows' decomposition items
@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using LantaRex;
 using MiroZa;
 using Util_Network;
@@ -92,7 +93,7 @@ namespace GameServer
                 string name = Tables.Get<XML_Buff_Table>("Table_Buff").buff.Find(b => b.index == buff.buff_index)?.name_string;
                 Console.Out.WriteLine($"[GameServer] guardian form: {pc.name}'s {row.name} ({skill.name_string}, {skill.index}) puts {name} ({buff.buff_index}) on {pc.name} for {buff.buff_time} s");
                 int index = buff.buff_index;
-                System.Threading.Tasks.Task.Delay(buff.buff_time * 1000).ContinueWith(_ => BuffEnds(pc, index, until, name));
+                Task.Delay(buff.buff_time * 1000).ContinueWith(_ => BuffEnds(pc, index, until, name));
             }
         }
 
