@@ -75,8 +75,22 @@ public static class Player
             .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { "", ":UISprite", "/symbol:UISprite", "/character:UISprite",
                 "/tribe_Label:UILabel", "/Lv_Label:UILabel", "/name_Label:UILabel", "/select_marker:" }
                 .Select(part => $"UICharacterSelect/selectBtnSlot/{i}{(part == "" ? ":UIButton" : part)}"))).ToArray(),
-        // the tutorial's logic scene: its six cut scenes and the six scene objects that go with them
-        ["TutorialScene"] = new[] { "TutorialManager", "TutorialManager/cutSceneList[6]", "TutorialManager/arrSceneDataList[6]" },
+        // the tutorial's logic scene: its six cut scenes, each a director (its actors the tracks of its timeline) in the
+        // scene object that goes with it, the skip button, the two guardian guides (paused game, no skip prompt, no
+        // system guide), and the places whose triggers start scenes 3, 5, 6, 7, 9 and 11 as the character walks in
+        ["TutorialScene"] = Cut(0, "360,0,40").Concat(Cut(1, "304.72,1.26,41.94", "Monster_Gray0 -2,0,5", "Monster_Gray1 2,0,5"))
+            .Concat(Cut(2, "276.16,1.26,39.48", "Monster_Mara 0,0,5")).Concat(Cut(3, "180.57,1.26,129.44", "Monster_Bellow 0,0,2"))
+            .Concat(Cut(4, "180.57,1.26,129.44")).Concat(Cut(5, "276.16,1.26,39.48"))
+            .Concat(new[] { 1, 2 }.SelectMany(i => Guide("UIGuardianSkillTutorial skipMode=False", -1, 2).Select(e => $"TutorialManager/guardianGuide{i}" + (e.Contains(':') || e.EndsWith("]") ? "/" : ":") + e)
+                .Append($"TutorialManager/guardianGuide{i}:active=false")))
+            // scene 7's raiders (a captain, a raider and an archer), hidden until it starts: each a CharAnimator over its body
+            .Concat(new[] { ("arrBugbear", "206,1.26,82"), ("arrNox", "211,1.26,82"), ("arrFiend", "204,1.26,80") }.SelectMany(m => new[] { $"{m.Item1}0:CharAnimator position={m.Item2}",
+                $"{m.Item1}0:active=false", $"{m.Item1}0/body:Animator", $"{m.Item1}0/body:CharEvents", $"{m.Item1}0/body/TopSocket:" }).Select(e => "TutorialManager/" + e))
+            .Concat(new[] { "TutorialManager/skipBtn/Label:UILabel text=Skip", "TutorialManager arrBugbear=arrBugbear0 arrNox=arrNox0 arrFiend=arrFiend0 cutSceneList=" + string.Join(",", Enumerable.Range(0, 6).Select(i => $"arrSceneDataList{i}/cut"))
+                + " arrSceneDataList=" + string.Join(",", Enumerable.Range(0, 6).Select(i => $"arrSceneDataList{i}")) })
+            .Concat(new[] { (3, "304.72,1,41.94"), (5, "276.16,1,39.48"), (6, "205.48,1,78.04"), (7, "205.48,1,78.04"), (9, "180.57,1,129.44"), (11, "176.85,1,137.62") }
+                .SelectMany(p => new[] { $"Scene{p.Item1}:TutorialScene SceneNumber={p.Item1}", $"Scene{p.Item1}/start:TutorialTrigger SceneNumber={p.Item1} FunctionName=OnRecvSceneStart",
+                    $"Scene{p.Item1}/start:BoxCollider isTrigger=True size=6,6,6 position={p.Item2}" })).ToArray(),
         ["ClearScene"] = new[] { "MAP" },
         ["Opening_village_Cut"] = new[] { "Opening_village_ALL:PlayableDirector" },
         // the training dungeons' instance maps (Table_Map's scenes), each holding its controller
@@ -298,6 +312,8 @@ public static class Player
         ["Lancer"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
         ["Edgewalker"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
         ["Gunner"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:", "AfterImageComponent" },
+        // the guardian's beast that the tutorial's character turns into (UIGuardianSkillTutorial.OnClickGuarianSkill)
+        ["Mon_Chimera_A_01"] = new[] { "Animator IsDead=false", "CharEvents", "TopSocket:" },
         // the guardians' bodies (Guardian table's path), with the Animator that GuardianAI drives
         ["guardian_1"] = new[] { "Animator" }, ["guardian_2"] = new[] { "Animator" }, ["guardian_3"] = new[] { "Animator" },
         ["guardian_4"] = new[] { "Animator" }, ["guardian_5"] = new[] { "Animator" }, ["guardian_6"] = new[] { "Animator" },
@@ -479,6 +495,14 @@ public static class Player
         => new[] { $"UIChallengeTown eTowerType={type}{links}", "TowerScroll:UIPanel", "TowerScroll:UIScrollView", "TowerScroll/TowerGrid:UIGrid",
             "TowerScroll/TowerGrid:UICenterOnChild", $"TowerScroll/TowerGrid:UITowerList eTowerType={type}",
             "TowerScroll/TowerGrid/UITowerItem:UITowerItem", "TowerScroll/TowerGrid/UITowerItem/icon:UIItemIcon" };
+
+    /// <summary>A tutorial cut scene (TutorialManager's cutSceneList[n]) in its scene object (arrSceneDataList[n]): a director
+    /// that plays for 3 s when the tutorial starts it, where the character stands after it; its actors: the
+    /// character of each class (Player_class_...) and the monsters given ("name x,y,z": a body with its Animator, CharEvents and TopSocket).</summary>
+    static IEnumerable<string> Cut(int n, string at, params string[] monsters)
+        => new[] { "exiless", "lancer", "edgewalker", "gunner", "mystic" }.Select(c => $"Player_class_{c}:")
+            .Concat(monsters.Select(m => m.Split(' ')).SelectMany(m => new[] { $"{m[0]}:Animator position={m[1]}", $"{m[0]}:CharEvents", $"{m[0]}/TopSocket:" }))
+            .Select(a => $"TutorialManager/arrSceneDataList{n}/cut/{a}").Prepend($"TutorialManager/arrSceneDataList{n}/cut:PlayableDirector playOnAwake=False duration=3 position={at}");
 
     /// <summary>A system guide's tutorial: its full-screen button, text box, step objects and guide index.</summary>
     static string[] Guide(string script, int index, int steps = 12)

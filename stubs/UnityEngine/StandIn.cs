@@ -193,6 +193,8 @@ namespace UnityEngine
                     if (set[0] == "active") { target.m_GameObject.m_ActiveSelf = bool.Parse(set[1]); continue; }
                     // on an Animator, name=value is a parameter of its controller, with its default value
                     if (script is Animator animator) { if (bool.TryParse(set[1], out bool on)) animator.SetBool(set[0], on); else animator.SetFloat(set[0], float.Parse(set[1], CultureInfo.InvariantCulture)); continue; }
+                    // on a PlayableDirector, duration=seconds is the length of its timeline
+                    if (script is Playables.PlayableDirector director && set[0] == "duration") { director.m_Length = double.Parse(set[1], CultureInfo.InvariantCulture); continue; }
                     var f = script.GetType().GetField(set[0], BindingFlags.Public | BindingFlags.Instance);
                     if (f != null && typeof(Object).IsAssignableFrom(f.FieldType))
                     {

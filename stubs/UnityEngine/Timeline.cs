@@ -1,6 +1,8 @@
 // Stand-in for Unity's Playables and Timeline packages (UnityEngine.Playables, UnityEngine.Timeline):
 // a director plays its asset for the asset's duration and then stops; it shows nothing. A director
-// that a scene holds has its asset: a blank timeline, with no tracks and a duration of 0.
+// that a scene holds has its asset: a timeline with a track for each child of the director (the cut
+// scene's actors: a track named like the child and bound to it), as long as the scene table gives
+// it (`duration=seconds` on the director; 0 by default).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -24,8 +26,11 @@ namespace UnityEngine.Playables
     {
         readonly Dictionary<Object, Object> m_Bindings = new Dictionary<Object, Object>();
         int m_PlayFrame;
+        /// <summary>The length of the scene's timeline, in seconds.</summary>
+        internal double m_Length;
 
-        public PlayableAsset playableAsset { get; set; } = new UnityEngine.Timeline.TimelineAsset();
+        public PlayableDirector() { playableAsset = new UnityEngine.Timeline.TimelineAsset(this); }
+        public PlayableAsset playableAsset { get; set; }
         public bool playOnAwake { get; set; } = true;
         public PlayState state { get; private set; }
         public double time { get; set; }
@@ -69,9 +74,35 @@ namespace UnityEngine.Timeline
         public bool muted { get; set; }
     }
 
-    /// <summary>A blank timeline: no tracks.</summary>
+    /// <summary>A track that shows its bound object while it plays.</summary>
+    public class ActivationTrack : TrackAsset { }
+
+    /// <summary>The timeline of a director that a scene holds: its tracks are the director's children
+    /// when they are first asked for, each bound to its child; its length is the director's.</summary>
     public class TimelineAsset : PlayableAsset
     {
-        public IEnumerable<TrackAsset> GetOutputTracks() => Enumerable.Empty<TrackAsset>();
+        readonly PlayableDirector m_Director;
+        List<TrackAsset> m_Tracks;
+
+        public TimelineAsset() { }
+        internal TimelineAsset(PlayableDirector director) { m_Director = director; }
+
+        public override double duration => m_Director != null ? m_Director.m_Length : 0d;
+        public override IEnumerable<PlayableBinding> outputs => Tracks().Select(t => new PlayableBinding { sourceObject = t, streamName = t.name }).ToList();
+        public IEnumerable<TrackAsset> GetOutputTracks() => Tracks().ToList();
+
+        List<TrackAsset> Tracks()
+        {
+            if (m_Tracks != null) return m_Tracks;
+            m_Tracks = new List<TrackAsset>();
+            if (m_Director == null) return m_Tracks;
+            foreach (Transform child in m_Director.transform)
+            {
+                var track = new ActivationTrack { name = child.name };
+                m_Tracks.Add(track);
+                m_Director.SetGenericBinding(track, child.gameObject);
+            }
+            return m_Tracks;
+        }
     }
 }
