@@ -5,7 +5,7 @@ using static Tests.WorldTests;
 namespace Tests
 {
     /// <summary>Quests (issue 16): one run of a new Lancer through the first quests (a talk, a kill, a
-    /// gathering, a weapon worn, a move), then back to character select and into the first-time tutorial.</summary>
+    /// gathering, a weapon worn, a move), then back to character select and through the first-time tutorial.</summary>
     public class QuestTests : IClassFixture<QuestTests.Run>
     {
         public sealed class Run
@@ -13,6 +13,7 @@ namespace Tests
             public readonly string player, server;
 
             const string Reward = "click UIQuestReward.ClickReward; wait 60; ";
+            const string Skip = "click GameTalkUI.OnClickTalkSkip; wait 2; click GameTalkUI.OnClickTalkSkip; wait 5; ", Attack = "click UIGamePad.ClickAttack; wait 45; ";
 
             public Run()
             {
@@ -31,13 +32,19 @@ namespace Tests
                     + $"click UIInventoryInfoPage.EquipItem; wait 10; click UIInventory.OnClose; wait 60; screen; {Reward}"
                     // go to the field
                     + $"click QuestItem.ClickQuest; wait 300; drag UIGame.uiStick 80 0 20; wait 300; screen; {Reward}"
-                    // back to character select; the next start plays the tutorial, skipped and finished
+                    // back to character select; the next start plays the tutorial through (README: its cut scenes, walks to the
+                    // guide, the gate, the hounds, Mara, the guardian guide, the raiders, Bellow and the road out)
                     + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenOption; wait 5; click UIOptionManager.OnclickOptionTab 3; wait 2; click UIOption_Account.GotoCharSelect; wait 200; "
-                    + "click UICharacterSelect.ClickSelectCharacter 0; click UICharacterSelect.ClickStart; wait 200; screen; "
-                    + "click TutorialManager.OnRecvSkip; wait 30; click TutorialManager.OnRecvFinishTutorial; wait 400; screen; "
+                    + "click UICharacterSelect.ClickSelectCharacter 0; click UICharacterSelect.ClickStart; wait 60; screen; wait 60; screen; "
+                    + $"drag UIGame.uiStick -69 -40 81; wait 50; screen; {Skip}drag UIGame.uiStick -80 4 232; wait 150; {Attack}{Attack}wait 105; "
+                    + $"drag UIGame.uiStick -31 -74 70; wait 50; screen; {Skip}drag UIGame.uiStick -80 23 150; wait 600; {Attack}wait 125; screen; {Skip}"
+                    + $"drag UIGame.uiStick -71 37 520; wait 10; click UIGuardianSkillTutorial.Touch; wait 2; click UIGuardianSkillTutorial.OnClickGuarianSkill; wait 90; "
+                    + $"{Attack}{Attack}{Attack}wait 125; screen; {Skip}drag UIGame.uiStick -38 71 380; wait 450; {Attack}wait 15; click UIGuardianSkillTutorial.Touch; wait 2; "
+                    + $"click UIGuardianSkillTutorial.OnClickGuarianSkillFinish; wait 160; screen; {Skip}drag UIGame.uiStick -35 72 30; wait 50; screen; {Skip}"
+                    + "drag UIGame.uiStick -32 73 90; wait 300; screen; "
                     // this second entry opens the event package, whose button opens the store
                     + "click UIOpenEventPackage.OnClickOpenShop; wait 30; screen; quit";
-                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Ques") + "wait 90\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
+                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Ques") + "wait 90\n" + jobs.Replace("; ", "\n") + "\n", null, true, 600);
                 server = gameServer.log;
             }
         }
@@ -49,9 +56,16 @@ namespace Tests
         public void ANewCharacterEntersTheWorldAndItsNextStartPlaysTheTutorial()
         {
             Assert.DoesNotContain("Exception", m_Run.player + m_Run.server);
+            Assert.DoesNotMatch(@"\[Player\] (click|drag) ", m_Run.player);
             Assert.Contains("[Player] scene loaded: tutorial_field", m_Run.player);
             Assert.Contains("[Player] scene loaded: TutorialScene (additive)", m_Run.player);
+            // played through, scene by scene: a cut scene, the helper's and the talks' lines, into the world with Tutorial 1
+            Assert.Contains("TutorialManager/skipBtn/Label: Skip", m_Run.player);
+            foreach (var line in new[] { "helperText: The gate is breaking, hold it!", "cinemaLeftText: You made it. Follow me, Ques.", "cinemaLeftText: Use your skills on them.",
+                "cinemaLeftText: More of them are coming!", "cinemaLeftText: The guardian answers you.", "cinemaLeftText: It is over for now.", "cinemaLeftText: Well fought. The village waits." })
+                Assert.Contains("GameTalkUI/uiRoot/" + (line.StartsWith("helper") ? "helperRoot/" : "cinemaRoot/cinemaLeft/") + line, m_Run.player);
             Assert.Equal(2, Regex.Matches(m_Run.server, @"enter: Ques as object").Count);
+            Assert.Matches(@"enter: Ques as object \d+, tutorial 1", m_Run.server);
         }
 
         [Fact]

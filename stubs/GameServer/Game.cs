@@ -81,7 +81,7 @@ namespace GameServer
                         if (pid != m_JustCreated) m_Pc.tutorial = 1;
                         m_JustCreated = 0;
                         m_Oid = World.NewOid();
-                        Console.Out.WriteLine($"[GameServer] enter: {m_Pc.name} as object {m_Oid}");
+                        Console.Out.WriteLine($"[GameServer] enter: {m_Pc.name} as object {m_Oid}, tutorial {m_Pc.tutorial}");
                         Send(P(G2C_PROTOCOL.G2C_R_LOAD).d(m_Oid).d(m_Pc.pid).b(m_Pc.mapId).d(m_Pc.x).d(m_Pc.z).d(m_Pc.y).w(m_Pc.angle));
                         SendMoney();
                         SendSkills();
