@@ -4,7 +4,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Quest instances (issue 18 job 8): one run of a new Lancer through the first quests to quest 9, whose
+    /// <summary>Quest instances (issue 18 job 8): one run of a new Edgewalker through the first quests to quest 9, whose
     /// npc_destroy task takes it onto the field's quest sub-map (Table_Map 111, mst_quest), where the task spawns and
     /// fights its monster in single mode; the result window brings it back to the field and the quest completes.</summary>
     public class QuestInstanceTests : IClassFixture<QuestInstanceTests.Run>
@@ -30,7 +30,7 @@ namespace Tests
                     + "wait 60; click QuestItem.ClickQuest; wait 300; screen; click UIQuestMessageBox.ClickOk; wait 300; screen; "
                     // the result window's OK brings it back; the quest's completion and reward follow
                     + "click UIDestroyQuestResult.ClickOk; wait 150; screen; quit";
-                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Inst") + "wait 90\n" + jobs.Replace("; ", "\n") + "\n", null, true, 300);
+                player = PlayerRun.Run(SignIn + Terms + Connect + Create(2, "Inst") + "wait 90\n" + jobs.Replace("; ", "\n") + "\n", null, true, 300);
                 server = gameServer.log;
             }
         }
@@ -42,6 +42,7 @@ namespace Tests
         public void AQuestTaskTakesTheCharacterIntoItsInstanceWhereItFightsTheTasksMonster()
         {
             Assert.DoesNotContain("Exception", m_Run.player + m_Run.server);
+            Assert.Contains("item move: Inst equips Edgewalker weapon +6 in slot 1", m_Run.server);
             Assert.Contains("UIQuestMessageBox(Clone)/textLabel: 권장 [00F616]Lv.6[-]", m_Run.player);
             Assert.Matches(@"quest instance enter: Inst quest 9 step 1 \(npc_destroy\) from map 2 to map 111 \(Quest Ruins\)", m_Run.server);
             Assert.Contains("00_UIGame_Main3(Clone)/mapName: Quest Ruins", m_Run.player);

@@ -14,7 +14,8 @@ namespace GameServer
     sealed partial class GameSession
     {
         /// <summary>What a new character carries in its bag: each GameData constant "gct_start_item" names
-        /// (item index, count) pairs in its values (value_1 to value_20), as "gct_start_money" does for currencies.</summary>
+        /// (item index, count) pairs in its values (value_1 to value_20), as "gct_start_money" does for currencies;
+        /// an item of another class (its Item row's use_class) is not for this character.</summary>
         public static List<BagItem> StartingItems(Character pc)
         {
             var bag = new List<BagItem>();
@@ -24,7 +25,7 @@ namespace GameServer
                     c.value_11, c.value_12, c.value_13, c.value_14, c.value_15, c.value_16, c.value_17, c.value_18, c.value_19, c.value_20 };
                 for (int i = 0; i + 1 < v.Length; i += 2)
                     // an item that does not stack (nps 1, equipment) comes as that many items
-                    for (int n = ItemRow(v[i])?.nps == 1 ? v[i + 1] : Math.Min(v[i + 1], 1); n > 0 && v[i] != 0; n--)
+                    for (int n = ItemRow(v[i])?.nps == 1 ? v[i + 1] : Math.Min(v[i + 1], 1); n > 0 && v[i] != 0 && (ItemRow(v[i]).userclass == pc.cls || ItemRow(v[i]).userclass == (int)PC_CLASS.PC_ALL); n--)
                         bag.Add(NewBagItem(pc.NewItemUid(), v[i], ItemRow(v[i])?.nps == 1 ? 1 : v[i + 1], bag.Count + 1));
             }
             return bag;
