@@ -50,17 +50,19 @@ namespace Tests
                     + $"click UIGame.ClickOpenMenu; wait 10; click UIMenu.OpenBlackSmith; wait 30; {Lv}AddSourceItem {S(3)}; wait 2; {Lv}OnLevelUpClick; wait 2; screen; wait 45; "
                     + $"{Lv}OpenPopupCount {S(5)}; {Lv}ClickCountBtn 0; {Lv}ChangeStoneInput; {Lv}Confirm_StoneCount; {Lv}OnLevelUpClick; wait 2; click UIBlackSmithEffect.EndLevelupAnim; wait 60; "
                     + $"{Lv}OnCloseResult; {LevelUp(3, 5, 0)}{Lv}OnCloseResult; {LevelUp(3, 5, 0)}{Lv}OnCloseResult; {LevelUp(1, 6, 2)}screen; {Lv}OnCloseResult; "
-                    // ... enchant it (no scroll once), promote a +1 (no stone once), compose the other two, again with none picked
+                    // ... enchant it (no scroll once), promote a +1 (no stone once), compose the other two (only the main item picked once: refused), again with none picked
                     + $"{Tab}1; wait 5; click UIBlackSmith_Enchant.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Enchant.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 30; click UIDirectionEnchant.clickSkilp; wait 10; screen; click UIBlackSmith_Enchant.OnCloseResult; "
                     + $"{Tab}2; wait 5; {SkipGuide("UIItemGradeupTutorial")}click UIBlackSmith_Promotion.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Promotion.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 30; click UIDirectionPromotion.clickSkilp; wait 10; screen; click UIBlackSmith_Promotion.OnCloseResult; "
-                    + $"{Tab}3; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
+                    + $"{Tab}3; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; click UIDirectionCompose.clickSkilp; wait 10; screen; wait 45; "
+                    + $"click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
                     + "click UIDirectionCompose.clickSkilp; wait 10; screen; click UIBlackSmith_Compose.OnCloseResult; click UIBlackSmith_Compose.OnRequest_Compose; wait 2; screen; wait 45; "
-                    // ... a +2's options: one with no slot chosen, then all, then the first; transcend and skill-up the +6, each again once the gold is short
+                    // ... a +2's options: one with no slot chosen, then all, then the first; transcend (no stone once: refused) and skill-up the +6, each again once the gold is short
                     + $"{Tab}4; wait 5; {SkipGuide("UIItemOptionChanageTutorial")}click {Opt}AddSourceItem {S(2)}; wait 2; click {Opt}OnRequest_OptionChange_Select; wait 2; screen; wait 45; click {Opt}OnRequest_OptionChange_All; wait 2; {Reroll}"
                     + $"click {Opt}OnSelectSlot 1; click {Opt}OnRequest_OptionChange_Select; wait 2; {Reroll}"
-                    + $"{Tab}5; wait 5; click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; "
+                    + $"{Tab}5; wait 5; click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; click UIDirectionTranscend.clickSkilp; wait 10; screen; click UIBlackSmith_Transcend.OnCloseResult; "
+                    + $"click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; "
                     + "click UIDirectionTranscend.clickSkilp; wait 10; screen; click UIBlackSmith_Transcend.OnCloseResult; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 2; screen; wait 45; "
                     + $"{Tab}6; wait 5; click UIBlackSmith_SkillUp.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_SkillUp.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_SkillUp.SkillUp_Request; wait 30; "
                     + "click UIDirectionSkillup.clickSkilp; wait 10; screen; click UIBlackSmith_SkillUp.SkillUp_Request; wait 2; screen; wait 45; click UIBlackSmith.OnClose; wait 10; "
@@ -150,12 +152,17 @@ namespace Tests
             Assert.True(m_Run.Shown("_uiPromo/label_src_name: Lancer weapon +1", "label_Text: Not enough materials."));
             Assert.Contains("promotion: Itma's Lancer weapon +1 -> Lancer weapon +2 (grade 2; ", m_Run.server);
             Assert.True(m_Run.Shown("_uiPromo/label_result_name: Lancer weapon +2"));
+            // with only the main item picked GameServer refuses: the window shows its result, the item unchanged, and goes on
+            Assert.True(m_Run.Shown("_uiCompose/label_result_name: Lancer weapon +1"));
+            Assert.Matches(@"(?s)compose refused: Itma has no such items.*compose: Itma's", m_Run.server);
             Assert.Contains("compose: Itma's Lancer weapon +1 + Lancer weapon +1 -> Lancer weapon +2 (grade 2; ", m_Run.server);
             Assert.True(m_Run.Shown("_uiCompose/label_result_name: Lancer weapon +2", "label_Text: Not enough materials."));
             Assert.True(m_Run.Shown("_uiOptionChange/label_src_name: Lancer weapon +2", "label_Text: System message 6006"));
             Assert.Matches(@"option change \(all\): Itma's Lancer weapon \+2 -> A_\w+ \d+, A_\w+ \d+, red diamonds -40 = 20", m_Run.server);
             Assert.Matches(@"option change \(one\): Itma's Lancer weapon \+2 slot 1 -> A_\w+ \d+, A_\w+ \d+, red diamonds -20 = 0", m_Run.server);
             Assert.Equal(2, Regex.Matches(m_Run.player, @"popupOptionEffect/itemName: Lancer weapon \+2\n(.*\n)*?.*popupOptionEffect/StatusLabels1/value: \S").Count);
+            Assert.True(m_Run.Shown("_uiTranscend/label_result_state: 초월 실패", "_uiTranscend/label_result_name: Lancer weapon +6"));
+            Assert.Matches(@"(?s)transcend refused: Itma has no such item or stone.*transcend success: Itma's", m_Run.server);
             Assert.Contains("transcend success: Itma's Lancer weapon +6 0 -> 1 times (chance 100%, highest level 70), gold -10000 = 8820", m_Run.server);
             Assert.True(m_Run.Shown("_uiTranscend/label_result_state: 초월 성공", "label_Text: Not enough gold."));
             Assert.Contains("signature skill-up success: Itma's Lancer weapon +6 Lancer signature level 1 -> 2 (chance 100%, bonus 0%), gold -5000 = 3820", m_Run.server);

@@ -86,8 +86,10 @@ namespace GameServer
                 .b((int)INVEN_TYPE.IT_MONEY).w(0).d(m_Pc.redDiamond));
         }
 
-        bool SmithRefuse(string what, string why)
+        /// <summary>A refused request; a window that waits for its result gets it as a failure (reply).</summary>
+        bool SmithRefuse(string what, string why, Packet reply = null)
         {
+            if (reply != null) Send(reply);
             Console.Out.WriteLine($"[GameServer] {what} refused: {m_Pc.name} {why}");
             return false;
         }
@@ -235,25 +237,26 @@ namespace GameServer
         /// <summary>IP_COMPOSE_REQUEST (item, material): two items of one main type and grade, both at
         /// their highest level, and the grade's compound_cost_gold: the material is used up and the item
         /// becomes the next grade's (IP_ITEM_COMPOSE_RET with its record, then
-        /// IP_ITEM_COMPOSE_TICK_COMPLETE).</summary>
+        /// IP_ITEM_COMPOSE_TICK_COMPLETE; refused, that alone with result 0 and the index unchanged).</summary>
         void SmithCompose(Reader r)
         {
             long uid = r.I(); r.b(); r.w();
             long rawUid = r.I(); r.b(); r.w();
             var item = m_Pc.bag.Find(b => b.uid == uid);
             var raw = m_Pc.bag.Find(b => b.uid == rawUid);
-            if (item == null || raw == null || item == raw) { SmithRefuse("compose", "has no such items"); return; }
+            var refused = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ITEM_COMPOSE_TICK_COMPLETE).I(uid).b(0).w(0).d(item?.index ?? 0).d(item?.index ?? 0);
+            if (item == null || raw == null || item == raw) { SmithRefuse("compose", "has no such items", refused); return; }
             var row = ItemRow(item.index);
             var rawRow = ItemRow(raw.index);
             var info = GradeInfo(row);
             if (info == null || row.gradeup_item_index == 0 || rawRow.main_type != row.main_type || rawRow.grade != row.grade
-                || item.level < MaxLevel(item) || raw.level < MaxLevel(raw)) { SmithRefuse("compose", $"cannot compose {row.name} with {rawRow.name}"); return; }
-            if (m_Pc.gold < info.compound_cost_gold) { SmithRefuse("compose", $"has {m_Pc.gold} gold of {info.compound_cost_gold}"); return; }
+                || item.level < MaxLevel(item) || raw.level < MaxLevel(raw)) { SmithRefuse("compose", $"cannot compose {row.name} with {rawRow.name}", refused); return; }
+            if (m_Pc.gold < info.compound_cost_gold) { SmithRefuse("compose", $"has {m_Pc.gold} gold of {info.compound_cost_gold}", refused); return; }
             Consume(raw, raw.count);
             SpendGold(info.compound_cost_gold);
             GradeUp(item);
             Send(Record(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ITEM_COMPOSE_RET).b(0).d(item.index).I(item.uid).b(0), item, true));
-            Send(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ITEM_COMPOSE_TICK_COMPLETE).I(item.uid).b(0).w(0).d(item.index).d(row.index));
+            Send(P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ITEM_COMPOSE_TICK_COMPLETE).I(item.uid).b(1).w(0).d(item.index).d(row.index));
             Console.Out.WriteLine($"[GameServer] compose: {m_Pc.name}'s {row.name} + {rawRow.name} -> {ItemRow(item.index).name} (grade {ItemRow(item.index).grade}; {Options(item)}), "
                 + $"gold -{info.compound_cost_gold} = {m_Pc.gold}");
         }
@@ -285,7 +288,7 @@ namespace GameServer
         /// gct_item_transcend_info value_1 transcendences, for value_3 gold, transcends with the
         /// chance the stone's transcend_prob gives in percent (as the window shows it); each
         /// transcendence raises its highest level (value_2). Its record (IP_ADD_FORCE), then
-        /// IP_ITEM_JOB_PROMOTION_TICK_COMPLETE with the count after and before.</summary>
+        /// IP_ITEM_JOB_PROMOTION_TICK_COMPLETE with the count after and before (refused: that alone, the count unchanged).</summary>
         void SmithTranscend(Reader r)
         {
             long uid = r.I(); r.b(); r.w();
@@ -293,10 +296,11 @@ namespace GameServer
             var item = m_Pc.bag.Find(b => b.uid == uid);
             var stone = m_Pc.bag.Find(b => b.uid == stoneUid);
             var c = Const("gct_item_transcend_info");
-            if (item == null || stone == null || c == null || ItemRow(stone.index).sub_type != "isc_transcend_stone") { SmithRefuse("transcend", "has no such item or stone"); return; }
+            var refused = P(G2C_PROTOCOL.G2C_ITEM).b((int)j_enum_PACKET_COMMAND_TYPE.IP_ITEM_JOB_PROMOTION_TICK_COMPLETE).I(uid).b(0).w(0).d(item?.transCount ?? 0).d(item?.transCount ?? 0);
+            if (item == null || stone == null || c == null || ItemRow(stone.index).sub_type != "isc_transcend_stone") { SmithRefuse("transcend", "has no such item or stone", refused); return; }
             var row = ItemRow(item.index);
-            if (item.transCount >= c.value_1 || item.level < MaxLevel(item)) { SmithRefuse("transcend", $"cannot transcend {row.name} (level {item.level}, {item.transCount} times)"); return; }
-            if (m_Pc.gold < c.value_3) { SmithRefuse("transcend", $"has {m_Pc.gold} gold of {c.value_3}"); return; }
+            if (item.transCount >= c.value_1 || item.level < MaxLevel(item)) { SmithRefuse("transcend", $"cannot transcend {row.name} (level {item.level}, {item.transCount} times)", refused); return; }
+            if (m_Pc.gold < c.value_3) { SmithRefuse("transcend", $"has {m_Pc.gold} gold of {c.value_3}", refused); return; }
             int chance = ItemRow(stone.index).transcend_prob;
             byte before = item.transCount;
             bool success = s_SmithRandom.Next(100) < chance;
