@@ -31,6 +31,8 @@ namespace Tests
                     + "click UIQuestSubMenu.OnClickClearRequest; wait 10; screen; click UIQuestSubMenu.OnClickClearRequest; wait 10; screen; "
                     // the refusal's box waits behind the reward boxes (1.5 s each)
                     + "wait 85; screen; wait 85; screen; wait 85; screen; click UIGameMenu.Close_Window; wait 5; "
+                    // the character tab: level 3 reached ("Level up 1"), claimed; its next step waits for level 5
+                    + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenAchievement; wait 5; click UIAchievement.ChangeTab 3; wait 5; screen; click UIAchievement.AllRequest; wait 10; screen; click UIGameMenu.Close_Window; wait 5; "
                     // attendance: closing the open event package opens the reward window 3 s later; then again from the HUD
                     + "click UIOpenEventPackage.OnClickClose; wait 200; click UIConnectReward.RewardButtonClick; wait 10; click UIGameMenu.Close_Window; wait 5; "
                     + "click UIGame.ClickOpenConnectReward; wait 10; click UIConnectReward.RewardButtonClick; wait 10; screen; click UIGameMenu.Close_Window; wait 5; "
@@ -60,6 +62,12 @@ namespace Tests
             Assert.Contains("achievement complete: Rewa Monster hunter 1 (1)", m_Run.server);
             Assert.Contains("achievement reward: Rewa Monster hunter 1 (1), 50 achievement exp; achievement grade 0 -> 0, 50 exp", m_Run.server);
             Assert.Contains("achievement step: Rewa Monster hunter 2 (1) step 2, 1 / 3", m_Run.server);
+            // a level reached counts once, however many times the client counts it; the next level's step starts at 0
+            Assert.Contains("UIAchieveListItem(Clone)/countLabel: 3 / 3", m_Run.player);
+            Assert.Contains("achievement complete: Rewa Level up 1 (2)", m_Run.server);
+            Assert.DoesNotMatch(@"Level up 1 \(2\) [^1]", m_Run.server);
+            Assert.Contains("achievement step: Rewa Level up 2 (2) step 2, 0 / 1", m_Run.server);
+            Assert.Contains("UIAchieveListItem(Clone)/countLabel: 3 / 5", m_Run.player);
         }
 
         [Fact]

@@ -154,6 +154,13 @@ namespace GameServer
                     case ACHIEVEMENT_PROTOCOL.ACHIEVEMENT_STEP_NEXT:
                         if (!known || !a.reward || step != a.step + 1 || step > row.max_step) { refused = $"step {step} after step {a.step}{(a.reward ? "" : " unrewarded")}"; break; }
                         a.step = step; a.complete = a.reward = false;
+                        // a kind that the client counts from the character's state (ClientAchievementManager.CheckExceedType)
+                        // it counts again after this reply (RefreshExccedTypeData): its new step starts at 0
+                        var kind = (ACHIEVEMENT_TYPE)row.achievement_type;
+                        int needIndex = row.achievement_step_info[0].step.Find(s => s.step == step)?.need_index ?? 0;
+                        if (kind == ACHIEVEMENT_TYPE.CH_LEVEL || kind == ACHIEVEMENT_TYPE.CH_BATTLEPOWER || kind == ACHIEVEMENT_TYPE.ACHIEVEMENT_GRADEUP
+                            || kind == ACHIEVEMENT_TYPE.CH_SKILL_LEVELUP || kind == ACHIEVEMENT_TYPE.INFINITYTOWER_CLEAR || kind == ACHIEVEMENT_TYPE.HONORTOWER_CLEAR
+                            || kind == ACHIEVEMENT_TYPE.GUARDIAN && (needIndex == (int)GUARDIAN_STATE.NUM || needIndex == (int)GUARDIAN_STATE.TRANSENDENCE)) a.value = 0;
                         Send(AchievementRecord(ACHIEVEMENT_PROTOCOL.AP_UPDATE_STEP, index, a));
                         Console.Out.WriteLine($"[GameServer] achievement step: {m_Pc.name} {row.achievement_step_info[0].step.Find(s => s.step == step)?.name} ({index}) step {step}, {a.value} / {row.achievement_step_info[0].step.Find(s => s.step == step)?.complete_count}");
                         break;
