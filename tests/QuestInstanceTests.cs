@@ -57,7 +57,7 @@ namespace Tests
             string s = m_Run.server;
             int exit = s.IndexOf("dungeon exit: Inst leaves the quest 9 instance for map 2");
             Assert.InRange(exit, s.IndexOf("quest update: Inst quest 9 step 1 (npc_destroy) 1/1") + 1, s.IndexOf("quest complete: Inst quest 9 (qt_main)") - 1);
-            Assert.Contains("quest reward: Inst quest 9 (qt_main): exp 600, gold 300", s);
+            Assert.Contains("quest reward: Inst quest 9 (qt_main): exp 600, gold 0, HP potion x2, Gold x100", s);
             Assert.Contains("UIQuestReward(Clone)/questNameLabel: Quest 9", m_Run.player);
             // back on the field, where it stands: GameServer sends what is around it there (the quest's talk then hides the HUD)
             Assert.InRange(s.IndexOf("map 2: Inst sees", exit), exit + 1, int.MaxValue);

@@ -67,7 +67,9 @@ namespace Tests
             Assert.Contains("ListGrid/UIQuestListItem(Clone)/TitleLabel: - Quest 1", m_Run.player);
             Assert.Contains("quest accept: Ques quest 1 (qt_main), level 1", m_Run.server);
             Assert.Contains("UIQuestReward(Clone)/questNameLabel: Quest 1", m_Run.player);
-            Assert.Contains("quest reward: Ques quest 1 (qt_main): exp 100, gold 50, HP potion x2, Gold x100", m_Run.server);
+            // the row's Gold item is the quest's gold, in place of its money, as the window shows it
+            Assert.Contains("UIQuestReward(Clone)/moneyLabel: 100", m_Run.player);
+            Assert.Contains("quest reward: Ques quest 1 (qt_main): exp 100, gold 0, HP potion x2, Gold x100", m_Run.server);
             Assert.Contains("QuestItem(Clone)/qusetTaskLabel: Task of quest 1 (npc_talk)", m_Run.player);
             Assert.Contains("quest complete: Ques quest 7", m_Run.server);
             Assert.Contains("quest reward: Ques quest 7 (qt_main)", m_Run.server);

@@ -111,11 +111,13 @@ namespace GameServer
                         m_Pc.quests.Remove(index);
                         m_Pc.questsDone.Add(index);
                         var rw = row.reward.Count > 0 && row.reward[0].reward.Count > 0 ? row.reward[0].reward[0] : new XML_Quest2_Reward_Info();
-                        Console.Out.WriteLine($"[GameServer] quest reward: {m_Pc.name} quest {name}: exp {rw.exp}, gold {rw.money}"
-                            + string.Concat(new[] { (rw.item_index_01, rw.item_num_01), (rw.item_index_02, rw.item_num_02), (rw.item_index_03, rw.item_num_03) }
-                                .Where(i => i.Item1 != 0).Select(i => $", {ItemRow(i.Item1)?.name ?? i.Item1.ToString()} x{i.Item2}")));
-                        if (rw.money > 0) GiveItem((int)VelveVio.ITEM_MONEY_TYPE.IMT_GOLD, rw.money);
-                        foreach (var (item, count) in new[] { (rw.item_index_01, rw.item_num_01), (rw.item_index_02, rw.item_num_02), (rw.item_index_03, rw.item_num_03) })
+                        var items = new[] { (rw.item_index_01, rw.item_num_01), (rw.item_index_02, rw.item_num_02), (rw.item_index_03, rw.item_num_03) };
+                        // a gold item among them is the quest's gold in place of the row's money, as UIQuestReward shows it
+                        int money = items.Any(i => ItemRow(i.Item1)?.sub_type == "isc_gold") ? 0 : rw.money;
+                        Console.Out.WriteLine($"[GameServer] quest reward: {m_Pc.name} quest {name}: exp {rw.exp}, gold {money}"
+                            + string.Concat(items.Where(i => i.Item1 != 0).Select(i => $", {ItemRow(i.Item1)?.name ?? i.Item1.ToString()} x{i.Item2}")));
+                        if (money > 0) GiveItem((int)VelveVio.ITEM_MONEY_TYPE.IMT_GOLD, money);
+                        foreach (var (item, count) in items)
                             if (item != 0 && count > 0) GiveItem(item, count);
                         Send(QuestUpdate(q));
                         GainExp(rw.exp);
