@@ -58,8 +58,11 @@ namespace Tests
             Assert.Contains(Solo + "recordLabel: 1승 0무 0패", m_Run.player);
             Assert.Contains(Solo + "enterCountLabel: 4/5", m_Run.player);
             // the ranking and the tier reward; a second reward is refused with the code's message
-            Assert.Contains("pvp ranking: Duelist gets ranks 1..1: 1. Duelist 1030", m_Run.server);
-            Assert.Contains(Solo + "rankPopup/rankList/UIBattleRankItem(Clone)/nameLabel: Duelist", m_Run.player);
+            // the ranked row carries the character's combat power (its level 40 stats), as its own row counts it
+            Assert.Contains("pvp ranking: Duelist gets ranks 1..1: 1. Duelist 1030 (power 25060)", m_Run.server);
+            Assert.Contains(Solo + "rankPopup/rankList/UIBattleRankItem(Clone)(Clone)/nameLabel: Duelist", m_Run.player);
+            Assert.Contains(Solo + "rankPopup/rankList/UIBattleRankItem(Clone)(Clone)/powerLabel: 25,060", m_Run.player);
+            Assert.Contains(Solo + "powerLabel: 25,060", m_Run.player);
             Assert.Contains("pvp reward: Duelist takes the Tier 1 reward: Honor coin x100, Red diamond x50", m_Run.server);
             Assert.Contains(Solo + "rewardPopup/rewardList/UIBattleRewardItem(Clone)/rankLabel: 10등", m_Run.player);
             Assert.Contains("[screen] 00_UIGame_Menu(Clone)/goMenuRoot/UIMessageBox_NonBtn(Clone)/label_Text: System message 5501", m_Run.player);

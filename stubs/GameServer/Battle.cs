@@ -165,7 +165,7 @@ namespace GameServer
             foreach (var c in page) p.d(c.pid).s(c.name).b(c.cls).b(c.level).d(c.combatPoint).d(ranking.IndexOf(c) + 1).d(c.pvp.score);
             Send(p);
             Console.Out.WriteLine($"[GameServer] pvp ranking: {m_Pc.name} gets ranks {first}..{first + page.Count - 1}: "
-                + string.Join(", ", page.Select(c => $"{ranking.IndexOf(c) + 1}. {c.name} {c.pvp.score}")));
+                + string.Join(", ", page.Select(c => $"{ranking.IndexOf(c) + 1}. {c.name} {c.pvp.score} (power {c.combatPoint})")));
         }
 
         /// <summary>EP_PVP_REWARD (tier): the reward of the character's reward tier (its pvp_tier_info row's items),

@@ -226,13 +226,14 @@ namespace GameServer
         const int BodyTime = 3000, RespawnTime = 8000;
 
         /// <summary>Exp to the character (G2C_UPDATEATTR A_EXP); at the level's level_up_exp the
-        /// character goes up a level (A_LEVEL) with the ClassData row's HP and MP of the new level, full.</summary>
+        /// character goes up a level (A_LEVEL) with the ClassData row's stats of the new level, HP and MP full.</summary>
         void GainExp(int exp)
         {
             if (exp <= 0) return;
             var c = m_Pc;
             long before = c.exp;
             int level = c.level;
+            int[] was = AttributeStats();
             c.exp += exp;
             for (int need = Combat.LevelUpExp(c.level); need > 0 && c.exp >= need; need = Combat.LevelUpExp(c.level))
             {
@@ -251,6 +252,10 @@ namespace GameServer
                 Send(P(G2C_PROTOCOL.G2C_UPDATEATTR).d(m_Oid).b((int)ATTRIBUTE_TYPE.A_CUR_HP).d(c.curHp).d(0));
                 Send(P(G2C_PROTOCOL.G2C_UPDATEATTR).d(m_Oid).b((int)ATTRIBUTE_TYPE.A_MAX_MP).d(c.maxMp).d(0));
                 Send(P(G2C_PROTOCOL.G2C_UPDATEATTR).d(m_Oid).b((int)ATTRIBUTE_TYPE.A_CUR_MP).d(c.curMp).d(0));
+                // the row's other stats that change (attack, defence), and the combat point from them
+                int[] stats = AttributeStats();
+                for (int i = 6; i < StatAttributes.Length; i++)
+                    if (stats[i] != was[i]) Send(P(G2C_PROTOCOL.G2C_UPDATEATTR).d(m_Oid).b((int)StatAttributes[i]).d(stats[i]).d(0));
                 SkillsOnLevelUp();
             }
             Send(P(G2C_PROTOCOL.G2C_UPDATEATTR).d(m_Oid).b((int)ATTRIBUTE_TYPE.A_EXP).d((int)c.exp).d(0));

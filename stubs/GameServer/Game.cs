@@ -215,12 +215,15 @@ namespace GameServer
             Send(p);
         }
 
-        /// <summary>G2C_ATTRIBUTE's 36 values: level, exp, HP, MP, the stats (with the worn items') and skill points.</summary>
+        /// <summary>G2C_ATTRIBUTE's 36 values: level, exp, HP, MP, the stats (with the worn items') and skill points; from
+        /// them the character's combat point, as CommonUtil.GetBattlePoint counts it (GameData status_combat, in 1/10000).</summary>
         int[] AttributeStats()
         {
             int[] stats = new int[36];
             FillStats(stats);
             AddEquipStats(stats);
+            m_Pc.combatPoint = (int)(GameData.status_combat[0].combat_point.Select(r => (i: Array.IndexOf(StatAttributes, Enum.Parse<ATTRIBUTE_TYPE>(r.attr, true)), r.combat_point))
+                .Where(r => r.i >= 0).Sum(r => (long)stats[r.i] * r.combat_point) / 10000);
             return stats;
         }
 
