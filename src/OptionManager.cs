@@ -193,6 +193,12 @@ public class OptionManager : MonoSingleton<OptionManager>
             PlayerPrefs.SetInt("USE_HP_POTION_TYPE_" + playerData.szName, item.index);
             playerData.SetHpPotionItem(item);
         }
+        else if (ObjectManager.instance != null && ObjectManager.instance.playerData != null)
+        {
+            // none left: the quick slot lets go of the used-up potion
+            ObjectManager.instance.playerData.ActiveHPPotionItem_IID = 0;
+            CommonUtil.SendMSG("OnRecvPosionSlotHP");
+        }
     }
 
     public void SetMpPotionOption(int option)
@@ -211,6 +217,12 @@ public class OptionManager : MonoSingleton<OptionManager>
             playerData.ActiveMPPotionItem = item.index;
             PlayerPrefs.SetInt("USE_MP_POTION_TYPE_" + playerData.szName, item.index);
             playerData.SetMpPotionItem(item);
+        }
+        else if (ObjectManager.instance != null && ObjectManager.instance.playerData != null)
+        {
+            // none left: the quick slot lets go of the used-up potion
+            ObjectManager.instance.playerData.ActiveMPPotionItem_IID = 0;
+            CommonUtil.SendMSG("OnRecvPosionSlotMP");
         }
     }
 

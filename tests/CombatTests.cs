@@ -97,6 +97,10 @@ namespace Tests
         {
             Assert.Matches(@"item use: Fita uses HP potion \(4 left\), HP 1\d\d\d -> 1100", m_Run.server);
             Assert.Contains("_potionSlot0/cooltimeLabel: 4", m_Run.player);
+            // on the field the HUD uses them up on its own, then lets the slot go: nothing more is sent
+            Assert.Contains("item use: Fita uses HP potion (0 left)", m_Run.server);
+            Assert.DoesNotContain("item use refused", m_Run.server);
+            Assert.DoesNotContain("_potionSlot0/cooltimeLabel", m_Run.player.Substring(m_Run.player.LastIndexOf("scene loaded: town_village")));
         }
 
         [Fact]
