@@ -5,7 +5,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Items (issue 14): one run of a new Lancer through the item jobs. Use goes last: its
+    /// <summary>Items (issue 14): one run of a new Lancer through the item jobs, then a new Gunner wears its own weapon. Use goes last: its
     /// supply box draws at random (a scroll, a Maphr or a gold), so nothing after it counts on the draw.</summary>
     public class ItemTests : IClassFixture<ItemTests.Run>
     {
@@ -74,7 +74,10 @@ namespace Tests
                     + "click UIConnectReward.ConnectRewardExit; wait 10; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickExtend; wait 5; click UIMessageBox_Money.AnswerYes; wait 10; screen; click UIMessageBox_TwoButton.AnswerNo; "
                     + $"click UIInventory.ClickTab 3; wait 5; {Bag}#6; wait 5; click UIInventoryInfoPage.EquipItem; wait 10; "
                     + $"{Bag}#5; wait 5; click UIInventoryInfoPage.EquipItem; wait 30; click UIDirectionGuardianRegister.clickSkilp; wait 10; screen; click UIInventoryGuardianRegisterResult.Close; wait 10; "
-                    + $"{Bag}#4; wait 5; click UIInventoryInfoPage.EquipItem; wait 30; click UIRandomBoxResult.AllClear; wait 60; screen; quit";
+                    + $"{Bag}#4; wait 5; click UIInventoryInfoPage.EquipItem; wait 30; click UIRandomBoxResult.AllClear; wait 60; screen; "
+                    // 2. a new Gunner wears a weapon of its own class
+                    + $"click UIRandomBoxResult.CloseWindow; wait 10; click UIInventory.OnClose; wait 10; {ToCharSelect}click UIOption_Account.GotoCharSelect; wait 200; "
+                    + $"{Create(3, "Gunr")}wait 400; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 0; wait 5; {Bag}; wait 5; click UIInventoryInfoPage.EquipItem; wait 10; screen; quit";
                 player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Itma") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
                 server = gameServer.log;
                 // each piece: a line that is not a screen line and the screen lines after it
@@ -102,6 +105,7 @@ namespace Tests
         public void EquippingChangesTheStatsAndAWeaponStaysOn()
         {
             Assert.Contains("item move: Itma equips Lancer weapon +6 in slot 1; A_PHYSICAL_DMG 100 -> 400, A_CRITICAL_PROB 500 -> 1100", m_Run.server);
+            Assert.Contains("item move: Gunr equips Gunner weapon +6 in slot 1; A_MAGIC_DMG 100 -> 400, A_CRITICAL_PROB 500 -> 1100", m_Run.server);
             Assert.True(m_Run.Shown("_uiStatus/label_physical_attack: 400", "_uiStatus/label_BattlePoint: 17,950", "EquipSlots0/UIInventoryItem(Clone)/level: Lv.1"));
             Assert.Contains("item move: Itma equips Armor armor +1 in slot 3; A_PHYSICAL_AC 50 -> 70", m_Run.server);
             Assert.True(m_Run.Shown("itemInfoSource/itemName: [FF3E3E]Lancer weapon +6[-]", "label_Text: A weapon cannot be taken off."));

@@ -4,8 +4,8 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Quests (issue 16): one run of a new Gunner through the first quests (a talk, a kill, a
-    /// gathering, a weapon of its class worn, a move), then back to character select and into the first-time tutorial.</summary>
+    /// <summary>Quests (issue 16): one run of a new Lancer through the first quests (a talk, a kill, a
+    /// gathering, a weapon worn, a move), then back to character select and into the first-time tutorial.</summary>
     public class QuestTests : IClassFixture<QuestTests.Run>
     {
         public sealed class Run
@@ -37,7 +37,7 @@ namespace Tests
                     + "click TutorialManager.OnRecvSkip; wait 30; click TutorialManager.OnRecvFinishTutorial; wait 400; screen; "
                     // this second entry opens the event package, whose button opens the store
                     + "click UIOpenEventPackage.OnClickOpenShop; wait 30; screen; quit";
-                player = PlayerRun.Run(SignIn + Terms + Connect + Create(3, "Ques") + "wait 90\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
+                player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Ques") + "wait 90\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
                 server = gameServer.log;
             }
         }
@@ -106,7 +106,6 @@ namespace Tests
         public void WearingAWeaponDoesTheEquipTask()
         {
             Assert.Contains("QuestItem(Clone)/qusetTaskLabel: Task of quest 5 (item_equip)", m_Run.player);
-            Assert.Contains("item move: Ques equips Gunner weapon +6 in slot 1", m_Run.server);
             Assert.Contains("quest update: Ques quest 5 step 1 (item_equip) 1/1", m_Run.server);
             Assert.Contains("quest complete: Ques quest 5 (qt_main)", m_Run.server);
             Assert.Contains("UIQuestReward(Clone)/questNameLabel: Quest 5", m_Run.player);
