@@ -5,7 +5,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Items (issue 14): one run of a new Lancer through the item jobs. Use goes last: its
+    /// <summary>Items (issue 14): one run of a new Lancer through the item jobs, then a new Gunner wears its own weapon. Use goes last: its
     /// supply box draws at random (a scroll, a Maphr or a gold), so nothing after it counts on the draw.</summary>
     public class ItemTests : IClassFixture<ItemTests.Run>
     {
@@ -50,17 +50,19 @@ namespace Tests
                     + $"click UIGame.ClickOpenMenu; wait 10; click UIMenu.OpenBlackSmith; wait 30; {Lv}AddSourceItem {S(3)}; wait 2; {Lv}OnLevelUpClick; wait 2; screen; wait 45; "
                     + $"{Lv}OpenPopupCount {S(5)}; {Lv}ClickCountBtn 0; {Lv}ChangeStoneInput; {Lv}Confirm_StoneCount; {Lv}OnLevelUpClick; wait 2; click UIBlackSmithEffect.EndLevelupAnim; wait 60; "
                     + $"{Lv}OnCloseResult; {LevelUp(3, 5, 0)}{Lv}OnCloseResult; {LevelUp(3, 5, 0)}{Lv}OnCloseResult; {LevelUp(1, 6, 2)}screen; {Lv}OnCloseResult; "
-                    // ... enchant it (no scroll once), promote a +1 (no stone once), compose the other two, again with none picked
+                    // ... enchant it (no scroll once), promote a +1 (no stone once), compose the other two (only the main item picked once: refused), again with none picked
                     + $"{Tab}1; wait 5; click UIBlackSmith_Enchant.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Enchant.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 30; click UIDirectionEnchant.clickSkilp; wait 10; screen; click UIBlackSmith_Enchant.OnCloseResult; "
                     + $"{Tab}2; wait 5; {SkipGuide("UIItemGradeupTutorial")}click UIBlackSmith_Promotion.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Promotion.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 30; click UIDirectionPromotion.clickSkilp; wait 10; screen; click UIBlackSmith_Promotion.OnCloseResult; "
-                    + $"{Tab}3; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
+                    + $"{Tab}3; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; click UIDirectionCompose.clickSkilp; wait 10; screen; wait 45; "
+                    + $"click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
                     + "click UIDirectionCompose.clickSkilp; wait 10; screen; click UIBlackSmith_Compose.OnCloseResult; click UIBlackSmith_Compose.OnRequest_Compose; wait 2; screen; wait 45; "
-                    // ... a +2's options: one with no slot chosen, then all, then the first; transcend and skill-up the +6, each again once the gold is short
+                    // ... a +2's options: one with no slot chosen, then all, then the first; transcend (no stone once: refused) and skill-up the +6, each again once the gold is short
                     + $"{Tab}4; wait 5; {SkipGuide("UIItemOptionChanageTutorial")}click {Opt}AddSourceItem {S(2)}; wait 2; click {Opt}OnRequest_OptionChange_Select; wait 2; screen; wait 45; click {Opt}OnRequest_OptionChange_All; wait 2; {Reroll}"
                     + $"click {Opt}OnSelectSlot 1; click {Opt}OnRequest_OptionChange_Select; wait 2; {Reroll}"
-                    + $"{Tab}5; wait 5; click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; "
+                    + $"{Tab}5; wait 5; click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; click UIDirectionTranscend.clickSkilp; wait 10; screen; click UIBlackSmith_Transcend.OnCloseResult; "
+                    + $"click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; "
                     + "click UIDirectionTranscend.clickSkilp; wait 10; screen; click UIBlackSmith_Transcend.OnCloseResult; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 2; screen; wait 45; "
                     + $"{Tab}6; wait 5; click UIBlackSmith_SkillUp.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_SkillUp.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_SkillUp.SkillUp_Request; wait 30; "
                     + "click UIDirectionSkillup.clickSkilp; wait 10; screen; click UIBlackSmith_SkillUp.SkillUp_Request; wait 2; screen; wait 45; click UIBlackSmith.OnClose; wait 10; "
@@ -72,7 +74,10 @@ namespace Tests
                     + "click UIConnectReward.ConnectRewardExit; wait 10; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickExtend; wait 5; click UIMessageBox_Money.AnswerYes; wait 10; screen; click UIMessageBox_TwoButton.AnswerNo; "
                     + $"click UIInventory.ClickTab 3; wait 5; {Bag}#6; wait 5; click UIInventoryInfoPage.EquipItem; wait 10; "
                     + $"{Bag}#5; wait 5; click UIInventoryInfoPage.EquipItem; wait 30; click UIDirectionGuardianRegister.clickSkilp; wait 10; screen; click UIInventoryGuardianRegisterResult.Close; wait 10; "
-                    + $"{Bag}#4; wait 5; click UIInventoryInfoPage.EquipItem; wait 30; click UIRandomBoxResult.AllClear; wait 60; screen; quit";
+                    + $"{Bag}#4; wait 5; click UIInventoryInfoPage.EquipItem; wait 30; click UIRandomBoxResult.AllClear; wait 60; screen; "
+                    // 2. a new Gunner wears a weapon of its own class
+                    + $"click UIRandomBoxResult.CloseWindow; wait 10; click UIInventory.OnClose; wait 10; {ToCharSelect}click UIOption_Account.GotoCharSelect; wait 200; "
+                    + $"{Create(3, "Gunr")}wait 400; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 0; wait 5; {Bag}; wait 5; click UIInventoryInfoPage.EquipItem; wait 10; screen; quit";
                 player = PlayerRun.Run(SignIn + Terms + Connect + Create(1, "Itma") + "wait 400\n" + jobs.Replace("; ", "\n") + "\n", null, true, 400);
                 server = gameServer.log;
                 // each piece: a line that is not a screen line and the screen lines after it
@@ -100,6 +105,7 @@ namespace Tests
         public void EquippingChangesTheStatsAndAWeaponStaysOn()
         {
             Assert.Contains("item move: Itma equips Lancer weapon +6 in slot 1; A_PHYSICAL_DMG 100 -> 400, A_CRITICAL_PROB 500 -> 1100", m_Run.server);
+            Assert.Contains("item move: Gunr equips Gunner weapon +6 in slot 1; A_MAGIC_DMG 100 -> 400, A_CRITICAL_PROB 500 -> 1100", m_Run.server);
             Assert.True(m_Run.Shown("_uiStatus/label_physical_attack: 400", "_uiStatus/label_BattlePoint: 17,950", "EquipSlots0/UIInventoryItem(Clone)/level: Lv.1"));
             Assert.Contains("item move: Itma equips Armor armor +1 in slot 3; A_PHYSICAL_AC 50 -> 70", m_Run.server);
             Assert.True(m_Run.Shown("itemInfoSource/itemName: [FF3E3E]Lancer weapon +6[-]", "label_Text: A weapon cannot be taken off."));
@@ -150,12 +156,17 @@ namespace Tests
             Assert.True(m_Run.Shown("_uiPromo/label_src_name: Lancer weapon +1", "label_Text: Not enough materials."));
             Assert.Contains("promotion: Itma's Lancer weapon +1 -> Lancer weapon +2 (grade 2; ", m_Run.server);
             Assert.True(m_Run.Shown("_uiPromo/label_result_name: Lancer weapon +2"));
+            // with only the main item picked GameServer refuses: the window shows its result, the item unchanged, and goes on
+            Assert.True(m_Run.Shown("_uiCompose/label_result_name: Lancer weapon +1"));
+            Assert.Matches(@"(?s)compose refused: Itma has no such items.*compose: Itma's", m_Run.server);
             Assert.Contains("compose: Itma's Lancer weapon +1 + Lancer weapon +1 -> Lancer weapon +2 (grade 2; ", m_Run.server);
             Assert.True(m_Run.Shown("_uiCompose/label_result_name: Lancer weapon +2", "label_Text: Not enough materials."));
             Assert.True(m_Run.Shown("_uiOptionChange/label_src_name: Lancer weapon +2", "label_Text: System message 6006"));
             Assert.Matches(@"option change \(all\): Itma's Lancer weapon \+2 -> A_\w+ \d+, A_\w+ \d+, red diamonds -40 = 20", m_Run.server);
             Assert.Matches(@"option change \(one\): Itma's Lancer weapon \+2 slot 1 -> A_\w+ \d+, A_\w+ \d+, red diamonds -20 = 0", m_Run.server);
             Assert.Equal(2, Regex.Matches(m_Run.player, @"popupOptionEffect/itemName: Lancer weapon \+2\n(.*\n)*?.*popupOptionEffect/StatusLabels1/value: \S").Count);
+            Assert.True(m_Run.Shown("_uiTranscend/label_result_state: 초월 실패", "_uiTranscend/label_result_name: Lancer weapon +6"));
+            Assert.Matches(@"(?s)transcend refused: Itma has no such item or stone.*transcend success: Itma's", m_Run.server);
             Assert.Contains("transcend success: Itma's Lancer weapon +6 0 -> 1 times (chance 100%, highest level 70), gold -10000 = 8820", m_Run.server);
             Assert.True(m_Run.Shown("_uiTranscend/label_result_state: 초월 성공", "label_Text: Not enough gold."));
             Assert.Contains("signature skill-up success: Itma's Lancer weapon +6 Lancer signature level 1 -> 2 (chance 100%, bonus 0%), gold -5000 = 3820", m_Run.server);
