@@ -544,7 +544,8 @@ public static class Player
     };
 
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the
-    /// teleport to its Portal-table row's map, standing at the row's place, and what MapContent names.</summary>
+    /// teleport to its Portal-table row's map, standing at the row's place, with a range of 3 (CharAnimator.MoveToTarget's
+    /// walks stop 2 units short of the portal), and what MapContent names.</summary>
     static string[] MapScene(string name)
     {
         string xml = Path.Combine(Application.dataPath, "Table", "XML");
@@ -554,7 +555,7 @@ public static class Player
         portals.DeSerialize(Path.Combine(xml, "Table_Portal.xml"), null);
         var map = maps.smap.Find(m => m.scene == name);
         return portals.portal.Where(p => p.map == map?.index).SelectMany(p => p.portal_info).SelectMany(i => i.portal_data)
-            .Select((d, i) => FormattableString.Invariant($"Portal{i}:PortalObject mapID={d.map} position={d.pos_x},0,{d.pos_z}"))
+            .Select((d, i) => FormattableString.Invariant($"Portal{i}:PortalObject mapID={d.map} range=3 position={d.pos_x},0,{d.pos_z}"))
             .Prepend("MAP").Concat(MapContent.TryGetValue(name, out var content) ? content : new string[0]).ToArray();
     }
 
