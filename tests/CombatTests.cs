@@ -19,7 +19,7 @@ namespace Tests
                     + "click UIGamePad.ClickAttack\nwait 25\nscreen\n"
                     + "click UIGamePad.ClickAttack\nwait 45\nclick UIGamePad.ClickAttack\nwait 45\nclick UIGamePad.ClickAttack\nwait 45\nscreen\n"
                     + "click UIPotionSlot.OnClickBtn\nwait 10\n"
-                    + "click CharAnimator.MoveNpcTask 1001 1\nwait 150\nclick UIGame.ClickAutoBtn\nwait 5\nscreen\n"
+                    + "click CharAnimator.MoveNpcTask 1002 1\nwait 150\nclick UIGame.ClickAutoBtn\nwait 5\nscreen\n"
                     + "click CharAnimator.MoveNpcTask 2001 1\nwait 150\nclick UIGame.ClickAutoBtn\nwait 600\nclick UIGame.ClickAutoBtn\nwait 30\nscreen\n"
                     + Menu + "click UISkill.OnClickSkillUp\nwait 10\nclick UISkill.OnClickSkillUp\nwait 3\nscreen\n"
                     + "click UISkill.OnClickEquipSkill skill_0\nwait 2\nclick UISkill.OnClickSave arrSkillSlot0\nwait 40\nscreen\nclick UIGameMenu.Close_Window\nwait 10\n"

@@ -525,7 +525,7 @@ public static class Player
     /// collect objects (CollectItemManager).</summary>
     static readonly Dictionary<string, string[]> MapContent = new Dictionary<string, string[]>
     {
-        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8,10,8 layer=SafeZone position=85,0,25",
+        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8.5,10,8.5 layer=SafeZone position=84.75,0,24.75",
             "Shop:CheckDistancePlayer mapID=1 position=80,0,12",
             // a relic (item 15001) to gather by the square, for the collect task of quest 101
             "CollectItemManager/Relic0:CollectItem itemNum=15001 position=76,0,24", "CollectItemManager arrItems=Relic0" },
