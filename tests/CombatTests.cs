@@ -21,7 +21,7 @@ namespace Tests
                     + "click UIPotionSlot.OnClickBtn\nwait 10\n"
                     + "click CharAnimator.MoveNpcTask 1002 1\nwait 150\nclick UIGame.ClickAutoBtn\nwait 5\nscreen\n"
                     + "click CharAnimator.MoveNpcTask 2001 1\nwait 150\nclick UIGame.ClickAutoBtn\nwait 600\nclick UIGame.ClickAutoBtn\nwait 30\nscreen\n"
-                    + Menu + "click UISkill.OnClickSkillUp\nwait 10\nclick UISkill.OnClickSkillUp\nwait 3\nscreen\n"
+                    + Menu + "click UISkill.OnClickEquipSkill skill_1\nwait 2\nclick UISkill.OnClickEquipSkill skill_0\nwait 2\nclick UISkill.OnClickSkillUp\nwait 10\nclick UISkill.OnClickSkillUp\nwait 3\nscreen\n"
                     + "click UISkill.OnClickEquipSkill skill_0\nwait 2\nclick UISkill.OnClickSave arrSkillSlot0\nwait 40\nscreen\nclick UIGameMenu.Close_Window\nwait 10\n"
                     + "click CharAnimator.MoveNpcTask 2001 1\nwait 150\nclick _skillBtn0:UISkillSlot.OnClickBtn\nwait 45\nscreen\n"
                     + Menu + "click UISkill.OpenInitPopup\nwait 2\nclick UISkill.SkillInit\nwait 10\nscreen\nclick UIGameMenu.Close_Window\nwait 10\n"
@@ -86,6 +86,7 @@ namespace Tests
         public void SkillsUnlockAtLevelThreeAndAreLearntSlottedAndReset()
         {
             Assert.Contains("UIMessageBox_NonBtn(Clone)/label_Text: Available from level 3.", m_Run.player);
+            // skill_1 then skill_0 picked: the second's level is learnt
             Assert.Contains("skill learn: Fita skill 204 Lv.1 -> Lv.2, skill points 2 -> 0", m_Run.server);
             Assert.Contains("label_Text: Level too low.", m_Run.player);
             Assert.Contains("skill_0/activeBtnLabel: 장착해제", m_Run.player);

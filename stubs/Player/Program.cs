@@ -174,14 +174,14 @@ public static class Player
             .Concat(Enumerable.Range(0, 4).Select(i => $"guardinRegisterResult/currSelectEquipItemStatTitleArray{i}/value:UILabel")).ToArray(),
         // the skill window: the active and passive lists, each in the page (scroll view) that its
         // tab shows, the reset popup's labels in the popup, the six quick slots and the level-up
-        // effect; a list item, a toggle
+        // effect; a list item, a toggle of the active list's group (UISkill puts the passive ones in group 13)
         ["04_UISkill"] = new[] { "activePage:UIScrollView", "activePage/activeRoot:UIGrid", "passivePage:UIScrollView", "passivePage/passiveRoot:UIGrid",
             "InitPopupObj/InitQuestionLabel:UILabel", "InitPopupObj/SpCountLabel:UILabel", "InitPopupObj/CostLabel:UILabel",
             "UISkill activeRoot=activePage/activeRoot passiveRoot=passivePage/passiveRoot InitQuestionLabel=InitPopupObj/InitQuestionLabel "
                 + "SpCountLabel=InitPopupObj/SpCountLabel CostLabel=InitPopupObj/CostLabel", "effectObj:TweenScale",
             "skillTabs[2]", "skillTabs0:UITabBase LinkObj=activePage", "skillTabs1:UITabBase LinkObj=passivePage" }
             .Concat(Array("arrSkillSlot", 6, "UIButton")).Concat(Enumerable.Range(0, 6).Select(i => $"arrSkillSlot{i}:UISkillSlot")).ToArray(),
-        ["ActiveSkillItem"] = new[] { "UIActiveSkillItem", "UIToggle" },
+        ["ActiveSkillItem"] = new[] { "UIActiveSkillItem", "UIToggle group=12" },
         // the craft window: three material slots with their glows and pipes, the result popup (its
         // icon and labels, hidden until a result comes); a recipe row with its icon and three counts
         ["14_UIItemCraft"] = new[] { "craftSlots[3]", "Glow[3]", "PipeEffectAnims[3]", "ResultObj:UIPopupBase", "ResultObj:active=false",
