@@ -20,7 +20,7 @@ namespace Tests
                     + "click UIGamePad.ClickAttack\nwait 45\nclick UIGamePad.ClickAttack\nwait 45\nclick UIGamePad.ClickAttack\nwait 45\nscreen\n"
                     + "click UIPotionSlot.OnClickBtn\nwait 10\n"
                     + "click CharAnimator.MoveNpcTask 1002 1\nwait 150\nclick UIGame.ClickAutoBtn\nwait 5\nscreen\n"
-                    + "click CharAnimator.MoveNpcTask 2001 1\nwait 150\nclick UIGame.ClickAutoBtn\nwait 600\nclick UIGame.ClickAutoBtn\nwait 30\nscreen\n"
+                    + "click CharAnimator.MoveNpcTask 2001 1\nwait 150\nclick UIGame.ClickAutoBtn\n" + string.Concat(System.Linq.Enumerable.Repeat("wait 75\nscreen\n", 8)) + "click UIGame.ClickAutoBtn\nwait 30\nscreen\n"
                     + Menu + "click UISkill.OnClickEquipSkill skill_1\nwait 2\nclick UISkill.OnClickEquipSkill skill_0\nwait 2\nclick UISkill.OnClickSkillUp\nwait 10\nclick UISkill.OnClickSkillUp\nwait 3\nscreen\n"
                     + "click UISkill.OnClickEquipSkill skill_0\nwait 2\nclick UISkill.OnClickSave arrSkillSlot0\nwait 40\nscreen\nclick UIGameMenu.Close_Window\nwait 10\n"
                     + "click CharAnimator.MoveNpcTask 2001 1\nwait 150\nclick _skillBtn0:UISkillSlot.OnClickBtn\nwait 45\nscreen\n"
@@ -53,7 +53,8 @@ namespace Tests
             Assert.Contains("damageLabel: [FFFFFF]97[-]", m_Run.player);
             Assert.Contains("monster dies: Slime (object 5004), killed by Fita", m_Run.server);
             Assert.Contains("exp: Fita gains 250, exp 0 -> 150 of 400 at level 2", m_Run.server);
-            Assert.Contains("Level_Up(Clone)/levelLabel: 2", m_Run.player);
+            // the level-up popup goes 3 s after it shows: of the screens 2.5 s apart, one or two show it
+            Assert.InRange(System.Text.RegularExpressions.Regex.Matches(m_Run.player, @"Level_Up\(Clone\)/levelLabel: 2").Count, 1, 2);
             Assert.Contains("DropItemSlot/UIDropItem(Clone)/itemName: Weapon enchant scroll", m_Run.player);
         }
 

@@ -287,8 +287,8 @@ public static class Player
         ["DamageTextItem"] = new[] { "UIDamageTextItem" },
         // a drop's notice on the HUD: the item's icon and name
         ["UIDropItem"] = new[] { "UIDropItem", "itemicon:UIItemIcon" },
-        // the level-up banner: the new level's label
-        ["Level_Up"] = new[] { "levelLabel:UILabel" },
+        // the level-up banner: the new level's label; it goes 3 s after it shows (AutoDestroy's lifetime)
+        ["Level_Up"] = new[] { "levelLabel:UILabel", "AutoDestroy immediateDestroyTime=3" },
         // the playable bodies (Table_Char's paths): the model's Animator on the root, which
         // ObjectData.CompleteGameObject hands to CharAnimator, with its controller's IsDead (the
         // death and revival in CharAnimator.Update); the model's CharEvents (effects on the body: a potion's,
