@@ -25,7 +25,7 @@ namespace Tests
                     + $"click QuestItem.ClickQuest; wait 600; {Reward}click QuestItem.ClickQuest; wait 400; {Reward}"
                     + "wait 30; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 0; wait 5; click UIInventory.ClickItem UIInventoryItem(Clone); wait 5; "
                     + $"click UIInventoryInfoPage.EquipItem; wait 10; click UIInventory.OnClose; wait 60; {Reward}"
-                    + $"click QuestItem.ClickQuest; wait 300; drag UIGame.uiStick 80 0 20; wait 300; {Reward}"
+                    + $"click QuestItem.ClickQuest; wait 600; {Reward}"
                     // quest 9: the task walks to the Guard and asks; OK takes the character onto the sub-map, where it fights the totem
                     + "wait 60; click QuestItem.ClickQuest; wait 300; screen; click UIQuestMessageBox.ClickOk; wait 300; screen; "
                     // the result window's OK brings it back; the quest's completion and reward follow

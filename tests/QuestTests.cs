@@ -30,7 +30,7 @@ namespace Tests
                     + "wait 30; screen; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 0; wait 5; click UIInventory.ClickItem UIInventoryItem(Clone); wait 5; "
                     + $"click UIInventoryInfoPage.EquipItem; wait 10; click UIInventory.OnClose; wait 60; screen; {Reward}"
                     // go to the field
-                    + $"click QuestItem.ClickQuest; wait 300; drag UIGame.uiStick 80 0 20; wait 300; screen; {Reward}"
+                    + $"click QuestItem.ClickQuest; wait 600; screen; {Reward}"
                     // back to character select; the next start plays the tutorial, skipped and finished
                     + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenOption; wait 5; click UIOptionManager.OnclickOptionTab 3; wait 2; click UIOption_Account.GotoCharSelect; wait 200; "
                     + "click UICharacterSelect.ClickSelectCharacter 0; click UICharacterSelect.ClickStart; wait 200; screen; "
