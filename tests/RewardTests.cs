@@ -33,7 +33,9 @@ namespace Tests
                     + "wait 85; screen; wait 85; screen; wait 85; screen; click UIGameMenu.Close_Window; wait 5; "
                     // attendance: closing the open event package opens the reward window 3 s later; then again from the HUD
                     + "click UIOpenEventPackage.OnClickClose; wait 200; click UIConnectReward.RewardButtonClick; wait 10; click UIGameMenu.Close_Window; wait 5; "
-                    + "click UIGame.ClickOpenConnectReward; wait 10; click UIConnectReward.RewardButtonClick; wait 10; screen; click UIGameMenu.Close_Window; wait 5; "
+                    + "click UIGame.ClickOpenConnectReward; wait 10; click UIConnectReward.RewardButtonClick; wait 10; screen; "
+                    // the week tab: its day's reward, then again (taken: nothing is sent)
+                    + "click UIConnectReward.WeekConnectButtonClick weekFocusObj; wait 5; click UIConnectReward.RewardButtonClick; wait 10; click UIConnectReward.RewardButtonClick; wait 10; click UIGameMenu.Close_Window; wait 5; "
                     // coupons: a wrong one, then a good one; its mail
                     + $"click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenOption; wait 5; click UIOptionManager.OnclickOptionTab 3; wait 5; {Coupon}WRONG1; wait 30; screen; {Coupon}WELCOME2024; wait 30; screen; "
                     + "click UIGameMenu.Close_Window; wait 5; click UIGame.ClickOpenMail; wait 10; screen; click UIMail_Item.ClickRecv; wait 10; screen; quit";
@@ -79,6 +81,7 @@ namespace Tests
             Assert.DoesNotContain("[Player] click UIOpenEventPackage", m_Run.player);
             Assert.DoesNotContain("[Player] click UIConnectReward", m_Run.player);
             Assert.Single(Regex.Matches(m_Run.server, "attendance: Rewa takes month day 1: Gold x500"));
+            Assert.Single(Regex.Matches(m_Run.server, "attendance: Rewa takes week day 1: Gold x1000"));
         }
 
         [Fact]

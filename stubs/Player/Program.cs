@@ -195,7 +195,9 @@ public static class Player
             "ChangeEventRootObj:UIChanageEvent changeBaseBoxIndex=3 changeSpecialBoxIndex=4 baseBoxCountLabel=ChangeEventRootObj/eventPage/baseBoxCountLabel "
                 + "specialBoxCountLabel=ChangeEventRootObj/eventPage/specialBoxCountLabel",
             // the playtime, week and month tabs' claimed marks and claim effects, one per slot
-            "timeCompleteObjs[6]", "timeEffect[6]", "weekCompleteObjs[7]", "weekEffect[7]", "monthCompleteObjs[28]", "monthEffect[28]" },
+            "timeCompleteObjs[6]", "timeEffect[6]", "weekCompleteObjs[7]", "weekEffect[7]", "monthCompleteObjs[28]", "monthEffect[28]",
+            // the playtime and week tabs' pages, shut until their buttons open them (the window opens on the month tab)
+            "timeRootObj:active=false", "weekRootObj:active=false" },
         // a system guide: its full-screen button, the text box and the steps' objects
         // (the guide index is its TUTORIAL_TYPE, as UIGameMenu.OpenIngameTutorial opens them)
         // the skill guide's 15 steps: the skill points' and the cost's copies (steps 3, 4), the level-up button (6), the skill to equip (8)
