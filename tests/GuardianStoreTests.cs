@@ -46,9 +46,9 @@ namespace Tests
                     // the new guardian into the HUD's slot and summoned from there, twice
                     + $"click UIGuardianBookManager.ClickTab 0; wait 5; {Pick}{Info}OnclickEquip; wait 5; click UIGameMenu.Close_Window; wait 10; "
                     + "click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 30; click uiguardianSlot1:UIGuardianSlot.ClickIcon; wait 5; screen; wait 45; "
-                    // the store, by walking up to the village's shop: the day's HP potions, again (past the limit), a costume with too few red diamonds; the bag
+                    // the store, by walking up to the village's shop: the day's HP potions, again (past the limit), the second goods, a costume with too few red diamonds; the bag
                     + $"drag UIGame.uiStick 0 -80 50; wait 30; click UIStore.ChangeTab 1; wait 5; click UIStoreItem.ClickItem; wait 5; screen; {Buy}screen; wait 30; "
-                    + "click UIStoreItem.ClickItem; wait 5; screen; wait 60; click UIStore.ChangeTab 3; wait 5; click UIStoreItem.ClickItem; wait 5; click UIStore_PopupCostume.ClickOk; wait 5; screen; "
+                    + "click UIStoreItem.ClickItem; wait 5; screen; wait 60; click UIStoreItem(Clone)#1:UIStoreItem.ClickItem; wait 5; screen; click ui_buyitem:UIStore_PopupBuyItem.ClickClose; wait 5; click UIStore.ChangeTab 3; wait 5; click UIStoreItem.ClickItem; wait 5; click UIStore_PopupCostume.ClickOk; wait 5; screen; "
                     + "click UIStore_PopupCostume.ClickCancel; wait 60; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 3; wait 5; screen; click UIInventory.OnClose; wait 5; "
                     // a random box, bought again from its result
                     + $"click UIGame.ClickOpenStore; wait 30; click UIStore.ChangeTab 2; wait 5; click UIStoreItem.ClickItem; wait 5; {Buy}click UIRandomBoxResult.AllClear; wait 30; screen; "
@@ -127,6 +127,7 @@ namespace Tests
             Assert.Contains("store buy: Guar buys HP potion x10 x1 for 1000 payt_gold (15000 -> 14000), gives HP potion x10; bought 1 of 1", m_Run.server);
             Assert.Contains("UIMoney_Box/label_gold: 14,000", m_Run.player);
             Assert.Contains("label_Text: System message 6304", m_Run.player);
+            Assert.Contains("ui_buyitem/label_Name: MP potion x10", m_Run.player);   // the list's second goods
             Assert.Contains("ui_popupCostume/nameLabel: Festival costume", m_Run.player);
             Assert.Contains("label_Text: System message 5002", m_Run.player);
             Assert.Contains("02_UIInventory(Clone)/itemListGrid/UIInventoryItem(Clone)/count: 15", m_Run.player);

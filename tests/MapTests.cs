@@ -27,7 +27,8 @@ namespace Tests
                     + "click UIGame.ClickWorldMap\nwait 10\nclick UIWorldMap.ClickWorldMap\nwait 2\nscreen\n"
                     + "click UIWorldMap.ClickMap 1\nclick UIWorldMap.ClickMapTabInfo 1\nclick UIAreaItem.MoveArea\nwait 2\nclick UIMessageBox_Chase.ClickMove\nwait 400\n"
                     + "click UIGame.ClickWorldMap\nwait 10\nclick UIWorldMap.ClickMapTabInfo 0\nclick UIAreaItem.MoveArea\nwait 2\nclick UIMessageBox_Chase.CilckPortalMove\nwait 200\n"
-                    + "click CharAnimator.MoveNpcTask 1001 1\nwait 200\nclick CharAnimator.MoveNpcTask 1003 2\nwait 300\nscreen\n"
+                    + "click CharAnimator.MoveNpcTask 1001 1\nwait 200\nclick UIGame.ClickWorldMap\nwait 10\nclick UIWorldMap.ClickMap 2\nclick UIWorldMap.ClickMapTabInfo 2\n"
+                    + "click UIAreaItem(Clone)#1:UIAreaItem.MoveArea\nwait 2\nclick UIMessageBox_Chase.ClickMove\nwait 300\nscreen\n"
                     + ToCharSelect + "click UIOption_Account.EscapeMap\nwait 200\n" + ToCharSelect + "click UIOption_Account.EscapeMap\nwait 2\nscreen\n"
                     + "click UIGame.ClickMapInfo\nwait 10\nclick UIWorldMap.ClickMapTabInfo 1\nclick UIAreaItem.MoveArea\nwait 2\nclick UIMessageBox_Chase.ClickImmediatelyMove\nwait 160\n"
                     + "click UIGame.ClickMapInfo\nwait 5\nscreen\nclick UIWorldMap.ClickMapTabInfo 1\nclick UIAreaItem.MoveArea\nwait 2\nclick UIMessageBox_Chase.ClickImmediatelyMove\nwait 5\nscreen\nquit\n",
@@ -81,8 +82,8 @@ namespace Tests
             Assert.Contains("map 2: Mapa sees 4 monsters and NPCs", m_Run.server);
             Assert.Contains("[Player] scene loaded: field_01", m_Run.player);
             Assert.Contains("00_UIGame_Main3(Clone)/mapName: Field", m_Run.player);
-            // an NPC on another map (the field's Guard at (105, 105), walked to from the village): the walk goes through the portal and on to it
-            Assert.Matches(@"move: Mapa stop at \(10[345]\.\d, 10[345]\.\d\) on map 2", m_Run.server);
+            // the world map's second monster of the field (the Wolf at (110, 90)), walked to from the village: through the portal and on to it
+            Assert.Matches(@"move: Mapa stop at \(10[78]\.\d, 9[12]\.\d\) on map 2", m_Run.server);
         }
 
         [Fact]

@@ -24,8 +24,9 @@ namespace Tests
                     // quest 1 from the quest window: talk to the Elder; the completion talk shows 50..140 frames later
                     + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenQuest; wait 5; screen; "
                     + $"click UIQuestListItem.OnClickQuestItem; wait 100; screen; wait 200; screen; {Reward}"
-                    // from the tracker: kill a slime, gather the relic
-                    + $"click QuestItem.ClickQuest; wait 600; screen; {Reward}click QuestItem.ClickQuest; wait 400; {Reward}"
+                    // kill a slime from the quest window's second row; gather the relic from the tracker
+                    + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenQuest; wait 5; click UIQuestListItem(Clone)#1:UIQuestListItem.OnClickQuestItem; "
+                    + $"wait 600; screen; {Reward}click QuestItem.ClickQuest; wait 400; {Reward}"
                     // quest 5: wear a weapon (the inventory's first weapon)
                     + "wait 30; screen; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 0; wait 5; click UIInventory.ClickItem UIInventoryItem(Clone); wait 5; "
                     + $"click UIInventoryInfoPage.EquipItem; wait 10; click UIInventory.OnClose; wait 60; screen; {Reward}"

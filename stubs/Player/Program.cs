@@ -5,7 +5,8 @@
 //   click Type.Method [arg...]   calls that public handler on the live object, as NGUI's
 //                                inspector-wired EventDelegate does ("object:Type" names the one
 //                                on the object of that name, "parent/object:Type" the one on the
-//                                object of that name below a parent of that name)
+//                                object of that name below a parent of that name, "object#N:Type"
+//                                the one on the N-th object of that name, from 0)
 //   click Type.field             touches the widget that the live object holds in that field
 //                                (NGUI's OnClick, as a tap on it sends)
 //   type Type.field text         sets the value of that UIInput (or string field)
@@ -667,13 +668,15 @@ public static class Player
     }
 
     /// <summary>The live script of that type; "object:Type" the one on the object of that name
-    /// ("parent/object:Type" below a parent of that name).</summary>
+    /// ("parent/object:Type" below a parent of that name, "object#N:Type" on the N-th of that name, from 0).</summary>
     static Component Live(string typeName)
     {
         var parts = typeName.Split(':');
         var type = StandIn.FindScriptType(parts[^1]) ?? throw new Exception($"no script named {parts[^1]}");
+        var named = parts[0].Split('#');
         return UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
-            .FirstOrDefault(c => parts.Length == 1 || c.name == parts[0] || c.transform.parent?.name + "/" + c.name == parts[0])
+            .Where(c => parts.Length == 1 || c.name == named[0] || c.transform.parent?.name + "/" + c.name == named[0])
+            .Skip(parts.Length > 1 && named.Length > 1 ? int.Parse(named[1]) : 0).FirstOrDefault()
             ?? throw new Exception($"no live {typeName}");
     }
 
