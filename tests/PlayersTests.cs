@@ -108,6 +108,9 @@ namespace Tests
                 turn(pa, "wait 30; click UIGame.OpenPvp; wait 10; screen; click UIPKListItem.ClickTauntBtn; wait 5; click UIPvp.OkTaunt; wait 10", "pk taunt: Alfa taunts Beta", 1);
                 turn(pb, "wait 30; screen; click UIMessageBox_Revival.ClickTownRevival; wait 250; click UIGame.OpenPvp; wait 10; screen; click UIPKListItem.ClickTauntBtn; wait 5; screen; "
                     + "click UIPvp.OkRevenge; wait 250; screen; click UIGame.ClickOpenChat; wait 5; click UIChat.ClickTab 6; wait 2; screen", "pk revenge: Beta goes to Alfa", 1);
+                // Beta walks into the field; Alfa's screen no longer shows it
+                turn(pb, "click UIGameMenu.Close_Window; wait 5; click CharAnimator.MoveMapTask 2; wait 100", "teleport: Beta to place 2", 1);
+                pa.Type("wait 10; screen");
                 a = pa.Quit();
                 b = pb.Quit();
                 server = gameServer.log;
@@ -123,6 +126,9 @@ namespace Tests
             Assert.DoesNotContain("Exception", m_Run.a + m_Run.b + m_Run.server);
             Assert.Contains("/name: Beta", m_Run.a);
             Assert.Contains("/name: Alfa", m_Run.b);
+            // Alfa's last screen (its names come before its map's name), once Beta walked into the field
+            int last = m_Run.a.LastIndexOf("/mapName: "), before = m_Run.a.LastIndexOf("/mapName: ", last - 1);
+            Assert.DoesNotContain("/name: Beta", m_Run.a.Substring(before, last - before));
         }
 
         [Fact]

@@ -123,6 +123,7 @@ namespace Tests
             Assert.Equal(2, Regex.Matches(m_Run.server, "enter: Kaya as object").Count);
             Assert.Contains("mapName: Village", m_Run.back);
             Assert.DoesNotContain("UIReconnectBox", m_Run.back);
+            Assert.Equal(Regex.Matches(m_Run.back, "mapName: Village").Count, Regex.Matches(m_Run.back, "/name: Merchant").Count);   // each NPC's name once
             Assert.DoesNotContain("Exception", m_Run.server);
         }
 

@@ -19,7 +19,8 @@
 //                                frame the mouse goes down there (Input.GetMouseButtonDown(0))
 //   key Name                     a device key (a KeyCode's name) goes down for one frame
 //                                (Input.GetKeyDown), e.g. Android's back key: key Escape
-//   screen                       prints the text of every active UILabel
+//   screen                       prints the text of every active UILabel (not one below an object
+//                                scaled to zero)
 //   wait N                       runs N frames
 //   quit                         stops
 using System;
@@ -773,6 +774,7 @@ public static class Player
         foreach (Component c in UnityEngine.Object.FindObjectsOfType(label))
         {
             if (c is Behaviour b && !b.enabled) continue;
+            if (c.transform.lossyScale.x == 0f || c.transform.lossyScale.y == 0f) continue;   // below an object scaled to zero, as ObjectManager.RemoveObject hides a name
             Console.Out.WriteLine($"[screen] {PathOf(c.transform)}: {label.GetProperty("text").GetValue(c)}");
         }
     }
