@@ -20,7 +20,7 @@ namespace Tests
             const string Lv = "click UIBlackSmith_Levelup.", Tab = "click UIBlackSmith.ClickTab ", Bag = "click UIInventory.ClickItem UIInventoryItem(Clone)";
             const string Opt = "UIBlackSmith_OptionChange.", Reroll = "click UIMessageBox_TwoButton.AnswerYes; wait 30; click UIBlackSmith_PopupOptionEffect.SkipDirection; wait 2; screen; click UIBlackSmith_PopupOptionEffect.OnClickConfirmBtn; ";
 
-            /// <summary>A tab's first use opens its system guide (GameServer gives its reward as it starts): the skip
+            /// <summary>A tab's first item picked opens its system guide (GameServer gives its reward as it starts): the skip
             /// prompt's No, then a tap on the guide's last line closes it.</summary>
             static string SkipGuide(string tutorial) => $"click UIMessageSmallBox_TwoButton.AnswerNo; wait 2; click {tutorial}.Touch; wait 2; ";
 
@@ -53,12 +53,12 @@ namespace Tests
                     // ... enchant it (no scroll once), promote a +1 (no stone once), compose the other two, again with none picked
                     + $"{Tab}1; wait 5; click UIBlackSmith_Enchant.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Enchant.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 30; click UIDirectionEnchant.clickSkilp; wait 10; screen; click UIBlackSmith_Enchant.OnCloseResult; "
-                    + $"{Tab}2; wait 5; {SkipGuide("UIItemGradeupTutorial")}click UIBlackSmith_Promotion.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 2; screen; wait 45; "
+                    + $"{Tab}2; wait 5; click UIBlackSmith_Promotion.AddSourceItem {S(1)}; wait 5; {SkipGuide("UIItemGradeupTutorial")}click UIBlackSmith_Promotion.OnPromotion_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Promotion.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 30; click UIDirectionPromotion.clickSkilp; wait 10; screen; click UIBlackSmith_Promotion.OnCloseResult; "
-                    + $"{Tab}3; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
+                    + $"{Tab}3; wait 5; click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
                     + "click UIDirectionCompose.clickSkilp; wait 10; screen; click UIBlackSmith_Compose.OnCloseResult; click UIBlackSmith_Compose.OnRequest_Compose; wait 2; screen; wait 45; "
                     // ... a +2's options: one with no slot chosen, then all, then the first; transcend and skill-up the +6, each again once the gold is short
-                    + $"{Tab}4; wait 5; {SkipGuide("UIItemOptionChanageTutorial")}click {Opt}AddSourceItem {S(2)}; wait 2; click {Opt}OnRequest_OptionChange_Select; wait 2; screen; wait 45; click {Opt}OnRequest_OptionChange_All; wait 2; {Reroll}"
+                    + $"{Tab}4; wait 5; click {Opt}AddSourceItem {S(2)}; wait 5; {SkipGuide("UIItemOptionChanageTutorial")}click {Opt}OnRequest_OptionChange_Select; wait 2; screen; wait 45; click {Opt}OnRequest_OptionChange_All; wait 2; {Reroll}"
                     + $"click {Opt}OnSelectSlot 1; click {Opt}OnRequest_OptionChange_Select; wait 2; {Reroll}"
                     + $"{Tab}5; wait 5; click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; "
                     + "click UIDirectionTranscend.clickSkilp; wait 10; screen; click UIBlackSmith_Transcend.OnCloseResult; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 2; screen; wait 45; "

@@ -636,7 +636,7 @@ public static class Player
             if (command != null)
             {
                 try { waiting = Execute(command.Trim()); }
-                catch (Exception e) { Console.Out.WriteLine($"[Player] {command}: {e.GetBaseException().Message}"); }
+                catch (Exception e) { Console.Out.WriteLine($"[Player] {command}: {e.GetBaseException().GetType().Name}: {e.GetBaseException().Message}"); }
                 continue;
             }
             StandIn.Frame();
