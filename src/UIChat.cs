@@ -401,7 +401,7 @@ public class UIChat : UIBase {
         // Changing tab always drops the whisper target and gives the input its full width back.
         WisperTarget = null;
         MonoSingleton<ChatManager>.instance.WisperTarget = null;
-        inputText.GetComponentInChildren<UILabel>().width = chatTextLabelSize;
+        inputText.GetComponentInChildren<UILabel>(true).width = chatTextLabelSize;
         sendBtnLabelObj.gameObject.transform.localPosition = Vector3.zero;
 
         if (selecteType == (byte)CHAT_TYPE.CT_ALL)

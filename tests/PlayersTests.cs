@@ -33,7 +33,7 @@ namespace Tests
                     + "click UIChat.ClickTab 5; type UIChat.inputText party hi; click UIChat.sendBtn; wait 20; screen; click UIMessageBox.ClickClose; "
                     + "click UIChat.ClickTab 1; type UIChat.inputText /w Beta secret hi; type UIChat.inputText secret hi; click UIChat.sendBtn; wait 20; "
                     + "type UIChat.inputText /w Nobody x; type UIChat.inputText are you there; click UIChat.sendBtn; wait 20; screen; "
-                    + "click UIChat.ClickTab 0; type UIChat.inputText /item 10001 3; click UIChat.sendBtn; wait 10; "
+                    + "click UIChat.ClickTab 6; wait 2; click UIChat.ClickTab 0; type UIChat.inputText /item 10001 3; click UIChat.sendBtn; wait 10; "
                     + "type UIChat.inputText /notice Server event at noon; click UIChat.sendBtn; wait 30; screen; click UIGameMenu.Close_Window", "sends the notice", 1);
                 // the target menu: Beta taps Alfa, asks for its info, whispers back
                 turn(pb, "wait 10; screen; tap Alfa; wait 5; screen; click UIPopupTargetInfoMenu.ClickChInfo; wait 5; screen; "
