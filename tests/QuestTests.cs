@@ -25,13 +25,14 @@ namespace Tests
                     // quest 1 from the quest window: talk to the Elder; the completion talk shows 50..140 frames later
                     + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenQuest; wait 5; screen; "
                     + $"click UIQuestListItem.OnClickQuestItem; wait 100; screen; wait 200; screen; {Reward}"
-                    // from the tracker: kill a slime, gather the relic
-                    + $"click QuestItem.ClickQuest; wait 600; screen; {Reward}click QuestItem.ClickQuest; wait 400; {Reward}"
+                    // kill a slime from the quest window's second row; gather the relic from the tracker
+                    + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenQuest; wait 5; click UIQuestListItem(Clone)#1:UIQuestListItem.OnClickQuestItem; "
+                    + $"wait 600; screen; {Reward}click QuestItem.ClickQuest; wait 400; {Reward}"
                     // quest 5: wear a weapon (the inventory's first weapon)
                     + "wait 30; screen; click UIGame.ClickOpenInventory; wait 10; click UIInventory.ClickTab 0; wait 5; click UIInventory.ClickItem UIInventoryItem(Clone); wait 5; "
                     + $"click UIInventoryInfoPage.EquipItem; wait 10; click UIInventory.OnClose; wait 60; screen; {Reward}"
                     // go to the field
-                    + $"click QuestItem.ClickQuest; wait 300; drag UIGame.uiStick 80 0 20; wait 300; screen; {Reward}"
+                    + $"click QuestItem.ClickQuest; wait 600; screen; {Reward}"
                     // back to character select; the next start plays the tutorial through (README: its cut scenes, walks to the
                     // guide, the gate, the hounds, Mara, the guardian guide, the raiders, Bellow and the road out)
                     + "click UIGame.ClickOpenMenu; wait 5; click UIMenu.OpenOption; wait 5; click UIOptionManager.OnclickOptionTab 3; wait 2; click UIOption_Account.GotoCharSelect; wait 200; "

@@ -5,7 +5,8 @@
 //   click Type.Method [arg...]   calls that public handler on the live object, as NGUI's
 //                                inspector-wired EventDelegate does ("object:Type" names the one
 //                                on the object of that name, "parent/object:Type" the one on the
-//                                object of that name below a parent of that name)
+//                                object of that name below a parent of that name, "object#N:Type"
+//                                the one on the N-th object of that name, from 0)
 //   click Type.field             touches the widget that the live object holds in that field
 //                                (NGUI's OnClick, as a tap on it sends)
 //   type Type.field text         sets the value of that UIInput (or string field)
@@ -18,7 +19,8 @@
 //                                frame the mouse goes down there (Input.GetMouseButtonDown(0))
 //   key Name                     a device key (a KeyCode's name) goes down for one frame
 //                                (Input.GetKeyDown), e.g. Android's back key: key Escape
-//   screen                       prints the text of every active UILabel
+//   screen                       prints the text of every active UILabel (not one below an object
+//                                scaled to zero)
 //   wait N                       runs N frames
 //   quit                         stops
 using System;
@@ -191,14 +193,14 @@ public static class Player
             .Concat(Enumerable.Range(0, 4).Select(i => $"guardinRegisterResult/currSelectEquipItemStatTitleArray{i}/value:UILabel")).ToArray(),
         // the skill window: the active and passive lists, each in the page (scroll view) that its
         // tab shows, the reset popup's labels in the popup, the six quick slots and the level-up
-        // effect; a list item, a toggle
+        // effect; a list item, a toggle of the active list's group (UISkill puts the passive ones in group 13)
         ["04_UISkill"] = new[] { "activePage:UIScrollView", "activePage/activeRoot:UIGrid", "passivePage:UIScrollView", "passivePage/passiveRoot:UIGrid",
             "InitPopupObj/InitQuestionLabel:UILabel", "InitPopupObj/SpCountLabel:UILabel", "InitPopupObj/CostLabel:UILabel",
             "UISkill activeRoot=activePage/activeRoot passiveRoot=passivePage/passiveRoot InitQuestionLabel=InitPopupObj/InitQuestionLabel "
                 + "SpCountLabel=InitPopupObj/SpCountLabel CostLabel=InitPopupObj/CostLabel", "effectObj:TweenScale",
             "skillTabs[2]", "skillTabs0:UITabBase LinkObj=activePage", "skillTabs1:UITabBase LinkObj=passivePage" }
             .Concat(Array("arrSkillSlot", 6, "UIButton")).Concat(Enumerable.Range(0, 6).Select(i => $"arrSkillSlot{i}:UISkillSlot")).ToArray(),
-        ["ActiveSkillItem"] = new[] { "UIActiveSkillItem", "UIToggle" },
+        ["ActiveSkillItem"] = new[] { "UIActiveSkillItem", "UIToggle group=12" },
         // the craft window: three material slots with their glows and pipes, the result popup (its
         // icon and labels, hidden until a result comes); a recipe row with its icon and three counts
         ["14_UIItemCraft"] = new[] { "craftSlots[3]", "Glow[3]", "PipeEffectAnims[3]", "ResultObj:UIPopupBase", "ResultObj:active=false",
@@ -212,7 +214,9 @@ public static class Player
             "ChangeEventRootObj:UIChanageEvent changeBaseBoxIndex=3 changeSpecialBoxIndex=4 baseBoxCountLabel=ChangeEventRootObj/eventPage/baseBoxCountLabel "
                 + "specialBoxCountLabel=ChangeEventRootObj/eventPage/specialBoxCountLabel",
             // the playtime, week and month tabs' claimed marks and claim effects, one per slot
-            "timeCompleteObjs[6]", "timeEffect[6]", "weekCompleteObjs[7]", "weekEffect[7]", "monthCompleteObjs[28]", "monthEffect[28]" },
+            "timeCompleteObjs[6]", "timeEffect[6]", "weekCompleteObjs[7]", "weekEffect[7]", "monthCompleteObjs[28]", "monthEffect[28]",
+            // the playtime and week tabs' pages, shut until their buttons open them (the window opens on the month tab)
+            "timeRootObj:active=false", "weekRootObj:active=false" },
         // a system guide: its full-screen button, the text box and the steps' objects
         // (the guide index is its TUTORIAL_TYPE, as UIGameMenu.OpenIngameTutorial opens them)
         // the skill guide's 15 steps: the skill points' and the cost's copies (steps 3, 4), the level-up button (6), the skill to equip (8)
@@ -304,8 +308,8 @@ public static class Player
         ["DamageTextItem"] = new[] { "UIDamageTextItem" },
         // a drop's notice on the HUD: the item's icon and name
         ["UIDropItem"] = new[] { "UIDropItem", "itemicon:UIItemIcon" },
-        // the level-up banner: the new level's label
-        ["Level_Up"] = new[] { "levelLabel:UILabel" },
+        // the level-up banner: the new level's label; it goes 3 s after it shows (AutoDestroy's lifetime)
+        ["Level_Up"] = new[] { "levelLabel:UILabel", "AutoDestroy immediateDestroyTime=3" },
         // the playable bodies (Table_Char's paths): the model's Animator on the root, which
         // ObjectData.CompleteGameObject hands to CharAnimator, with its controller's IsDead (the
         // death and revival in CharAnimator.Update); the model's CharEvents (effects on the body: a potion's,
@@ -552,7 +556,7 @@ public static class Player
     /// collect objects (CollectItemManager).</summary>
     static readonly Dictionary<string, string[]> MapContent = new Dictionary<string, string[]>
     {
-        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8,10,8 layer=SafeZone position=85,0,25",
+        ["town_village"] = new[] { "SafeZone:BoxCollider isTrigger=True size=8.5,10,8.5 layer=SafeZone position=84.75,0,24.75",
             "Shop:CheckDistancePlayer mapID=1 position=80,0,12",
             // a relic (item 15001) to gather by the square, for the collect task of quest 101
             "CollectItemManager/Relic0:CollectItem itemNum=15001 position=76,0,24", "CollectItemManager arrItems=Relic0" },
@@ -571,7 +575,8 @@ public static class Player
     };
 
     /// <summary>A map scene: a "MAP" object and the map's portals, each a PortalObject that sends the
-    /// teleport to its Portal-table row's map, standing at the row's place, and what MapContent names.</summary>
+    /// teleport to its Portal-table row's map, standing at the row's place, with a range of 3 (CharAnimator.MoveToTarget's
+    /// walks stop 2 units short of the portal), and what MapContent names.</summary>
     static string[] MapScene(string name)
     {
         string xml = Path.Combine(Application.dataPath, "Table", "XML");
@@ -581,7 +586,7 @@ public static class Player
         portals.DeSerialize(Path.Combine(xml, "Table_Portal.xml"), null);
         var map = maps.smap.Find(m => m.scene == name);
         return portals.portal.Where(p => p.map == map?.index).SelectMany(p => p.portal_info).SelectMany(i => i.portal_data)
-            .Select((d, i) => FormattableString.Invariant($"Portal{i}:PortalObject mapID={d.map} position={d.pos_x},0,{d.pos_z}"))
+            .Select((d, i) => FormattableString.Invariant($"Portal{i}:PortalObject mapID={d.map} range=3 position={d.pos_x},0,{d.pos_z}"))
             .Prepend("MAP").Concat(MapContent.TryGetValue(name, out var content) ? content : new string[0]).ToArray();
     }
 
@@ -658,7 +663,7 @@ public static class Player
             if (command != null)
             {
                 try { waiting = Execute(command.Trim()); }
-                catch (Exception e) { Console.Out.WriteLine($"[Player] {command}: {e.GetBaseException().Message}"); }
+                catch (Exception e) { Console.Out.WriteLine($"[Player] {command}: {e.GetBaseException().GetType().Name}: {e.GetBaseException().Message}"); }
                 continue;
             }
             StandIn.Frame();
@@ -691,13 +696,15 @@ public static class Player
     }
 
     /// <summary>The live script of that type; "object:Type" the one on the object of that name
-    /// ("parent/object:Type" below a parent of that name).</summary>
+    /// ("parent/object:Type" below a parent of that name, "object#N:Type" on the N-th of that name, from 0).</summary>
     static Component Live(string typeName)
     {
         var parts = typeName.Split(':');
         var type = StandIn.FindScriptType(parts[^1]) ?? throw new Exception($"no script named {parts[^1]}");
+        var named = parts[0].Split('#');
         return UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
-            .FirstOrDefault(c => parts.Length == 1 || c.name == parts[0] || c.transform.parent?.name + "/" + c.name == parts[0])
+            .Where(c => parts.Length == 1 || c.name == named[0] || c.transform.parent?.name + "/" + c.name == named[0])
+            .Skip(parts.Length > 1 && named.Length > 1 ? int.Parse(named[1]) : 0).FirstOrDefault()
             ?? throw new Exception($"no live {typeName}");
     }
 
@@ -794,6 +801,7 @@ public static class Player
         foreach (Component c in UnityEngine.Object.FindObjectsOfType(label))
         {
             if (c is Behaviour b && !b.enabled) continue;
+            if (c.transform.lossyScale.x == 0f || c.transform.lossyScale.y == 0f) continue;   // below an object scaled to zero, as ObjectManager.RemoveObject hides a name
             Console.Out.WriteLine($"[screen] {PathOf(c.transform)}: {label.GetProperty("text").GetValue(c)}");
         }
     }
