@@ -71,6 +71,9 @@ namespace Tests
         {
             Assert.Contains("worldMap/Area01/1: Village", m_Run.player);
             Assert.Contains("worldMap/Area01/2: Field", m_Run.player);
+            // the other tabs' rows are parked in the shut hideObj, out of the list
+            Assert.Contains("03_UImap(Clone)/areaListBox/UIAreaItem(Clone)/areaName: Elder", m_Run.player);
+            Assert.DoesNotContain("03_UImap(Clone)/hideObj/", m_Run.player);
             // the Merchant stands at (83, 23), the Elder at (82, 22)
             Assert.Contains(Stops(m_Run.server), s => Math.Abs(s.x - 82.5f) < 3f && Math.Abs(s.z - 22.5f) < 3f);
         }

@@ -253,8 +253,9 @@ public static class Player
         ["Grade_Up"] = new[] { "UIAchieveGardeUPResult" }.Concat(Array("currGradeAttrLabels", 1, "UILabel"))
             .Concat(Array("nextGradeAttrLabels", 1, "UILabel")).Concat(Array("GradeAttrGapLabels", 1, "UILabel")).ToArray(),
         // the world map: the world view (Area01 holds one label per map, named by the map's index),
-        // the area view, the title tabs, the list tabs, the list's scroll view and the currency box
-        ["03_UImap"] = new[] { "UIWorldMap", "UIScrollView", "worldMap/Area01/1:UILabel", "worldMap/Area01/2:UILabel",
+        // the area view, the title tabs, the list tabs, the list's scroll view, the shut box where the other
+        // tabs' rows are parked, and the currency box
+        ["03_UImap"] = new[] { "UIWorldMap", "UIScrollView", "worldMap/Area01/1:UILabel", "worldMap/Area01/2:UILabel", "hideObj:active=false",
             "areaMap:UIWorldMapArea", "areaMap/characterLocation:UISprite", "UIMoney_Box:UIMoney_Box" }
             .Concat(Enumerable.Range(0, 3).Select(i => $"WorldTabArray{i}:UILabel"))
             .Concat(Enumerable.Range(0, 3).Select(i => $"mapInfoTabArray{i}:UITabBase")).ToArray(),
