@@ -8,7 +8,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using LantaRex;
 using MiroZa;
 using Util_Network;
@@ -84,16 +83,12 @@ namespace GameServer
         {
             var skill = row.transform == 0 ? null : Combat.Skill(row.skill_index);
             if (skill == null) return;
-            var pc = m_Pc;
             foreach (var buff in SelfBuffs(skill, 1))
             {
-                long until = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + buff.buff_time * 1000L;
-                lock (pc.buffs) pc.buffs[buff.buff_index] = until;
                 ToMap(P(G2C_PROTOCOL.G2C_BUFF).b((int)NetEventState.BUFF_ADD).d(m_Oid).d(buff.buff_index).d(buff.buff_time).b(1));
                 string name = Tables.Get<XML_Buff_Table>("Table_Buff").buff.Find(b => b.index == buff.buff_index)?.name_string;
-                Console.Out.WriteLine($"[GameServer] guardian form: {pc.name}'s {row.name} ({skill.name_string}, {skill.index}) puts {name} ({buff.buff_index}) on {pc.name} for {buff.buff_time} s");
-                int index = buff.buff_index;
-                Task.Delay(buff.buff_time * 1000).ContinueWith(_ => BuffEnds(pc, index, until, name));
+                Console.Out.WriteLine($"[GameServer] guardian form: {m_Pc.name}'s {row.name} ({skill.name_string}, {skill.index}) puts {name} ({buff.buff_index}) on {m_Pc.name} for {buff.buff_time} s");
+                KeepBuff(buff, name);
             }
         }
 

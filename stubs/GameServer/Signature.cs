@@ -35,18 +35,24 @@ namespace GameServer
         {
             if (buffs.Count == 0) return;
             p.b((int)SKILL_EFFECT.SE_BUFF).b(buffs.Count);
-            var pc = m_Pc;
             foreach (var buff in buffs)
             {
-                long until = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + buff.buff_time * 1000L;
-                lock (pc.buffs) pc.buffs[buff.buff_index] = until;
                 p.d(m_Oid).d(buff.buff_index).d(buff.buff_time).b(level).b(1);
                 var row = Tables.Get<XML_Buff_Table>("Table_Buff").buff.Find(b => b.index == buff.buff_index);
-                Console.Out.WriteLine($"[GameServer] skill buff: {pc.name}'s {skill.name_string} ({skill.index}) puts {row?.name_string} ({buff.buff_index}) on {pc.name} for {buff.buff_time} s"
+                Console.Out.WriteLine($"[GameServer] skill buff: {m_Pc.name}'s {skill.name_string} ({skill.index}) puts {row?.name_string} ({buff.buff_index}) on {m_Pc.name} for {buff.buff_time} s"
                     + (row?.special_effect == (int)E_BUFF_SPECIAL_EFFECT.sp_feverMode ? ", rage mode" : ""));
-                int index = buff.buff_index;
-                Task.Delay(buff.buff_time * 1000).ContinueWith(_ => BuffEnds(pc, index, until, row?.name_string));
+                KeepBuff(buff, row?.name_string);
             }
+        }
+
+        /// <summary>Keeps a skill's buff on the character for its buff_time; then it comes off (BuffEnds).</summary>
+        void KeepBuff(XML_Skill_Effect buff, string name)
+        {
+            var pc = m_Pc;
+            long until = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + buff.buff_time * 1000L;
+            lock (pc.buffs) pc.buffs[buff.buff_index] = until;
+            int index = buff.buff_index;
+            Task.Delay(buff.buff_time * 1000).ContinueWith(_ => BuffEnds(pc, index, until, name));
         }
 
         /// <summary>A skill buff's time is over: unless it was cancelled or put on again since, it comes

@@ -84,6 +84,7 @@ namespace UnityEngine.Timeline
         readonly PlayableDirector m_Director;
         List<TrackAsset> m_Tracks;
 
+        /// <summary>A timeline loaded as an asset (Resources.Load): no director, so no tracks and no length.</summary>
         public TimelineAsset() { }
         internal TimelineAsset(PlayableDirector director) { m_Director = director; }
 
