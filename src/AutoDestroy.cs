@@ -20,6 +20,7 @@ public class AutoDestroy : MonoBehaviour
    float _lifeTime;
 
    bool _isStart = true;
+   bool _isHiding;
 
    /// <summary>
    /// Clears the timers so a pooled effect can be reused; with hideAnimation, the fade is set back
@@ -30,6 +31,7 @@ public class AutoDestroy : MonoBehaviour
       _time = 0;
       _lifeTime = 0;
       _isStart = true;
+      _isHiding = false;
       if (hideAnimation)
       {
          var meshes = GetComponentsInChildren<MeshRenderer>();
@@ -100,6 +102,11 @@ public class AutoDestroy : MonoBehaviour
 
       if (hideAnimation)
       {
+         if (_isHiding)
+         {
+            return;
+         }
+         _isHiding = true;
          StartCoroutine("RunHide");
       }
       else if (isDestroy)
