@@ -789,7 +789,7 @@ public class CharEvents : MonoBehaviour {
 
                 if (objList != null)
                 {
-                    if (targetObj.animator._targetData != null && objList.Contains(targetObj.animator._targetData))
+                    if (targetObj.animator._targetData != null && objList.Contains(targetObj.animator._targetData) && list.Contains(targetObj.animator._targetData) == false)
                     {
                         if (isCoordObj)
                         {
@@ -1355,7 +1355,7 @@ public class CharEvents : MonoBehaviour {
 								info.Absorb_HP = 0;
 								info.Absorb_MP = 0;
 								info.ReflectionDamage = 0;
-								if(obj.status.reflection_damage_per > 0)
+								if(list[i].status.reflection_damage_per > 0)
 								{
 									totalReflection += (int)((float)damage * (float) list[i].status.reflection_damage_per / 10000f);
                                 }
