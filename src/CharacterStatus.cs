@@ -187,7 +187,7 @@ public class CharacterStatus
 
     public int dmg_fixed_decrease_add { get; set; }
     private int _dmg_fixed_decrease = 0;
-    public int dmg_fixed_decrease { get { return this._dmg_fixed_decrease; } set { this._dmg_fixed_decrease = value; } }
+    public int dmg_fixed_decrease { get { return this._dmg_fixed_decrease + this.dmg_fixed_decrease_add; } set { this._dmg_fixed_decrease = value; } }
 
     public int critical_prob_add { get; set; }
     private int _critical_prob = 0;
@@ -274,38 +274,38 @@ public class CharacterStatus
     /// exist whenever this counter is assigned. The same applies to every dungeon counter below.
     /// The counter is a byte, so it holds 0 to 255.
     /// </summary>
-    public byte gold_dungeon_entrance_times { get { return _gold_dungeon_entrance_times; } set { _gold_dungeon_entrance_times = value; Mathf.Clamp(_gold_dungeon_entrance_times, 0, StarGateManager.instance.gameData.gold_dungeon_defalut_count); } }
+    public byte gold_dungeon_entrance_times { get { return _gold_dungeon_entrance_times; } set { _gold_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.gold_dungeon_defalut_count); } }
     /// <summary>
     /// Flag used when restoring the counter from the DB, kept apart from the counter itself.
     /// </summary>
     public byte gold_dungeon_entrance_init { get; set; } // trigger for restore data from DB
 
     private byte _exp_dungeon_entrance_times = 0;
-    public byte exp_dungeon_entrance_times { get { return _exp_dungeon_entrance_times; } set { _exp_dungeon_entrance_times = value; Mathf.Clamp(_exp_dungeon_entrance_times, 0, StarGateManager.instance.gameData.exp_dungeon_defalut_count); } }
+    public byte exp_dungeon_entrance_times { get { return _exp_dungeon_entrance_times; } set { _exp_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.exp_dungeon_defalut_count); } }
     public byte exp_dungeon_entrance_init { get; set; }
 
     private byte _day_dungeon_entrance_times = 0;
-    public byte day_dungeon_entrance_times { get { return _day_dungeon_entrance_times; } set { _day_dungeon_entrance_times = value; Mathf.Clamp(_day_dungeon_entrance_times, 0, StarGateManager.instance.gameData.day_dungeon_defalut_count); } }
+    public byte day_dungeon_entrance_times { get { return _day_dungeon_entrance_times; } set { _day_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.day_dungeon_defalut_count); } }
     public byte day_dungeon_entrance_init { get; set; }
 
     private byte _equip_dungeon_entrance_times = 0;
-    public byte equip_dungeon_entrance_times { get { return _equip_dungeon_entrance_times; } set { _equip_dungeon_entrance_times = value; Mathf.Clamp(_equip_dungeon_entrance_times, 0, StarGateManager.instance.gameData.equip_dungeon_defalut_count); } }
+    public byte equip_dungeon_entrance_times { get { return _equip_dungeon_entrance_times; } set { _equip_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.equip_dungeon_defalut_count); } }
     public byte equip_dungeon_entrance_init { get; set; }
 
     public byte raid_dungeon_entrance_init { get; set; }
     private byte _raid_dungeon_entrance_times = 0;
-    public byte raid_dungeon_entrance_times { get { return _raid_dungeon_entrance_times; } set { _raid_dungeon_entrance_times = value; Mathf.Clamp(_raid_dungeon_entrance_times, 0, StarGateManager.instance.gameData.raid_dungeon_default_count); } }
+    public byte raid_dungeon_entrance_times { get { return _raid_dungeon_entrance_times; } set { _raid_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.raid_dungeon_default_count); } }
 
     private byte _infinity_tower_dungeon_entrance_times = 0;
-    public byte infinity_tower_dungeon_entrance_times { get { return _infinity_tower_dungeon_entrance_times; } set { _infinity_tower_dungeon_entrance_times = value; Mathf.Clamp(_infinity_tower_dungeon_entrance_times, 0, StarGateManager.instance.gameData.infinitytower_dungeon_count); } }
+    public byte infinity_tower_dungeon_entrance_times { get { return _infinity_tower_dungeon_entrance_times; } set { _infinity_tower_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.infinitytower_dungeon_count); } }
     private byte _infinity_honor_dungeon_entrance_times = 0;
-    public byte infinity_honor_dungeon_entrance_times { get { return _infinity_honor_dungeon_entrance_times; } set { _infinity_honor_dungeon_entrance_times = value; Mathf.Clamp(_infinity_honor_dungeon_entrance_times, 0, StarGateManager.instance.gameData.infinity_honor_dungeon_count); } }
+    public byte infinity_honor_dungeon_entrance_times { get { return _infinity_honor_dungeon_entrance_times; } set { _infinity_honor_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.infinity_honor_dungeon_count); } }
     private byte _pvp_dungeon_entrance_times = 0;
-    public byte pvp_dungeon_entrance_times { get { return _pvp_dungeon_entrance_times; } set { _pvp_dungeon_entrance_times = value; Mathf.Clamp(_pvp_dungeon_entrance_times, 0, StarGateManager.instance.gameData.pvp_dungeon_count); } }
+    public byte pvp_dungeon_entrance_times { get { return _pvp_dungeon_entrance_times; } set { _pvp_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.pvp_dungeon_count); } }
     private byte _shadow_dungeon_entrance_times = 0;
-    public byte shadow_dungeon_entrance_times { get { return _shadow_dungeon_entrance_times; } set { _shadow_dungeon_entrance_times = value; Mathf.Clamp(_shadow_dungeon_entrance_times, 0, StarGateManager.instance.gameData.shadow_dungeon_count); } }
+    public byte shadow_dungeon_entrance_times { get { return _shadow_dungeon_entrance_times; } set { _shadow_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.shadow_dungeon_count); } }
     private byte _elite_dungeon_entrance_times = 0;
-    public byte elite_dungeon_entrance_times { get { return _elite_dungeon_entrance_times; } set { _elite_dungeon_entrance_times = value; Mathf.Clamp(_elite_dungeon_entrance_times, 0, StarGateManager.instance.gameData.elite_dungeon_count); } }
+    public byte elite_dungeon_entrance_times { get { return _elite_dungeon_entrance_times; } set { _elite_dungeon_entrance_times = (byte)Mathf.Clamp(value, 0, StarGateManager.instance.gameData.elite_dungeon_count); } }
 
     public int infinity_tower_floor { get; set; }
     public int infinity_honor_floor { get; set; }
