@@ -75,7 +75,7 @@ public class CharacterTool : MonoBehaviour
     public void LoadPlayer(XML_ClassData player, XML_ClassData_level_Data level)
     {
         // The previous preview player is removed before a new one is added under the fixed ids.
-        ObjectManager.instance.RemovePlayer(1);
+        ObjectManager.instance.RemovePlayer(-1);
 
         PlayerData pd = new PlayerData();
         // The preview player uses PID and OID -1 and the enemy uses OID -2;
@@ -149,7 +149,7 @@ public class CharacterTool : MonoBehaviour
     }
     public GameObject LoadEnermy(XML_Npc npc)
     {
-        ObjectManager.instance.RemoveObject(2);
+        ObjectManager.instance.RemoveObject(-2);
 
         ObjectData od = null;
         od = new ObjectData();
