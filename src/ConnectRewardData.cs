@@ -131,10 +131,16 @@ public class ConnectRewardData : MonoBehaviour
 
     void Awake()
     {
-        // Only the first instance becomes the singleton, but every instance is still kept across
-        // scene loads.
+        // Only the first instance becomes the singleton and is kept across scene loads; later
+        // instances are removed.
         if (_instance == null)
             _instance = this;
+        else if (_instance != this)
+        {
+            this.enabled = false;
+            Destroy(this.gameObject);
+            return;
+        }
 
         DontDestroyOnLoad(this.gameObject);
 
