@@ -14,7 +14,7 @@ public class GameTalkUI : MonoSingleton<GameTalkUI>
         public int npcID;
         public string npcName;
         public string npcIcon;
-        public string text;
+        public string text = string.Empty;
         public bool isRight;
     }
 
@@ -103,6 +103,7 @@ public class GameTalkUI : MonoSingleton<GameTalkUI>
         {
             StopCoroutine("RunTalk");
             cinemaRoot.SetActive(false);
+            uiRoot.SetActive(true);
             runTalk = null;
         }
         if (runHelp != null)
