@@ -164,6 +164,7 @@ public class GuardianAI : MonoBehaviour
 		if (_runMove != null)
 		{
 			StopCoroutine("RunMoveTarget");
+			StopCoroutine("RunMove");
 			_runMove = null;
 		}
 
@@ -189,6 +190,7 @@ public class GuardianAI : MonoBehaviour
 	}
 	void OnRecvSkillEnd()
 	{
+		StopCoroutine("RunSkillStart");
 		StartCoroutine("RunSkillEnd");
 	}
 
@@ -680,6 +682,9 @@ public class GuardianAI : MonoBehaviour
 			return;
 
 		if (isRunningSkill)
+			return;
+
+		if (owner == null || owner.objectData == null || owner.objectData.gameObject == null)
 			return;
 
 		if (Vector3.Distance(owner.objectData.gameObject.transform.position, transform.position) < _distanceMax)
