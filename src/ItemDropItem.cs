@@ -89,6 +89,10 @@ public class ItemDropItem : MonoBehaviour
                     RemoveItem();
                 }
             }
+            else
+            {
+                Destroy(this.gameObject);
+            }
         }
     }
 
