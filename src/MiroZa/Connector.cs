@@ -192,8 +192,12 @@ namespace MiroZa
                     _connectMsg = "Connected";
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                _bConnect = false;
+                _connectMsg = "Connect Failed";
+                _debugMsg = String.Format("## OnConnect [{0}] : {1}", e.GetType().Name, e.Message);
+                _G_Connect_Socket_Fail();
             }
         }
 
@@ -594,8 +598,8 @@ namespace MiroZa
                 }
                 else if (x.Equals('m') || x.Equals('M'))
                 {
-                    args[argCount++] = br.ReadBytes((int)args[argCount++]);
-                    offset += (ushort)args[argCount-1];
+                    args[argCount++] = br.ReadBytes(Convert.ToInt32(args[argCount++]));
+                    offset += ((byte[])args[argCount-2]).Length;
                 }
                 else if (x.Equals(' '))
                 {
