@@ -25,6 +25,7 @@ namespace MiroZa
 		public delegate void WaitConnectCallback();
 
 		Coroutine runWaiting;
+		Param runWaitingParam;
 
 		public class Param
 		{
@@ -126,11 +127,13 @@ namespace MiroZa
 			// A new request replaces the pending wait, so the earlier callback never runs.
 			if (runWaiting != null)
 			{
-				_waitProtocolList.Remove((byte)recvProtocol);
+				if (runWaitingParam != null && runWaitingParam.isAsync == false)
+					_waitProtocolList.Remove(runWaitingParam.protocol);
 				StopCoroutine(runWaiting);
 				runWaiting = null;
 			}
 
+			runWaitingParam = param;
 			runWaiting = StartCoroutine("CoroutineProcess", param);
 			
 			return true;
@@ -198,6 +201,7 @@ namespace MiroZa
                 }
 			}
 
+            connectWaitTime = 0;
             Connector.ConnectGame();
 
             // After 10 seconds without a connection, shows the connect page and stops without
