@@ -459,10 +459,12 @@ public partial class Network_Recv
                                         {
                                             targetObj.ClearBuff();
                                             ObjectManager.instance.ShowEffectTarget(targetObj, "Assets/Design/Fx/Prefabs/Guardian_debuff_Eff/G_Gardenia_debuff_cancel_eff");
+                                            if (targetObj.animator == null)
+                                                continue;
                                             if (targetObj == ObjectManager.instance.playerObject)
                                             {
-                                                // This assumes the target has an animator; only the
-                                                // null check on targetObj guards it.
+                                                // The text is shown only for targets whose animator
+                                                // is loaded.
                                                 UIGame.instance.AddText(targetObj.animator.gameObject.transform.position, 1, 12, true, true);
                                             }
                                             else
