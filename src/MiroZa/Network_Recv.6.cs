@@ -464,7 +464,8 @@ namespace MiroZa
 							}
 
 							ObjectManager.instance.playerData.List_PartyMembers.Clear();
-							UIGameMenu.instance.CloseMenu(UIGameMenu.UI_TYPE.PARTY);
+							if (UIGameMenu.instance != null)
+								UIGameMenu.instance.CloseMenu(UIGameMenu.UI_TYPE.PARTY);
 
 							if (UIPartyRecallMsgBox.instance != null)
 							{
