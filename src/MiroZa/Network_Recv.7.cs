@@ -68,7 +68,7 @@ namespace MiroZa
 				friendMember2.Comment = this.ReadString(packetData);
 				friendMember2.GuildName = this.ReadString(packetData);
 				friendMember2.GuildMark = this.ReadInt32(packetData);
-				playerData2.FriendRequestList.Add(friendMember2);
+				playerData2.FriendRecvList.Add(friendMember2);
 				if (UIGame.instance != null)
 				{
 					UIGame.instance.UIMenuNewInfo(UIGameMenu.UI_TYPE.FRIEND, true, false);
@@ -91,7 +91,7 @@ namespace MiroZa
 				friendMember3.Comment = this.ReadString(packetData);
 				friendMember3.GuildName = this.ReadString(packetData);
 				friendMember3.GuildMark = this.ReadInt32(packetData);
-				playerData3.FriendRecvList.Add(friendMember3);
+				playerData3.FriendRequestList.Add(friendMember3);
 				break;
 			}
 			case FRIEND_PROTOCOL.FP_SEARCH:
@@ -143,19 +143,19 @@ namespace MiroZa
 				{
 					VelveVio.FriendMember friendMember5 = new VelveVio.FriendMember();
 					friendMember5.PID = this.ReadInt32(packetData);
-					// The PID is read before the duplicate check, but the remaining fields of this
-					// entry are read only when the PID is not already in FriendRequestList. Any
+					// All fields of this entry are read before the duplicate check, and the entry
+					// is added only when the PID is not already in FriendRequestList. Any
 					// change here must keep the read position matching the server layout for each
 					// of the b2 entries.
+					friendMember5.Name = this.ReadString(packetData);
+					friendMember5.Class = this.ReadByte(packetData);
+					friendMember5.Level = this.ReadByte(packetData);
+					friendMember5.LogoutTime = this.ReadLong(packetData);
+					friendMember5.Comment = this.ReadString(packetData);
+					friendMember5.GuildName = this.ReadString(packetData);
+					friendMember5.GuildMark = this.ReadInt32(packetData);
 					if (playerData5.FriendRequestList.Find((VelveVio.FriendMember s) => s.PID == friendMember5.PID) == null)
 					{
-						friendMember5.Name = this.ReadString(packetData);
-						friendMember5.Class = this.ReadByte(packetData);
-						friendMember5.Level = this.ReadByte(packetData);
-						friendMember5.LogoutTime = this.ReadLong(packetData);
-						friendMember5.Comment = this.ReadString(packetData);
-						friendMember5.GuildName = this.ReadString(packetData);
-						friendMember5.GuildMark = this.ReadInt32(packetData);
 						playerData5.FriendRecommendList.Add(friendMember5);
 					}
 				}

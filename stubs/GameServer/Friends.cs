@@ -55,7 +55,7 @@ namespace GameServer
         static Character CharacterOf(int pid) => World.Find(c => c.pid == pid);
 
         /// <summary>The start: the friendship coins (a currency's IP_ADD), the friends, the requests sent
-        /// (FP_RECEIVE_LOAD, which the client lists as sent) and received (FP_REQUEST_LOAD), the friends in
+        /// (FP_REQUEST_LOAD) and received (FP_RECEIVE_LOAD), the friends in
         /// the world (FP_LOGIN); the friends in the world are told that it came.</summary>
         void LoadFriends()
         {
@@ -65,8 +65,8 @@ namespace GameServer
                 FriendBook.Online[m_Pc.pid] = this;
                 Send(ItemAdd((int)VelveVio.ITEM_MONEY_TYPE.IMT_COIN_FRIENDSHIP, MoneyUid(VelveVio.ITEM_MONEY_TYPE.IMT_COIN_FRIENDSHIP), f.coins, INVEN_TYPE.IT_MONEY, 0));
                 foreach (var c in f.friends.Select(CharacterOf).Where(c => c != null)) Send(FriendRecord(FP.FP_LOAD, c));
-                foreach (var c in f.sent.Select(CharacterOf).Where(c => c != null)) Send(Member(Fp(FP.FP_RECEIVE_LOAD), c));
-                foreach (var c in f.received.Select(CharacterOf).Where(c => c != null)) Send(Member(Fp(FP.FP_REQUEST_LOAD), c));
+                foreach (var c in f.sent.Select(CharacterOf).Where(c => c != null)) Send(Member(Fp(FP.FP_REQUEST_LOAD), c));
+                foreach (var c in f.received.Select(CharacterOf).Where(c => c != null)) Send(Member(Fp(FP.FP_RECEIVE_LOAD), c));
                 var online = f.friends.Where(FriendBook.Online.ContainsKey).ToList();
                 foreach (int pid in online)
                 {
