@@ -303,7 +303,7 @@ namespace MiroZa
                         AchievementData data = null;
                         if (!ClientAchievementManager.instance.AchievementList.TryGetValue(achievementIndex, out data))
                         {
-
+                            return;
                         }
 
                         data.mainType = mainType;
@@ -357,7 +357,7 @@ namespace MiroZa
                         AchievementData data = null;
                         if (!ClientAchievementManager.instance.AchievementList.TryGetValue(achievementIndex, out data))
                         {
-
+                            return;
                         }
 
                         data.mainType = mainType;
