@@ -33,7 +33,7 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
     private void Awake ()
     {
         // A later instance neither replaces the first nor gets Init called; it stays alive.
-        if( m_Instance == null )
+        if( m_Instance == null || m_Instance == this )
         {
             m_Instance = this as T;
             m_Instance.Init ();
