@@ -239,8 +239,8 @@ public class MonsterAI : MonoBehaviour
             LantaRex.XML_Npc find = table.npc.Find(s => s.index == _objectData.charID);
             if(find != null)
             {
-                // Unlike the other ranges, chase_range is used here without the 0.1 factor.
-                _chase_range = find.chase_range;
+                // Like the other ranges, chase_range is scaled by the 0.1 factor.
+                _chase_range = find.chase_range * 0.1f;
                 attackRange = find.attack_range * 0.1f;
                 sightRange = find.aggro_radius * 0.1f;
                 _objectData.szName = find.name_index;
