@@ -4,6 +4,7 @@ using UnityEngine;
 /// <summary>
 /// One monster spawn area entry; the fields are serialized by their names as they stand.
 /// </summary>
+[System.Serializable]
 public class respData
 {
     public int area_num;
