@@ -552,9 +552,8 @@ public class ObjectData
 					if (it.Current.Value.buff_effect != null)
 					{
 						// The buff effect is shown or hidden to follow whether the model is active
-						// in the hierarchy. This assumes animator and its Animator are set for any
-						// object holding a buff with an effect.
-						if (animator.animator.gameObject.activeInHierarchy)
+						// in the hierarchy. While no model is loaded, the effect is hidden.
+						if (animator != null && animator.animator != null && animator.animator.gameObject.activeInHierarchy)
 						{
 							it.Current.Value.buff_effect.SetActive(true);
 						}
@@ -1457,9 +1456,19 @@ public class ObjectData
 
 
 		// Buff effects are loaded again for the new model and attached to it, since they were
-		// parented under the destroyed one. The old instances are not released here.
+		// parented under the destroyed one. Old instances that still exist are released first.
 		foreach (KeyValuePair<int, BuffInfo> item in getBuffList)
 		{
+			if (item.Value.buff_effect != null)
+			{
+				var AD = item.Value.buff_effect.GetComponent<AutoDestroy>();
+				AD.DestroyThis();
+			}
+			if (item.Value.buff_effect2 != null)
+			{
+				var AD = item.Value.buff_effect2.GetComponent<AutoDestroy>();
+				AD.DestroyThis();
+			}
 			if (item.Value.buff_efect_path != "none")
 			{
 				item.Value.buff_effect = MonoSingleton<EffectPool>.instance.LoadEffect(item.Value.buff_efect_path + ".prefab");
