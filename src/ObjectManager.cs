@@ -1103,11 +1103,12 @@ public class ObjectManager : MonoBehaviour
 			{
 				return 0;
 			}
-			// This skill deals exactly the target's current hp, so it always kills. It then falls
-			// through to the normal formula below, which overwrites result.
+			// This skill deals exactly the target's current hp, so it always kills. It returns as
+			// a normal hit without running the formula below.
 			if (skillIndex == 1066)
 			{
 				result = target.status.cur_hp;
+				return 1;
 			}
 			else
 			{
@@ -1510,7 +1511,7 @@ public class ObjectManager : MonoBehaviour
 		for (int i = 0; i < list3.Count; i++)
 		{
 			// Hidden, dead or model-less players are neither listed nor counted toward the limit.
-			if ((list3[i].objectData.GState & 4194304) > 0 || (list3[i].objectData.GState & 1) > 0 || list3[i].objectData.animator.animator == null)
+			if ((list3[i].objectData.GState & 4194304) > 0 || (list3[i].objectData.GState & 1) > 0 || list3[i].objectData.animator == null || list3[i].objectData.animator.animator == null)
 			{
 				continue;
 			}
