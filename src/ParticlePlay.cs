@@ -81,6 +81,10 @@ public class ParticlePlay : MonoBehaviour {
 				DestroyImmediate(gameObject);
 			}
 		}
+		else
+		{
+			_preTime = Time.realtimeSinceStartup;
+		}
 	}
 
 	public void StopPaticle()
