@@ -85,7 +85,7 @@ public class PatchLuncher : MonoBehaviour
         using(www = UnityWebRequest.Get(protocolMsg))
         {
             yield return www.SendWebRequest();
-            if (www.isNetworkError)
+            if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log("[Error]Version Check Protocol:" + www.error);
                 yield break;
@@ -164,7 +164,7 @@ public class PatchLuncher : MonoBehaviour
         {
             yield return www.SendWebRequest();
 
-            if (www.isNetworkError)
+            if (www.isNetworkError || www.isHttpError)
             {
                 fileDownloadingLabel.text = "www error: " + www.error;
                 Debug.LogError("www error: " + www.error);
@@ -199,8 +199,9 @@ public class PatchLuncher : MonoBehaviour
                         {
                             yield return null;
                         }
-                        var size = long.Parse(webRequest.GetResponseHeader("Content-Length"));
-                        totalSize += size;
+                        long size;
+                        if (long.TryParse(webRequest.GetResponseHeader("Content-Length"), out size))
+                            totalSize += size;
                     }
 
 
