@@ -38,6 +38,7 @@ public class QuestItem : MonoBehaviour
 		set
 		{
 			this._questData = value;
+			this._reset = true;
 			this.resetQuestInfo() ;
 		}
 	}
