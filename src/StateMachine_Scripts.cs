@@ -138,9 +138,9 @@ public class MotionEventState : StateMachineBehaviour
             hitCheckTime = Mathf.Max(0.0f, hitTime[0] - 0.2f);
         }
 
-        if (ObjectManager.instance != null && ObjectManager.instance.isSingleMode)
+        if (_charAni != null && ObjectManager.instance != null && ObjectManager.instance.isSingleMode)
         {
-            // In single mode _charAni is used without a null check.
+            // In single mode the skill effect is reset when a CharAnimator was found.
             _charAni.ResetSkillEffect(ObjectManager.instance.hitCheckSkillIndex);
         }
     }
