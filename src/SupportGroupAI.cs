@@ -41,6 +41,11 @@ public class SupportGroupAI : MonoBehaviour
       StartCoroutine("Running");
    }
 
+   void OnDisable()
+   {
+      StopCoroutine("Running");
+   }
+
     IEnumerator Running()
     {
         while (true)
