@@ -41,10 +41,11 @@ public class TradeManager : MonoSingleton<TradeManager>
 	{
 		tradeTarget = ObjectManager.instance.GetObject(OID);
 
-		// A target that is gone sends a trade cancel, but the trade window is still opened below.
+		// A target that is gone sends a trade cancel and opens no trade window.
 		if(tradeTarget == null)
 		{
 			MiroZa.Network_Send.Instance.C2G_Trade_Cancel();
+			return;
 		}
 
 		GameObject preload;
