@@ -342,8 +342,8 @@ public class UIAchievement : MonoBehaviour
             currExp = 0;
         }
 
-        // With no next level both values are 0, so 0/0 gives NaN in the bar and label.
-        float expRate = (float)currExp / maxExp;
+        // With no next level both values are 0, so the rate is kept at 0 instead of dividing.
+        float expRate = maxExp > 0 ? (float)currExp / maxExp : 0f;
         gradeBar.fillAmount = expRate;
 
         expLabel.text = "Lv." + ObjectManager.instance.playerData.achievement_level + " " +
