@@ -54,6 +54,7 @@ public class UIActiveSkillItem : MonoBehaviour
 					if (ObjectManager.instance.playerData.ActiveSkillList.TryGetValue(_skillIndex, out act_si))
 					{
 						skillLevel.text = "Lv." + act_si.level;
+						activeBtn.enabled = true;
 						activeBtn.isEnabled = true;
 						if (ObjectManager.instance.playerData.isEquipSkill(_skillIndex))
 						{
