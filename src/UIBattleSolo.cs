@@ -40,6 +40,12 @@ public class UIBattleSolo : MonoBehaviour
 		// Buff selections and their running cost start over each time the screen opens, matching
 		// the buff reset further down.
 		totalPrice = 0;
+		LastBuffTooltipIndexList.Clear();
+		for(int i = 0; i < this.BuffCheckBox.Length; i++)
+		{
+			if(this.BuffCheckBox[i].CheckImage.gameObject.activeSelf)
+				this.BuffCheckBox[i].Toggle();
+		}
 		List<ItemData> itemList = ObjectManager.instance.playerData.MoneyList;
 		for(int i = 0; i < itemList.Count; i++)
 		{
