@@ -38,7 +38,7 @@ public class UIBlackSmith_Compose : MonoBehaviour
     [HideInInspector]
     public ItemData m_source_data = new ItemData();
     [HideInInspector]
-    public ItemData m_raw_data = new ItemData();
+    public ItemData m_raw_data = null;
     
     public Transform tr_src;
     public Transform tr_raw;
@@ -142,6 +142,7 @@ public class UIBlackSmith_Compose : MonoBehaviour
         // Needs an item_grade_info row matching the base item's grade and main type. If there is
         // none, itemdata stays null here.
         m_NeedCost = itemdata.compound_cost_gold;
+        m_SourceCost = m_NeedCost;
         
         label_need_cost.text = CommonUtil.ConvertValueStringFormat(m_NeedCost, VelveVio.STRINGFORMATTYPE.NUMBERING);
 
@@ -223,6 +224,7 @@ public class UIBlackSmith_Compose : MonoBehaviour
         script.SetRawsItem();
 
         m_raw_data = bs_item.data;
+        m_NeedCost = m_SourceCost;
 
         label_raw_name.text = m_raw_data.item_name;
 
@@ -353,6 +355,7 @@ public class UIBlackSmith_Compose : MonoBehaviour
 
 
     int m_NeedCost = 0;
+    int m_SourceCost = 0;
 
     public TweenScale resultTweenScale;
 

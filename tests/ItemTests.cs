@@ -50,13 +50,13 @@ namespace Tests
                     + $"click UIGame.ClickOpenMenu; wait 10; click UIMenu.OpenBlackSmith; wait 30; {Lv}AddSourceItem {S(3)}; wait 2; {Lv}OnLevelUpClick; wait 2; screen; wait 45; "
                     + $"{Lv}OpenPopupCount {S(5)}; {Lv}ClickCountBtn 0; {Lv}ChangeStoneInput; {Lv}Confirm_StoneCount; {Lv}OnLevelUpClick; wait 2; click UIBlackSmithEffect.EndLevelupAnim; wait 60; "
                     + $"{Lv}OnCloseResult; {LevelUp(3, 5, 0)}{Lv}OnCloseResult; {LevelUp(3, 5, 0)}{Lv}OnCloseResult; {LevelUp(1, 6, 2)}screen; {Lv}OnCloseResult; "
-                    // ... enchant it (no scroll once), promote a +1 (no stone once), compose the other two (only the main item picked once: refused), again with none picked
+                    // ... enchant it (no scroll once), promote a +1 (no stone once), compose the other two (only the main item picked once), again with none picked
                     + $"{Tab}1; wait 5; click UIBlackSmith_Enchant.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Enchant.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Enchant.OnEnchant_Request; wait 30; click UIDirectionEnchant.clickSkilp; wait 10; screen; click UIBlackSmith_Enchant.OnCloseResult; "
                     + $"{Tab}2; wait 5; click UIBlackSmith_Promotion.AddSourceItem {S(1)}; wait 5; {SkipGuide("UIItemGradeupTutorial")}click UIBlackSmith_Promotion.OnPromotion_Request; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Promotion.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Promotion.OnPromotion_Request; wait 30; click UIDirectionPromotion.clickSkilp; wait 10; screen; click UIBlackSmith_Promotion.OnCloseResult; "
-                    + $"{Tab}3; wait 5; click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.OnRequest_Compose; wait 30; click UIDirectionCompose.clickSkilp; wait 10; screen; wait 45; "
-                    + $"click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
+                    + $"{Tab}3; wait 5; click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.OnRequest_Compose; wait 2; screen; wait 45; "
+                    + $"click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
                     + "click UIDirectionCompose.clickSkilp; wait 10; screen; click UIBlackSmith_Compose.OnCloseResult; click UIBlackSmith_Compose.OnRequest_Compose; wait 2; screen; wait 45; "
                     // ... a +2's options: one with no slot chosen, then all, then the first; transcend (no stone once: refused) and skill-up the +6, each again once the gold is short
                     + $"{Tab}4; wait 5; click {Opt}AddSourceItem {S(2)}; wait 5; {SkipGuide("UIItemOptionChanageTutorial")}click {Opt}OnRequest_OptionChange_Select; wait 2; screen; wait 45; click {Opt}OnRequest_OptionChange_All; wait 2; {Reroll}"
@@ -156,9 +156,9 @@ namespace Tests
             Assert.True(m_Run.Shown("_uiPromo/label_src_name: Lancer weapon +1", "label_Text: Not enough materials."));
             Assert.Contains("promotion: Itma's Lancer weapon +1 -> Lancer weapon +2 (grade 2; ", m_Run.server);
             Assert.True(m_Run.Shown("_uiPromo/label_result_name: Lancer weapon +2"));
-            // with only the main item picked GameServer refuses: the window shows its result, the item unchanged, and goes on
-            Assert.True(m_Run.Shown("_uiCompose/label_result_name: Lancer weapon +1"));
-            Assert.Matches(@"(?s)compose refused: Itma has no such items.*compose: Itma's", m_Run.server);
+            // with only the main item picked the window refuses and sends nothing
+            Assert.True(m_Run.Shown("_uiCompose/label_src_name: Lancer weapon +1", "label_Text: Not enough materials."));
+            Assert.DoesNotContain("compose refused", m_Run.server);
             Assert.Contains("compose: Itma's Lancer weapon +1 + Lancer weapon +1 -> Lancer weapon +2 (grade 2; ", m_Run.server);
             Assert.True(m_Run.Shown("_uiCompose/label_result_name: Lancer weapon +2", "label_Text: Not enough materials."));
             Assert.True(m_Run.Shown("_uiOptionChange/label_src_name: Lancer weapon +2", "label_Text: System message 6006"));
