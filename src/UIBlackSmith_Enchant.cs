@@ -724,11 +724,11 @@ public class UIBlackSmith_Enchant : MonoBehaviour
 			// count is overwritten with the needed amount so the request carries the exact number.
 			if (this.m_nNeedScrollCount <= this.temp_list_scroll[0].itemCount)
 			{
-				// This writes into the ItemData held in temp_list_scroll, which AddResourceItem
-				// took from the clicked item without copying, so the shared data sees the reduced
-				// count too.
-				this.temp_list_scroll[0].itemCount = this.m_nNeedScrollCount;
-				this.list_scroll.Add(this.temp_list_scroll[0]);
+				// A copy is sent, so the shared ItemData held in temp_list_scroll keeps its count.
+				ItemData scrollCopy = new ItemData();
+				scrollCopy.CopyData(this.temp_list_scroll[0]);
+				scrollCopy.itemCount = this.m_nNeedScrollCount;
+				this.list_scroll.Add(scrollCopy);
 			}
 			else
 			{
@@ -739,7 +739,9 @@ public class UIBlackSmith_Enchant : MonoBehaviour
 				// at the latest.
 				while (true)
 				{
-					this.list_scroll.Add(this.temp_list_scroll[j]);
+					ItemData stackCopy = new ItemData();
+					stackCopy.CopyData(this.temp_list_scroll[j]);
+					this.list_scroll.Add(stackCopy);
 					num2 = 0;
 					for (int k = 0; k < this.list_scroll.Count; k++)
 					{
@@ -806,6 +808,10 @@ public class UIBlackSmith_Enchant : MonoBehaviour
 		if (this.IsUseMaprh)
 		{
 			this._AddSaveStone();
+			if (this.m_TotalSaveStoneCount < this.m_NeedSaveStoneCount)
+			{
+				return;
+			}
 		}
 		UIGameMenu.instance.OpenUIDirection(UIGameMenu.DIRECTIONTYPE.ENCHANT);
 		UIBlackSmith.instance.PlayBlackSmithSound("UI_Enchant_01");
