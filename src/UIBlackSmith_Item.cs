@@ -525,10 +525,13 @@ public class UIBlackSmith_Item : MonoBehaviour
         // The match is by reference against the slot's current data.
         if (item == data)
         {
-            // TryGetValue writes default (null) into data when the UID is gone. RefresUIInfo then
-            // dereferences that null.
-            ObjectManager.instance.playerData.itemList.TryGetValue(item.itemUID, out data);
-            RefresUIInfo();
+            // When the UID is gone from the player's list, data is kept and no redraw happens.
+            ItemData _current;
+            if (ObjectManager.instance.playerData.itemList.TryGetValue(item.itemUID, out _current))
+            {
+                data = _current;
+                RefresUIInfo();
+            }
         }
     }
     #endregion
