@@ -433,7 +433,7 @@ public class UIBlackSmith_Levelup : MonoBehaviour
         m_fTotalExp = m_fBaseExp + _GetRawsExp();
 
         float remain_exp = m_fTotalExp;
-        for (int i = 0; i < need_exp_table.Count; i++)
+        for (int i = m_uiSource.data.itemLevel; i < need_exp_table.Count; i++)
         {
             float need_exp = need_exp_table[i];
             if (remain_exp >= need_exp_table[i])
