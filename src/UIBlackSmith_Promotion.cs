@@ -332,6 +332,9 @@ public class UIBlackSmith_Promotion : MonoBehaviour
         // 승급 결과 수신했는지.
         if (!isRecv) { return; }
 
+        // 메인 아이템 선택 여부.
+        if (!MODE_PROMOTION) { return; }
+
         // 골드 검사
         ulong gold = ObjectManager.instance.playerData.GetMyMoney(ITEM_MONEY_TYPE.IMT_GOLD);
         if (gold < (ulong)m_NeedCost) { CommonUtil.OpenWarningMsg(5004); return; }
