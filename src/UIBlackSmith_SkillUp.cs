@@ -78,7 +78,10 @@ public class UIBlackSmith_SkillUp : MonoBehaviour
         XML_Skill_Table table = (XML_Skill_Table)TableManager.instance.GetTable<XML_Skill_Table>();
         XML_Skill skillInfo = table.skill.Find(s => s.index == m_uiSource.data.Skill_Index);
         if (skillInfo == null)
+        {
             Open();
+            return;
+        }
 
         // Shows the bonus chance from the slot copy's data, not from the list item.
         label_bonus_point.text = "(보너스 확률 " + m_uiCloneSource.data.Skill_Bonus.ToString()+ "%)";
@@ -207,7 +210,7 @@ public class UIBlackSmith_SkillUp : MonoBehaviour
     bool isRecv = false;
     bool isLvelupMax = false;
     /// <summary>
-    /// Returns at once unless isRecv is true. Open is the only shown place that sets it to true.
+    /// Returns at once unless isRecv is true. Open and SkillUpOK set it to true.
     /// </summary>
     public void SkillUp_Request()
     {
@@ -227,7 +230,7 @@ public class UIBlackSmith_SkillUp : MonoBehaviour
             return;
         }
 
-        isRecv = true;
+        isRecv = false;
 
             UIGameMenu.instance.OpenUIDirection(UIGameMenu.DIRECTIONTYPE.SKILLUP);
 
@@ -282,6 +285,7 @@ public class UIBlackSmith_SkillUp : MonoBehaviour
     /// </summary>
     public void SkillUpOK(long itemUID, int skill_Level, int skill_level_before, int Skill_bonus)
     {
+        isRecv = true;
         goResult.SetActive(true);
         resultTweenScale.enabled = true;
         resultTweenScale.ResetToBeginning();
