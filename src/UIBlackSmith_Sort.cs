@@ -546,7 +546,6 @@ public class UIBlackSmith_Sort : MonoBehaviour
     public void Open(List<ItemData> list)
     {
         gameObject.SetActive(true);
-        m_list.Clear();
         // Works on a new list, so sorting here never reorders the caller's list until the result
         // is sent back.
         m_list = list.ToList();
