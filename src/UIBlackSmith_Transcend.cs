@@ -24,8 +24,8 @@ public class UIBlackSmith_Transcend : MonoBehaviour {
 	public UILabel label_rate = null;
 
 	bool m_bIsTranscend = false;
-	public ItemData m_source_data = new ItemData();
-	ItemData m_raw_data = new ItemData();
+	public ItemData m_source_data = null;
+	ItemData m_raw_data = null;
 
 	UIBlackSmith_Item m_uiSource = null;
 
@@ -164,6 +164,7 @@ public class UIBlackSmith_Transcend : MonoBehaviour {
 	
 		label_raws_count.text = "아이템재료";
 		label_rate.text = string.Empty;
+		m_raw_data = null;
 	}
 
 	public void UIResultInfo(int next_trans_level, int before_trans_level, long itemUID)
@@ -300,6 +301,8 @@ public class UIBlackSmith_Transcend : MonoBehaviour {
 		}
 
 		MODE_TRANSCEND = false;
+		m_source_data = null;
+		m_raw_data = null;
 		
 		label_src_name.text = "메인";
 		label_raws_count.text = "초월석";

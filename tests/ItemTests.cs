@@ -58,11 +58,11 @@ namespace Tests
                     + $"{Tab}3; wait 5; click UIBlackSmith_Compose.AddSourceItem {S(1)}; wait 5; {SkipGuide("UIItemComposeTutorial")}click UIBlackSmith_Compose.OnRequest_Compose; wait 2; screen; wait 45; "
                     + $"click UIBlackSmith_Compose.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Compose.OnRequest_Compose; wait 30; "
                     + "click UIDirectionCompose.clickSkilp; wait 10; screen; click UIBlackSmith_Compose.OnCloseResult; click UIBlackSmith_Compose.OnRequest_Compose; wait 2; screen; wait 45; "
-                    // ... a +2's options: one with no slot chosen, then all, then the first; transcend (no stone once: refused) and skill-up the +6, each again once the gold is short
+                    // ... a +2's options: one with no slot chosen, then all, then the first; transcend (no stone once) and skill-up the +6, each again once the gold is short
                     + $"{Tab}4; wait 5; click {Opt}AddSourceItem {S(2)}; wait 5; {SkipGuide("UIItemOptionChanageTutorial")}click {Opt}OnRequest_OptionChange_Select; wait 2; screen; wait 45; click {Opt}OnRequest_OptionChange_All; wait 2; {Reroll}"
                     + $"click {Opt}OnSelectSlot 1; click {Opt}OnRequest_OptionChange_Select; wait 2; {Reroll}"
-                    + $"{Tab}5; wait 5; click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; click UIDirectionTranscend.clickSkilp; wait 10; screen; click UIBlackSmith_Transcend.OnCloseResult; "
-                    + $"click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; "
+                    + $"{Tab}5; wait 5; click UIBlackSmith_Transcend.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 2; screen; wait 45; "
+                    + $"click UIBlackSmith_Transcend.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 30; "
                     + "click UIDirectionTranscend.clickSkilp; wait 10; screen; click UIBlackSmith_Transcend.OnCloseResult; click UIBlackSmith_Transcend.OnRequest_Transcend; wait 2; screen; wait 45; "
                     + $"{Tab}6; wait 5; click UIBlackSmith_SkillUp.AddSourceItem {S(1)}; wait 2; click UIBlackSmith_SkillUp.AddResourceItem {S(1)}; wait 2; click UIBlackSmith_SkillUp.SkillUp_Request; wait 30; "
                     + "click UIDirectionSkillup.clickSkilp; wait 10; screen; click UIBlackSmith_SkillUp.SkillUp_Request; wait 2; screen; wait 45; click UIBlackSmith.OnClose; wait 10; "
@@ -165,8 +165,8 @@ namespace Tests
             Assert.Matches(@"option change \(all\): Itma's Lancer weapon \+2 -> A_\w+ \d+, A_\w+ \d+, red diamonds -40 = 20", m_Run.server);
             Assert.Matches(@"option change \(one\): Itma's Lancer weapon \+2 slot 1 -> A_\w+ \d+, A_\w+ \d+, red diamonds -20 = 0", m_Run.server);
             Assert.Equal(2, Regex.Matches(m_Run.player, @"popupOptionEffect/itemName: Lancer weapon \+2\n(.*\n)*?.*popupOptionEffect/StatusLabels1/value: \S").Count);
-            Assert.True(m_Run.Shown("_uiTranscend/label_result_state: 초월 실패", "_uiTranscend/label_result_name: Lancer weapon +6"));
-            Assert.Matches(@"(?s)transcend refused: Itma has no such item or stone.*transcend success: Itma's", m_Run.server);
+            Assert.True(m_Run.Shown("_uiTranscend/label_src_name: Lancer weapon +6", "label_Text: Not enough materials."));
+            Assert.DoesNotContain("transcend refused", m_Run.server);
             Assert.Contains("transcend success: Itma's Lancer weapon +6 0 -> 1 times (chance 100%, highest level 70), gold -10000 = 8820", m_Run.server);
             Assert.True(m_Run.Shown("_uiTranscend/label_result_state: 초월 성공", "label_Text: Not enough gold."));
             Assert.Contains("signature skill-up success: Itma's Lancer weapon +6 Lancer signature level 1 -> 2 (chance 100%, bonus 0%), gold -5000 = 3820", m_Run.server);
