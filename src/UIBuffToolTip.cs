@@ -42,6 +42,7 @@ public class UIBuffToolTip : MonoBehaviour
         this.gameObject.SetActive(true);
         userBuffData = null;
         partyBuffdata = buff;
+        isPlayer = false;
         setBuffData(partyBuffdata.buffIndex);
     }
     public void OpenTooltip(VelveVio.BuffInfo buff, Vector3 IconPos)
@@ -50,11 +51,11 @@ public class UIBuffToolTip : MonoBehaviour
         this.transform.position = IconPos;
         userBuffData = null;
         partyBuffdata = buff;
+        isPlayer = false;
         setBuffData(partyBuffdata.buffIndex);
     }
     /// <summary>
-    /// Only this overload sets isPlayer, and the flag is never reset, so a later open through
-    /// another overload keeps the last value it was given.
+    /// Only this overload can set isPlayer to true; the other overloads reset it to false.
     /// </summary>
     public void OpenTooltip(ObjectData.BuffInfo buff, bool isPlayer = false)
     {
@@ -70,6 +71,7 @@ public class UIBuffToolTip : MonoBehaviour
         this.transform.position = IconPos;
         userBuffData = buff;
         partyBuffdata = null;
+        isPlayer = false;
         setBuffData(userBuffData.buff_index);
     }
 
