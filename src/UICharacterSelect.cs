@@ -211,6 +211,7 @@ public class UICharacterSelect : MonoBehaviour
     public void SelectedClass(int nSelect)
     {
         this.m_nSelect = nSelect;
+        _selectClass = nSelect;
         StartCoroutine("C_SelectedClass");
     }
     private System.Collections.IEnumerator C_SelectedClass()
@@ -586,6 +587,14 @@ public class UICharacterSelect : MonoBehaviour
             SetSelectCharacterInfo();
             CreateCharacter(ObjectManager.instance.pcObjectList[_characterKey[_selectNum]]);
         }
+        else
+        {
+            if (_selectCharObj != null)
+            {
+                Destroy(_selectCharObj);
+            }
+            startBtn.isEnabled = false;
+        }
     }
 
     /// <summary>
@@ -676,6 +685,11 @@ public class UICharacterSelect : MonoBehaviour
             // The item list is cleared before entry. It is expected to be filled again by the
             // game.
             ObjectManager.instance.playerData.itemList.Clear();
+        }
+        else
+        {
+            QualitySettings.shadowDistance = _selectPageShadow;
+            return;
         }
         // A character with Tutorial 0 enters the tutorial offline. The player object, stats and
         // position are built locally with fixed values, and no game-enter request is sent.

@@ -19,7 +19,8 @@ namespace Tests
 
         /// <summary>A new user goes from the logo into the world with a new character, back to
         /// character select and out again; a second run signs in again, enters with the character
-        /// made in the first and deletes the other.</summary>
+        /// made in the first, deletes the other and then that one, and start has nothing to enter
+        /// with.</summary>
         [Fact]
         public void NewUserIntoTheWorldThenBackWithTheSameAccount()
         {
@@ -40,7 +41,10 @@ namespace Tests
             string second = PlayerRun.Run(SignIn + Connect + "screen\n"
                 + "click UICharacterSelect.ClickSelectCharacter 0\nclick UICharacterSelect.ClickStart\nwait 300\nscreen\n"
                 + ToCharSelect + "click UIOption_Account.GotoCharSelect\nwait 200\n"
-                + "click UICharacterSelect.ClickSelectCharacter 1\nclick UICharacterSelect.ClickCharacterDelete\nclick UICharacterSelect.ClickDeleteOK\nwait 60\nscreen\nquit\n", data, true, 300);
+                + "click UICharacterSelect.ClickSelectCharacter 1\nclick UICharacterSelect.ClickCharacterDelete\nclick UICharacterSelect.ClickDeleteOK\nwait 60\nscreen\n"
+                // the last character deleted too, start has no character to enter with
+                + "click UICharacterSelect.ClickSelectCharacter 0\nclick UICharacterSelect.ClickCharacterDelete\nclick UICharacterSelect.ClickDeleteOK\nwait 60\n"
+                + "click UICharacterSelect.ClickStart\nwait 30\nscreen\nquit\n", data, true, 300);
             Assert.DoesNotContain("Exception", second);
             Assert.DoesNotContain("UIAccessTerms", second);
             var parts = second.Split("[Player] scene loaded: CharSelect_New2");
@@ -49,6 +53,7 @@ namespace Tests
             Assert.Contains("ObjectInfoItem2(Clone)/name: Hero1", parts[1]);
             Assert.Contains("selectBtnSlot/0/name_Label: Hero1", parts[2]);
             Assert.DoesNotContain("Hero2", parts[2]);
+            Assert.Equal(1, parts[2].Split("name_Label: Hero1").Length - 1);
         }
     }
 }
