@@ -239,16 +239,22 @@ public class UIChatPopupSelectTarget : UIChatPopup
     }
 
     /// <summary>
-    /// Friend login and logout rebuild the whole friend list. They run even while the search tab is
-    /// showing.
+    /// Friend login and logout rebuild the whole friend list. They only rebuild it while the friend
+    /// tab is showing.
     /// </summary>
     public void OnRecvFriendLogin()
     {
-        SetFriendList();
+        if (currTab == (int)TABINFO.FRIEND)
+        {
+            SetFriendList();
+        }
     }
 
     public void OnRecvFriendLogout()
     {
-        SetFriendList();
+        if (currTab == (int)TABINFO.FRIEND)
+        {
+            SetFriendList();
+        }
     }
 }
