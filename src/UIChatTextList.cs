@@ -29,7 +29,7 @@ public class UIChatTextList : UITextList
     public void ReverseAdd(string text, bool updateVisible)
     {
         UITextList.Paragraph paragraph = null;
-        // Once history is full, the front paragraph is reused after removal, so the count stays at
+        // Once history is full, the oldest paragraph at the back is reused after removal, so the count stays at
         // paragraphHistory plus one.
         if (this.mParagraphs.size <= this.paragraphHistory)
         {
@@ -37,8 +37,8 @@ public class UIChatTextList : UITextList
         }
         else
         {
-            paragraph = this.mParagraphs[0];
-            this.mParagraphs.RemoveAt(0);
+            paragraph = this.mParagraphs[this.mParagraphs.size - 1];
+            this.mParagraphs.RemoveAt(this.mParagraphs.size - 1);
         }
         paragraph.text = text;
         this.mParagraphs.Insert(0, paragraph);
