@@ -383,9 +383,12 @@ public class UIGame : MonoBehaviour {
             }
 
             //근처 플레이어들 셔플
-            suffleTargetList.Sort((a,b) => {
-				return 1-2*UnityEngine.Random.Range(0,2);
-			});
+            for (int i = suffleTargetList.Count - 1; i > 0; i--) {
+				int j = UnityEngine.Random.Range(0, i + 1);
+				PlayerData tmp = suffleTargetList[i];
+				suffleTargetList[i] = suffleTargetList[j];
+				suffleTargetList[j] = tmp;
+			}
 
             //3명까지 채우기
             while (finalTagetList.Count < 3) {
