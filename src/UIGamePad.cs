@@ -271,6 +271,7 @@ public class UIGamePad : MonoBehaviour
 	{
 		if (ObjectManager.instance == null)
 			return;
+		SetCameraJoom();
 		//Mouse Scroll
 		if (Application.platform == RuntimePlatform.WindowsEditor)
 		{
@@ -1055,6 +1056,7 @@ public class UIGamePad : MonoBehaviour
 	//
 	private void OnDisable()
 	{
+		runningRotation = null;
 		ReleasePad();
 	}
 	public List<string> autoClickBtnList = new List<string>();
