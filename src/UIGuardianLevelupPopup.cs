@@ -244,7 +244,7 @@ public class UIGuardianLevelupPopup : MonoBehaviour
 				if (LevelUpinfoList.guardian_levelup_info[i].grade == guardianData.grade && LevelUpinfoList.guardian_levelup_info[i].level == finalLevel)
 				{
 					num2 = LevelUpinfoList.guardian_levelup_info[i].exp;
-					if (i > 0)
+					if (i > 0 && LevelUpinfoList.guardian_levelup_info[i - 1].grade == guardianData.grade)
 					{
 						// The previous table row is taken as the prior level's threshold, which
 						// assumes rows of a grade are stored in ascending level order.
