@@ -37,7 +37,9 @@ public class UIInvenSellItem : MonoBehaviour
 		if (_selectItemData.maintype == VelveVio.INVEN_TAB_TYPE.GENERAL)
 		{
 			goBundleSellUI.SetActive(true);
+			m_nMaxCount = _selectItemData.itemCount;
 			m_nCount = _selectItemData.itemCount;
+			labe_sellprice.text = (_selectItemData.itemCount * _selectItemData.sellPrice).ToString();
 			label_maxCount.text = _selectItemData.itemCount.ToString();
 			label_count.text = _selectItemData.itemCount.ToString();
 			input_count.value = _selectItemData.itemCount.ToString();
@@ -88,14 +90,18 @@ public class UIInvenSellItem : MonoBehaviour
 		}
 		// Text that does not parse is treated as 0, so this Parse only ever sees valid digits.
 		m_nCount = int.Parse(strCount);
-		// This clamp uses the maximum from before the refresh two lines down, so m_nMaxCount must
-		// already be set by the time text is typed.
+		m_nMaxCount = _selectItemData.itemCount;
+		// This clamp uses the maximum of the current item, refreshed just above.
 		if (m_nCount >= m_nMaxCount)
 		{
 			m_nCount = m_nMaxCount;
 			input_count.value = m_nCount.ToString();
 		}
-		m_nMaxCount = _selectItemData.itemCount;
+		if (m_nCount < 0)
+		{
+			m_nCount = 0;
+			input_count.value = m_nCount.ToString();
+		}
 		// The slider is set back from the count here. Its change handler can then recompute the
 		// count from the fraction.
 		_uiSlider.value = (float)m_nCount / (float)m_nMaxCount;
