@@ -438,6 +438,7 @@ public class UIInventory : UIBase
 		
 		GameObject uiItemObj = MonoSingleton<ResourceManager>.instance.LoadUI("UI/UIItem/UIInventoryItem") as GameObject;
 		List<UIInventoryItem> itemList = new List<UIInventoryItem>();
+		_equipItemList.Clear();
 		foreach(KeyValuePair<long, ItemData> pair in ObjectManager.instance.playerData.itemList)
 		{
 			// 0이면 장비, 그 이외는 인벤토리이다
@@ -460,6 +461,7 @@ public class UIInventory : UIBase
 			UIInventoryItem uiitem = obj.GetComponent<UIInventoryItem>();
 			uiitem.SetItem(pair.Value);
 			itemList.Add(uiitem);
+			_equipItemList.Add(uiitem);
 		}
 
 		// SetEquip runs only after every equipped item has been created.
@@ -474,7 +476,7 @@ public class UIInventory : UIBase
 		// re-parented under characterPos.
 		if(_charObj != null)
 		{
-			Destroy(this._charObj);
+			DestroyImmediate(this._charObj);
 		}
 		PlayerData playerData = ObjectManager.instance.playerData;
 		if(playerData.gameObject == null)
