@@ -289,6 +289,11 @@ public class UIInventoryBundleSellPage : MonoBehaviour
         itemListGrid.Reposition();
         itemListGrid.transform.parent.gameObject.GetComponent<UIScrollView>().ResetPosition();
         UIInventory.instance.UIClearSelect();
+
+        // Items still listed keep their selection mark in the inventory.
+        for (int i = 0; i < _uiInven._uiitemList.Count; ++i)
+            if (_IsHave(_uiInven._uiitemList[i].data.itemUID))
+                _uiInven._uiitemList[i].SetSelect(true);
     }
 
     //--------------------------------------------------------
