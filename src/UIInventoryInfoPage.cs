@@ -90,6 +90,7 @@ public class UIInventoryInfoPage : MonoBehaviour
 		// sold.
 		if (this.data.inventory == 0)
 		{
+			this.equipBtn.gameObject.SetActive(true);
 			this.equipBtnLabel.text = "해제";
 			this.sellBtn.gameObject.SetActive(false);
 		}
