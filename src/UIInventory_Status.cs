@@ -75,6 +75,10 @@ public class UIInventory_Status : MonoBehaviour
     public void UIUpdateName()
     {
         PlayerData player_data = ObjectManager.instance.playerData;
+        if (player_data.objectData.status == null)
+        {
+            return;
+        }
 
         // Builds a string such as "Lv.35 Name [ClassName]", with the class name looked up from the
         // class byte cast to int.
