@@ -55,6 +55,8 @@ public class UIItemCraft : MonoBehaviour
 	void OnEnable()
 	{
 		SetItemList();
+		if (isDelay)
+			currRoutine = StartCoroutine("StartDelay");
 	}
 
 	/// <summary>
@@ -145,18 +147,19 @@ public class UIItemCraft : MonoBehaviour
 		else
 		{
             XML_Craft_Data tmp = null;
+			int tableIndex = 0;
 			for (int i = 0; i < uilist.Count; i++)
 			{
-                // The refresh walks uilist and craftTable.craft with the same index i. Rows line
-                // up with table entries only while every entry is of ITEM type, because the build
-                // pass skips the other types.
-                if (craftTable.craft[i].craft_type != (int)CRAFT_TYPE.ITEM)
-                    continue;
+                // The refresh walks uilist with i and craftTable.craft with tableIndex, skipping
+                // the non-ITEM entries just as the build pass does, so rows line up with table
+                // entries.
+                while (tableIndex < craftTable.craft.Count && craftTable.craft[tableIndex].craft_type != (int)CRAFT_TYPE.ITEM)
+                    tableIndex++;
 
-				if (i >= craftTable.craft.Count)
+				if (tableIndex >= craftTable.craft.Count)
 					break;
 
-				tmp = craftTable.craft[i];
+				tmp = craftTable.craft[tableIndex++];
 				uilist[i].SetItem(tmp.index);
 
 				// Re-marks the previously selected recipe after a refresh so the check sprite
