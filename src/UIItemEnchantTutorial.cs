@@ -213,6 +213,6 @@ public class UIItemEnchantTutorial : UITutorialBase
 			}
 		}
 
-		return item;
+		return null;
 	}
 }
