@@ -135,18 +135,19 @@ public class UIItemInfoSource : MonoBehaviour
 		}
 		if (data.itemTrans_Count > 0)
 		{
+			label_transcend_count.gameObject.SetActive(true);
 			label_transcend_count.text = "초월" + data.itemTrans_Count.ToString();
 		}
 		else
 		{
-			// Hidden only, never shown again here, so a later item with transcendence relies on
-			// the label being active elsewhere.
+			// Hidden here; the branch above shows it again for an item with transcendence.
 			label_transcend_count.gameObject.SetActive(false);
 		}
 
 		// 장착 관련
 		if (data.inventory == 0)
 		{
+			equipBtn.gameObject.SetActive(true);
 			equipBtnLabel.text = "해제";
 		}
 		else if (data.userclass == 5 || data.userclass == ObjectManager.instance.playerData.charType.byClass)
