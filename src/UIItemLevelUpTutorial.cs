@@ -201,6 +201,6 @@ public class UIItemLevelUpTutorial : UITutorialBase
 			}
 		}
 
-		return item;
+		return null;
 	}
 }
