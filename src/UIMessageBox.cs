@@ -22,9 +22,9 @@ public class UIMessageBox : MonoBehaviour
             return;
         UIGameMenu.instance.uiPopupObjList.Add(goUIPopWnd);
 
-        // label_Text is static and cached from the first window. Later windows keep writing to
-        // that first label, and once it is destroyed the reference becomes a destroyed object.
-        if (label_Text == null)
+        // label_Text is static and cached; it is looked up again whenever it does not belong
+        // to the window that was just opened.
+        if (label_Text == null || !label_Text.transform.IsChildOf(goUIPopWnd.transform))
             label_Text = goUIPopWnd.transform.Find("Popup").Find("Label_Text").GetComponent<UILabel>();
 
         label_Text.text = strText;
