@@ -10,6 +10,8 @@ public class UIMessageBox_Money : MonoBehaviour
     private static GameObject _Receiver;
 
     private static string strFunctionName = string.Empty;
+    private GameObject m_Receiver;
+    private string m_FunctionName = string.Empty;
     private static UILabel label_Title;
     private static UILabel label_Text;
     private static UILabel label_Cost;
@@ -22,15 +24,15 @@ public class UIMessageBox_Money : MonoBehaviour
         else
             return;
 
-        // The cached labels and icon are static and taken from the first window opened; later
-        // windows write to those same objects.
-        if (label_Text == null)
+        // The cached labels and icon are static; they are looked up again whenever they do not
+        // belong to the window that was just opened.
+        if (label_Text == null || !label_Text.transform.IsChildOf(goUIPopWnd.transform))
             label_Text = goUIPopWnd.transform.Find("Popup").Find("Label_Text").GetComponent<UILabel>();
 
-        if (label_Cost == null)
+        if (label_Cost == null || !label_Cost.transform.IsChildOf(goUIPopWnd.transform))
             label_Cost = goUIPopWnd.transform.Find("Popup").Find("Label_Cost").GetComponent<UILabel>();
 
-        if(spr_icon_money == null)
+        if(spr_icon_money == null || !spr_icon_money.transform.IsChildOf(goUIPopWnd.transform))
             spr_icon_money=goUIPopWnd.transform.Find("Popup").Find("spr_icon_money").GetComponent<UISprite>();
 
         label_Text.text = strText;
@@ -42,6 +44,13 @@ public class UIMessageBox_Money : MonoBehaviour
             _Receiver = goUIPopWnd;
 
         strFunctionName = FunctionName;
+
+        UIMessageBox_Money box = goUIPopWnd.GetComponentInChildren<UIMessageBox_Money>(true);
+        if (box != null)
+        {
+            box.m_Receiver = _Receiver;
+            box.m_FunctionName = FunctionName;
+        }
     }
     
     /// <summary>
@@ -76,7 +85,8 @@ public class UIMessageBox_Money : MonoBehaviour
     {
         UIGameMenu.instance.PlayUISound("UI_Button_Click_01");
         // DontRequireReceiver means a missing or misspelled method is silently ignored.
-        _Receiver.SendMessage(strFunctionName, SendMessageOptions.DontRequireReceiver);
+        if (m_Receiver != null)
+            m_Receiver.SendMessage(m_FunctionName, SendMessageOptions.DontRequireReceiver);
         ClickClose();
     }
 
