@@ -29,9 +29,9 @@ public class UIMessageBox_TwoButton : MonoBehaviour
 			return;
 		}
 
-		// The label reference is cached only on first use; later popups write their text into
-		// whatever label was cached then, not into their own instance.
-		if (label_Text == null)
+		// The cached label reference is refreshed whenever it does not belong to the popup just created,
+		// so each popup writes its text into its own label.
+		if (label_Text == null || !label_Text.transform.IsChildOf(goUIPopWnd.transform))
 		{
 			label_Text = goUIPopWnd.transform.Find("Popup").Find("Label_Text").GetComponent<UILabel>();
 		}
