@@ -30,9 +30,9 @@ public class UIMessageSmallBox_TwoButton : MonoBehaviour
 			return;
 		}
 
-		// The label is cached only on the first Open, so later instances reuse that first
-		// reference.
-		if (label_Text == null)
+		// The label is cached and fetched again whenever the cached one is not part of the
+		// newly opened popup.
+		if (label_Text == null || !label_Text.transform.IsChildOf(goUIPopWnd.transform))
 		{
 			label_Text = goUIPopWnd.transform.Find("Popup").Find("Label_Text").GetComponent<UILabel>();
 		}
