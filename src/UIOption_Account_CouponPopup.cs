@@ -32,6 +32,11 @@ public class UIOption_Account_CouponPopup : UIPopupBase
 		gameObject.SetActive(false);
 	}
 
+	void OnDisable()
+	{
+		waitRoutine = null;
+	}
+
 	public void SendCoupon(string msg)
 	{
 		// While a wait is already running, further submissions are ignored.
@@ -57,7 +62,7 @@ public class UIOption_Account_CouponPopup : UIPopupBase
 			yield return null;
 		}
 		// isRecv is reset so the next coupon waits again. If the popup is deactivated early, the
-		// coroutine stops and waitRoutine stays set, which blocks later sends.
+		// coroutine stops and OnDisable clears waitRoutine so later sends still go through.
 		isRecv = false;
 		gameObject.SetActive(false);
 		waitRoutine = null;
