@@ -185,8 +185,8 @@ public class UIOption_Sound : UIOptionBase
     }
 
     /// <summary>
-    /// Unlike the BGM and master toggles, this handler does not call SetVolume_Type after changing
-    /// the volume.
+    /// Like the BGM and master toggles, this handler calls SetVolume_Type after changing the
+    /// volume.
     /// </summary>
     public void ClickSoundOff_Effect()
     {
@@ -204,6 +204,7 @@ public class UIOption_Sound : UIOptionBase
             SoundManager.instance.SOUND_OFF_EFFECT = 1;
             SoundManager.instance.VOLUME_EFFECT = 0f;
         }
+        SoundManager.instance.SetVolume_Type(SoundManager.SOUND_TYPE.EFFECT);
     }
 
     public void ClickSoundOff_Voice()
@@ -223,6 +224,7 @@ public class UIOption_Sound : UIOptionBase
 
             SoundManager.instance.VOLUME_VOICE = 0f;
         }
+        SoundManager.instance.SetVolume_Type(SoundManager.SOUND_TYPE.VOICE);
     }
     /// <summary>
     /// Rebuilds every volume, mute icon, slider and label from the values SoundManager holds, so
