@@ -110,9 +110,8 @@ public class UIPartyHPItem : MonoBehaviour
                 pkGradeIcon.spriteName = "icon_PK_rank0" + (this._curMember.Member_PKGrade - 1);
             }
 
-            // Pool item i always shows buff i, so a buffList longer than the 17 pooled items runs
-            // past the end of UIBuffItemList.
-            for (int i = 0; i < this._curMember.buffList.Count; ++i)
+            // Pool item i always shows buff i, so buffs beyond the 17 pooled items are not shown.
+            for (int i = 0; i < this._curMember.buffList.Count && i < this.UIBuffItemList.Count; ++i)
             {
                 if (false == this.UIBuffItemList[i].gameObject.activeSelf)
                 {
