@@ -50,7 +50,7 @@ public class UIPartyHPManager : MonoBehaviour
     {
         UpdateHPMembers();
         // The drag panel shows only when the party has at least one member besides the player.
-        if (ObjectManager.instance.playerData != null && ObjectManager.instance.playerData.List_PartyMembers.Count > 1)
+        if (ObjectManager.instance != null && ObjectManager.instance.playerData != null && ObjectManager.instance.playerData.List_PartyMembers.Count > 1)
         {
             DragPanel.gameObject.SetActive(true);
         }
@@ -91,8 +91,8 @@ public class UIPartyHPManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every call instantiates a fresh clone per member, while ClearUI only reparents earlier rows
-    /// under HideObj, so the rows collected there grow with each refresh.
+    /// Every call instantiates a fresh clone per member; ClearUI moves earlier rows under HideObj
+    /// and destroys them.
     /// </summary>
     public void UpdateHPMembers()
     {
@@ -100,7 +100,7 @@ public class UIPartyHPManager : MonoBehaviour
 
         // ClearUI runs before this check, so the panel is emptied even when there is no
         // ObjectManager.
-        if (ObjectManager.instance == null)
+        if (ObjectManager.instance == null || ObjectManager.instance.playerData == null)
         {
             return;
         }
@@ -153,7 +153,9 @@ public class UIPartyHPManager : MonoBehaviour
         // would skip rows.
         for (int i = 0; i < count; i++)
         {
-            m_GridHP.transform.GetChild(0).parent = HideObj.transform;
+            GameObject row = m_GridHP.transform.GetChild(0).gameObject;
+            row.transform.parent = HideObj.transform;
+            Destroy(row);
         }
     }
 
