@@ -255,8 +255,10 @@ public class UIPvpSetting : MonoBehaviour {
 		isPartyMemberAttack = false;
 		isGuildMemberAttack = false;
 		isShowTargetUI = false;
+		ObjectManager.instance.playerData.AutoPkOption = 0;
+		ObjectManager.instance.playerData.isShowTargetUI = 0;
 
-
+		StarGateManager.SaveCounterAttack();
 		StarGateManager.SaveShowTargetUI();
 		SetState();
 	}
