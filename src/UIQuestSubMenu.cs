@@ -48,10 +48,11 @@ public class UIQuestSubMenu : MonoBehaviour
 	}
 	/// <summary>
 	/// Builds the per-type lists from the achievement table, skipping main type 1; calling it again
-	/// appends duplicate entries, since the dictionary is never cleared.
+	/// rebuilds the lists from scratch.
 	/// </summary>
 	public void DataLoading()
 	{
+		uiAchievementDataList.Clear();
 		XML_Achievement_Table xml_at = MonoSingleton<TableManager>.instance.GetTable<XML_Achievement_Table>() as XML_Achievement_Table;
 		for (int i = 0; i < xml_at.achievement.Count; ++i)
 		{
