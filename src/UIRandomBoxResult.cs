@@ -441,6 +441,12 @@ public class UIRandomBoxResult : MonoBehaviour
 
         UIGameMenu.instance.StoreRandomItemIndex = m_goods.index;
 
+        if (clearRoutine != null)
+        {
+            StopCoroutine(clearRoutine);
+            clearRoutine = null;
+        }
+
         // Old icons are destroyed immediately so the next results start from an empty grid; count
         // goes back to 0 so the first 10 new items land in the grid again.
         for (int i = 0; i < iconList.Count; i++)
@@ -449,8 +455,6 @@ public class UIRandomBoxResult : MonoBehaviour
         }
         count = 0;
         iconList.Clear();
-        // the last all-clear may have finished within its StartCoroutine call, which left its handle set
-        clearRoutine = null;
 
         bonusLabel.gameObject.SetActive(false);
         closeObj.SetActive(false);
