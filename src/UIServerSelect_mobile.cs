@@ -192,11 +192,13 @@ public class UIServerSelect_mobile : MonoBehaviour
 			{
 				yield return www.SendWebRequest();
 
-				// Only network errors are logged; an HTTP error status still reaches the body
-				// parsing below.
-				if (www.isNetworkError)
+				// Network errors and HTTP error statuses are logged and the method choices are
+				// shown again.
+				if (www.isNetworkError || www.isHttpError)
 				{
 					Debug.Log("[Error]User Check Protocol:" + www.error);
+					selectPage.SetActive(true);
+					selectServerLabel.text = string.Empty;
 				}
 				else
 				{
