@@ -95,7 +95,7 @@ public class UISkill : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Empties only activeRoot. The count is taken before the loop and child 0 is destroyed each
+	/// Empties activeRoot and passiveRoot. The count is taken before the loop and child 0 is destroyed each
 	/// time. DestroyImmediate is needed because a deferred Destroy would leave the same child at
 	/// index 0 on every pass.
 	/// </summary>
@@ -105,6 +105,11 @@ public class UISkill : MonoBehaviour
 		for (int i = 0; i < childCount; i++)
 		{
 			UnityEngine.Object.DestroyImmediate(this.activeRoot.GetChild(0).gameObject);
+		}
+		int passiveCount = this.passiveRoot.childCount;
+		for (int i = 0; i < passiveCount; i++)
+		{
+			UnityEngine.Object.DestroyImmediate(this.passiveRoot.GetChild(0).gameObject);
 		}
 	}
 
