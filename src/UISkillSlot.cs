@@ -58,8 +58,8 @@ public class UISkillSlot : UICoolTimeSlot
 			}
 			XML_Skill_Table xML_Skill_Table = MonoSingleton<TableManager>.instance.GetTable<XML_Skill_Table>() as XML_Skill_Table;
 			XML_Skill skillData = xML_Skill_Table.skill.Find((XML_Skill s) => s.index == this._SkillIndex);
-			// Index 0 or a table miss falls to the empty-slot branch, which reads charType without
-			// checking playerData for null.
+			// Index 0 or a table miss falls to the empty-slot branch, which reads charType only
+			// when playerData is loaded.
 			if (skillData != null && this._SkillIndex != 0)
 			{
 				if (skillData.guardian_skill != 0)
@@ -88,7 +88,10 @@ public class UISkillSlot : UICoolTimeSlot
 				{
 					this.iconSpr.atlas = _buttonAtlas;
 					// A class value outside 0 to 4 keeps whatever sprite name the icon had before.
-					if (ObjectManager.instance.playerData.charType.byClass == 0)
+					if (ObjectManager.instance.playerData == null)
+					{
+					}
+					else if (ObjectManager.instance.playerData.charType.byClass == 0)
 					{
 						this.iconSpr.spriteName = "empty_slot_exil";
 					}
@@ -236,9 +239,8 @@ public class UISkillSlot : UICoolTimeSlot
 
 	public override void OnClickBtn()
 	{
-		// A companion slot passes this check with no skill info, and the next line then
-		// dereferences it.
-		if (this.skillInfo == null && this.guardianskillTargetType == 0)
+		// Nothing can be used until the skill info is available.
+		if (this.skillInfo == null)
 		{
 			return;
 		}
