@@ -47,9 +47,13 @@ public class UITrade_ItemCounter : MonoBehaviour
         int count = 0;
         if (!string.IsNullOrEmpty(text))
         {
-            // Text that does not parse is treated as the full stack; unlike the cash counter,
-            // larger numbers are not capped to the maximum.
+            // Text that does not parse is treated as the full stack, and
+            // larger numbers are capped to the maximum.
             if (!int.TryParse(text, out count))
+            {
+                count = maxCount;
+            }
+            else if (count > maxCount)
             {
                 count = maxCount;
             }
