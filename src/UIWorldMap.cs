@@ -134,16 +134,16 @@ public class UIWorldMap : MonoBehaviour
     {
         // 맵 번호로 테이블 찾기.
         int mapNubmer = int.Parse(mapNum);
-        SelectMapinfo = null;
-        respNpc = null;
         XML_Map_Table mapTable = MonoSingleton<TableManager>.instance.GetTable<XML_Map_Table>() as XML_Map_Table;
-        // If the map index is not in the table, a warning is shown and SelectMapinfo stays null.
-        SelectMapinfo = mapTable.smap.Find(s => s.index == mapNubmer);
-        if (SelectMapinfo == null)
+        // If the map index is not in the table, a warning is shown and the current selection stays.
+        XML_Map newMapinfo = mapTable.smap.Find(s => s.index == mapNubmer);
+        if (newMapinfo == null)
         {
             CommonUtil.OpenWarningMsg(6101);
             return;
         }
+        SelectMapinfo = newMapinfo;
+        respNpc = null;
         XML_Respawn_Table xml_Respawn_Table = MonoSingleton<TableManager>.instance.GetTable<XML_Respawn_Table>() as XML_Respawn_Table;
         for (int i = 0; i < xml_Respawn_Table.respawn.Count; i++)
         {
@@ -253,6 +253,8 @@ public class UIWorldMap : MonoBehaviour
                     UIAreaItem monster = monsterList.Find(s => s._npcID == npcData.index);
                     if (monster == null)
                         monsterList.Add(item);
+                    else
+                        DestroyImmediate(findItem);
                 }
                 else if (npcData.hclass == "npc")
                     npcList.Add(item);
