@@ -171,6 +171,7 @@ public class UI_CharSelectScene : MonoBehaviour
 				CommonUtil.InitTransform (ui.transform);
 				
 				UI_CharPage page = ui.GetComponent<UI_CharPage> ();
+				tempPage = new List<UI_CharPage> (arrPage);
 				tempPage.Add (page);
 				arrPage = tempPage.ToArray ();
 
@@ -232,6 +233,7 @@ public class UI_CharSelectScene : MonoBehaviour
 				CommonUtil.InitTransform (ui.transform);
 				
 				UI_CharPage page = ui.GetComponent<UI_CharPage> ();
+				tempPage = new List<UI_CharPage> (arrPage);
 				tempPage.Add (page);
 				arrPage = tempPage.ToArray ();
 
