@@ -295,6 +295,8 @@ public class WaveDungeon : DungeonBase
                 {
                     // An npc id with no NPC row spawns a player opponent; its objdata must be
                     // filled by otherPlayerLoad before the lines below use it.
+                    objdata = new ObjectData();
+                    objdata.status = new CharacterStatus();
                     prefabPath = otherPlayerLoad(ref objdata);
                 }
 
