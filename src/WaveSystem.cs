@@ -18,7 +18,7 @@ public class WaveSystem : MonoBehaviour
     {
         // Monsters are collected in Awake, before any are hidden, so inactive children are never
         // missed.
-        Monsters = GetComponentsInChildren<MonsterAI>();
+        Monsters = GetComponentsInChildren<MonsterAI>(true);
 
         if(Monsters != null)
         {
