@@ -398,6 +398,9 @@ public class WorldManager : MonoBehaviour
 
         do
         {
+            if (_playlist.Count == 0)
+                yield return null;
+
             // Entries are played in Dictionary enumeration order, with each clip restarted from
             // time 0 and then held for its time in seconds.
             foreach (KeyValuePair<int, sPlayStateListData> kv in _playlist)
