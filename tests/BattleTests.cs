@@ -3,7 +3,7 @@ using static Tests.DungeonTests;
 
 namespace Tests
 {
-    /// <summary>1:1 PvP (issue 18 job 6): one run of a new Lancer, refused by the battle hub at level 1, to
+    /// <summary>1:1 PvP: one run of a new Lancer, refused by the battle hub at level 1, to
     /// level 40 on the village's slime, then the rivals' list, a buff it can't pay, a fight against a rival's copy,
     /// its result, the ranking and the tier reward, taken once.</summary>
     public class BattleTests : IClassFixture<BattleTests.Run>

@@ -5,7 +5,7 @@ using static Tests.DungeonTests;
 
 namespace Tests
 {
-    /// <summary>Challenge rooms (issue 18 jobs 3-5): one run of a new Lancer, refused by the challenge hub at
+    /// <summary>Challenge rooms: one run of a new Lancer, refused by the challenge hub at
     /// level 1, to level 15 on the village's slime, then the infinity tower (floor 1, floor 2's level lock, the
     /// mop-up of floor 1), the honor tower, the elite and the shadow rooms.</summary>
     public class ChallengeTests : IClassFixture<ChallengeTests.Run>

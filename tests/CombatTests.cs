@@ -3,7 +3,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Combat (issue 13): one run of a new Lancer through the jobs in order.</summary>
+    /// <summary>Combat: one run of a new Lancer through the jobs in order.</summary>
     public class CombatTests : IClassFixture<CombatTests.Run>
     {
         public sealed class Run

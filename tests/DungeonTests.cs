@@ -8,7 +8,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Training dungeons (issue 18 jobs 1-2): one run of a new Lancer, refused by the training hub at
+    /// <summary>Training dungeons: one run of a new Lancer, refused by the training hub at
     /// level 1, to level 15 on the village's slime, then through the gold, exp, day and equipment dungeons, the
     /// old entry screen, a dungeon with no entries left and its paid reset.</summary>
     public class DungeonTests : IClassFixture<DungeonTests.Run>

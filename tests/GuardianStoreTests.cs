@@ -5,10 +5,10 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Guardians and the store (issue 15): one run of a new Lancer that registers a guardian
+    /// <summary>Guardians and the store: one run of a new Lancer that registers a guardian
     /// from its cards, equips and summons it, breaks the other cards into pieces, levels and grades it
     /// up, reads the collection and summons the new guardian from the HUD; then buys in the store; last, summons a
-    /// transform guardian whose card it bought there (issue 27).</summary>
+    /// transform guardian whose card it bought there.</summary>
     public class GuardianStoreTests : IClassFixture<GuardianStoreTests.Run>
     {
         public sealed class Run

@@ -5,7 +5,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Items (issue 14): one run of a new Lancer through the item jobs, then a new Gunner wears its own weapon. Use goes last: its
+    /// <summary>Items: one run of a new Lancer through the item jobs, then a new Gunner wears its own weapon. Use goes last: its
     /// supply box draws at random (a scroll, a Maphr or a gold), so nothing after it counts on the draw.</summary>
     public class ItemTests : IClassFixture<ItemTests.Run>
     {

@@ -9,7 +9,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>The world (issue 12): one run of a new user through the jobs in order, beside a
+    /// <summary>The world: one run of a new user through the jobs in order, beside a
     /// second user on the same map.</summary>
     public class MapTests : IClassFixture<MapTests.Run>
     {

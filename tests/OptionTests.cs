@@ -5,7 +5,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Options, quit and the HUD's other screens (issue 19 jobs 1, 4, 7): one run of a new Lancer that
+    /// <summary>Options, quit and the HUD's other screens: one run of a new Lancer that
     /// changes a setting on each option tab, opens the HUD's screens, walks the back stack with the back key to
     /// the quit box and quits; then a second start with the same PLAYER_DATA shows the settings kept.</summary>
     public class OptionTests : IClassFixture<OptionTests.Run>

@@ -4,7 +4,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Between players (issue 17): two new users in the village on one GameServer, taking turns
+    /// <summary>Between players: two new users in the village on one GameServer, taking turns
     /// as two people at their terminals would: chat, the target menu, friends, a party, trades.</summary>
     public class PlayersTests : IClassFixture<PlayersTests.Run>
     {

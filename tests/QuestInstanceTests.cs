@@ -4,7 +4,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Quest instances (issue 18 job 8): one run of a new Edgewalker through the first quests to quest 9, whose
+    /// <summary>Quest instances: one run of a new Edgewalker through the first quests to quest 9, whose
     /// npc_destroy task takes it onto the field's quest sub-map (Table_Map 111, mst_quest), where the task spawns and
     /// fights its monster in single mode; the result window brings it back to the field and the quest completes.</summary>
     public class QuestInstanceTests : IClassFixture<QuestInstanceTests.Run>

@@ -4,7 +4,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Quests (issue 16): one run of a new Lancer through the first quests (a talk, a kill, a
+    /// <summary>Quests: one run of a new Lancer through the first quests (a talk, a kill, a
     /// gathering, a weapon worn, a move), then back to character select and through the first-time tutorial.</summary>
     public class QuestTests : IClassFixture<QuestTests.Run>
     {

@@ -7,7 +7,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>The raid (issue 18 job 7): two new users on one GameServer, taking turns as two people at their
+    /// <summary>The raid: two new users on one GameServer, taking turns as two people at their
     /// terminals would: the entry refused below level 40, level 40 from kills (one on the village's slime, the other
     /// in the field, at the same time), a matching cancelled, then both matched into the raid, fought to its end
     /// (the trigger doors, the boss) with its result, and back.</summary>

@@ -5,7 +5,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Rewards (issue 16): one run of a new Lancer that kills slimes up to level 3, follows the
+    /// <summary>Rewards: one run of a new Lancer that kills slimes up to level 3, follows the
     /// skill guide to its reward, claims an achievement and the daily mission with its all-clear bonus,
     /// takes the attendance reward from the window that the event package opens and again from the HUD, uses a wrong and a good coupon and takes the coupon's mail.</summary>
     public class RewardTests : IClassFixture<RewardTests.Run>

@@ -6,7 +6,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Sign-in and servers (issue 19 jobs 5 and 6), on one GameServer listing three servers: a Google
+    /// <summary>Sign-in and servers, on one GameServer listing three servers: a Google
     /// sign-in that picks the second server, makes a character and shows its link in the options; a second start
     /// with the same PLAYER_DATA, which signs in by itself onto the kept server; a Facebook sign-in; the desktop login.</summary>
     public class SignInTests : IClassFixture<SignInTests.Run>

@@ -6,7 +6,7 @@ using static Tests.WorldTests;
 
 namespace Tests
 {
-    /// <summary>Start checks, reconnect and forced close (issue 19, jobs 2 and 3): GameServer's settings, typed on its
+    /// <summary>Start checks, reconnect and forced close: GameServer's settings, typed on its
     /// stdin, set what servercheck answers, pause it, kick, fill it and block an account; short Player runs meet each.</summary>
     public class StartCheckTests : IClassFixture<StartCheckTests.Run>
     {

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the 1:1 PvP (issue 18 job 6). The rival list (the other characters
+// Stand-in for the game's servers: the 1:1 PvP. The rival list (the other characters
 // this server knows, by PvP score, then PvpDummy rows of the ids the client reads as dummies, pids above
 // 100000000, to three), a real rival's copy (C2G_PlayerInfo → ETCP_REQUEST_PLAYER_ALL_INFO), the entry
 // (GameData gct_pvp_dungeon entries a day, the gct_pvp_dungeon_buff buffs paid in red diamonds), the

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the challenge rooms (issue 18 jobs 3-5). The infinity tower and
+// Stand-in for the game's servers: the challenge rooms. The infinity tower and
 // the honor tower (one floor a run, the floor rises on a clear; the infinity tower's cleared floors
 // are mopped up for a ticket), the elite and the shadow (crystal) rooms; each room's daily entries,
 // counted against GameData's gct_*_dungeon; each room's rewards from its GameData row; the way
