@@ -160,8 +160,7 @@ public class UIBlackSmith_Enchant : MonoBehaviour
 		UIBlackSmith_Item component = gameObject2.GetComponent<UIBlackSmith_Item>();
 		component.SetItem(bs_item.data, false);
 		component.SetRawsItem();
-		ItemData itemData = new ItemData();
-		itemData = bs_item.data;
+		ItemData itemData = bs_item.data;
 		this.m_uiRawItem = bs_item;
 		this.btn_RemoveRaws.gameObject.SetActive(true);
 		this.label_scroll_count.text = bs_item.data.item_name + string.Empty;

@@ -526,10 +526,10 @@ public class UIBlackSmith_Item : MonoBehaviour
         if (item == data)
         {
             // When the UID is gone from the player's list, data is kept and no redraw happens.
-            ItemData _current;
-            if (ObjectManager.instance.playerData.itemList.TryGetValue(item.itemUID, out _current))
+            ItemData current;
+            if (ObjectManager.instance.playerData.itemList.TryGetValue(item.itemUID, out current))
             {
-                data = _current;
+                data = current;
                 RefresUIInfo();
             }
         }

@@ -213,8 +213,7 @@ public class UIInventory : UIBase
 		for(int i=0; i<DEF_TAB_COUNT; i++) _tabCount[i] = 0;
 		
 		CurrentItemList.Clear();
-		List<ItemData> all_list = new List<ItemData>();
-		all_list = ObjectManager.instance.playerData.itemList.Values.ToList();
+		List<ItemData> all_list = ObjectManager.instance.playerData.itemList.Values.ToList();
 		
 		VelveVio.INVEN_TAB_TYPE type = (VelveVio.INVEN_TAB_TYPE)_tabStatusNum;
 		
@@ -554,8 +553,7 @@ public class UIInventory : UIBase
 	
 	private void CheckEquipParts() 
 	{	
-		List<ItemData> itemList = new List<ItemData>();
-		itemList = ObjectManager.instance.playerData.itemList.Values.ToList();
+		List<ItemData> itemList = ObjectManager.instance.playerData.itemList.Values.ToList();
 		
 		// Walks backwards so RemoveAt does not shift the items still to be visited. GENERAL items
 		// are never auto-equipped, and items for another class are dropped unless userclass is 5,
@@ -577,8 +575,7 @@ public class UIInventory : UIBase
 			}
 		}		
 		
-		List<ItemData> EquipItemList = new List<ItemData>();
-		EquipItemList = itemList.ToList();
+		List<ItemData> EquipItemList = itemList.ToList();
 		// Removes every candidate beaten by a higher BattlePoint item of the same slotType; items
 		// with equal points both survive, so ties can queue more than one item per slot.
 		for(int i = itemList.Count-1 ; i >= 0 ; --i)

@@ -135,8 +135,7 @@ public class UIStore : MonoBehaviour
 
         for (int i = 0; i < goodList.goods.Count; i++)
         {
-            XML_Store_Goods goods = new XML_Store_Goods();
-            goods = goodList.goods[i];
+            XML_Store_Goods goods = goodList.goods[i];
             _itemlist.Add(goods);
         }
     }
