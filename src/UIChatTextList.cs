@@ -29,8 +29,8 @@ public class UIChatTextList : UITextList
     public void ReverseAdd(string text, bool updateVisible)
     {
         UITextList.Paragraph paragraph = null;
-        // Once history is full, the oldest paragraph at the back is reused after removal, so the count stays at
-        // paragraphHistory plus one.
+        // Once history is full, the oldest paragraph, at the back, is reused after removal, so the
+        // count stays at paragraphHistory plus one.
         if (this.mParagraphs.size <= this.paragraphHistory)
         {
             paragraph = new UITextList.Paragraph();

@@ -95,8 +95,8 @@ public class UISkill : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Empties activeRoot and passiveRoot. The count is taken before the loop and child 0 is destroyed each
-	/// time. DestroyImmediate is needed because a deferred Destroy would leave the same child at
+	/// Empties activeRoot and passiveRoot. The count is taken before each loop and child 0 is
+	/// destroyed each time. DestroyImmediate is needed because a deferred Destroy would leave the same child at
 	/// index 0 on every pass.
 	/// </summary>
 	private void Clear()
