@@ -7,11 +7,11 @@ using UnityEngine;
 public class UIMessageBox_Money : MonoBehaviour
 {
     private static GameObject goUIPopWnd;
-    private static GameObject _Receiver;
+    // The receiver and the function name belong to each box, so a second box does not take over
+    // the first one's answer.
+    private GameObject _Receiver;
 
-    private static string strFunctionName = string.Empty;
-    private GameObject m_Receiver;
-    private string m_FunctionName = string.Empty;
+    private string strFunctionName = string.Empty;
     private static UILabel label_Title;
     private static UILabel label_Text;
     private static UILabel label_Cost;
@@ -39,18 +39,12 @@ public class UIMessageBox_Money : MonoBehaviour
         label_Cost.text = strCost;
         _SetMoneyType(money_type);
 
-        _Receiver = goReceiver;
-        if(_Receiver==null)
-            _Receiver = goUIPopWnd;
-
-        strFunctionName = FunctionName;
-
         UIMessageBox_Money box = goUIPopWnd.GetComponentInChildren<UIMessageBox_Money>(true);
-        if (box != null)
-        {
-            box.m_Receiver = _Receiver;
-            box.m_FunctionName = FunctionName;
-        }
+        box._Receiver = goReceiver;
+        if(box._Receiver==null)
+            box._Receiver = goUIPopWnd;
+
+        box.strFunctionName = FunctionName;
     }
     
     /// <summary>
@@ -85,8 +79,7 @@ public class UIMessageBox_Money : MonoBehaviour
     {
         UIGameMenu.instance.PlayUISound("UI_Button_Click_01");
         // DontRequireReceiver means a missing or misspelled method is silently ignored.
-        if (m_Receiver != null)
-            m_Receiver.SendMessage(m_FunctionName, SendMessageOptions.DontRequireReceiver);
+        _Receiver.SendMessage(strFunctionName, SendMessageOptions.DontRequireReceiver);
         ClickClose();
     }
 
