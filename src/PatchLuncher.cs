@@ -106,7 +106,13 @@ public class PatchLuncher : MonoBehaviour
                     StoreManager.FileServerIP = url;                    // 파일 서버 주소
                     StoreManager.WebServerIP = "now.velmevia.example:8080"; // 웹 서버 주소
 
-                    string ip = new System.Net.WebClient().DownloadString("http://ipinfo.io/ip");
+                    string ip = string.Empty;
+                    using (UnityWebRequest ipWww = UnityWebRequest.Get("http://ipinfo.io/ip"))
+                    {
+                        yield return ipWww.SendWebRequest();
+                        if (!ipWww.isNetworkError)
+                            ip = ipWww.downloadHandler.text;
+                    }
                     ip = System.Text.RegularExpressions.Regex.Replace(ip, @"\t|\n|\r", "");
 
                     // 개발망

@@ -365,7 +365,7 @@ public class StarGateManager : MonoBehaviour {
                 SingularSDK.Event("CheckSpeedHack", "TIME", instance.systemTime.ToString("yyyy/MM/dd HH:mm:ss"), "ID", AccountManager.instance.userID, "PID", ObjectManager.instance.playerData.nPID.ToString(), "DIFFTIME", tempTime.ToString());
             }
         }
-        systemTime.AddSeconds(Time.deltaTime);
+        systemTime = systemTime.AddSeconds(Time.deltaTime);
 
         // Editor-only shortcuts. F5 opens a disconnect prompt, F6 and F7 send gender bit 1 and 0,
         // Alt+X toggles the UI cameras, F3 and F4 switch pad input off and on, and F10 requests a
@@ -1011,7 +1011,7 @@ public class StarGateManager : MonoBehaviour {
             GameObject light = null;
             if (asset != null)
             {
-                while (assetScene.bundle == null)
+                while (asset.bundle == null)
                 {
                     yield return null;
                 }
@@ -1870,7 +1870,7 @@ public class StarGateManager : MonoBehaviour {
     {
         if(currReconnectRoutine != null)
         {
-            StopCoroutine("ServerCheck");
+            StopCoroutine(currReconnectRoutine);
         }
         currReconnectRoutine = StartCoroutine("ServerCheck");
     }
@@ -1974,7 +1974,10 @@ public class StarGateManager : MonoBehaviour {
         {
             PlayerData player = ObjectManager.instance.playerData;
             if (player == null)
+            {
+                currReconnectRoutine = null;
                 yield break;
+            }
 
             string prefabPath = string.Empty;
             LantaRex.XML_Char_Table charTable = TableManager.instance.GetTable<LantaRex.XML_Char_Table>() as LantaRex.XML_Char_Table;
@@ -2056,6 +2059,7 @@ public class StarGateManager : MonoBehaviour {
         {
             UIGame.instance.gameObject.SetActive(true);
         }
+        currReconnectRoutine = null;
         yield break;
     }
 
@@ -2192,7 +2196,13 @@ public class StarGateManager : MonoBehaviour {
                 string[] nowSplitData = Application.version.Split('.');
 
                 #region 점검 관련
-                string myIP = new System.Net.WebClient().DownloadString("http://ipinfo.io/ip");
+                string myIP = string.Empty;
+                using (UnityEngine.Networking.UnityWebRequest ipWww = UnityEngine.Networking.UnityWebRequest.Get("http://ipinfo.io/ip"))
+                {
+                    yield return ipWww.SendWebRequest();
+                    if (!ipWww.isNetworkError)
+                        myIP = ipWww.downloadHandler.text;
+                }
                 myIP = Regex.Replace(myIP, @"\t|\n|\r", "");
 
                 bool isMyIp = false;
@@ -2225,6 +2235,7 @@ public class StarGateManager : MonoBehaviour {
                             CommonUtil.InitTransform(obj.transform);
                         }
 
+                        currReconnectRoutine = null;
                         yield break;
                     }
                     if (int.Parse(splitData[3]) > int.Parse(nowSplitData[3]) || int.Parse(splitData[2]) != int.Parse(nowSplitData[2]))
@@ -2234,6 +2245,7 @@ public class StarGateManager : MonoBehaviour {
                             UIGameMenu.instance.OpenServerCheckBox();
                             UIServerCheck.instance.currType = UIServerCheck.CHECK_TYPE.VERSION;
                         }
+                        currReconnectRoutine = null;
                         yield break;
                     }
                 }
@@ -2284,7 +2296,13 @@ public class StarGateManager : MonoBehaviour {
                 string[] splitData = data.inspectInfo.app_and_version.Split('.');
                 string[] nowSplitData = Application.version.Split('.');
 
-                string myIP = new System.Net.WebClient().DownloadString("http://ipinfo.io/ip");
+                string myIP = string.Empty;
+                using (UnityEngine.Networking.UnityWebRequest ipWww = UnityEngine.Networking.UnityWebRequest.Get("http://ipinfo.io/ip"))
+                {
+                    yield return ipWww.SendWebRequest();
+                    if (!ipWww.isNetworkError)
+                        myIP = ipWww.downloadHandler.text;
+                }
                 myIP = Regex.Replace(myIP, @"\t|\n|\r", "");
 
                 bool isMyIp = false;
@@ -2353,7 +2371,8 @@ public class StarGateManager : MonoBehaviour {
         }
 
         // The routine stays tracked until the server select UI exists. This keeps a second call
-        // from starting it again during the switch.
+        // from starting it again during the switch. The next entry sends the start packet again.
+        firstConnect = true;
         currentState = E_MAINLOGIC_STATE.E_STATE_SERVERSELECT;
         while (UIServerSelect_mobile.instance == null)
         {

@@ -12,7 +12,7 @@ namespace Tests
     {
         public sealed class Run
         {
-            public readonly string maintenance, update, askQuit, askDownload, box, back, kick, check, full, blocked, server;
+            public readonly string maintenance, update, askQuit, askDownload, box, back, kick, serverSelect, check, full, blocked, server;
 
             const string Patcher = "wait 300\nscreen\n";
 
@@ -42,10 +42,18 @@ namespace Tests
                     a.Type("click UIReconnectBox.ClickReconnect");
                     a.WaitFor("start: Kaya", gameServer, 2);
                     back = Screen(a, "wait 30; screen", "mapName: Village");
-                    // a kick; its OK leaves the character offline, so the pings go unanswered and the box comes again,
-                    // this time in a maintenance
+                    // a kick; its OK leaves the character offline, so the pings go unanswered and the box comes again:
+                    // back to server select, and in again
                     Command(gameServer, "kick Kaya", "kick: Kaya");
                     kick = Screen(a, "wait 5; screen", "UIForcedWarnning(Clone)/label");
+                    a.Type("click UIForcedWarnning.ClickOk");
+                    Screen(a, "screen", "UIReconnectBox(Clone)/btnRoot/reconnectBtn");
+                    serverSelect = Screen(a, "click UIReconnectBox.ClickServerSelect", "scene loaded: ServerSelect_mobile");
+                    a.Type(Connect + "click UICharacterSelect.ClickSelectCharacter 0\nclick UICharacterSelect.ClickStart\nwait 300");
+                    a.WaitFor("start: Kaya", gameServer, 3);
+                    // kicked again, the box comes in a maintenance
+                    Command(gameServer, "kick Kaya", "kick: Kaya");
+                    Screen(a, "wait 5; screen", "UIForcedWarnning(Clone)/label");
                     a.Type("click UIForcedWarnning.ClickOk");
                     int mark = a.output.Length;
                     Command(gameServer, "maintenance Regular maintenance.", "maintenance on");
@@ -120,11 +128,19 @@ namespace Tests
         {
             Assert.Contains("pause: the lobby and the game server answer nothing for 15 s", m_Run.server);
             Assert.Contains("00_UIGame_Menu(Clone)/goMenuRoot/UIReconnectBox(Clone)/btnRoot/reconnectBtn/Label: Reconnect", m_Run.box);
-            Assert.Equal(2, Regex.Matches(m_Run.server, "enter: Kaya as object").Count);
+            // the start, the reconnect, and the start from server select (below)
+            Assert.Equal(3, Regex.Matches(m_Run.server, "enter: Kaya as object").Count);
             Assert.Contains("mapName: Village", m_Run.back);
             Assert.DoesNotContain("UIReconnectBox", m_Run.back);
             Assert.Equal(Regex.Matches(m_Run.back, "mapName: Village").Count, Regex.Matches(m_Run.back, "/name: Merchant").Count);   // each NPC's name once
             Assert.DoesNotContain("Exception", m_Run.server);
+        }
+
+        [Fact]
+        public void AfterAReconnectTheBoxsServerSelectStillGoesBackToServerSelect()
+        {
+            Assert.Contains("[Player] scene loaded: ServerSelect_mobile", m_Run.serverSelect);
+            Assert.DoesNotContain("Exception", m_Run.serverSelect);
         }
 
         [Fact]
