@@ -252,8 +252,7 @@ public class UIDungeon_Result : MonoBehaviour
                 {
                     FailInfo.SetActive(true);
                     CharacterStatus status = ObjectManager.instance.playerData.objectData.status;
-                    // The remaining count here is taken from the day dungeon fields.
-                    int restCount = StarGateManager.instance.gameData.day_dungeon_defalut_count - status.day_dungeon_entrance_times;
+                    int restCount = StarGateManager.instance.gameData.equip_dungeon_defalut_count - status.equip_dungeon_entrance_times;
                     FailInfoRestCountLabel.text = "남은 횟수 : " + restCount;
                 }
                 break;

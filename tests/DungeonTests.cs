@@ -10,7 +10,7 @@ namespace Tests
 {
     /// <summary>Training dungeons: one run of a new Lancer, refused by the training hub at
     /// level 1, to level 15 on the village's slime, then through the gold, exp, day and equipment dungeons, the
-    /// old entry screen, a dungeon with no entries left and its paid reset.</summary>
+    /// old entry screen, a dungeon with no entries left and its paid reset, and an equipment dungeon run out of time.</summary>
     public class DungeonTests : IClassFixture<DungeonTests.Run>
     {
         /// <summary>Types the commands, lets their waits run, then runs frames (in real time) until the text shows
@@ -65,6 +65,10 @@ namespace Tests
                 // the day of the week's dungeon: the tab of the server's day
                 fight("wait 30; " + Training + "click UITrainingManager.ClickList 2; wait 5; click UIDailyDungeon.EnterDungeon", "day", 103);
                 fight("wait 30; " + Training + "click UITrainingManager.ClickList 3; wait 5; click UIEquipDungeon.EnterDungeon", "equip", 110);
+                // the equipment dungeon again, its time left to run out: a failure
+                Until(p, gameServer, "wait 30; " + Training + "click UITrainingManager.ClickList 3; wait 5; click UIEquipDungeon.EnterDungeon", "map 110: Trainee sees");
+                Until(p, gameServer, "wait 20", "dungeon result: Trainee equip dungeon level 2 failed", 420);
+                Until(p, gameServer, "wait 20; screen; click UIDungeon_Result.ClickOkBtn", "map 1: Trainee sees");
                 p.Type("wait 30; " + Training + "screen");
                 player = p.Quit();
                 server = gameServer.log;
@@ -104,13 +108,20 @@ namespace Tests
             foreach (var name in new[] { "exp", "day", "equip" })
                 Assert.Contains($"dungeon exit: Trainee leaves the {name} dungeon for map 1", m_Run.server);
             Assert.Equal(2, Regex.Matches(m_Run.server, "dungeon exit: Trainee leaves the gold dungeon for map 1").Count);
-            Assert.Equal(6, Regex.Matches(m_Run.player, "scene loaded: town_village").Count);
+            Assert.Equal(7, Regex.Matches(m_Run.player, "scene loaded: town_village").Count);
             // the entry counts left, as the hub shows them at the end
             var end = m_Run.player.Substring(m_Run.player.LastIndexOf("scene loaded: town_village"));
             Assert.Contains(Menu + "UI_Training(Clone)/countLabelArray0: 0 / 1", end);
             Assert.Contains(Menu + "UI_Training(Clone)/countLabelArray1: 2 / 3", end);
             Assert.Contains(Menu + "UI_Training(Clone)/countLabelArray2: 2 / 3", end);
-            Assert.Contains(Menu + "UI_Training(Clone)/countLabelArray3: 2 / 3", end);
+            Assert.Contains(Menu + "UI_Training(Clone)/countLabelArray3: 1 / 3", end);
+        }
+
+        [Fact]
+        public void AFailedEquipmentDungeonShowsItsOwnEntriesLeft()
+        {
+            Assert.Matches(@"dungeon result: Trainee equip dungeon level 2 failed in \d+ s: ", m_Run.server);
+            Assert.Contains(Result + "FailInfoRestCountLabel: 남은 횟수 : 1", m_Run.player);
         }
 
         [Fact]
