@@ -387,6 +387,7 @@ public partial class CharAnimator : ResObject
     private bool finishFeverMode = false;
 
     public Coroutine runStunCoroutine = null;
+    private GameObject stunEffect = null;
     private Coroutine abNormal = null;
     private float knockdownTime;
 
@@ -1908,6 +1909,7 @@ public partial class CharAnimator : ResObject
             {
                 while (iter.MoveNext())
                 {
+                    isSkillCheck = false;
                     // A skill is used only if it sits in a UseSkillList slot. Slots 0 to 2 are on
                     // page 0 and later slots are on page 1, and the pad flips pages before
                     // pressing.
@@ -3753,6 +3755,7 @@ public partial class CharAnimator : ResObject
         if (runStunCoroutine != null)
         {
             StopCoroutine(runStunCoroutine);
+            Destroy(stunEffect);
             runStunCoroutine = null;
         }
         StopRun();
@@ -3780,7 +3783,7 @@ public partial class CharAnimator : ResObject
 
         if (charEvent != null)
         {
-            GameObject effect = charEvent.CreateEffectObj(effectPath, false, root);
+            stunEffect = charEvent.CreateEffectObj(effectPath, false, root);
 
             // Death ends the stun early.
             while (totalTime > 0f)
@@ -3793,7 +3796,7 @@ public partial class CharAnimator : ResObject
                 yield return null;
             }
 
-            Destroy(effect);
+            Destroy(stunEffect);
         }
 
         if (animator != null)
@@ -4123,7 +4126,7 @@ public partial class CharAnimator : ResObject
 
         if (playerData.nMapID != info.mapID)
         {
-            if (GetTeleportPos(mapID, out info.pos) == false)
+            if (GetTeleportPos(info.mapID, out info.pos) == false)
             {
                 return false;
             }
@@ -4145,13 +4148,22 @@ public partial class CharAnimator : ResObject
 
     /// <summary>
     /// Depth-first search of the portal table, used to check that endMap can be reached from
-    /// nextMap. It never steps straight back to the map it came from.
+    /// nextMap. It never steps straight back to the map it came from, and searches each map once.
     /// </summary>
-    bool FindMap(int currMap, int nextMap, int endMap)
+    bool FindMap(int currMap, int nextMap, int endMap, HashSet<int> visited = null)
     {
         if (nextMap == endMap)
         {
             return true;
+        }
+
+        if (visited == null)
+        {
+            visited = new HashSet<int>();
+        }
+        if (!visited.Add(nextMap))
+        {
+            return false;
         }
 
         XML_Portal_Table table = (XML_Portal_Table)TableManager.instance.GetTable<XML_Portal_Table>();
@@ -4166,7 +4178,7 @@ public partial class CharAnimator : ResObject
         {
             if (currMap != data.portal_info[0].portal_data[iLoop].map)
             {
-                if (FindMap(data.map, data.portal_info[0].portal_data[iLoop].map, endMap))
+                if (FindMap(data.map, data.portal_info[0].portal_data[iLoop].map, endMap, visited))
                 {
                     return true;
                 }
@@ -5176,11 +5188,11 @@ public partial class CharAnimator : ResObject
             }
             else if (socketType == 1)
             {
-                go.transform.parent = HitTr;
+                go.transform.parent = _HitTr;
             }
             else
             {
-                go.transform.parent = TopSocketTr;
+                go.transform.parent = _TopSocketTr;
             }
 
             CommonUtil.InitTransform(go.transform);

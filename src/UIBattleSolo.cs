@@ -139,14 +139,14 @@ public class UIBattleSolo : MonoBehaviour
 			playerResource.transform.parent = this.playerList.transform;
 			CommonUtil.InitTransform(playerResource.transform);
 
-			// Grade follows list position: slot 0 and slots 3 onward are marked high, slots 1 and
-			// 2 middle.
+			// Grade follows list position: slot 0 is marked high, slots 1 and 2 middle, and slots 3
+			// onward low.
 			if(i==0)
 				ObjectManager.instance.playerData.playerListByPVP[i].grade = PVP_OPPONENT_GRADE.POG__HIGH;
 			else if(i==1 || i==2)
 				ObjectManager.instance.playerData.playerListByPVP[i].grade = PVP_OPPONENT_GRADE.POG__MIDDLE;
 			else
-				ObjectManager.instance.playerData.playerListByPVP[i].grade = PVP_OPPONENT_GRADE.POG__HIGH;
+				ObjectManager.instance.playerData.playerListByPVP[i].grade = PVP_OPPONENT_GRADE.POG__LOW;
 
 			playerResource.GetComponent<DungeonBattleSolo_Player>().player = ObjectManager.instance.playerData.playerListByPVP[i];
 		}

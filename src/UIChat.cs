@@ -451,8 +451,8 @@ public class UIChat : UIBase {
     }
 
     /// <summary>
-    /// Code-driven tab switch. Unlike ClickTab, it hides input on the area tab, leaves the event
-    /// tab on the default layout, does not move the send label, and does not set checkChangeText.
+    /// Code-driven tab switch. Unlike ClickTab, it does not move the send label and does not set
+    /// checkChangeText.
     /// </summary>
     public void SetTab(CHAT_TYPE chatType)
     {
@@ -478,7 +478,7 @@ public class UIChat : UIBase {
             selectTargetBtn.gameObject.SetActive(false);
             emoticonObj.SetActive(true);
         }
-		else if (selecteType == (byte)CHAT_TYPE.CT_SIGHT)
+		else if (selecteType == (byte)CHAT_TYPE.CT_SYSTEM)
 		{
 			inputText.gameObject.SetActive(false);
 			sendBtn.gameObject.SetActive(false);

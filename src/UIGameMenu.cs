@@ -1549,13 +1549,10 @@ public class UIGameMenu : MonoBehaviour
         if (null != teleportEff)
         {
             teleportEff = GameObject.Instantiate(teleportEff, ObjectManager.instance.playerData.objectData.gameObject.transform.position, Quaternion.identity);
-        }
-        
-        // This line runs even when LoadEffect gave null, in which case teleportEff is null and
-        // reparenting it throws, so the input block set above stays on.
-        teleportEff.transform.parent = ObjectManager.instance.playerData.objectData.gameObject.transform;
+            teleportEff.transform.parent = ObjectManager.instance.playerData.objectData.gameObject.transform;
 
-        CommonUtil.InitTransform(teleportEff.transform);
+            CommonUtil.InitTransform(teleportEff.transform);
+        }
         
         float currTime = 0.0f;
 

@@ -251,7 +251,7 @@ public class UIOption_Sound : UIOptionBase
         }
         else
         {
-            SoundManager.instance.VOLUME_BGM = SoundManager.instance.UI_VOLUME_BGM;
+            SoundManager.instance.VOLUME_BGM = SoundManager.instance.SOUND_OFF_BASE == 1 ? 0f : SoundManager.instance.UI_VOLUME_BGM;
             spr_mute[(int)SoundManager.SOUND_TYPE.BGM].gameObject.SetActive(false);
         }
         SoundManager.instance.SetVolume_Type(SoundManager.SOUND_TYPE.BGM);
@@ -263,7 +263,7 @@ public class UIOption_Sound : UIOptionBase
         }
         else
         {
-            SoundManager.instance.VOLUME_EFFECT = SoundManager.instance.UI_VOLUME_EFFECT;
+            SoundManager.instance.VOLUME_EFFECT = SoundManager.instance.SOUND_OFF_BASE == 1 ? 0f : SoundManager.instance.UI_VOLUME_EFFECT;
             spr_mute[(int)SoundManager.SOUND_TYPE.EFFECT].gameObject.SetActive(false);
         }
         SoundManager.instance.SetVolume_Type(SoundManager.SOUND_TYPE.EFFECT);
@@ -275,7 +275,7 @@ public class UIOption_Sound : UIOptionBase
         }
         else
         {
-            SoundManager.instance.VOLUME_VOICE = SoundManager.instance.UI_VOLUME_VOICE;
+            SoundManager.instance.VOLUME_VOICE = SoundManager.instance.SOUND_OFF_BASE == 1 ? 0f : SoundManager.instance.UI_VOLUME_VOICE;
             spr_mute[(int)SoundManager.SOUND_TYPE.VOICE].gameObject.SetActive(false);
         }
         SoundManager.instance.SetVolume_Type(SoundManager.SOUND_TYPE.VOICE);
